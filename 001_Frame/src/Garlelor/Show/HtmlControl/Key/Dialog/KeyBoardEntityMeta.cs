@@ -1,0 +1,14 @@
+using GarlelorBase;
+
+namespace DalsaRio
+{
+    public class KeyBoardEntityMeta : BaseMeta
+    {
+        public string EnterName { set; get; }
+
+        public KeyBoardEntityMeta()
+        {
+            EnterName = "确定";
+        }
+    }
+}

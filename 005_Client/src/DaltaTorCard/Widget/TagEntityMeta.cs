@@ -1,0 +1,11 @@
+using ModuBase;
+
+namespace DaltaTorCard.Widget
+{
+    class TagEntityMeta : BaseMeta
+    {
+        public string TagNo { get; set; }
+        public string TagName { get; set; }
+        public bool IsActive { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using ModuBase;
+
+namespace DaltaTorGive
+{
+    /// <summary>
+    /// 组合商品列表
+    /// </summary>
+    class MealEntityList : BaseMetaList<MealEntityMeta>
+    {
+    }
+}
