@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace ModuBase
+{
+    // 扩展方法
+    public static class BaseExtend
+    {
+        public static int ToInt(this string Value)
+        {
+            return (int)Value.ToDouble();
+        }
+
+        public static double ToDouble(this string Value)
+        {
+            double Result;
+            return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Result) ? Result : 0;
+        }
+
+        public static string ToStr(this int Value)
+        {
+            return Value.ToString();
+        }
+
+        public static string ToStr(this double Value)
+        {
+            return Math.Round(Value, 6).ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string ToStr(object Value)
+        {
+            if (Value is double) return ((double)Value).ToStr();
+            if (Value is bool) return (bool)Value ? "1" : "0";
+            if (Value is Enum) return sys._i((Enum)Value);
+            if (Value is DateTime) return ((DateTime)Value).ToString("yyyy-MM-dd HH:mm:ss");
+            return Convert.ToString(Value, CultureInfo.InvariantCulture) ?? "";
+        }
+
+        public static bool IsNullOrEmpty(this string Value)
+        {
+            return string.IsNullOrEmpty(Value);
+        }
+
+        public static vstring separ(this string Value)
+        {
+            return sys.separ(Value, ',');
+        }
+
+        public static void ForEach<T>(this IEnumerable<T> List, Action<T> Call)
+        {
+            foreach (T Item in List) Call(Item);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ModuBase
+{
+    // 混入位置
+    public enum MixinPosit
+    {
+        First,
+        Last
+    }
+}

@@ -1,0 +1,45 @@
+using System.Windows.Forms;
+using ModuBase;
+using ModuViewBind;
+
+namespace ModuClientView.Control
+{
+    // 布局容器：表格行，列宽按样式分配
+    public abstract class LayoutPanelBase
+    {
+        private TableLayoutPanel m_Panel = new TableLayoutPanel() { ColumnCount = 1, Dock = DockStyle.Fill };
+
+        public System.Windows.Forms.Control GetControl()
+        {
+            return m_Panel;
+        }
+
+        // 带标题的单元格
+        public virtual System.Windows.Forms.Control CreateCell(string Name, System.Windows.Forms.Control Item)
+        {
+            if (sys.IsNullOrEmpty(Name)) return Item;
+            Panel Cell = new Panel();
+            Item.Dock = DockStyle.Fill;
+            Cell.Controls.Add(Item);
+            Cell.Controls.Add(new Label() { Text = Name, Dock = DockStyle.Left, Width = 90, TextAlign = System.Drawing.ContentAlignment.MiddleRight });
+            return Cell;
+        }
+
+        public void AddLine(ViewStyle Style, params System.Windows.Forms.Control[] Items)
+        {
+            TableLayoutPanel Line = new TableLayoutPanel() { RowCount = 1, ColumnCount = Items.Length, Dock = DockStyle.Fill, Margin = new Padding(0) };
+            vstring Widths = sys.separ(Style.Widths, ',');
+            for (int i = 0; i < Items.Length; i++)
+            {
+                string Width = i < Widths.size() ? Widths[i] : (100 / Items.Length) + "%";
+                Line.ColumnStyles.Add(Width.EndsWith("%") ? new ColumnStyle(SizeType.Percent, Width.TrimEnd('%').ToInt()) : new ColumnStyle(SizeType.Absolute, Width.ToInt()));
+                if (Items[i] == null) continue;
+                Items[i].Dock = DockStyle.Fill;
+                Items[i].Margin = new Padding(Style.Margin);
+                Line.Controls.Add(Items[i], i, 0);
+            }
+            m_Panel.RowStyles.Add(Style.FillHeight ? new RowStyle(SizeType.Percent, 100) : new RowStyle(SizeType.Absolute, Style.Height > 0 ? Style.Height : 32));
+            m_Panel.Controls.Add(Line, 0, m_Panel.RowCount++);
+        }
+    }
+}

@@ -1,0 +1,1 @@
+namespace DevExpress.Utils { public enum DefaultBoolean { Default, True, False } }
