@@ -1,1 +1,2 @@
+// DevExpress 替身：DefaultBoolean
 namespace DevExpress.Utils { public enum DefaultBoolean { Default, True, False } }

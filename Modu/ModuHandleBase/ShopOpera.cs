@@ -6,6 +6,22 @@ namespace ModuHandleBase
     // 门店与仓库（部门）：Dict_ShopInfo、Dict_ShopDep
     public class ShopOpera
     {
+        // 选中的树节点展开成的门店
+        public class ShopSelect
+        {
+            private vstring m_ShopList;
+
+            public ShopSelect(vstring ShopList)
+            {
+                m_ShopList = ShopList;
+            }
+
+            public vstring GetShopList()
+            {
+                return m_ShopList;
+            }
+        }
+
         private BaseDB m_DB;
 
         public ShopOpera(ConnectManag Connect)
@@ -55,6 +71,36 @@ namespace ModuHandleBase
                 smap Info = Shop.Where(s => s["ShopNo"] == Row[Kay]).GetTop() ?? new smap();
                 foreach (string Item in Field) Row[Item] = Info[Item];
             }
+        }
+
+        // 门店树的列
+        public static smap GetShopTreeColumn()
+        {
+            return new smap("ShopName", "门店名称", "ShopNo", "门店编号");
+        }
+
+        // 门店树：业务为根（PareNo ""），门店挂在所属业务下
+        public vmap GetShopTreeData(DBWhere Where)
+        {
+            vmap Shop = m_DB.GetSqlTable("Dict_ShopInfo", "ShopNo,ShopName,BusinNo", Where, "ShopNo");
+            vmap Result = new vmap();
+            foreach (smap Row in m_DB.GetSqlTable("Syem_BusinInfo", "BusinNo,BusinName", new DBWhere("BusinNo", Shop.Tovstring("BusinNo")), "BusinNo").each())
+            {
+                Result.Add(new smap("ShopNo", Row["BusinNo"], "PareNo", "", "ShopName", Row["BusinName"]));
+            }
+            foreach (smap Row in Shop.each()) Result.Add(new smap("ShopNo", Row["ShopNo"], "PareNo", Row["BusinNo"], "ShopName", Row["ShopName"]));
+            return Result;
+        }
+
+        // 树上勾选的编号（业务或门店）展开为门店编号
+        public ShopSelect GetShopSelect(vstring Kay)
+        {
+            DBWhere OR = new DBWhere();
+            OR.AddIn("ShopNo", Kay);
+            OR.AddIn("BusinNo", Kay);
+            DBWhere Where = new DBWhere();
+            Where.AddOR(OR);
+            return new ShopSelect(m_DB.GetSqlTable("Dict_ShopInfo", "ShopNo", Where, "ShopNo").Tovstring("ShopNo"));
         }
     }
 }
