@@ -1,9 +1,9 @@
 using System.Drawing;
 using System.Windows.Forms;
 using System.Timers;
-using GarlelorData;
-using GarlelorClientView;
-using GarlelorControl;
+using ModuData;
+using ModuClientView;
+using ModuControl;
 
 namespace TorteRia {
     /// <summary>

@@ -5,8 +5,8 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.Utils;
 using DevExpress.Utils.Html;
-using GarlelorBase;
-using GarlelorData;
+using ModuBase;
+using ModuData;
 
 namespace TorteRia {
     /// <summary>

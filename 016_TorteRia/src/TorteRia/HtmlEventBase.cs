@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
-using GarlelorBase;
+using ModuBase;
 using DevExpress.Utils.Html;
-using GarlelorControl;
+using ModuControl;
 using System.Windows.Forms;
 
 namespace TorteRia {

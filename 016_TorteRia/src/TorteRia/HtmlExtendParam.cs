@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using System.Reflection;
-using GarlelorBase;
-using GarlelorControl;
+using ModuBase;
+using ModuControl;
 
 namespace TorteRia {
     /// <summary>

@@ -1,8 +1,8 @@
 using System.Windows.Forms;
-using GarlelorBase;
+using ModuBase;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.Utils.Html;
-using GarlelorControl;
+using ModuControl;
 
 namespace TorteRia {
     /// <summary>

@@ -1,6 +1,6 @@
 using System.Data;
 using System.Windows.Forms;
-using GarlelorBase;
+using ModuBase;
 
 namespace TorteRia {
     /// <summary>
@@ -26,7 +26,7 @@ namespace TorteRia {
         /// 设置一行的数据
         /// </summary>
         /// <param name="Info"></param>
-        public void SetData(GarlelorBase.smap Info) {
+        public void SetData(ModuBase.smap Info) {
             vmap Data = new vmap();
             Data.Add(Info);
             SetDataSource(sys.GetDataTable(Data));
@@ -66,7 +66,7 @@ namespace TorteRia {
         /// 读取数据
         /// </summary>
         /// <returns></returns>
-        public GarlelorBase.vmap GetData() {
+        public ModuBase.vmap GetData() {
             return SourceToVmap(GetDataSource());
         }
         /// <summary>

@@ -30,6 +30,7 @@ namespace TorteRia
         private void OnItem(string ID, HtmlEventArgs Event)
         {
             m_Entity.SetTimeValue(Event.Slot.ToInt());
+            m_ClickCall(m_Entity.Time.ToString("HH:mm:ss"));
             m_ViewFrom.GetHtmlPopup().BindData(m_Entity);
         }
 

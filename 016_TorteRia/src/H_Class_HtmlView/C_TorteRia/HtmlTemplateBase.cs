@@ -46,7 +46,7 @@ namespace TorteRia
             stream.Read(data, 0, data.Length);
             string str = "";
             Encoding encoding = GetEncoding(data);
-            if (encoding == Encoding.UTF7 || encoding == Encoding.UTF8)
+            if (encoding == Encoding.UTF7 || encoding == Encoding.UTF8 && data.Length > 2 && data[0] == 0xef)
             {
                 str = encoding.GetString(data, 3, data.Length - 3);
             }

@@ -1,6 +1,6 @@
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Tile;
-using GarlelorBase;
+using ModuBase;
 
 namespace TorteRia.Extend
 {

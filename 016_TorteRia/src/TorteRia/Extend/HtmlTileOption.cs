@@ -1,6 +1,6 @@
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Views.Tile;
-using GarlelorControl;
+using ModuControl;
 using System.Drawing;
 using System.Windows.Forms;
 

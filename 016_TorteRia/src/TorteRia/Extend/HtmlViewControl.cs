@@ -2,7 +2,7 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
-using GarlelorBase;
+using ModuBase;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Security.Principal;
@@ -189,7 +189,7 @@ namespace TorteRia.Extend
                 if (sys.IsNullOrEmpty(Kay)) continue;
                 if (!Data.find(Kay)) continue;
                 Control Edit = Ctrl;
-                GarlelorControl.ControlData.SetText(Edit, Data[Kay]);
+                ModuControl.ControlData.SetText(Edit, Data[Kay]);
             }
         }
 
@@ -202,7 +202,7 @@ namespace TorteRia.Extend
                 string Kay = Ctrl.Name;
                 if (sys.IsNullOrEmpty(Kay)) continue;
                 Control Edit = Ctrl;
-                Data.Add(Kay, GarlelorControl.ControlData.GetText(Edit));
+                Data.Add(Kay, ModuControl.ControlData.GetText(Edit));
             }
             return Data;
         }

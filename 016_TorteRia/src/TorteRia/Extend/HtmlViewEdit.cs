@@ -1,6 +1,6 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using GarlelorBase;
+using ModuBase;
 using System.Windows.Forms;
 
 namespace TorteRia.Extend

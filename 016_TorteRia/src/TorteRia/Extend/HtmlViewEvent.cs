@@ -1,6 +1,6 @@
 using DevExpress.Utils.Html;
 using DevExpress.XtraEditors;
-using GarlelorBase;
+using ModuBase;
 using System.Windows.Forms;
 
 namespace TorteRia.Extend

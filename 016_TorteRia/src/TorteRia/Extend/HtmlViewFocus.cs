@@ -1,7 +1,7 @@
 using DevExpress.XtraEditors;
-using GarlelorBase;
-using GarlelorClientView;
-using GarlelorControl;
+using ModuBase;
+using ModuClientView;
+using ModuControl;
 using System;
 using System.Windows.Forms;
 
@@ -93,8 +93,8 @@ namespace TorteRia.Extend
             Control Ctrl = FindControl(m_FieldKay);
             if(Ctrl != null)
             {
-                string NewValue = GarlelorControl.ControlData.GetText(Ctrl);
-                GarlelorControl.ControlData.SetText(Ctrl, GetText(NewValue,KeyChar,KeyCode));
+                string NewValue = ModuControl.ControlData.GetText(Ctrl);
+                ModuControl.ControlData.SetText(Ctrl, GetText(NewValue,KeyChar,KeyCode));
                 m_HtmlView.RefreshDataContext();
             }
             else

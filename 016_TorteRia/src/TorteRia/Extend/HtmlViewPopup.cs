@@ -1,5 +1,5 @@
 using DevExpress.XtraEditors;
-using GarlelorBase;
+using ModuBase;
 using System.Windows.Forms;
 
 namespace TorteRia.Extend

@@ -15,18 +15,20 @@ namespace TorteRia
         NotFooter,      //无底部
         NotTitle,       //无标题
         NotAll,         //底部和标题都没有
-        Popup           //弹出样式
-    }
-
-    public enum FlyoutLocation
-    {
-        Top,
-        TopLeft,
-        TopRight,
-        Left,
-        Right,
+        Popup,          //弹出样式
+        Normal,
+        Blue,
+        KeyBoard,
+        Style3,
+        MaxMin,
+        TouchMinWhite,
+        TouchMax,
         Bottom,
-        Center
+        Footer,
+        Full,
+        BarTopConfirm,
+        NotButton,
+        Single
     }
 
     public delegate void HtmlFromDisposeEvent();

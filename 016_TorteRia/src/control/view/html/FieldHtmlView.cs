@@ -1,8 +1,8 @@
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using GarlelorControl;
-using GarlelorViewBind;
-using GarlelorBase;
+using ModuControl;
+using ModuViewBind;
+using ModuBase;
 
 namespace TorteRia
 {

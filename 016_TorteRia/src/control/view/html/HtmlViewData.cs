@@ -4,9 +4,9 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
-using GarlelorControl;
-using GarlelorViewBind;
-using GarlelorBase;
+using ModuControl;
+using ModuViewBind;
+using ModuBase;
 using TorteRia.Extend;
 
 namespace TorteRia

@@ -2,9 +2,9 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Items;
-using GarlelorControl;
-using GarlelorViewBind;
-using GarlelorBase;
+using ModuControl;
+using ModuViewBind;
+using ModuBase;
 
 namespace TorteRia
 {

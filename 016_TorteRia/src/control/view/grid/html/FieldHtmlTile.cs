@@ -1,9 +1,9 @@
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Tile;
-using GarlelorControl;
-using GarlelorViewBind;
-using GarlelorBase;
+using ModuControl;
+using ModuViewBind;
+using ModuBase;
 
 //带网格的绑定字段
 

@@ -9,9 +9,9 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Views.Base;
-using GarlelorControl;
-using GarlelorViewBind;
-using GarlelorBase;
+using ModuControl;
+using ModuViewBind;
+using ModuBase;
 using TorteRia.Extend;
 //列表的数据展示
 

@@ -37,7 +37,7 @@ namespace TorteRia
 
             FormTemplate HtmlTemplate = new FormTemplate(this);
             HtmlTemplate.Init(GetType().Assembly, "DirectX");
-            if (Style != HtmlDialogStyle.Normal)
+            if (Style != HtmlDialogStyle.Normal && HtmlTemplate.GetHtml(Style.ToString()) != "")
             {
                 HtmlTemplate.SetHtml(Style.ToString());
             }

@@ -1,0 +1,11 @@
+using ModuData;
+
+namespace ModuClientView
+{
+    // Html视图的父版接口
+    public interface IBaseHtmlInfo
+    {
+        ConnectManag GetConnect();
+        void Invoke(BaseMethodEvent Method);
+    }
+}
