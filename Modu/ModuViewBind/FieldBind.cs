@@ -10,6 +10,9 @@ namespace ModuViewBind
         public string Name = "";     //标题
         public string Kay = "";      //字段键
         public bool NoData = false;  //不参与 GetData
+        public FieldStyle Style = null;  //列宽
+
+        protected Action<FieldEvent, string> m_Changed = null;  //值变更回调
 
         private vector<IDisposable> m_Dispose = new vector<IDisposable>();
 
@@ -37,6 +40,13 @@ namespace ModuViewBind
         public virtual vmap GetControlSource(LayoutBind Bind, Control control)
         {
             return new vmap();
+        }
+
+        // 值变更（用户或代码）：回调，再重算限制显示
+        protected void OnChanged(LayoutBind Bind, string Value)
+        {
+            if (m_Changed != null) m_Changed(new FieldEvent(Bind, Kay), Value);
+            Bind.UpLimitShow();
         }
 
         protected void AddDispose(IDisposable Item)

@@ -1,6 +1,7 @@
 using System.Reflection;
 using System.Windows.Forms;
 using ModuBase;
+using ModuControl;
 
 namespace ModuViewBind
 {
@@ -21,6 +22,10 @@ namespace ModuViewBind
 
         private ViewAssem m_Assem = null;
         protected map<string, FieldItem> m_FieldList = new map<string, FieldItem>();
+        private map<string, Control> m_ViewList = new map<string, Control>();       //有键的视图
+        private vector<ViewBind.LimitMeta> m_LimitList = new vector<ViewBind.LimitMeta>();
+        private vstring m_NoNull = new vstring();
+        private map<TabPage, TabControl> m_PageList = new map<TabPage, TabControl>(); //页签原序
 
         protected abstract Control CreateView(ViewBind View);
 
@@ -37,8 +42,95 @@ namespace ModuViewBind
         public void Init(Control Panel, ViewBind View)
         {
             Control Layout = CreateView(View);
+            AddView(View, Layout);
             Layout.Dock = DockStyle.Fill;
             Panel.Controls.Add(Layout);
+            UpLimitShow();
+        }
+
+        // 登记视图：键、隐藏字段、限制显示、非空与页签选中回调
+        protected void AddView(ViewBind View, Control Control)
+        {
+            if (View.Kay != "") m_ViewList.Add(View.Kay, Control);
+            foreach (string Kay in View.HiddenList) CreateControl(new FieldEdit("", Kay));
+            m_LimitList.AddRange(View.LimitList);
+            m_NoNull.AddRange(sys.separ(View.NoNull, ','));
+            TabPage Page = Control.Parent as TabPage;
+            TabControl Tab = Page == null ? null : Page.Parent as TabControl;
+            if (Tab == null) return;
+            m_PageList.Add(Page, Tab);
+            if (View.TabPageSelected != null) Tab.SelectedIndexChanged += (s, e) => { if (Tab.SelectedTab == Page) View.TabPageSelected(this); };
+        }
+
+        // 按字段值重算限制显示；页签整页移出或放回
+        public void UpLimitShow()
+        {
+            foreach (ViewBind.LimitMeta Limit in m_LimitList.each())
+            {
+                bool Show = Limit.Values.find(GetFieldValue(Limit.Field));
+                foreach (string Kay in Limit.Kays)
+                {
+                    Control Item = m_ViewList.Get(Kay, GetFieldControl(Kay));
+                    if (Item == null) continue;
+                    TabPage Page = Item.Parent as TabPage;
+                    if (Page == null || !m_PageList.find(Page)) { ShowCell(Item, Show); continue; }
+                    TabControl Tab = m_PageList[Page];
+                    if (!Show) Tab.TabPages.Remove(Page);
+                    else if (!Tab.TabPages.Contains(Page))
+                    {
+                        int Index = 0;
+                        foreach (var Other in m_PageList.each()) { if (Other.Key == Page) break; if (Tab.TabPages.Contains(Other.Key)) Index++; }
+                        Tab.TabPages.Insert(Index, Page);
+                    }
+                }
+            }
+        }
+
+        // 字段连同标题所在的格
+        private void ShowCell(Control Item, bool Show)
+        {
+            while (Item.Parent != null && !(Item.Parent is TableLayoutPanel)) Item = Item.Parent;
+            Item.Visible = Show;
+        }
+
+        // 检查非空字段，Error 为提示
+        public bool VerifyData(out string Error)
+        {
+            Error = "";
+            foreach (string Kay in m_NoNull)
+            {
+                if (!m_FieldList.find(Kay) || GetFieldValue(Kay) != "") continue;
+                Error = m_FieldList[Kay].Field.Name.Trim() + " 不能为空！";
+                return false;
+            }
+            return true;
+        }
+
+        // 字段控件所带的数据对象（表格、树等）
+        private T GetFieldTag<T>(string Kay) where T : class
+        {
+            Control Item = GetFieldControl(Kay);
+            return Item == null ? null : Item.Tag as T;
+        }
+
+        public ListViewData GetFieldListView(string Kay)
+        {
+            return GetFieldTag<ListViewData>(Kay);
+        }
+
+        public VListViewData GetFieldVListView(string Kay)
+        {
+            return GetFieldTag<VListViewData>(Kay);
+        }
+
+        public TreeViewData GetFieldTreeView(string Kay)
+        {
+            return GetFieldTag<TreeViewData>(Kay);
+        }
+
+        public ExplorerViewData GetFieldExplorerView(string Kay)
+        {
+            return GetFieldTag<ExplorerViewData>(Kay);
         }
 
         // 创建字段控件并登记

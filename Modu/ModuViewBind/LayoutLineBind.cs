@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using ModuBase;
 using ModuClientView.Control;
 
 namespace ModuViewBind
@@ -14,6 +15,20 @@ namespace ModuViewBind
             return new ViewStyle();
         }
 
+        // 行样式：首个字段的样式，有字段占满高度则整行占满；有字段设了宽度时按字段定列宽
+        private ViewStyle GetLineStyle(FieldBind[] Fields, FieldBind First)
+        {
+            ViewStyle Style = GetFieldStyle(First);
+            vstring Widths = new vstring();
+            foreach (FieldBind Field in Fields)
+            {
+                if (Field != null && Field != First && GetFieldStyle(Field).FillHeight) Style.FillHeight = true;
+                Widths.Add(Field != null && Field.Style != null && Field.Style.Width > 0 ? Field.Style.Width.ToStr() : "100%");
+            }
+            if (Widths.find("100%") && Widths.Where(s => s != "100%").size() > 0) Style.Widths = Widths.ToStr(",");
+            return Style;
+        }
+
         protected override Control CreateView(ViewBind View)
         {
             LayoutPanelBase Panel = CreateLayoutPanel();
@@ -22,13 +37,18 @@ namespace ModuViewBind
                 if (Line.Tabbed != null)
                 {
                     LayoutFrameBase Frame = CreateLayoutFrame();
-                    foreach (ViewBind Item in Line.Tabbed) Frame.AddPage(Item.Title, CreateView(Item));
+                    foreach (ViewBind Item in Line.Tabbed)
+                    {
+                        Control Page = CreateView(Item);
+                        Frame.AddPage(Item.Title, Page);
+                        AddView(Item, Page);
+                    }
                     Panel.AddLine(Line.Style, Frame.GetControl());
                 }
                 else if (Line.Group != null)
                 {
                     Control[] Items = new Control[Line.Group.Length];
-                    for (int i = 0; i < Items.Length; i++) Items[i] = CreateView(Line.Group[i]);
+                    for (int i = 0; i < Items.Length; i++) AddView(Line.Group[i], Items[i] = CreateView(Line.Group[i]));
                     Panel.AddLine(Line.Style, Items);
                 }
                 else
@@ -39,7 +59,7 @@ namespace ModuViewBind
                     {
                         FieldBind Field = Line.Fields[i];
                         if (Field == null) continue;
-                        if (Style == null) Style = GetFieldStyle(Field);
+                        if (Style == null) Style = GetLineStyle(Line.Fields, Field);
                         Items[i] = Panel.CreateCell(Field.Name, CreateControl(Field));
                     }
                     Panel.AddLine(Style ?? new ViewStyle(), Items);

@@ -1,0 +1,13 @@
+namespace ModuControl
+{
+    // 列显示格式
+    public enum ColumnDataType
+    {
+        Date,
+        DateTime,
+        Double,
+        IntQty,
+        Money,
+        RmbPrice,
+    }
+}
