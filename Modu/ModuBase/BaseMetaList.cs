@@ -38,6 +38,17 @@ namespace ModuBase
             return Result;
         }
 
+        // 按行加入实体，属性取自同名列
+        public void AddRange(vmap Data)
+        {
+            foreach (smap Row in Data)
+            {
+                T Item = (T)Activator.CreateInstance(typeof(T));
+                Item.SetValue(Row);
+                Add(Item);
+            }
+        }
+
         public BaseMetaList<T> Where(Func<T, bool> Call)
         {
             return Where<BaseMetaList<T>>(Call);
@@ -47,6 +58,84 @@ namespace ModuBase
         {
             TList Result = new TList();
             foreach (T Item in this) if (Call(Item)) Result.Add(Item);
+            return Result;
+        }
+
+        // 按属性的文本值筛选
+        public BaseMetaList<T> FilterKay(string Field, string Value)
+        {
+            return Where(s => s.GetValue()[Field] == Value);
+        }
+
+        public void RemoveFilter(string Field, string Value)
+        {
+            RemoveWhere(s => s.GetValue()[Field] == Value);
+        }
+
+        public void RemoveWhere(Func<T, bool> Call)
+        {
+            RemoveAll(s => Call(s));
+        }
+
+        public TList FilterKay<TList>(Func<T, string> Kay, vstring Value) where TList : BaseMetaList<T>, new()
+        {
+            return Where<TList>(s => Value.find(Kay(s)));
+        }
+
+        public double GetSum(Func<T, double> Call)
+        {
+            double Sum = 0;
+            foreach (T Item in this) Sum += Call(Item);
+            return Sum;
+        }
+
+        // 空列表为 0
+        public double GetMax(Func<T, double> Call)
+        {
+            double Max = 0;
+            for (int i = 0; i < Count; i++) Max = i == 0 ? Call(this[i]) : Math.Max(Max, Call(this[i]));
+            return Max;
+        }
+
+        public vstring Tovstring(Func<T, string> Call)
+        {
+            vstring Result = new vstring();
+            foreach (T Item in this) Result.Add(Call(Item));
+            return Result;
+        }
+
+        // 去重的键
+        public vstring Distinct(Func<T, string> Kay)
+        {
+            vstring Result = new vstring();
+            foreach (T Item in this) if (!Result.find(Kay(Item))) Result.Add(Kay(Item));
+            return Result;
+        }
+
+        public vstring GroupBy(Func<T, string> Kay)
+        {
+            return Distinct(Kay);
+        }
+
+        // 按键分组求和
+        public map<string, double> GroupBy(Func<T, string> Kay, Func<T, double> Value)
+        {
+            map<string, double> Result = new map<string, double>();
+            foreach (T Item in this) Result[Kay(Item)] = Result.Get(Kay(Item), 0) + Value(Item);
+            return Result;
+        }
+
+        public map<string, T> ToMap(Func<T, string> Kay)
+        {
+            map<string, T> Result = new map<string, T>();
+            foreach (T Item in this) Result[Kay(Item)] = Item;
+            return Result;
+        }
+
+        public smap Tosmap(Func<T, string> Kay, Func<T, string> Value)
+        {
+            smap Result = new smap();
+            foreach (T Item in this) Result.Add(Kay(Item), Value(Item));
             return Result;
         }
     }

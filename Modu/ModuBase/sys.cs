@@ -17,6 +17,11 @@ namespace ModuBase
             return new vstring((Text ?? "").Split(new char[] { Separ }, StringSplitOptions.RemoveEmptyEntries));
         }
 
+        public static vstring separ(string Text)
+        {
+            return separ(Text, ',');
+        }
+
         // Mode：0 去掉空项
         public static vstring separ(string Text, char Separ, int Mode)
         {
@@ -98,6 +103,46 @@ namespace ModuBase
         public static string AddTimeDay(string Date, int Day)
         {
             return _DateTime(Date).AddDays(Day).ToString("yyyy-MM-dd");
+        }
+
+        // 数据集与文本互转：行以换行分隔，键=值以 & 分隔，键值经 URI 转义
+        public static string vmapTostring(vmap Data)
+        {
+            return string.Join("\n", Data.ConvertAll(Row => string.Join("&", Row.GetKay().ConvertAll(s => Uri.EscapeDataString(s) + "=" + Uri.EscapeDataString(Row[s])))));
+        }
+
+        public static vmap stringTovmap(string Text)
+        {
+            vmap Result = new vmap();
+            foreach (string Line in separ(Text, '\n'))
+            {
+                smap Row = new smap();
+                foreach (string Item in separ(Line, '&')) Row.Add(Uri.UnescapeDataString(Item.Split('=')[0]), Uri.UnescapeDataString(Item.Split('=')[1]));
+                Result.Add(Row);
+            }
+            return Result;
+        }
+
+        // 表格字段的文本：行以 , 分隔，列以 | 分隔
+        public static vector<vstring> stringTovvector(string Text)
+        {
+            vector<vstring> Result = new vector<vstring>();
+            foreach (string Row in separ(Text, ',')) Result.Add(new vstring(Row.Split('|')));
+            return Result;
+        }
+
+        // 各列依次取 Fields 的键
+        public static vmap ToVmap(this vector<vstring> List, string Fields)
+        {
+            vstring Kays = separ(Fields, ',');
+            vmap Result = new vmap();
+            foreach (vstring Row in List)
+            {
+                smap Info = new smap();
+                for (int i = 0; i < Kays.Count; i++) Info.Add(Kays[i], i < Row.Count ? Row[i] : "");
+                Result.Add(Info);
+            }
+            return Result;
         }
 
         public static DataTable GetDataTable(vmap Data)

@@ -57,9 +57,9 @@ namespace ModuBase
         }
 
         // 按数量分段
-        public List<vstring> Split(int Size)
+        public vector<vstring> Split(int Size)
         {
-            List<vstring> Result = new List<vstring>();
+            vector<vstring> Result = new vector<vstring>();
             for (int i = 0; i < Count; i += Size) Result.Add(new vstring(GetRange(i, Math.Min(Size, Count - i)).ToArray()));
             return Result;
         }

@@ -393,7 +393,7 @@ namespace ModuServiceViewAnaly
             }
 
             // 总目标值
-            double AllTargetValue = ShopList.GetSum(s => s["TargetValue"].ToDouble());
+            double AllTargetValue = (FreqType == ((int)KpiFreqType.EveryDay).ToStr() ? ShopList : Bind.GetFieldSource("ShopList")).GetSum(s => s["TargetValue"].ToDouble());
 
             sql.AddUp("KPI_PlanInfo", new smap("TargetSum", AllTargetValue), new DBWhere("PlanNo", PlanNo));
 

@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleAnaly
+{
+    public class KpiActualList : BaseMetaList<KpiActualMeta>
+    {
+    }
+}

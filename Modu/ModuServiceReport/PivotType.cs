@@ -1,0 +1,7 @@
+namespace ModuServiceReport
+{
+    public enum PivotType
+    {
+        CrossTable
+    }
+}
