@@ -41,6 +41,12 @@ namespace ModuHandleBase
             return m_DB.GetSqlTable("Dict_ShopInfo", "ShopNo,ShopName", null, "ShopNo").Tosmap("ShopNo", "ShopName");
         }
 
+        // 门店不分类别（Dict_ShopInfo 无类别列），各范围都是全部门店
+        public smap GetShopMap(ShopType Type)
+        {
+            return GetShopMap();
+        }
+
         // 仓库编号 → 名称
         public smap GetDepotMap()
         {

@@ -1,7 +1,6 @@
 using ModuBase;
 using ModuBind;
 using ModuControl;
-using ModuControl.Extend;
 using ModuHandleAudit;
 using ModuHandleBase;
 using ModuHandlePurc;
@@ -301,15 +300,15 @@ namespace ModuServiceViewPurc
                 return;
             }
 
-            TorteRia.Show(this);
+            WaitView.Show(this);
             if (!m_PlanHandle.SaveOrder())
             {
-                TorteRia.Hide();
+                WaitView.Hide();
                 MessageView.Error("保存失败！");
                 return;
             }
 
-            TorteRia.Hide();
+            WaitView.Hide();
             ToastView.Show(this, "保存成功!");
         }
     }

@@ -1,6 +1,5 @@
 using ModuBase;
 using ModuControl;
-using ModuControl.Extend;
 using ModuHandleBase;
 using ModuHandlePurc;
 using ModuHandleTrack;
@@ -218,15 +217,15 @@ namespace ModuServiceViewPurc
                 return;
             }
 
-            TorteRia.Show(this);
+            WaitView.Show(this);
             if (!m_OrderOpera.SaveOrder(m_MasterInfo, WorkList))
             {
-                TorteRia.Hide();
+                WaitView.Hide();
                 MessageView.Error("保存失败！");
                 return;
             }
 
-            TorteRia.Hide();
+            WaitView.Hide();
             m_MenuBind.SetMenuEnabled("Apply", true);
             ToastView.Show(this, "保存成功!");
         }

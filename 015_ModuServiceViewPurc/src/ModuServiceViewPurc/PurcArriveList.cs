@@ -51,7 +51,7 @@ namespace ModuServiceViewPurc
         protected override void CreateQuery(QueryViewBind QueryView)
         {
             QueryView.AddDateTime("开单时间", "OptTime");
-            QueryView.AddText("单号", "PurcNo");
+            QueryView.AddText("单号", "ExchNo");
             QueryView.AddSelectList("商品编号", "ProdNo", new ProdSelectView(m_Connect, ProdSelectRange.OnlySale),
             new SelectProdExists(m_Connect, "Purc_StorDetail"));          
         }

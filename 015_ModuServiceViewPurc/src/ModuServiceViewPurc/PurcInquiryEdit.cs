@@ -211,15 +211,15 @@ namespace ModuServiceViewPurc
 
             if (!VerifOrder()) return;
 
-            TorteRia.Show(this);
+            WaitView.Show(this);
             if (!m_InquiryOrder.SaveOrder(m_MasterInfo, nDetail))
             {
-                TorteRia.Hide();
+                WaitView.Hide();
                 MessageView.Error("保存失败！");
             }
             else
             {
-                TorteRia.Hide();
+                WaitView.Hide();
                 ToastView.Show(this, "保存成功!");
             }
         }

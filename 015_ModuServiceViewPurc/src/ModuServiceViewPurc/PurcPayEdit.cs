@@ -1,6 +1,5 @@
 using ModuBase;
 using ModuControl;
-using ModuControl.Extend;
 using ModuData;
 using ModuHandleBase;
 using ModuHandlePurc;

@@ -114,7 +114,7 @@ namespace ModuServiceViewPurc
         public vmap GetListProdData()
         {           
             vmap nVmap = m_DetailList.ToVmap();
-            m_StoreOprea.ExtendShopStore(m_MasterInfo.ShopNo, nVmap, "ProdNo", "StoreQty");
+            m_StoreOprea.ExtendShopStore(m_MasterInfo.ShopNo, nVmap, "ProdNo", "StockQty");
             m_ProdOpera.ExtendProdInfo(nVmap, "ProdName,ProdType,ProdUnit", "ProdNo");
             return nVmap;
         }

@@ -49,7 +49,7 @@ namespace ModuServiceViewPurc
         protected override void CreateQuery(QueryViewBind QueryView)
         {
             QueryView.AddDateTime("开单时间", "OptTime");
-            QueryView.AddText("单号", "PurcNo");
+            QueryView.AddText("单号", "ExchNo");
         }
 
         protected override void CreateOrderList(ListViewData ListView)

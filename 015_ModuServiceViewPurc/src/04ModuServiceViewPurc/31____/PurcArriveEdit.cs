@@ -11,7 +11,6 @@ using ModuViewBox;
 using ModuViewForm;
 using ModuViewBind;
 using ModuControl;
-using ModuControl.Extend;
 
 namespace ModuServiceViewPurc
 {

@@ -77,7 +77,7 @@ namespace ModuServiceViewPurc
             Bind.AddField(new FieldEdit("供应商编号", "SuppNo"));
             Bind.AddField(new FieldEdit("供应商名称", "SuppName"));
             Bind.AddField(new FieldEdit("电话", "Mobile"));
-            Bind.AddField(new FieldEdit("地址", "Address "));
+            Bind.AddField(new FieldEdit("地址", "Address"));
             Bind.AddField(new FieldSwitch("停用", "Disable"));
 
             ViewBind OpenShop = new ViewBind("门店范围");
@@ -96,7 +96,7 @@ namespace ModuServiceViewPurc
 
             ViewBind Account = new ViewBind("账户信息");
             Account.AddField(new FieldEdit("对公账户", "AccountPublic"));
-            Account.AddField(new FieldEdit("对私账户", "AccountPrivate "));
+            Account.AddField(new FieldEdit("对私账户", "AccountPrivate"));
             Account.AddField(new FieldEdit("开票信息", "AccountInvoice"));
             Account.AddField(new FieldEdit("备注", "AccountRemark"));
             

@@ -174,7 +174,7 @@ namespace ModuServiceViewPurc
             if (DetailList.size() == 0) { return ListObject; }
             PurcSourceMasterMeta Object = new PurcSourceMasterMeta();
             Object.SID = sys.GetSID("");
-            Object.SourType = PurcSourType.Need;
+            Object.SourType = PurcSourType.ManuaSour;
             Object.ShopNo = ShopNo;
             Object.SourShop = ShopNo;
             Object.SourSID = sys.GetSID("");

@@ -74,10 +74,10 @@ namespace ModuServiceViewPurc
         private void OnPurcListCreate(string kay, ListViewData ListView)
         {
             ListView.InstColumn(new smap("ShopNo", "采购门店"
-                , "PurcNo", "单号"
+                , "ExchNo", "单号"
                 , "OptTime", "到货时间"
                 , "SuppNo", "供应商"
-                , "TtlPrice", "到货金额"
+                , "Consume", "到货金额"
                 ));
             //设置代码说明
             ListView.Source.SetColumnDisplay("ShopNo", m_ShopOpera.GetShopMap());

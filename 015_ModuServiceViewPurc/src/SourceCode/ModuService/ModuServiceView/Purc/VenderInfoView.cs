@@ -59,7 +59,7 @@ namespace ModuServiceViewPurc
             FormView.AddField(new FieldEdit("厂家编号", "VenderNo"), 
                               new FieldEdit("厂家名称", "VenderName"),
                               new FieldEdit("电话", "Mobile"),
-                              new FieldEdit("地址", "Address "),
+                              new FieldEdit("地址", "Address"),
                               new FieldSwitch("停用", "Disable")); 
             
             ViewBind ProdView = new ViewBind("使用商品");

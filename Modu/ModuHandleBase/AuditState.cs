@@ -1,0 +1,9 @@
+namespace ModuHandleBase
+{
+    // 审核状态
+    public enum AuditState
+    {
+        UnAudit = 0,
+        Audited = 1,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ModuHandleBase
+{
+    // 商品单位：基本单位、包装单位
+    public enum ProdUnitType
+    {
+        Base = 0,
+        Pack = 1,
+    }
+}

@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandlePurc
+{
+    public class PurcPlanSourceList : BaseMetaList<PurcPlanSourceMeta>
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using ModuBase;
+
+namespace ModuHandlePurc
+{
+    public class PurcStorMasterList : BaseMetaList<PurcStorMasterMeta>
+    {
+        public PurcStorMasterList()
+        {
+        }
+
+        public PurcStorMasterList(vmap Data)
+        {
+            foreach (smap Row in Data.each()) Add(new PurcStorMasterMeta(Row));
+        }
+    }
+}
