@@ -1,4 +1,5 @@
 using ModuBase;
+using ModuControl;
 using ModuHandleBI;
 using ModuServiceView;
 using ModuViewBind;

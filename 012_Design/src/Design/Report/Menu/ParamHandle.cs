@@ -121,6 +121,8 @@ namespace ModuServiceHtmlChart.Report
             var param = GetParam(ViewKay);
 
             var retMap = new smap();
+            if (param == null)
+                return retMap;
 
             var treeItem = param.Tree.GetTreeItem();
             if (treeItem != null)

@@ -1,8 +1,6 @@
 using DevExpress.XtraEditors;
 using ModuBase;
 using ModuControl;
-using ModuControl.Extend;
-using ModuData.Struct;
 using ModuHandleBase;
 using ModuHandleBI;
 using ModuHandlePrice;

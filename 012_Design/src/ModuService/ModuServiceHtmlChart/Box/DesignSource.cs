@@ -1,8 +1,6 @@
 using DevExpress.XtraEditors;
 using ModuBase;
-using ModuBind.Table;
 using ModuData;
-using ModuData.Struct;
 using ModuHandleBI;
 using ModuViewBind;
 using ModuViewBox;

@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleBI
+{
+    public class DesignExtendList : BaseMetaList<DesignExtendMeta>
+    {
+    }
+}

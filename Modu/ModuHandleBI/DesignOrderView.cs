@@ -1,0 +1,9 @@
+namespace ModuHandleBI
+{
+    // 单据视图
+    public enum DesignOrderView
+    {
+        Master,
+        Detail
+    }
+}

@@ -1,0 +1,12 @@
+using ModuBase;
+
+namespace ModuHandleReport
+{
+    // 自定义报表 Report_CustomInfo
+    public class CustomInfoMeta : BaseMeta
+    {
+        public string SID { get; set; } = "";
+        public string CustomName { get; set; } = "";
+        public string CustomSql { get; set; } = "";
+    }
+}
