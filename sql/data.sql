@@ -78,3 +78,66 @@ INSERT INTO Dict_ProdInfo (ProdNo, ProdName, Unit, Price, State) VALUES
     ('100003', '全麦吐司', '袋', 15.00, 1),
     ('100004', '提拉米苏', '块', 22.00, 1),
     ('100005', '芝士蛋糕 6寸', '个', 128.00, 1);
+
+-- ============================================================
+-- 经营管理（issue 6）：第二家门店（分店填报、分店考核），考核取数的几张销售单
+-- ============================================================
+
+INSERT INTO Dict_ShopInfo (ShopNo, ShopName, BusinNo) VALUES ('1002', '示例二店', '0001');
+
+-- ExchType 0 = 销售；2025-01-06 为周一
+INSERT INTO Buy_SaleMaster (SID, ShopNo, ExchType, Consume, OptTime) VALUES
+    ('S250106001', '1001', 0, 46.00, '2025-01-06 10:15:00'),
+    ('S250106002', '1001', 0, 128.00, '2025-01-06 15:30:00'),
+    ('S250107001', '1002', 0, 34.00, '2025-01-07 09:05:00');
+INSERT INTO Buy_SaleDetail (SID, PID, ProdNo, ItemCnt, ItemSum) VALUES
+    ('S250106001', 1, '100001', 2, 24.00),
+    ('S250106001', 2, '100004', 1, 22.00),
+    ('S250106002', 1, '100005', 1, 128.00),
+    ('S250107001', 1, '100002', 4, 34.00);
+INSERT INTO Buy_SalePay (SID, PID, PayNo, PayAmt) VALUES
+    ('S250106001', 1, '0', 46.00),
+    ('S250106002', 1, '9902', 128.00),
+    ('S250107001', 1, '0', 34.00);
+
+-- ============================================================
+-- 数据分析：一个分析报表类别（issue 7）
+-- ============================================================
+
+INSERT INTO Analy_DesignCate (CateNo, CateName, PareNo) VALUES
+    ('01', '销售分析', '');
+
+-- ============================================================
+-- 采购（issue 5）：商品类别与包装单位、供应商与厂家、付款账户、库位，
+-- 及导入计划用的一张已审核要货单（今天）
+-- ============================================================
+
+INSERT INTO Dict_ProdCate (CateNo, CateName, PareNo) VALUES ('01', '面包', ''), ('02', '蛋糕', '');
+UPDATE Dict_ProdInfo SET CateNo = '01', ExpDay = 3 WHERE ProdNo IN ('100001', '100002', '100003');
+UPDATE Dict_ProdInfo SET CateNo = '02', ExpDay = 2 WHERE ProdNo IN ('100004', '100005');
+INSERT INTO Dict_ProdUnit (ProdNo, UnitType, UnitName, UnitRate, OrderType) VALUES ('100003', 1, '箱', 20, '');
+
+INSERT INTO Purc_SuppCate (CateNo, CateName, PareNo) VALUES ('01', '原料供应商', '');
+INSERT INTO Purc_SuppInfo (SuppNo, SuppName, CateNo, AllowManua, Mobile, ContactName) VALUES
+    ('S001', '示例面包供应商', '01', 1, '13800000001', '张三'),
+    ('S002', '示例蛋糕供应商', '01', 1, '13800000002', '李四');
+INSERT INTO Purc_SuppProd (SuppNo, ProdNo, Price, MinNum) VALUES
+    ('S001', '100001', 6.00, 0), ('S001', '100002', 4.00, 0), ('S001', '100003', 8.00, 0),
+    ('S002', '100003', 8.50, 0), ('S002', '100004', 12.00, 0), ('S002', '100005', 70.00, 0);
+
+INSERT INTO Purc_VenderCate (CateNo, CateName, PareNo) VALUES ('01', '食品厂', '');
+INSERT INTO Purc_VenderInfo (VenderNo, VenderName, CateNo) VALUES ('V001', '示例食品厂', '01');
+INSERT INTO Purc_VenderProd (VenderNo, ProdNo) VALUES ('V001', '100001'), ('V001', '100003');
+
+INSERT INTO Purc_BankType (BankNo, BankName, Disable) VALUES ('01', '基本账户', 0);
+INSERT INTO Dict_ShopDep (DepNo, DepName, ShopNo, IsSale) VALUES ('100201', '二店仓库', '1002', 0);
+
+INSERT INTO Depot_LocatInfo (LocatNo, LocatName, ShopNo) VALUES ('L01', '一号货架', '1001');
+INSERT INTO Depot_LocatProd (LocatNo, ProdNo) VALUES ('L01', '100001'), ('L01', '100003');
+
+INSERT INTO Need_BatchInfo (BatchNo, BatchName) VALUES ('01', '早班'), ('02', '晚班');
+INSERT INTO Need_ShopMaster (SID, NeedNo, ShopNo, NeedShop, BatchNo, NeedTime, AuditFlag, AuditTime, AuditSum, MakeSum) VALUES
+    ('NEED00000001', 'YH0001', '1001', '1001', '01', CURDATE(), 1, NOW(), 120.00, 0);
+INSERT INTO Need_ShopDetail (SID, ProdNo, Price, NeedQty, AuditQty) VALUES
+    ('NEED00000001', '100001', 6.00, 10, 10),
+    ('NEED00000001', '100004', 12.00, 5, 5);

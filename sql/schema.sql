@@ -106,3 +106,566 @@ CREATE TABLE IF NOT EXISTS Dict_ProdInfo (
     State       INT          NOT NULL DEFAULT 1,
     PRIMARY KEY (ProdNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 经营管理：费用填报、业绩考核，及考核取数的销售单（issue 6）
+-- ============================================================
+
+-- 费用类别（树）
+CREATE TABLE IF NOT EXISTS Cost_SubCate (
+    CateNo      VARCHAR(20)  NOT NULL,
+    CateName    VARCHAR(100) NOT NULL DEFAULT '',
+    PareNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (CateNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 费用项目；LimitTyep 0 不限 1 金额范围(LimitMin..LimitMax) 2 固定金额(LimitTemp 逗号分隔)
+CREATE TABLE IF NOT EXISTS Cost_SubInfo (
+    SubNo       VARCHAR(20)  NOT NULL,
+    SubName     VARCHAR(100) NOT NULL DEFAULT '',
+    CateNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    LimitTyep   INT          NOT NULL DEFAULT 0,
+    LimitMin    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    LimitMax    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    LimitTemp   VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (SubNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 填报方案；CollType 0 按门店 1 汇总；CollShop 门店编号逗号分隔（空为全部门店）
+CREATE TABLE IF NOT EXISTS Cost_PlanInfo (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    PlanName    VARCHAR(100) NOT NULL DEFAULT '',
+    FreqType    INT          NOT NULL DEFAULT 0,
+    CollType    INT          NOT NULL DEFAULT 0,
+    AuditType   INT          NOT NULL DEFAULT 0,
+    HourRange   VARCHAR(200) NOT NULL DEFAULT '',
+    DayRange    VARCHAR(200) NOT NULL DEFAULT '',
+    WeekRange   VARCHAR(50)  NOT NULL DEFAULT '',
+    CollShop    VARCHAR(2000) NOT NULL DEFAULT '',
+    PRIMARY KEY (PlanNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Cost_PlanItem (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    SubNo       VARCHAR(20)  NOT NULL,
+    PRIMARY KEY (PlanNo, SubNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 费用填报单；AuditFlag 0 待审核 1 已审核
+CREATE TABLE IF NOT EXISTS Cost_FillMaster (
+    SID         VARCHAR(32)  NOT NULL,
+    PlanNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    CollType    INT          NOT NULL DEFAULT 0,
+    CostDate    DATE         NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    AuditFlag   INT          NOT NULL DEFAULT 0,
+    AuditTime   DATETIME     NULL,
+    OptNote     VARCHAR(200) NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (SID),
+    KEY (CostDate)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Cost_FillDetail (
+    SID         VARCHAR(32)  NOT NULL,
+    SubNo       VARCHAR(20)  NOT NULL,
+    SubName     VARCHAR(100) NOT NULL DEFAULT '',
+    SubValue    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, SubNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 考核方案；FreqType 0 每日 1 每周 2 每月 3 按日设定（KPI_PlanDay）
+CREATE TABLE IF NOT EXISTS KPI_PlanInfo (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    PlanName    VARCHAR(100) NOT NULL DEFAULT '',
+    TargetSum   DECIMAL(14,2) NOT NULL DEFAULT 0,
+    CollType    INT          NOT NULL DEFAULT 0,
+    FreqType    INT          NOT NULL DEFAULT 0,
+    StartTime   DATE         NULL,
+    EndTime     DATE         NULL,
+    Disable     INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (PlanNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 门店每期目标（每日、每周、每月）
+CREATE TABLE IF NOT EXISTS KPI_PlanShop (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL,
+    TargetValue DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (PlanNo, ShopNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 门店每月某号的目标（TargetDay 1..31）
+CREATE TABLE IF NOT EXISTS KPI_PlanDay (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    PID         INT          NOT NULL DEFAULT 0,
+    ShopNo      VARCHAR(20)  NOT NULL,
+    TargetDay   INT          NOT NULL,
+    TargetValue DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (PlanNo, ShopNo, TargetDay)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 考核项：完成值 = Σ 各项取数 × Coef；Type 见 KpiAssessType
+CREATE TABLE IF NOT EXISTS KPI_PlanAssess (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    PID         INT          NOT NULL,
+    Name        VARCHAR(100) NOT NULL DEFAULT '',
+    Type        INT          NOT NULL DEFAULT 0,
+    Coef        DECIMAL(10,4) NOT NULL DEFAULT 1,
+    LimitProd   VARCHAR(2000) NOT NULL DEFAULT '',
+    LimitPay    VARCHAR(500) NOT NULL DEFAULT '',
+    LimitExchType VARCHAR(100) NOT NULL DEFAULT '',
+    HourRange   VARCHAR(200) NOT NULL DEFAULT '',
+    PRIMARY KEY (PlanNo, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 销售单（前台收银写入；考核取数）：主单、商品、付款
+CREATE TABLE IF NOT EXISTS Buy_SaleMaster (
+    SID         VARCHAR(32)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ExchType    INT          NOT NULL DEFAULT 0,
+    Consume     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    OptTime     DATETIME     NOT NULL,
+    PRIMARY KEY (SID),
+    KEY (OptTime)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Buy_SaleDetail (
+    SID         VARCHAR(32)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ItemCnt     DECIMAL(14,3) NOT NULL DEFAULT 0,
+    ItemSum     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Buy_SalePay (
+    SID         VARCHAR(32)  NOT NULL,
+    PID         INT          NOT NULL,
+    PayNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    PayAmt      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 数据分析：分析报表类别与定义（issue 7）
+-- ============================================================
+
+-- 分析报表类别（树）
+CREATE TABLE IF NOT EXISTS Analy_DesignCate (
+    CateNo      VARCHAR(20)  NOT NULL,
+    CateName    VARCHAR(100) NOT NULL DEFAULT '',
+    PareNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (CateNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 分析报表定义；DesignType 见 ModuHandleBI.DesignType；DesignData 为查询条件与数据集（DesignSerialize 的 XML）
+CREATE TABLE IF NOT EXISTS Analy_DesignInfo (
+    SID         VARCHAR(32)  NOT NULL,
+    CateNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    DesignName  VARCHAR(100) NOT NULL DEFAULT '',
+    DesignType  INT          NOT NULL DEFAULT 0,
+    Sort        INT          NOT NULL DEFAULT 0,
+    DesignData  MEDIUMTEXT   NULL,
+    PRIMARY KEY (SID),
+    KEY (CateNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 自定义报表（分析报表的报表数据集可取）：一条查询，参数 @OptTime、@OptTimeEnd（日期区间）、@ShopNo（门店，逗号分隔）
+CREATE TABLE IF NOT EXISTS Report_CustomInfo (
+    SID         VARCHAR(32)  NOT NULL,
+    CustomName  VARCHAR(100) NOT NULL DEFAULT '',
+    CustomSql   TEXT         NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 采购：供应商、厂家、付款账户、计划、询价、订单、到货/退货、付款（issue 5）；
+-- 及其用到的商品类别与单位、库存、库位、批次、要货单、资源文件、自定义字段
+-- ============================================================
+
+-- 商品类别、保质期（天）
+ALTER TABLE Dict_ProdInfo ADD COLUMN IF NOT EXISTS CateNo VARCHAR(20) NOT NULL DEFAULT '',
+                          ADD COLUMN IF NOT EXISTS ExpDay INT NOT NULL DEFAULT 0;
+
+CREATE TABLE IF NOT EXISTS Dict_ProdCate (
+    CateNo      VARCHAR(20)  NOT NULL,
+    CateName    VARCHAR(100) NOT NULL DEFAULT '',
+    PareNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (CateNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 商品的其它单位（基本单位为 Dict_ProdInfo.Unit）：UnitType 见 ProdUnitType，UnitRate 含基本单位数，
+-- OrderType 以此为默认单位的单据类别（ProdUnitOrderType，逗号分隔）
+CREATE TABLE IF NOT EXISTS Dict_ProdUnit (
+    ProdNo      VARCHAR(20)  NOT NULL,
+    UnitType    INT          NOT NULL,
+    UnitName    VARCHAR(10)  NOT NULL DEFAULT '',
+    UnitRate    DECIMAL(12,4) NOT NULL DEFAULT 1,
+    OrderType   VARCHAR(50)  NOT NULL DEFAULT '',
+    PRIMARY KEY (ProdNo, UnitType)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 商品口味（供应商资料读取）
+CREATE TABLE IF NOT EXISTS Dict_ProdTast (
+    Tast        VARCHAR(50)  NOT NULL,
+    PRIMARY KEY (Tast)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 供应商类别（树）、供应商；ShopInfo 可用门店（逗号分隔，空为全部）
+CREATE TABLE IF NOT EXISTS Purc_SuppCate (
+    CateNo      VARCHAR(20)  NOT NULL,
+    CateName    VARCHAR(100) NOT NULL DEFAULT '',
+    PareNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (CateNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_SuppInfo (
+    SuppNo          VARCHAR(20)  NOT NULL,
+    SuppName        VARCHAR(100) NOT NULL DEFAULT '',
+    CateNo          VARCHAR(20)  NOT NULL DEFAULT '',
+    AllowManua      INT          NOT NULL DEFAULT 0,
+    Mobile          VARCHAR(30)  NOT NULL DEFAULT '',
+    Address         VARCHAR(200) NOT NULL DEFAULT '',
+    Disable         INT          NOT NULL DEFAULT 0,
+    ShopInfo        VARCHAR(2000) NOT NULL DEFAULT '',
+    ContactName     VARCHAR(50)  NOT NULL DEFAULT '',
+    ContactMobile   VARCHAR(30)  NOT NULL DEFAULT '',
+    ContactEmail    VARCHAR(100) NOT NULL DEFAULT '',
+    ContactQQ       VARCHAR(30)  NOT NULL DEFAULT '',
+    ContactRemark   VARCHAR(200) NOT NULL DEFAULT '',
+    AccountPublic   VARCHAR(100) NOT NULL DEFAULT '',
+    AccountPrivate  VARCHAR(100) NOT NULL DEFAULT '',
+    AccountInvoice  VARCHAR(200) NOT NULL DEFAULT '',
+    AccountRemark   VARCHAR(200) NOT NULL DEFAULT '',
+    PRIMARY KEY (SuppNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 供应商商品：进货价、最小采购数
+CREATE TABLE IF NOT EXISTS Purc_SuppProd (
+    SuppNo      VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Price       DECIMAL(12,4) NOT NULL DEFAULT 0,
+    MinNum      DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SuppNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 供应商、厂家、到货批次的图片（ResourNo 见 Syem_ResourFile）
+CREATE TABLE IF NOT EXISTS Purc_SuppResour (
+    SuppNo      VARCHAR(20)  NOT NULL,
+    PID         INT          NOT NULL,
+    ResourNo    VARCHAR(40)  NOT NULL DEFAULT '',
+    FileName    VARCHAR(200) NOT NULL DEFAULT '',
+    FilePath    VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (SuppNo, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_VenderCate (
+    CateNo      VARCHAR(20)  NOT NULL,
+    CateName    VARCHAR(100) NOT NULL DEFAULT '',
+    PareNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (CateNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_VenderInfo (
+    VenderNo    VARCHAR(20)  NOT NULL,
+    VenderName  VARCHAR(100) NOT NULL DEFAULT '',
+    CateNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    Mobile      VARCHAR(30)  NOT NULL DEFAULT '',
+    Address     VARCHAR(200) NOT NULL DEFAULT '',
+    Disable     INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (VenderNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_VenderProd (
+    VenderNo    VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    PRIMARY KEY (VenderNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_VenderResour (
+    VenderNo    VARCHAR(20)  NOT NULL,
+    PID         INT          NOT NULL,
+    ResourNo    VARCHAR(40)  NOT NULL DEFAULT '',
+    FileName    VARCHAR(200) NOT NULL DEFAULT '',
+    FilePath    VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (VenderNo, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 付款账户
+CREATE TABLE IF NOT EXISTS Purc_BankType (
+    BankNo      VARCHAR(20)  NOT NULL,
+    BankName    VARCHAR(100) NOT NULL DEFAULT '',
+    Disable     INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (BankNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 采购计划；AuditFlag 0 未审核 1 已审核（审核时按供应商生成采购订单）
+CREATE TABLE IF NOT EXISTS Purc_PlanMaster (
+    SID         VARCHAR(40)  NOT NULL,
+    PurcNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PurcTime    DATE         NULL,
+    PurcSum     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    OptNote     VARCHAR(500) NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    AuditFlag   INT          NOT NULL DEFAULT 0,
+    AuditTime   DATETIME     NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 计划来源：SourType 0 要货单（SourSID 为 Need_ShopMaster.SID）1 手动录入
+CREATE TABLE IF NOT EXISTS Purc_PlanSource (
+    SID         VARCHAR(40)  NOT NULL,
+    SourSID     VARCHAR(40)  NOT NULL DEFAULT '',
+    SourType    INT          NOT NULL DEFAULT 0,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    SourShop    VARCHAR(20)  NOT NULL DEFAULT '',
+    SourNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    SourTime    VARCHAR(20)  NOT NULL DEFAULT '',
+    SourInfo    VARCHAR(200) NOT NULL DEFAULT '',
+    KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 计划明细（数量为基本单位）
+CREATE TABLE IF NOT EXISTS Purc_PlanDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    SuppNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    Price       DECIMAL(12,4) NOT NULL DEFAULT 0,
+    NeedQty     DECIMAL(12,3) NOT NULL DEFAULT 0,
+    ManuaQty    DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PurcQty     DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PurcAmt     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 询价（计划 PlanSID 下供应商的报价）
+CREATE TABLE IF NOT EXISTS Purc_InquiryMaster (
+    SID           VARCHAR(40)  NOT NULL,
+    PlanSID       VARCHAR(40)  NOT NULL DEFAULT '',
+    PurcNo        VARCHAR(40)  NOT NULL DEFAULT '',
+    ShopNo        VARCHAR(20)  NOT NULL DEFAULT '',
+    SuppNo        VARCHAR(20)  NOT NULL DEFAULT '',
+    ContactName   VARCHAR(50)  NOT NULL DEFAULT '',
+    ContactMobile VARCHAR(30)  NOT NULL DEFAULT '',
+    Freight       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    TaxRate       DECIMAL(8,4) NOT NULL DEFAULT 0,
+    PayInfo       VARCHAR(500) NOT NULL DEFAULT '',
+    DiscountInfo  VARCHAR(500) NOT NULL DEFAULT '',
+    RemarkInfo    VARCHAR(500) NOT NULL DEFAULT '',
+    OptTime       DATETIME     NULL,
+    PRIMARY KEY (SID),
+    KEY (PlanSID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_InquiryDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Price       DECIMAL(12,4) NOT NULL DEFAULT 0,
+    PurcQty     DECIMAL(12,3) NOT NULL DEFAULT 0,
+    NewPrice    DECIMAL(12,4) NOT NULL DEFAULT 0,
+    MinNum      DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 采购订单；ArriveState 0 未到货 1 部分 2 完成；PayState 0 未付 1 部分 2 完成
+CREATE TABLE IF NOT EXISTS Purc_OrderMaster (
+    SID         VARCHAR(40)  NOT NULL,
+    PurcNo      VARCHAR(50)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    SuppNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PlanSID     VARCHAR(40)  NOT NULL DEFAULT '',
+    PurcSum     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    ArriveSum   DECIMAL(14,2) NOT NULL DEFAULT 0,
+    ReturnSum   DECIMAL(14,2) NOT NULL DEFAULT 0,
+    ArriveState INT          NOT NULL DEFAULT 0,
+    PayState    INT          NOT NULL DEFAULT 0,
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_OrderDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Price       DECIMAL(12,4) NOT NULL DEFAULT 0,
+    PurcQty     DECIMAL(12,3) NOT NULL DEFAULT 0,
+    ArriveQty   DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PurcAmt     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 订单物流；DeliveryType 见 PurcOpera.GetDeliveryTypeMap
+CREATE TABLE IF NOT EXISTS Purc_OrderDelivery (
+    SID             VARCHAR(40)  NOT NULL,
+    DeliveryType    VARCHAR(10)  NOT NULL DEFAULT '',
+    DeliveryCompany VARCHAR(100) NOT NULL DEFAULT '',
+    DeliveryNo      VARCHAR(50)  NOT NULL DEFAULT '',
+    ContactName     VARCHAR(50)  NOT NULL DEFAULT '',
+    ContactMobile   VARCHAR(30)  NOT NULL DEFAULT '',
+    Remark          VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 到货（入库）、退货单；InType 0 采购入库 1 采购退货 2 采购优惠；State 0 未确认 1 确认完成；
+-- Consume 金额，PaySum 已付款（付款确认时累加）
+CREATE TABLE IF NOT EXISTS Purc_StorMaster (
+    SID         VARCHAR(40)  NOT NULL,
+    ExchNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    InType      INT          NOT NULL DEFAULT 0,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    DepNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    SuppNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PlanSID     VARCHAR(40)  NOT NULL DEFAULT '',
+    OrderSID    VARCHAR(40)  NOT NULL DEFAULT '',
+    Consume     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PaySum      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    State       INT          NOT NULL DEFAULT 0,
+    OptNote     VARCHAR(500) NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (SID),
+    KEY (OrderSID),
+    KEY (SuppNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 到货、退货明细（数量为基本单位）；TrackSID 批次（Track_ProdInfo）
+CREATE TABLE IF NOT EXISTS Purc_StorDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Price       DECIMAL(12,4) NOT NULL DEFAULT 0,
+    Qty         DECIMAL(12,3) NOT NULL DEFAULT 0,
+    Amt         DECIMAL(14,2) NOT NULL DEFAULT 0,
+    TrackSID    VARCHAR(40)  NOT NULL DEFAULT '',
+    Note        VARCHAR(200) NOT NULL DEFAULT '',
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 到货明细行的厂家、批号、生产日期、到期日
+CREATE TABLE IF NOT EXISTS Purc_StorVender (
+    SID         VARCHAR(40)  NOT NULL,
+    PID         INT          NOT NULL,
+    VenderNo    VARCHAR(20)  NOT NULL DEFAULT '',
+    VenderName  VARCHAR(100) NOT NULL DEFAULT '',
+    MakeTime    VARCHAR(20)  NOT NULL DEFAULT '',
+    MakeBatch   VARCHAR(50)  NOT NULL DEFAULT '',
+    ExpTime     VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Purc_StorResour (
+    SID         VARCHAR(40)  NOT NULL,
+    PID         INT          NOT NULL,
+    ResourNo    VARCHAR(40)  NOT NULL DEFAULT '',
+    FileName    VARCHAR(200) NOT NULL DEFAULT '',
+    FilePath    VARCHAR(500) NOT NULL DEFAULT '',
+    KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 付款单：PaySum 实付、MoneySum 核销、FloatAmt 优惠；State 0 未确认 1 确认完成
+CREATE TABLE IF NOT EXISTS Purc_PayMaster (
+    SID         VARCHAR(40)  NOT NULL,
+    ExchNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    SuppNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    BankNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    State       INT          NOT NULL DEFAULT 0,
+    PaySum      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    MoneySum    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    FloatAmt    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    MemoStr     VARCHAR(500) NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 付款核销的入库单
+CREATE TABLE IF NOT EXISTS Purc_PayDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    StorSID     VARCHAR(40)  NOT NULL,
+    StorExchNo  VARCHAR(40)  NOT NULL DEFAULT '',
+    StorInType  INT          NOT NULL DEFAULT 0,
+    SurpluAmt   DECIMAL(14,2) NOT NULL DEFAULT 0,
+    MoneyAmt    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, StorSID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 库存：仓库 DepNo（属门店 ShopNo）的商品数量（基本单位）
+CREATE TABLE IF NOT EXISTS Depot_ProdStore (
+    DepNo       VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    StoreQty    DECIMAL(14,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (DepNo, ProdNo),
+    KEY (ShopNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 门店库位与库位放的商品
+CREATE TABLE IF NOT EXISTS Depot_LocatInfo (
+    LocatNo     VARCHAR(20)  NOT NULL,
+    LocatName   VARCHAR(100) NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (LocatNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Depot_LocatProd (
+    LocatNo     VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    PRIMARY KEY (LocatNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 商品批次（到货时按批号建立）
+CREATE TABLE IF NOT EXISTS Track_ProdInfo (
+    TrackSID    VARCHAR(40)  NOT NULL,
+    TrackName   VARCHAR(100) NOT NULL DEFAULT '',
+    ProdNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (TrackSID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 要货批次、门店要货单（ShopNo 要货门店，NeedShop 受理门店；AuditFlag 1 已审核）与明细
+CREATE TABLE IF NOT EXISTS Need_BatchInfo (
+    BatchNo     VARCHAR(20)  NOT NULL,
+    BatchName   VARCHAR(50)  NOT NULL DEFAULT '',
+    PRIMARY KEY (BatchNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Need_ShopMaster (
+    SID         VARCHAR(40)  NOT NULL,
+    NeedNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    NeedShop    VARCHAR(20)  NOT NULL DEFAULT '',
+    BatchNo     VARCHAR(20)  NOT NULL DEFAULT '',
+    NeedTime    DATETIME     NULL,
+    AuditFlag   INT          NOT NULL DEFAULT 0,
+    AuditTime   DATETIME     NULL,
+    AuditSum    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    MakeSum     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Need_ShopDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Price       DECIMAL(12,4) NOT NULL DEFAULT 0,
+    NeedQty     DECIMAL(12,3) NOT NULL DEFAULT 0,
+    AuditQty    DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 上传的资源文件，FileData 为 Base64
+CREATE TABLE IF NOT EXISTS Syem_ResourFile (
+    ResourNo    VARCHAR(40)  NOT NULL,
+    ResourType  VARCHAR(20)  NOT NULL DEFAULT '',
+    FileName    VARCHAR(200) NOT NULL DEFAULT '',
+    FileData    LONGTEXT     NOT NULL,
+    PRIMARY KEY (ResourNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 自定义字段；ModuType 见 CustomModuType，值存于该模块表的同名列
+CREATE TABLE IF NOT EXISTS Syem_CustomField (
+    ModuType    INT          NOT NULL,
+    FieldKay    VARCHAR(50)  NOT NULL,
+    FieldName   VARCHAR(50)  NOT NULL DEFAULT '',
+    Sort        INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (ModuType, FieldKay)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -28,6 +28,7 @@ namespace ModuClientView.Control
         public void AddLine(ViewStyle Style, params System.Windows.Forms.Control[] Items)
         {
             TableLayoutPanel Line = new TableLayoutPanel() { RowCount = 1, ColumnCount = Items.Length, Dock = DockStyle.Fill, Margin = new Padding(0) };
+            if (!Style.FillHeight) Line.RowStyles.Add(new RowStyle(SizeType.Percent, 100));   //定高行的格不超出行高，标题居中可见
             vstring Widths = sys.separ(Style.Widths, ',');
             for (int i = 0; i < Items.Length; i++)
             {

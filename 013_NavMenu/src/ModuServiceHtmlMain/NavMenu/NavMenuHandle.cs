@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ModuBase;
 using ModuBusin;
 using ModuHandleBase;
-using ModuHandleCorp;
 using ModuServiceView;
 using ModuServiceViewDict;
 using ModuServiceViewDisc;
