@@ -139,11 +139,11 @@ namespace ModuServiceBI
         private static smap GetBind(string Text, smap Param)
         {
             smap Result = new smap();
-            foreach (smap Row in sys.stringTovvector(Text).ToVmap("Kay,Value").each())
+            foreach (string Item in sys.separ(Text, ';'))
             {
-                string Value = Row["Value"];
-                Result.Add(Row["Kay"], Param.find(Value) ? Param[Value] : Value);
-                if (Param.find(Value + "End")) Result.Add(Row["Kay"] + "End", Param[Value + "End"]);
+                string Kay = sys.separ(Item, '|').GetTop(), Value = sys.SubString(Item, Item.IndexOf('|') + 1);
+                Result.Add(Kay, Param.find(Value) ? Param[Value] : Value);
+                if (Param.find(Value + "End")) Result.Add(Kay + "End", Param[Value + "End"]);
             }
             return Result;
         }

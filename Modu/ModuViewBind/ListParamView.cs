@@ -5,7 +5,7 @@ using ModuControl;
 
 namespace ModuViewBind
 {
-    // 参数编辑器：弹窗纵向表格编辑一组参数，值为 "键|值" 以逗号连接（空值不记）
+    // 参数编辑器：弹窗纵向表格编辑一组参数，值为 "键|值" 以分号连接（空值不记）
     public class ListParamView : IFieldEditor
     {
         private Action<VListViewData> m_Create;
@@ -20,7 +20,7 @@ namespace ModuViewBind
             VListViewData List = new VListViewData();
             m_Create(List);
             smap Data = new smap();
-            foreach (string Item in sys.separ(Value, ',')) Data.Add(sys.separ(Item, '|').GetTop(), sys.SubString(Item, Item.IndexOf('|') + 1));
+            foreach (string Item in sys.separ(Value, ';')) Data.Add(sys.separ(Item, '|').GetTop(), sys.SubString(Item, Item.IndexOf('|') + 1));
             List.SetData(Data);
             using (DialogForm Dialog = new DialogForm("参数设置", 420, 420))
             {
@@ -29,7 +29,7 @@ namespace ModuViewBind
             }
             vstring Result = new vstring();
             foreach (var Item in List.GetData(0).each()) if (Item.Value != "") Result.Add(Item.Key + "|" + Item.Value);
-            return Result.ToStr(",");
+            return Result.ToStr(";");
         }
 
         public string GetText(string Value)

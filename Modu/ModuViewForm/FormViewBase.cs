@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ModuBase;
 using ModuBind;
+using ModuControl;
 using ModuViewBind;
 using ModuViewBox;
 
@@ -67,6 +68,15 @@ namespace ModuViewForm
         public LayoutBind GetLayoutBind()
         {
             return m_Layout;
+        }
+
+        // 重读后选回编辑中的行
+        protected void ShowList(ListViewData List, vmap Data)
+        {
+            string Kay = m_EditKay;
+            List.SetData(Data);
+            int Row = List.FindRowData(m_TableBind.Kay, Kay);
+            if (Row >= 0) List.SetRowFocused(Row);
         }
 
         protected void UpData()

@@ -24,13 +24,9 @@ namespace ModuViewForm
             InitForm(View, Table, null, Left);
         }
 
-        // 重读后选回编辑中的行
         protected override void ShowData(vmap Data)
         {
-            string Kay = m_EditKay;
-            m_List.SetData(Data);
-            int Row = m_List.FindRowData(m_TableBind.Kay, Kay);
-            if (Row >= 0) m_List.SetRowFocused(Row);
+            ShowList(m_List, Data);
         }
 
         // Kay 列为 1 的行（停用）默认不显示，工具栏"显示停用"切换

@@ -76,7 +76,7 @@ namespace ModuViewForm
 
         protected override void ShowData(vmap Data)
         {
-            m_List.SetData(Data);
+            ShowList(m_List, Data);
         }
 
         protected override void OnAdd()
