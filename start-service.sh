@@ -3,14 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-need=()
-for pkg in mono-complete libgdiplus xvfb xauth fonts-wqy-zenhei mariadb-server; do
-    dpkg -s "$pkg" >/dev/null 2>&1 || need+=("$pkg")
-done
-if [ ${#need[@]} -gt 0 ]; then
-    apt-get update -qq
-    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}"
-fi
+bash .ci/install
 
 bash sql/setup.sh
 dotnet build TorteRia.csproj -v q -nologo
