@@ -11,61 +11,12 @@ using ModuServiceView;
 using ModuServiceViewAnaly;
 using ModuViewForm;
 using Xunit;
+using static TestUtil;
 
 // 经营管理·费用（014）：设置、填报、导入、统计（torteria_test 库；对话框不弹出，测试代按确定）
 [Collection("TorteRia")]
 public class AnalyCostTests
 {
-    static AnalyCostTests()
-    {
-        Config.Load(null);
-        Config.DBName = "torteria_test";
-        m_Connect = new ConnectManag();
-    }
-
-    private static ConnectManag m_Connect;
-
-    internal static T GetField<T>(object Obj, string Name)
-    {
-        for (Type Type = Obj.GetType(); Type != null; Type = Type.BaseType)
-        {
-            FieldInfo Field = Type.GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance);
-            if (Field != null) return (T)Field.GetValue(Obj);
-        }
-        return default(T);
-    }
-
-    internal static IEnumerable<T> All<T>(Control Root) where T : Control
-    {
-        foreach (Control Item in Root.Controls)
-        {
-            if (Item is T) yield return (T)Item;
-            foreach (T Sub in All<T>(Item)) yield return Sub;
-        }
-    }
-
-    // 点工具栏按钮
-    internal static void Click(Control Root, string Text)
-    {
-        foreach (ToolStrip Tool in All<ToolStrip>(Root)) foreach (ToolStripItem Item in Tool.Items) if (Item.Text == Text) Item.PerformClick();
-    }
-
-    // 按查询栏的"查询"
-    internal static void Query(Control Root)
-    {
-        All<Button>(Root).Single(s => s.Text == "查询").PerformClick();
-    }
-
-    internal static void Exec(DBSql Sql)
-    {
-        Assert.True(m_Connect.GetServerDB().ExecyteSQL(Sql, true));
-    }
-
-    internal static vmap Rows(string Table, DBWhere Where, string Order)
-    {
-        return m_Connect.GetServerDB().GetSqlTable(Table, Where, Order);
-    }
-
     // 项目 T601 水费 0..500、T602 电费 固定 100/200；方案 T6P1 按门店（一店、二店），T6P2 汇总
     private static void SetCost(bool Add)
     {
@@ -91,7 +42,7 @@ public class AnalyCostTests
     private static bool Fill(CostFillView Box, BaseView Owner, smap Master, smap Value)
     {
         Box.Show(Owner);
-        FormSimpEdit Form = GetField<FormSimpEdit>(Box, "m_ViewFrom");
+        FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
         Form.SetData(Master);
         Form.GetVListView("SubList").SetData(Value);
         return Form.Confirm();
@@ -99,7 +50,7 @@ public class AnalyCostTests
 
     private static T Open<T>() where T : BaseView, new()
     {
-        T View = new T() { m_Connect = m_Connect };
+        T View = new T() { m_Connect = Connect };
         View.Show();
         return View;
     }
@@ -169,9 +120,9 @@ public class AnalyCostTests
         try
         {
             CostListView View = Open<CostListView>();
-            Assert.True(Fill(new CostFillView(new CostOpera(m_Connect).PlanInfo.GetInfo("T6P1")), View, new smap("CostDate", "2018-03-05", "ShopNo", "1002"), new smap("T601", "36.5", "T602", "200")));
+            Assert.True(Fill(new CostFillView(new CostOpera(Connect).PlanInfo.GetInfo("T6P1")), View, new smap("CostDate", "2018-03-05", "ShopNo", "1002"), new smap("T601", "36.5", "T602", "200")));
             Query(View);
-            smap Order = GetField<ModuControl.ListViewData>(View, "m_OrderList").GetData().Single(s => s["PlanNo"] == "T6P1");
+            smap Order = Get<ModuControl.ListViewData>(View, "m_OrderList").GetData().Single(s => s["PlanNo"] == "T6P1");
             Assert.Equal("2018-03-05|1002", Order["CostDate"] + "|" + Order["ShopNo"]);
 
             Assert.True(Fill(new CostFillView(Order["SID"]), View, new smap("OptNote", "改"), new smap("T601", "40", "T602", "")));
@@ -192,7 +143,7 @@ public class AnalyCostTests
         try
         {
             CostListView View = Open<CostListView>();
-            CostPlanInfoMeta Plan = new CostOpera(m_Connect).PlanInfo.GetInfo("T6P1");
+            CostPlanInfoMeta Plan = new CostOpera(Connect).PlanInfo.GetInfo("T6P1");
             Assert.False(Fill(new CostFillView(Plan), View, new smap("CostDate", "2018-03-05", "ShopNo", "1001"), new smap("T601", "501")));
             Assert.False(Fill(new CostFillView(Plan), View, new smap("CostDate", "2018-03-05", "ShopNo", "1001"), new smap("T602", "150")));
             Assert.Empty(Rows("Cost_FillMaster", new DBWhere("PlanNo", "T6P1"), null));
@@ -209,7 +160,7 @@ public class AnalyCostTests
         SetCost(true);
         try
         {
-            Assert.False(Fill(new CostFillView(new CostOpera(m_Connect).PlanInfo.GetInfo("T6P1")), Open<CostListView>(), new smap("CostDate", "2018-03-05", "ShopNo", ""), new smap("T601", "10")));
+            Assert.False(Fill(new CostFillView(new CostOpera(Connect).PlanInfo.GetInfo("T6P1")), Open<CostListView>(), new smap("CostDate", "2018-03-05", "ShopNo", ""), new smap("T601", "10")));
             Assert.Empty(Rows("Cost_FillMaster", new DBWhere("PlanNo", "T6P1"), null));
         }
         finally
@@ -226,7 +177,7 @@ public class AnalyCostTests
         try
         {
             string Err;
-            Assert.True(new CostImportData(m_Connect, "2018-03-06", "T6P1").GetBind().Import("费用名称,示例一店,示例二店\n水费,12,30\n电费,100,0\n", out Err), Err);
+            Assert.True(new CostImportData(Connect, "2018-03-06", "T6P1").GetBind().Import("费用名称,示例一店,示例二店\n水费,12,30\n电费,100,0\n", out Err), Err);
             vmap Master = Rows("Cost_FillMaster", new DBWhere("PlanNo", "T6P1"), "ShopNo");
             Assert.Equal("1001 2018-03-06,1002 2018-03-06", string.Join(",", Master.Select(s => s["ShopNo"] + " " + s["CostDate"])));
             Assert.Equal("T601 12.00,T602 100.00", string.Join(",", Rows("Cost_FillDetail", new DBWhere("SID", Master[0]["SID"]), "SubNo").Select(s => s["SubNo"] + " " + s["SubValue"])));
@@ -246,8 +197,8 @@ public class AnalyCostTests
         try
         {
             string Err;
-            Assert.True(new CostImportData(m_Connect, "2018-03-06", "T6P1").GetBind().Import("费用名称,示例一店,示例二店\n水费,12,30\n电费,100,200\n", out Err), Err);
-            Assert.True(new CostImportData(m_Connect, "2018-03-07", "T6P1").GetBind().Import("费用名称,示例一店\n水费,8\n", out Err), Err);
+            Assert.True(new CostImportData(Connect, "2018-03-06", "T6P1").GetBind().Import("费用名称,示例一店,示例二店\n水费,12,30\n电费,100,200\n", out Err), Err);
+            Assert.True(new CostImportData(Connect, "2018-03-07", "T6P1").GetBind().Import("费用名称,示例一店\n水费,8\n", out Err), Err);
             CostReportView View = Open<CostReportView>();
             foreach (DateTimePicker Date in All<DateTimePicker>(View)) Date.Value = new DateTime(2018, 3, 6);
             All<DateTimePicker>(View).Last().Value = new DateTime(2018, 3, 7);

@@ -9,20 +9,12 @@ using ModuHandleAnaly;
 using ModuServiceViewAnaly;
 using ModuViewForm;
 using Xunit;
+using static TestUtil;
 
 // 经营管理·考核（014）：考核方案、考核项、考核查询（torteria_test 库）
 [Collection("TorteRia")]
 public class AnalyKpiTests
 {
-    static AnalyKpiTests()
-    {
-        Config.Load(null);
-        Config.DBName = "torteria_test";
-        m_Connect = new ConnectManag();
-    }
-
-    private static ConnectManag m_Connect;
-
     // 2018-04-02（周一）一店 法式长棍×2 24 现金；04-03 一店 芝士蛋糕 128 微信；04-04 二店 牛角包×4 34 现金
     private static void SetSales(bool Add)
     {
@@ -38,26 +30,26 @@ public class AnalyKpiTests
             Sql.AddInsert("Buy_SalePay", new vmap() { new smap("SID", "T6S1", "PID", "1", "PayNo", "0", "PayAmt", "24"),
                 new smap("SID", "T6S2", "PID", "1", "PayNo", "9902", "PayAmt", "128"), new smap("SID", "T6S3", "PID", "1", "PayNo", "0", "PayAmt", "34") });
         }
-        AnalyCostTests.Exec(Sql);
+        Exec(Sql);
     }
 
     private static void DelPlan(string PlanNo)
     {
         DBSql Sql = new DBSql();
         foreach (string Table in new[] { "KPI_PlanInfo", "KPI_PlanShop", "KPI_PlanDay", "KPI_PlanAssess" }) Sql.AddDel(Table, new DBWhere("PlanNo", PlanNo));
-        AnalyCostTests.Exec(Sql);
+        Exec(Sql);
     }
 
     // 考核管理保存一个方案，返回方案编号
     private static string SavePlan(smap Info, string TargetList, vmap Target, vmap Assess)
     {
-        KpiPlanView View = new KpiPlanView() { m_Connect = m_Connect };
+        KpiPlanView View = new KpiPlanView() { m_Connect = Connect };
         View.Show();
         FormViewList Form = (FormViewList)View.Controls[0];
         Form.GetLayoutBind().SetData(Info);
         Form.GetLayoutBind().SetFieldSource(TargetList, Target);
         Form.GetLayoutBind().SetFieldSource("AssessList", Assess);
-        AnalyCostTests.Click(Form, "保存");
+        Click(Form, "保存");
         return Form.GetLayoutBind().GetFieldValue("PlanNo");
     }
 
@@ -69,12 +61,12 @@ public class AnalyKpiTests
     // 考核查询：日期区间内每个方案、门店、考核期一行
     private static vmap QueryActual(DateTime From, DateTime To)
     {
-        KpiListView View = new KpiListView() { m_Connect = m_Connect };
+        KpiListView View = new KpiListView() { m_Connect = Connect };
         View.Show();
-        AnalyCostTests.All<DateTimePicker>(View).First().Value = From;
-        AnalyCostTests.All<DateTimePicker>(View).Last().Value = To;
-        AnalyCostTests.Query(View);
-        return AnalyCostTests.GetField<ListViewData>(View, "m_OrderList").GetData();
+        All<DateTimePicker>(View).First().Value = From;
+        All<DateTimePicker>(View).Last().Value = To;
+        Query(View);
+        return Get<ListViewData>(View, "m_OrderList").GetData();
     }
 
     // 每周目标：门店目标、考核项存入各表，目标总额为门店目标之和
@@ -85,9 +77,9 @@ public class AnalyKpiTests
             new vmap() { new smap("ShopNo", "1001", "ShopName", "示例一店", "TargetValue", "200"), new smap("ShopNo", "1002", "ShopName", "示例二店", "TargetValue", "100") }, Assess());
         try
         {
-            Assert.Equal("300.00", AnalyCostTests.Rows("KPI_PlanInfo", new DBWhere("PlanNo", PlanNo), null).GetTop()["TargetSum"]);
-            Assert.Equal("1001 200.00,1002 100.00", string.Join(",", AnalyCostTests.Rows("KPI_PlanShop", new DBWhere("PlanNo", PlanNo), "ShopNo").Select(s => s["ShopNo"] + " " + s["TargetValue"])));
-            Assert.Equal("销售额 0 1.0000,微信 6 0.5000 9902", string.Join(",", AnalyCostTests.Rows("KPI_PlanAssess", new DBWhere("PlanNo", PlanNo), "PID").Select(s => (s["Name"] + " " + s["Type"] + " " + s["Coef"] + " " + s["LimitPay"]).Trim())));
+            Assert.Equal("300.00", Rows("KPI_PlanInfo", new DBWhere("PlanNo", PlanNo), null).GetTop()["TargetSum"]);
+            Assert.Equal("1001 200.00,1002 100.00", string.Join(",", Rows("KPI_PlanShop", new DBWhere("PlanNo", PlanNo), "ShopNo").Select(s => s["ShopNo"] + " " + s["TargetValue"])));
+            Assert.Equal("销售额 0 1.0000,微信 6 0.5000 9902", string.Join(",", Rows("KPI_PlanAssess", new DBWhere("PlanNo", PlanNo), "PID").Select(s => (s["Name"] + " " + s["Type"] + " " + s["Coef"] + " " + s["LimitPay"]).Trim())));
         }
         finally
         {
@@ -103,8 +95,8 @@ public class AnalyKpiTests
             new vmap() { new smap("ShopNo", "1001", "ShopName", "示例一店", "2", "50", "3", "60") }, Assess());
         try
         {
-            Assert.Equal("110.00", AnalyCostTests.Rows("KPI_PlanInfo", new DBWhere("PlanNo", PlanNo), null).GetTop()["TargetSum"]);
-            Assert.Equal("1001 2 50.00,1001 3 60.00", string.Join(",", AnalyCostTests.Rows("KPI_PlanDay", new DBWhere("PlanNo", PlanNo), "TargetDay").Select(s => s["ShopNo"] + " " + s["TargetDay"] + " " + s["TargetValue"])));
+            Assert.Equal("110.00", Rows("KPI_PlanInfo", new DBWhere("PlanNo", PlanNo), null).GetTop()["TargetSum"]);
+            Assert.Equal("1001 2 50.00,1001 3 60.00", string.Join(",", Rows("KPI_PlanDay", new DBWhere("PlanNo", PlanNo), "TargetDay").Select(s => s["ShopNo"] + " " + s["TargetDay"] + " " + s["TargetValue"])));
         }
         finally
         {
@@ -117,8 +109,8 @@ public class AnalyKpiTests
     {
         KpiPlanAssessMeta Info = new KpiPlanAssessMeta() { Coef = 1 };
         KpiPlanAssess Box = new KpiPlanAssess(Info);
-        Box.Show(new KpiPlanView() { m_Connect = m_Connect });
-        FormSimpEdit Form = AnalyCostTests.GetField<FormSimpEdit>(Box, "m_ViewFrom");
+        Box.Show(new KpiPlanView() { m_Connect = Connect });
+        FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
         Form.SetData(new smap("Name", "微信", "Type", "6", "Coef", "0.5", "LimitPay", "9902", "HourRange", "10,11"));
         Assert.True(Form.Confirm());
         Assert.Equal("微信 Pay 0.5 9902 10,11", Info.Name + " " + Info.Type + " " + Info.Coef + " " + Info.LimitPay + " " + Info.HourRange);

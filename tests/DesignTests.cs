@@ -16,58 +16,24 @@ using ModuServiceView;
 using ModuServiceViewChart;
 using ModuViewForm;
 using Xunit;
+using static TestUtil;
 
 // 数据分析（012）：类别、分析报表的编辑与保存、设计器、自定义分析（torteria_test 库；对话框不弹出，测试代按确定）
 [Collection("TorteRia")]
 public class DesignTests
 {
-    static DesignTests()
-    {
-        Config.Load(null);
-        Config.DBName = "torteria_test";
-        m_Connect = new ConnectManag();
-    }
-
-    private static ConnectManag m_Connect;
-
-    private static T GetField<T>(object Obj, string Name)
-    {
-        return (T)Obj.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Obj);
-    }
-
-    private static IEnumerable<T> All<T>(Control Root) where T : Control
-    {
-        foreach (Control Item in Root.Controls)
-        {
-            if (Item is T) yield return (T)Item;
-            foreach (T Sub in All<T>(Item)) yield return Sub;
-        }
-    }
-
     private static T Find<T>(Control Root) where T : Control
     {
         return All<T>(Root).FirstOrDefault();
-    }
-
-    // 点工具栏按钮
-    private static void Click(Control Root, string Text)
-    {
-        foreach (ToolStrip Tool in Root.Controls.OfType<ToolStrip>()) foreach (ToolStripItem Item in Tool.Items) if (Item.Text == Text) { Item.PerformClick(); return; }
-        foreach (Control Item in Root.Controls) Click(Item, Text);
     }
 
     // 对话框：建好界面（无用户时不弹出），填值后按确定
     private static bool Confirm(BaseBox Box, BaseView Owner, smap Data)
     {
         Box.Show(Owner);
-        FormSimpEdit Form = GetField<FormSimpEdit>(Box, "m_ViewFrom");
+        FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
         Form.SetData(Data);
         return Form.Confirm();
-    }
-
-    private static void Exec(DBSql Sql)
-    {
-        Assert.True(m_Connect.GetServerDB().ExecyteSQL(Sql, true));
     }
 
     // 2019-07-07 一店 法式长棍×2 24、提拉米苏×1 22，二店 牛角包×2 17；2019-07-06 一店 牛角包×1 10
@@ -116,14 +82,14 @@ public class DesignTests
     [Fact]
     public void CateViewSavesCategoryUnderParent()
     {
-        DesignCateView View = new DesignCateView() { m_Connect = m_Connect };
+        DesignCateView View = new DesignCateView() { m_Connect = Connect };
         View.Show();
         FormViewTree Form = (FormViewTree)View.Controls[0];
         try
         {
             Form.GetLayoutBind().SetData(new smap("PareNo", "01", "CateNo", "T71", "CateName", "门店销售"));
             Click(Form, "保存");
-            smap Row = m_Connect.GetServerDB().GetSqlTable("Analy_DesignCate", new DBWhere("CateNo", "T71")).GetTop();
+            smap Row = Connect.GetServerDB().GetSqlTable("Analy_DesignCate", new DBWhere("CateNo", "T71")).GetTop();
             Assert.Equal("门店销售", Row["CateName"]);
             Assert.Equal("01", Row["PareNo"]);
         }
@@ -139,10 +105,10 @@ public class DesignTests
     [Fact]
     public void ListEditSavesDefinitionFromDialogs()
     {
-        DesignListEdit Edit = new DesignListEdit() { m_Connect = m_Connect };
+        DesignListEdit Edit = new DesignListEdit() { m_Connect = Connect };
         Edit.SetCateNo("01");
         Edit.Show();
-        DesignInfoMeta Info = GetField<DesignInfoMeta>(Edit, "m_DesignInfo");
+        DesignInfoMeta Info = Get<DesignInfoMeta>(Edit, "m_DesignInfo");
         try
         {
             DesignWhereMeta Where = new DesignWhereMeta() { PID = "W1" };
@@ -159,11 +125,11 @@ public class DesignTests
             Assert.True(Confirm(new ModuServiceHtmlChart.Box.DesignSource(Source, Info), Edit, new smap("Name", "门店销售", "Type", sys._i(DesignSourceType.Custom))));
             Info.SourceList.Add(Source);
 
-            FormSimpHandle Form = GetField<FormSimpHandle>(Edit, "m_ViewFrom");
+            FormSimpHandle Form = Get<FormSimpHandle>(Edit, "m_ViewFrom");
             Form.SetData(new smap("DesignName", "T7门店", "ReportType", sys._i(DesignType.SheetTable), "Sort", "2"));
             Click(Form, "保存");
 
-            DesignInfoMeta Saved = new DesignOrder(m_Connect).GetDesignInfo(Info.SID);
+            DesignInfoMeta Saved = new DesignOrder(Connect).GetDesignInfo(Info.SID);
             Assert.Equal(DesignType.SheetTable, Saved.DesignType);
             Assert.Equal("T7门店", Saved.DesignName);
             Assert.Equal(DesignSerialize.Serialize(Info), DesignSerialize.Serialize(Saved));
@@ -172,9 +138,9 @@ public class DesignTests
             Assert.Contains("\nWHERE", Saved.SourceList[0].QueryList[0].Sql);
             Assert.Equal("ShopName", Saved.SourceList[0].ExtendList[0].DictField);
 
-            DesignListEdit Again = new DesignListEdit(Info.SID) { m_Connect = m_Connect };
+            DesignListEdit Again = new DesignListEdit(Info.SID) { m_Connect = Connect };
             Again.Show();
-            FormSimpHandle AgainForm = GetField<FormSimpHandle>(Again, "m_ViewFrom");
+            FormSimpHandle AgainForm = Get<FormSimpHandle>(Again, "m_ViewFrom");
             Assert.Equal(sys._i(DesignType.SheetTable), AgainForm.GetFieldValue("ReportType"));
             Assert.Equal("销售日期", AgainForm.GetListView("WhereList").GetData().GetTop()["Name"]);
             Assert.Equal("门店销售", AgainForm.GetListView("SourceList").GetData().GetTop()["Name"]);
@@ -189,8 +155,8 @@ public class DesignTests
     public void DesignerOpensSavedDefinitionWithData()
     {
         DesignInfoMeta Info = NewDesign("T7设计", DesignType.Single);
-        Assert.True(new DesignOrder(m_Connect).SaveDesignInfo(Info));
-        DesignListView View = new DesignListView() { m_Connect = m_Connect };
+        Assert.True(new DesignOrder(Connect).SaveDesignInfo(Info));
+        DesignListView View = new DesignListView() { m_Connect = Connect };
         View.Show();
         AnalyDesignView Design = null;
         try
@@ -216,15 +182,15 @@ public class DesignTests
     public void CustomAnalyComputesDataForChosenDates()
     {
         DesignInfoMeta Info = NewDesign("T7分析", DesignType.SheetTable);
-        Assert.True(new DesignOrder(m_Connect).SaveDesignInfo(Info));
+        Assert.True(new DesignOrder(Connect).SaveDesignInfo(Info));
         SetSales(true);
         try
         {
-            ChartMenuView Menu = new ChartMenuView() { m_Connect = m_Connect };
+            ChartMenuView Menu = new ChartMenuView() { m_Connect = Connect };
             Menu.AddExtend(new ChartMenuExtend());
             BaseMenu.MenuMeta Item = Menu.GetCroupList().Single(s => s.Name == "销售分析").MenuList.Single(s => s.Name == "T7分析");
             BaseView View = Item.GetBaseView();
-            View.m_Connect = m_Connect;
+            View.m_Connect = Connect;
             View.Show();
 
             FormAnaly Form = (FormAnaly)View.Controls[0];
@@ -261,9 +227,9 @@ public class DesignTests
         SetSales(true);
         try
         {
-            AnalyTableList Data = new ModuServiceBI.DesignSource(m_Connect).GetSource(Info, new smap("OptTime", "2019-07-06", "OptTimeEnd", "2019-07-07"), null, null);
+            AnalyTableList Data = new ModuServiceBI.DesignSource(Connect).GetSource(Info, new smap("OptTime", "2019-07-06", "OptTimeEnd", "2019-07-07"), null, null);
             Assert.Equal("1001,56,2018-07-06,示例一店;1002,17.00,2018-07-06,示例二店", string.Join(";", Data["门店"].Select(r => string.Join(",", r.GetValue()))));
-            Data = new ModuServiceBI.DesignSource(m_Connect).GetSource(Info, new smap("OptTime", "2019-07-07", "OptTimeEnd", "2019-07-07"), null, Loop);
+            Data = new ModuServiceBI.DesignSource(Connect).GetSource(Info, new smap("OptTime", "2019-07-07", "OptTimeEnd", "2019-07-07"), null, Loop);
             Assert.Equal("1001,46.00,本期;1002,17.00,本期;1001,10.00,前一天", string.Join(";", Data["循环"].Select(r => string.Join(",", r.GetValue()))));
         }
         finally
@@ -276,7 +242,7 @@ public class DesignTests
     public void QueryDialogRefusesNonQuerySql()
     {
         DesignQueryMeta Query = new DesignQueryMeta() { Name = "门店", Sql = "SELECT ShopNo FROM Dict_ShopInfo" };
-        BaseView Owner = new DesignListEdit() { m_Connect = m_Connect };
+        BaseView Owner = new DesignListEdit() { m_Connect = Connect };
         Assert.False(Confirm(new DesignQuery(Query), Owner, new smap("Sql", "DELETE FROM Analy_DesignInfo")));
         Assert.False(Confirm(new DesignQuery(Query), Owner, new smap("Sql", "SELECT 1; DROP TABLE Analy_DesignInfo")));
         Assert.Equal("SELECT ShopNo FROM Dict_ShopInfo", Query.Sql);
@@ -286,7 +252,7 @@ public class DesignTests
     [Fact]
     public void ReportWhereBindingWithoutReportIsEmpty()
     {
-        Assert.Equal(0, new ModuServiceHtmlChart.Report.ParamHandle(m_Connect).GetWhereColumn("").size());
+        Assert.Equal(0, new ModuServiceHtmlChart.Report.ParamHandle(Connect).GetWhereColumn("").size());
     }
 
     // 导出的文本再导入：同一定义（含换行、引号、中文）
@@ -310,16 +276,16 @@ public class DesignTests
     [Fact]
     public void SavedSingleDefinitionIsMenuItemUnderCategory()
     {
-        DesignListEdit Edit = new DesignListEdit() { m_Connect = m_Connect };
+        DesignListEdit Edit = new DesignListEdit() { m_Connect = Connect };
         Edit.SetCateNo("01");
         Edit.Show();
-        DesignInfoMeta Info = GetField<DesignInfoMeta>(Edit, "m_DesignInfo");
+        DesignInfoMeta Info = Get<DesignInfoMeta>(Edit, "m_DesignInfo");
         try
         {
-            FormSimpHandle Form = GetField<FormSimpHandle>(Edit, "m_ViewFrom");
+            FormSimpHandle Form = Get<FormSimpHandle>(Edit, "m_ViewFrom");
             Form.SetData(new smap("DesignName", "T7单一", "ReportType", sys._i(DesignType.Single)));
             Click(Form, "保存");
-            ChartMenuView Menu = new ChartMenuView() { m_Connect = m_Connect };
+            ChartMenuView Menu = new ChartMenuView() { m_Connect = Connect };
             Menu.AddExtend(new ChartMenuExtend());
             BaseMenu.CroupMeta Croup = Menu.GetCroupList().Single(s => s.Name == "销售分析");
             Assert.Equal(Info.SID, Croup.MenuList.Single(s => s.Name == "T7单一").Kay);

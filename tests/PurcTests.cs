@@ -16,6 +16,7 @@ using ModuServiceViewPurc;
 using ModuViewBind;
 using ModuViewForm;
 using Xunit;
+using static TestUtil;
 
 // 采购（015）各项作业，在 .ci/run 新建的 torteria_test 库上，经各自的界面或单据类（如程序那样调用菜单、按钮的处理）
 public class PurcTests
@@ -60,35 +61,6 @@ public class PurcTests
             List.AddRange(Find<T>(Item));
         }
         return List;
-    }
-
-    // 点工具栏的菜单项（含下拉项）
-    private static void Click(Control Root, string Text)
-    {
-        foreach (ToolStrip Tool in Find<ToolStrip>(Root))
-        {
-            foreach (ToolStripItem Item in Tool.Items)
-            {
-                ToolStripItem Pick = Item.Text == Text ? Item : (Item as ToolStripDropDownItem)?.DropDownItems.Cast<ToolStripItem>().FirstOrDefault(s => s.Text == Text);
-                if (Pick == null) continue;
-                Pick.PerformClick();
-                return;
-            }
-        }
-        throw new ArgumentException("没有菜单项 " + Text);
-    }
-
-    // 对话框、视图的私有成员（对话框在测试中不弹出，其确定、按钮回调由测试调用）
-    private static T Get<T>(object Obj, string Name)
-    {
-        Type Type = Obj.GetType();
-        while (Type.GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic) == null) Type = Type.BaseType;
-        return (T)Type.GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Obj);
-    }
-
-    private static object Call(object Obj, string Name, params object[] Args)
-    {
-        return Obj.GetType().GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Obj, Args);
     }
 
     // 选中表格中 Kay 列为 Value 的行

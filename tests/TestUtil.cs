@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ModuBase;
+using ModuConfig;
+using ModuData;
+using Xunit;
+
+// 测试公用：.ci/run 新建的 torteria_test 库，界面的查找与点击，对话框、视图的私有成员（对话框在测试中不弹出）
+static class TestUtil
+{
+    public static readonly ConnectManag Connect;
+
+    static TestUtil()
+    {
+        Config.Load(null);
+        Config.DBName = "torteria_test";
+        Connect = new ConnectManag();
+    }
+
+    public static T Get<T>(object Obj, string Name)
+    {
+        Type Type = Obj.GetType();
+        while (Type.GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic) == null) Type = Type.BaseType;
+        return (T)Type.GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Obj);
+    }
+
+    public static object Call(object Obj, string Name, params object[] Args)
+    {
+        return Obj.GetType().GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Obj, Args);
+    }
+
+    public static IEnumerable<T> All<T>(Control Root) where T : Control
+    {
+        foreach (Control Item in Root.Controls)
+        {
+            if (Item is T) yield return (T)Item;
+            foreach (T Sub in All<T>(Item)) yield return Sub;
+        }
+    }
+
+    // 点工具栏的菜单项（含下拉项）
+    public static void Click(Control Root, string Text)
+    {
+        foreach (ToolStrip Tool in All<ToolStrip>(Root))
+        {
+            foreach (ToolStripItem Item in Tool.Items)
+            {
+                ToolStripItem Pick = Item.Text == Text ? Item : (Item as ToolStripDropDownItem)?.DropDownItems.Cast<ToolStripItem>().FirstOrDefault(s => s.Text == Text);
+                if (Pick == null) continue;
+                Pick.PerformClick();
+                return;
+            }
+        }
+        throw new ArgumentException("没有菜单项 " + Text);
+    }
+
+    // 按查询栏的"查询"
+    public static void Query(Control Root)
+    {
+        All<Button>(Root).Single(s => s.Text == "查询").PerformClick();
+    }
+
+    public static void Exec(DBSql Sql)
+    {
+        Assert.True(Connect.GetServerDB().ExecyteSQL(Sql, true));
+    }
+
+    public static vmap Rows(string Table, DBWhere Where, string Order = null)
+    {
+        return Connect.GetServerDB().GetSqlTable(Table, Where, Order);
+    }
+}
