@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ModuBase;
 using ModuBusin;
 using ModuHandleBase;
+using ModuHandleCorp;
 using ModuServiceView;
 using ModuServiceViewDict;
 using ModuServiceViewDisc;

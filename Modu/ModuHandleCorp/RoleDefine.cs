@@ -1,6 +1,7 @@
 using System;
+using ModuHandleBase;
 
-namespace ModuHandleBase
+namespace ModuHandleCorp
 {
     // 角色管理用的全部功能清单（由后台菜单登记）
     public static class RoleDefine
