@@ -4,10 +4,10 @@
 -- 系统（issue 3）
 -- ============================================================
 
--- 一家总部业务（BusinType 3 = Corp），一家门店，一个销售仓
+-- 一家总部业务（BusinType 3 = Corp），一家门店，一个仓库
 INSERT INTO Syem_BusinInfo (BusinNo, BusinName, BusinType) VALUES ('0001', '示例烘焙', 3);
 INSERT INTO Dict_ShopInfo (ShopNo, ShopName, BusinNo) VALUES ('1001', '示例一店', '0001');
-INSERT INTO Dict_ShopDep (DepNo, DepName, ShopNo, IsSale) VALUES ('100101', '一店销售仓', '1001', 1);
+INSERT INTO Dict_ShopDep (DepNo, DepName, ShopNo) VALUES ('100101', '一店销售仓', '1001');
 
 -- 管理员角色拥有全部功能；用户 admin / 密码 admin（SHA-256）
 INSERT INTO Syem_RoleInfo (RoleNo, RoleName, IsAll) VALUES ('01', '管理员', 1);
@@ -27,38 +27,38 @@ INSERT INTO Syem_RoleItem (RoleNo, ItemKay, ItemValue) VALUES
 -- 门店缺省设备配置（Mac 为空，任何本机均取此行）：SaleModu 0 = 现购收银
 INSERT INTO Syem_DeviceConfig (ShopNo, Mac, SaleModu) VALUES ('1001', '', 0);
 
--- 系统参数（代码读取的键）
-INSERT INTO Syem_ConfigInfo (ConfigKay, ConfigName, ConfigValue) VALUES
-    ('CorporateName', '公司名称', '示例烘焙'),
-    ('ShopFullScreen', '前台全屏', '0'),
-    ('ShopQueryDayMax', '门店查询最大天数', '31'),
-    ('CardFindLike', '卡号模糊查找', '0'),
-    ('CardPayCodeExpire', '会员码有效秒数', '60'),
-    ('CardIncomeCustom', '充值自定义金额', '1'),
-    ('CardLaunchMobile', '发卡须填手机', '0'),
-    ('CardNoVerif', '须验卡的操作', ''),
-    ('ChieBuyShopLimit', '大客户限门店', ''),
-    ('ChieOtherShopHide', '隐藏他店大客户', '0'),
-    ('CouponMeituanAmt', '美团券金额取法', '0'),
-    ('DouyinNotCodeFin', '抖音无码提货', '0'),
-    ('DouyinOrderFin', '抖音订单提货', '0'),
-    ('DeliveryFeePay', '配送费提取', '0'),
-    ('DeliveryStateVerif', '配送状态校验', ''),
-    ('PayCodeRemedyDay', '扫码补单天数', '3'),
-    ('PreFinDisc', '预订提货折扣', '0'),
-    ('PreMakeShop', '预订生产门店', ''),
-    ('PreStayNot', '预订不挂单', '0'),
-    ('PreUserInfo', '预订顾客信息', ''),
-    ('PurcArriveEditPrice', '到货可改价', '0'),
-    ('SaleCustomPriceDiscount', '自定价参与折扣', '0'),
-    ('SalePartRefund', '部分退货', '1'),
-    ('SaleProdNum', '销售数量', ''),
-    ('SaleSearchTipType', '搜索提示类型', '0'),
-    ('SaleStayNot', '销售不挂单', '0'),
-    ('SaleWeightRoundTyep', '称重取整', '0'),
-    ('ShiftAutoPrint', '交班自动打印', '0'),
-    ('ShiftModeType', '交班方式', '0'),
-    ('TrackLevelType', '追溯级别', '0');
+-- 系统参数（代码读取的键），行尾注释为参数名称
+INSERT INTO Syem_ConfigInfo (ConfigKay, ConfigValue) VALUES
+    ('CorporateName', '示例烘焙'),         -- 公司名称
+    ('ShopFullScreen', '0'),           -- 前台全屏
+    ('ShopQueryDayMax', '31'),         -- 门店查询最大天数
+    ('CardFindLike', '0'),             -- 卡号模糊查找
+    ('CardPayCodeExpire', '60'),       -- 会员码有效秒数
+    ('CardIncomeCustom', '1'),         -- 充值自定义金额
+    ('CardLaunchMobile', '0'),         -- 发卡须填手机
+    ('CardNoVerif', ''),               -- 须验卡的操作
+    ('ChieBuyShopLimit', ''),          -- 大客户限门店
+    ('ChieOtherShopHide', '0'),        -- 隐藏他店大客户
+    ('CouponMeituanAmt', '0'),         -- 美团券金额取法
+    ('DouyinNotCodeFin', '0'),         -- 抖音无码提货
+    ('DouyinOrderFin', '0'),           -- 抖音订单提货
+    ('DeliveryFeePay', '0'),           -- 配送费提取
+    ('DeliveryStateVerif', ''),        -- 配送状态校验
+    ('PayCodeRemedyDay', '3'),         -- 扫码补单天数
+    ('PreFinDisc', '0'),               -- 预订提货折扣
+    ('PreMakeShop', ''),               -- 预订生产门店
+    ('PreStayNot', '0'),               -- 预订不挂单
+    ('PreUserInfo', ''),               -- 预订顾客信息
+    ('PurcArriveEditPrice', '0'),      -- 到货可改价
+    ('SaleCustomPriceDiscount', '0'),  -- 自定价参与折扣
+    ('SalePartRefund', '1'),           -- 部分退货
+    ('SaleProdNum', ''),               -- 销售数量
+    ('SaleSearchTipType', '0'),        -- 搜索提示类型
+    ('SaleStayNot', '0'),              -- 销售不挂单
+    ('SaleWeightRoundTyep', '0'),      -- 称重取整
+    ('ShiftAutoPrint', '0'),           -- 交班自动打印
+    ('ShiftModeType', '0'),            -- 交班方式
+    ('TrackLevelType', '0');           -- 追溯级别
 
 -- ============================================================
 -- 字典：付款方式、商品（issue 3）
@@ -130,7 +130,7 @@ INSERT INTO Purc_VenderInfo (VenderNo, VenderName, CateNo) VALUES ('V001', '示�
 INSERT INTO Purc_VenderProd (VenderNo, ProdNo) VALUES ('V001', '100001'), ('V001', '100003');
 
 INSERT INTO Purc_BankType (BankNo, BankName, Disable) VALUES ('01', '基本账户', 0);
-INSERT INTO Dict_ShopDep (DepNo, DepName, ShopNo, IsSale) VALUES ('100201', '二店仓库', '1002', 0);
+INSERT INTO Dict_ShopDep (DepNo, DepName, ShopNo) VALUES ('100201', '二店仓库', '1002');
 
 INSERT INTO Depot_LocatInfo (LocatNo, LocatName, ShopNo) VALUES ('L01', '一号货架', '1001');
 INSERT INTO Depot_LocatProd (LocatNo, ProdNo) VALUES ('L01', '100001'), ('L01', '100003');

@@ -20,12 +20,11 @@ CREATE TABLE IF NOT EXISTS Dict_ShopInfo (
     PRIMARY KEY (ShopNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
--- 门店仓库（部门）；IsSale=1 为销售仓
+-- 门店仓库（部门）
 CREATE TABLE IF NOT EXISTS Dict_ShopDep (
     DepNo       VARCHAR(20)  NOT NULL,
     DepName     VARCHAR(100) NOT NULL DEFAULT '',
     ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
-    IsSale      INT          NOT NULL DEFAULT 0,
     PRIMARY KEY (DepNo),
     KEY (ShopNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -66,7 +65,6 @@ CREATE TABLE IF NOT EXISTS Syem_RoleItem (
 -- 系统参数（全局）
 CREATE TABLE IF NOT EXISTS Syem_ConfigInfo (
     ConfigKay   VARCHAR(50)  NOT NULL,
-    ConfigName  VARCHAR(100) NOT NULL DEFAULT '',
     ConfigValue VARCHAR(500) NOT NULL DEFAULT '',
     PRIMARY KEY (ConfigKay)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
@@ -274,7 +272,6 @@ CREATE TABLE IF NOT EXISTS Analy_DesignInfo (
 -- 自定义报表（分析报表的报表数据集可取）：一条查询，参数 @OptTime、@OptTimeEnd（日期区间）、@ShopNo（门店，逗号分隔）
 CREATE TABLE IF NOT EXISTS Report_CustomInfo (
     SID         VARCHAR(32)  NOT NULL,
-    CustomName  VARCHAR(100) NOT NULL DEFAULT '',
     CustomSql   TEXT         NULL,
     PRIMARY KEY (SID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

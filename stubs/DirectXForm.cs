@@ -19,8 +19,5 @@ namespace DevExpress.XtraEditors
         public SvgImageCollection HtmlImages { get => m_View.HtmlImages; set => m_View.HtmlImages = value; }
         public Control.ControlCollection ChildControls => m_View.Controls;
         public event DxHtmlElementMouseEventHandler HtmlElementMouseClick;
-
-        public DxHtmlElement FindElementById(string Id) => m_View.FindElementById(Id);
-        public void ClickElement(DxHtmlElement Element) => m_View.ClickElement(Element);
     }
 }

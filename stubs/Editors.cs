@@ -8,22 +8,7 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
-    public class XtraForm : Form
-    {
-        public FormIconOptions IconOptions { get; } = new FormIconOptions();
-    }
-
-    public class FormIconOptions
-    {
-        public Image Image { get; set; }
-    }
-
-    // Appearance.BackColor 设定即套用到控件背景
-    public class XtraUserControl : UserControl
-    {
-        public XtraUserControl() { Appearance.Changed += () => { if (!Appearance.BackColor.IsEmpty) BackColor = Appearance.BackColor; }; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
-    }
+    public class XtraForm : Form { }
 
     public class DirectXFormContainerControl : Panel { }
 
@@ -39,8 +24,6 @@ namespace DevExpress.XtraEditors
     {
         private BorderStyles m_BorderStyle;
 
-        public PanelControl() { Appearance.Changed += () => { if (!Appearance.BackColor.IsEmpty) BackColor = Appearance.BackColor; }; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new BorderStyles BorderStyle
         {
             get => m_BorderStyle;
@@ -161,15 +144,9 @@ namespace DevExpress.XtraEditors.Controls
         public object NewValue { get; }
     }
 
+    // 只为编译：单选项不显示
     public class RadioGroupItem
     {
-        public RadioGroupItem(object Value, string Description)
-        {
-            this.Value = Value;
-            this.Description = Description;
-        }
-
-        internal object Value { get; }
-        internal string Description { get; }
+        public RadioGroupItem(object Value, string Description) { }
     }
 }

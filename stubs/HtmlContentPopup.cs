@@ -24,8 +24,6 @@ namespace DevExpress.XtraEditors
         public event DxHtmlElementMouseEventHandler ElementMouseClick;
 
         public void RefreshDataContext() => m_View.RefreshDataContext();
-        public DxHtmlElement FindElementById(string Id) => m_View.FindElementById(Id);
-        public void ClickElement(DxHtmlElement Element) => m_View.ClickElement(Element);
 
         public void Show(Control Owner, Rectangle Bounds)
         {

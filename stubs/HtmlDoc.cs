@@ -33,7 +33,7 @@ namespace DevExpress.Utils.Html
     internal interface IHtmlHost
     {
         bool CustomValue(string Name, out object Value);
-        string DisplayText(string Name, object Value, string Text);
+        string DisplayText(string Name, string Text);
     }
 
     internal static class HtmlDoc
@@ -240,7 +240,7 @@ namespace DevExpress.Utils.Html
                 int c = Name.IndexOf(':');
                 if (c >= 0) { Format = Name.Substring(c + 1); Name = Name.Substring(0, c).Trim(); }
                 object Value = Resolve(Name, Scopes, Host);
-                Result.Append(Host == null || !Display ? ToText(Value, Format) : Host.DisplayText(Name, Value, ToText(Value, Format)));
+                Result.Append(Host == null || !Display ? ToText(Value, Format) : Host.DisplayText(Name, ToText(Value, Format)));
                 i = e + 1;
             }
             return Result.Append(Text, i, Text.Length - i).ToString();

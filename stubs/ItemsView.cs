@@ -1,4 +1,4 @@
-// DevExpress 替身：项目视图——每行用 HtmlTemplate（或 QueryItemTemplate 给的模板）绘制，一行接一行
+// DevExpress 替身：项目视图——每行用 HtmlTemplate 绘制，一行接一行
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -22,16 +22,8 @@ namespace DevExpress.XtraGrid.Views.Items
 
         public event EventHandler Click;
         public event EventHandler<ItemsViewHtmlElementMouseEventArgs> HtmlElementMouseClick;
-        public event EventHandler<QueryItemTemplateEventArgs> QueryItemTemplate;
 
-        internal override HtmlTemplate RowTemplate(int RowHandle)
-        {
-            if (QueryItemTemplate == null) return HtmlTemplate;
-            QueryItemTemplateEventArgs Args = new QueryItemTemplateEventArgs(RowHandle, GetRow(RowHandle));
-            Args.Template.Set(HtmlTemplate.Template, HtmlTemplate.Styles);
-            QueryItemTemplate(this, Args);
-            return Args.Template;
-        }
+        internal override HtmlTemplate RowTemplate() => HtmlTemplate;
 
         internal override void OnElementClick(DxHtmlElement Element, Rectangle Bounds, int RowHandle)
         {
@@ -60,18 +52,5 @@ namespace DevExpress.XtraGrid.Views.Items
 
         public int RowHandle { get; }
         public object Row { get; }
-    }
-
-    public class QueryItemTemplateEventArgs : EventArgs
-    {
-        internal QueryItemTemplateEventArgs(int RowHandle, object Row)
-        {
-            this.RowHandle = RowHandle;
-            this.Row = Row;
-        }
-
-        public int RowHandle { get; }
-        public object Row { get; }
-        public HtmlTemplate Template { get; } = new HtmlTemplate();
     }
 }

@@ -34,7 +34,7 @@ namespace DevExpress.XtraGrid.Views.Tile
         public event EventHandler<TileViewHtmlElementMouseEventArgs> HtmlElementMouseClick;
         public event EventHandler<TileViewItemClickEventArgs> ItemClick;
 
-        internal override HtmlTemplate RowTemplate(int RowHandle) => TileHtmlTemplate;
+        internal override HtmlTemplate RowTemplate() => TileHtmlTemplate;
 
         internal override void OnElementClick(DxHtmlElement Element, Rectangle Bounds, int RowHandle)
         {

@@ -76,17 +76,11 @@ namespace DevExpress.Utils.Drawing
 
 namespace DevExpress.Utils.Svg
 {
-    // 只保存 SVG 字节，不绘制
+    // 不绘制，只为有图可设
     public class SvgImage
     {
-        private SvgImage(byte[] Data) { this.Data = Data; }
-        internal byte[] Data { get; }
+        private SvgImage() { }
 
-        public static SvgImage FromStream(Stream Stream)
-        {
-            MemoryStream Buffer = new MemoryStream();
-            Stream.CopyTo(Buffer);
-            return new SvgImage(Buffer.ToArray());
-        }
+        public static SvgImage FromStream(Stream Stream) => new SvgImage();
     }
 }

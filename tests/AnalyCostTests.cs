@@ -48,13 +48,6 @@ public class AnalyCostTests
         return Form.Confirm();
     }
 
-    private static T Open<T>() where T : BaseView, new()
-    {
-        T View = new T() { m_Connect = Connect };
-        View.Show();
-        return View;
-    }
-
     [Fact]
     public void CateViewSavesCategoryUnderParent()
     {

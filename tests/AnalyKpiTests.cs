@@ -43,9 +43,7 @@ public class AnalyKpiTests
     // 考核管理保存一个方案，返回方案编号
     private static string SavePlan(smap Info, string TargetList, vmap Target, vmap Assess)
     {
-        KpiPlanView View = new KpiPlanView() { m_Connect = Connect };
-        View.Show();
-        FormViewList Form = (FormViewList)View.Controls[0];
+        FormViewList Form = (FormViewList)Open<KpiPlanView>().Controls[0];
         Form.GetLayoutBind().SetData(Info);
         Form.GetLayoutBind().SetFieldSource(TargetList, Target);
         Form.GetLayoutBind().SetFieldSource("AssessList", Assess);
@@ -61,8 +59,7 @@ public class AnalyKpiTests
     // 考核查询：日期区间内每个方案、门店、考核期一行
     private static vmap QueryActual(DateTime From, DateTime To)
     {
-        KpiListView View = new KpiListView() { m_Connect = Connect };
-        View.Show();
+        KpiListView View = Open<KpiListView>();
         All<DateTimePicker>(View).First().Value = From;
         All<DateTimePicker>(View).Last().Value = To;
         Query(View);
@@ -108,11 +105,7 @@ public class AnalyKpiTests
     public void AssessDialogSetsItem()
     {
         KpiPlanAssessMeta Info = new KpiPlanAssessMeta() { Coef = 1 };
-        KpiPlanAssess Box = new KpiPlanAssess(Info);
-        Box.Show(new KpiPlanView() { m_Connect = Connect });
-        FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
-        Form.SetData(new smap("Name", "微信", "Type", "6", "Coef", "0.5", "LimitPay", "9902", "HourRange", "10,11"));
-        Assert.True(Form.Confirm());
+        Assert.True(Confirm(new KpiPlanAssess(Info), new KpiPlanView() { m_Connect = Connect }, new smap("Name", "微信", "Type", "6", "Coef", "0.5", "LimitPay", "9902", "HourRange", "10,11")));
         Assert.Equal("微信 Pay 0.5 9902 10,11", Info.Name + " " + Info.Type + " " + Info.Coef + " " + Info.LimitPay + " " + Info.HourRange);
     }
 

@@ -27,15 +27,6 @@ public class DesignTests
         return All<T>(Root).FirstOrDefault();
     }
 
-    // 对话框：建好界面（无用户时不弹出），填值后按确定
-    private static bool Confirm(BaseBox Box, BaseView Owner, smap Data)
-    {
-        Box.Show(Owner);
-        FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
-        Form.SetData(Data);
-        return Form.Confirm();
-    }
-
     // 2019-07-07 一店 法式长棍×2 24、提拉米苏×1 22，二店 牛角包×2 17；2019-07-06 一店 牛角包×1 10
     private static void SetSales(bool Add)
     {
@@ -82,14 +73,12 @@ public class DesignTests
     [Fact]
     public void CateViewSavesCategoryUnderParent()
     {
-        DesignCateView View = new DesignCateView() { m_Connect = Connect };
-        View.Show();
-        FormViewTree Form = (FormViewTree)View.Controls[0];
+        FormViewTree Form = (FormViewTree)Open<DesignCateView>().Controls[0];
         try
         {
             Form.GetLayoutBind().SetData(new smap("PareNo", "01", "CateNo", "T71", "CateName", "门店销售"));
             Click(Form, "保存");
-            smap Row = Connect.GetServerDB().GetSqlTable("Analy_DesignCate", new DBWhere("CateNo", "T71")).GetTop();
+            smap Row = Rows("Analy_DesignCate", new DBWhere("CateNo", "T71")).GetTop();
             Assert.Equal("门店销售", Row["CateName"]);
             Assert.Equal("01", Row["PareNo"]);
         }
@@ -156,8 +145,7 @@ public class DesignTests
     {
         DesignInfoMeta Info = NewDesign("T7设计", DesignType.Single);
         Assert.True(new DesignOrder(Connect).SaveDesignInfo(Info));
-        DesignListView View = new DesignListView() { m_Connect = Connect };
-        View.Show();
+        DesignListView View = Open<DesignListView>();
         AnalyDesignView Design = null;
         try
         {

@@ -5,9 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ModuBase;
-using ModuConfig;
 using ModuControl;
-using ModuData;
 using ModuHandleBase;
 using ModuHandlePurc;
 using ModuServiceControl;
@@ -21,25 +19,13 @@ using static TestUtil;
 // 采购（015）各项作业，在 .ci/run 新建的 torteria_test 库上，经各自的界面或单据类（如程序那样调用菜单、按钮的处理）
 public class PurcTests
 {
-    static PurcTests()
-    {
-        Config.Load(null);
-        Config.DBName = "torteria_test";
-    }
-
-    private ConnectManag m_Connect = new ConnectManag();
     private TabControl m_Tabs = new TabControl();
-
-    private BaseDB m_DB
-    {
-        get { return m_Connect.GetServerDB(); }
-    }
 
     #region 界面操作
     // 如主窗体在页签中打开视图
     private T Open<T>(T View) where T : BaseView
     {
-        View.Open(m_Connect, m_Tabs);
+        View.Open(Connect, m_Tabs);
         View.CreateControl();
         return View;
     }
@@ -52,17 +38,6 @@ public class PurcTests
         return View;
     }
 
-    private static vector<T> Find<T>(Control Root) where T : Control
-    {
-        vector<T> List = new vector<T>();
-        foreach (Control Item in Root.Controls)
-        {
-            if (Item is T) List.Add((T)Item);
-            List.AddRange(Find<T>(Item));
-        }
-        return List;
-    }
-
     // 选中表格中 Kay 列为 Value 的行
     private static void Select(ListViewData List, string Kay, string Value)
     {
@@ -72,13 +47,13 @@ public class PurcTests
     // 勾选表格中 Kay 列为 Value 的行
     private static void Check(ListViewData List, string Kay, string Value)
     {
-        Find<DataGridView>(List.GetControl()).GetTop().Rows[List.FindRowData(Kay, Value)].Cells["#Check"].Value = true;
+        All<DataGridView>(List.GetControl()).First().Rows[List.FindRowData(Kay, Value)].Cells["#Check"].Value = true;
     }
 
     // 表格第 Row 行标题为 Title 的列显示的值
     private static string Cell(ListViewData List, int Row, string Title)
     {
-        DataGridView Grid = Find<DataGridView>(List.GetControl()).GetTop();
+        DataGridView Grid = All<DataGridView>(List.GetControl()).First();
         return Convert.ToString(Grid.Rows[Row].Cells[Grid.Columns.Cast<DataGridViewColumn>().First(s => s.HeaderText == Title).Index].Value);
     }
 
@@ -86,14 +61,14 @@ public class PurcTests
     private static ListViewData QueryNo(OrderListView List, string No)
     {
         Control Panel = Get<QueryViewBind>(List, "m_QueryView").GetControl();
-        Find<TextBox>(Panel).GetTop().Text = No;
+        All<TextBox>(Panel).First().Text = No;
         Call(List, "UpData");
-        return Find<FormSimpList>(List).GetTop().GetListView();
+        return All<FormSimpList>(List).First().GetListView();
     }
 
     private smap Row(string Table, string Kay, string Value)
     {
-        return m_DB.GetSqlTable(Table, new DBWhere(Kay, Value)).GetTop();
+        return Rows(Table, new DBWhere(Kay, Value)).GetTop();
     }
     #endregion
 
@@ -101,7 +76,7 @@ public class PurcTests
     public void SuppCateTreeAddRenameDelete()
     {
         SuppCateView View = Open(new SuppCateView());
-        FormViewTree Form = Find<FormViewTree>(View).GetTop();
+        FormViewTree Form = All<FormViewTree>(View).First();
         Click(View, "新增");
         Form.GetLayoutBind().SetData(new smap("PareNo", "01", "CateNo", "T1", "CateName", "冷链供应商"));
         Click(View, "保存");
@@ -112,7 +87,7 @@ public class PurcTests
         Click(View, "保存");
         Assert.Equal("冷冻供应商", Row("Purc_SuppCate", "CateNo", "T1")["CateName"]);
 
-        TreeView Tree = Find<TreeView>(Form).GetTop();
+        TreeView Tree = All<TreeView>(Form).First();
         _ = Tree.Handle;   // 选中节点的事件须控件已建
         Tree.SelectedNode = Tree.Nodes.Cast<TreeNode>().SelectMany(s => s.Nodes.Cast<TreeNode>()).First(s => ((smap)s.Tag)["CateNo"] == "T1");
         Click(View, "删除");
@@ -123,7 +98,7 @@ public class PurcTests
     public void SuppInfoSavesProductsImagesAndDisable()
     {
         SuppInfoView View = Open(new SuppInfoView());
-        FormViewMultList Form = Find<FormViewMultList>(View).GetTop();
+        FormViewMultList Form = All<FormViewMultList>(View).First();
         Click(View, "新增");
         LayoutBind Bind = Form.GetLayoutBind();
         Bind.SetData(new smap("CateNo", "01", "SuppNo", "T2", "SuppName", "测试供应商", "Address", "花园路 1 号", "AccountPrivate", "6222 0001"));
@@ -136,10 +111,10 @@ public class PurcTests
         smap Info = Row("Purc_SuppInfo", "SuppNo", "T2");
         Assert.Equal("花园路 1 号", Info["Address"]);
         Assert.Equal("6222 0001", Info["AccountPrivate"]);
-        PurcSuppOpera Opera = new PurcSuppOpera(m_Connect);
+        PurcSuppOpera Opera = new PurcSuppOpera(Connect);
         Assert.Equal(3.5, Opera.GetProdSuppList("100002").First(s => s.SuppNo == "T2").Price);
         smap Resour = Row("Purc_SuppResour", "SuppNo", "T2");
-        Assert.NotNull(new ResourOprea(m_Connect).GetThumbnailImage(new ResourMeta(Resour)));
+        Assert.NotNull(new ResourOprea(Connect).GetThumbnailImage(new ResourMeta(Resour)));
 
         // 批量修改门店范围（SuppBatchBox 的确定）
         SuppBatchBox Box = new SuppBatchBox();
@@ -160,28 +135,28 @@ public class PurcTests
     {
         VenderInfoView View = Open(new VenderInfoView());
         Click(View, "新增");
-        LayoutBind Bind = Find<FormViewMultList>(View).GetTop().GetLayoutBind();
+        LayoutBind Bind = All<FormViewMultList>(View).First().GetLayoutBind();
         Bind.SetData(new smap("CateNo", "01", "VenderNo", "T3", "VenderName", "测试厂家", "Address", "工业路 2 号"));
         Bind.GetFieldListView("ProdList").SetData(new vmap() { new smap("ProdNo", "100002") });
         Click(View, "保存");
 
         Assert.Equal("工业路 2 号", Row("Purc_VenderInfo", "VenderNo", "T3")["Address"]);
-        Assert.Equal("测试厂家", new PurcVenderOpera(m_Connect).GetProdVenderList("100002").Tosmap("VenderNo", "VenderName")["T3"]);
+        Assert.Equal("测试厂家", new PurcVenderOpera(Connect).GetProdVenderList("100002").Tosmap("VenderNo", "VenderName")["T3"]);
     }
 
     [Fact]
     public void BankTypeAddAndDisable()
     {
         BankTypeView View = Open(new BankTypeView());
-        FormViewList Form = Find<FormViewList>(View).GetTop();
+        FormViewList Form = All<FormViewList>(View).First();
         Click(View, "新增");
         Form.GetLayoutBind().SetData(new smap("BankNo", "T4", "BankName", "测试账户"));
         Click(View, "保存");
-        Assert.Equal("测试账户", new PurcBankOpera(m_Connect).GetBankMap()["T4"]);
+        Assert.Equal("测试账户", new PurcBankOpera(Connect).GetBankMap()["T4"]);
 
         Form.GetLayoutBind().SetFieldValue("Disable", "1");
         Click(View, "保存");
-        Assert.False(new PurcBankOpera(m_Connect).GetBankMap().find("T4"));
+        Assert.False(new PurcBankOpera(Connect).GetBankMap().find("T4"));
     }
 
     [Fact]
@@ -220,8 +195,8 @@ public class PurcTests
 
         Click(Edit, "保存");
         string SID = Handle.GetMasterInfo().SID;
-        Assert.Equal(3, m_DB.GetSqlTable("Purc_PlanDetail", new DBWhere("SID", SID)).size());
-        Assert.Equal("0,1", m_DB.GetSqlTable("Purc_PlanSource", "SourType", new DBWhere("SID", SID), "SourType").Tovstring("SourType").ToStr(","));
+        Assert.Equal(3, Rows("Purc_PlanDetail", new DBWhere("SID", SID)).size());
+        Assert.Equal("0,1", Rows("Purc_PlanSource", new DBWhere("SID", SID), "SourType").Tovstring("SourType").ToStr(","));
 
         // 询价：选供应商带出其商品，填报价保存，询价记录可见
         PurcInquiryEdit Inquiry = Open(new PurcInquiryEdit(Handle.GetMasterInfo()));
@@ -230,21 +205,21 @@ public class PurcTests
         Quote.SetRowData(Quote.FindRowData("ProdNo", "100002"), "NewPrice", "3.8");
         Click(Inquiry, "保存");
         PurcInquiryList Inquirys = Open(new PurcInquiryList(Handle.GetMasterInfo()));
-        Assert.Equal("S001", Find<FormSimpList>(Inquirys).GetTop().GetListView().GetRowData(0, "SuppNo"));
+        Assert.Equal("S001", All<FormSimpList>(Inquirys).First().GetListView().GetRowData(0, "SuppNo"));
 
         // 计划管理审核：每个供应商一张订单
         PurcPlanList List = Open(new PurcPlanList());
-        Select(Find<FormSimpList>(List).GetTop().GetListView(), "SID", SID);
+        Select(All<FormSimpList>(List).First().GetListView(), "SID", SID);
         Click(List, "审核");
-        vmap Order = m_DB.GetSqlTable("Purc_OrderMaster", new DBWhere("PlanSID", SID), "SuppNo");
+        vmap Order = Rows("Purc_OrderMaster", new DBWhere("PlanSID", SID), "SuppNo");
         Assert.Equal("S001,S002", Order.Tovstring("SuppNo").ToStr(","));
-        Assert.Equal("100001:10,100002:3", m_DB.GetSqlTable("Purc_OrderDetail", new DBWhere("SID", Order[0]["SID"]), "ProdNo").Select(s => s["ProdNo"] + ":" + s["PurcQty"].ToDouble()).Aggregate((a, b) => a + "," + b));
+        Assert.Equal("100001:10,100002:3", Rows("Purc_OrderDetail", new DBWhere("SID", Order[0]["SID"]), "ProdNo").Select(s => s["ProdNo"] + ":" + s["PurcQty"].ToDouble()).Aggregate((a, b) => a + "," + b));
     }
 
     // 审核了的计划生成的订单：门店 1002，供应商 S001，100001×10@6、100003×4@8
     private PurcOrderMasterMeta NewOrder()
     {
-        PurcPlanOrder Plan = new PurcPlanOrder(m_Connect);
+        PurcPlanOrder Plan = new PurcPlanOrder(Connect);
         PurcPlanMasterMeta Master = Plan.NewMasterMeta();
         Master.ShopNo = "1002";
         PurcPlanDetailList Detail = new PurcPlanDetailList()
@@ -254,7 +229,7 @@ public class PurcTests
         };
         string Err;
         Assert.True(Plan.SaveOrder(Master, new PurcPlanSourceList(), Detail) && Plan.AuditOrder(Master.SID, out Err));
-        return new PurcSuppOrder(m_Connect).QueryOrderList(new DBWhere("PlanSID", Master.SID)).GetTop();
+        return new PurcSuppOrder(Connect).QueryOrderList(new DBWhere("PlanSID", Master.SID)).GetTop();
     }
 
     // 订单全数到货入 1002 的仓库并确认（到货编辑的保存、确认入库）
@@ -269,7 +244,7 @@ public class PurcTests
 
     private double Stock(string ProdNo)
     {
-        return new StoreOprea(m_Connect).GetDepotStore("100201", new vstring(ProdNo))[ProdNo].ToDouble();
+        return new StoreOprea(Connect).GetDepotStore("100201", new vstring(ProdNo))[ProdNo].ToDouble();
     }
 
     [Fact]
@@ -277,7 +252,7 @@ public class PurcTests
     {
         PurcOrderMasterMeta Order = NewOrder();
         PurcOrderList List = Open(new PurcOrderList());
-        Select(Find<FormSimpList>(List).GetTop().GetListView(), "SID", Order.SID);
+        Select(All<FormSimpList>(List).First().GetListView(), "SID", Order.SID);
 
         // 物流（PurcDeliveryEdit 的确定），再开时读出
         PurcDeliveryEdit Delivery = new PurcDeliveryEdit(Order);
@@ -329,16 +304,16 @@ public class PurcTests
         Click(Edit, "保存");
         Click(Edit, "确认入库");
         Assert.Equal(new[] { Stock1 + 10, Stock3 + 4 }, new[] { Stock("100001"), Stock("100003") });
-        Assert.Equal("0", new PurcQueryOrder(m_Connect).QueryWaitArrive(new vstring(Order.SID))[Order.SID]);
+        Assert.Equal("0", new PurcQueryOrder(Connect).QueryWaitArrive(new vstring(Order.SID))[Order.SID]);
         Assert.Equal("2", Row("Purc_OrderMaster", "SID", Order.SID)["ArriveState"]);
-        PurcArriveHandle Read = new PurcArriveHandle(m_Connect);
+        PurcArriveHandle Read = new PurcArriveHandle(Connect);
         Read.ReadData(Handle.GetMasterInfo().SID);
         Assert.Equal("20250101", Read.GetVenderInfo(PID).MakeBatch);
 
         // 打印：整单，及按库位（L01 放 100001、100003）
         Select(QueryNo(List, Handle.GetMasterInfo().ExchNo), "SID", Handle.GetMasterInfo().SID);
         Assert.Equal(3, ((IPrintReportData)List).GetSource().Detail.size());
-        Assert.Equal("一号货架", new PurcArriveQuery(m_Connect).GetLocatReport(Handle.GetMasterInfo().SID, new vstring("L01")).Detail[0]["LocatName"]);
+        Assert.Equal("一号货架", new PurcArriveQuery(Connect).GetLocatReport(Handle.GetMasterInfo().SID, new vstring("L01")).Detail[0]["LocatName"]);
 
         // 再确认、再保存都不行
         string Err;
@@ -397,12 +372,12 @@ public class PurcTests
     {
         PurcOrderMasterMeta Order = NewOrder();
         Arrive(Order);
-        PurcAccountOpera Account = new PurcAccountOpera(m_Connect);
+        PurcAccountOpera Account = new PurcAccountOpera(Connect);
         double Arrear = Account.GetAccount("S001").ArrearSum;
 
         // 订单管理/付款：带出订单确认了的到货单
         PurcOrderList List = Open(new PurcOrderList());
-        Select(Find<FormSimpList>(List).GetTop().GetListView(), "SID", Order.SID);
+        Select(All<FormSimpList>(List).First().GetListView(), "SID", Order.SID);
         Click(List, "付款");
         PurcPayEdit Pay = Last<PurcPayEdit>();
         FormSimpHandle Form = Get<FormSimpHandle>(Pay, "m_ViewFrom");
@@ -414,7 +389,7 @@ public class PurcTests
         ListViewData Detail = Form.GetListView("DetailList");
         Detail.SetRowData(0, "MoneyAmt", "100");
         Click(Pay, "保存");
-        Assert.Equal(0, m_DB.GetSqlTable("Purc_PayDetail", new DBWhere("StorSID", Detail.GetRowData(0, "StorSID"))).size());
+        Assert.Equal(0, Rows("Purc_PayDetail", new DBWhere("StorSID", Detail.GetRowData(0, "StorSID"))).size());
 
         Detail.SetRowData(0, "MoneyAmt", "92");
         Call(Pay, "UpOrderInfo");
@@ -429,7 +404,7 @@ public class PurcTests
     {
         PurcOrderMasterMeta Order = NewOrder();
         string Err;
-        PurcArriveHandle First = new PurcArriveHandle(m_Connect);
+        PurcArriveHandle First = new PurcArriveHandle(Connect);
         First.ImportData(Order);
         First.SetMasterInfo(new smap("DepNo", "100201"));
         string PID = First.GetListProdData().First(s => s["ProdNo"] == "100001")["PID"];
@@ -437,7 +412,7 @@ public class PurcTests
         Assert.True(First.VerifOrder(out Err) && First.SaveOrder(), Err);
 
         // 已保存未确认的 6 个不再计入新到货单
-        PurcArriveHandle Second = new PurcArriveHandle(m_Connect);
+        PurcArriveHandle Second = new PurcArriveHandle(Connect);
         Second.ImportData(Order);
         Second.SetMasterInfo(new smap("DepNo", "100201"));
         Assert.Equal("4", Second.GetListProdData().First(s => s["PID"] == PID)["Qty"]);
@@ -454,7 +429,7 @@ public class PurcTests
     [Fact]
     public void ReturnSaveNeedsDepotAndStock()
     {
-        PurcReturnOrder Opera = new PurcReturnOrder(m_Connect);
+        PurcReturnOrder Opera = new PurcReturnOrder(Connect);
         PurcStorMasterMeta Master = Opera.NewMasterMeta();
         Master.ShopNo = "1002";
         Master.SuppNo = "S002";
@@ -471,7 +446,7 @@ public class PurcTests
     public void SplitQtyMustBeInsideLine()
     {
         PurcProdSplitView Split = new PurcProdSplitView(5);
-        Split.Show(new PurcArriveList() { m_Connect = m_Connect });
+        Split.Show(new PurcArriveList() { m_Connect = Connect });
         FormSimpEdit Form = Get<FormSimpEdit>(Split, "m_ViewFrom");
         foreach (string Qty in new[] { "0", "5" })
         {
@@ -488,8 +463,8 @@ public class PurcTests
     {
         PurcOrderMasterMeta Order = NewOrder();
         Arrive(Order);
-        PurcPayOrder Opera = new PurcPayOrder(m_Connect);
-        PurcAccountOpera Account = new PurcAccountOpera(m_Connect);
+        PurcPayOrder Opera = new PurcPayOrder(Connect);
+        PurcAccountOpera Account = new PurcAccountOpera(Connect);
         double Arrear = Account.GetAccount("S001").ArrearSum;
         string Err;
 

@@ -3,31 +3,17 @@ using System.Windows.Forms;
 using DevExpress.XtraBars.Navigation;
 using ModuBase;
 using ModuBusin;
-using ModuConfig;
 using ModuData;
 using ModuHandleBase;
 using ModuServiceHtmlMain;
 using ModuServiceView;
 using Xunit;
+using static TestUtil;
 
 // 后台启动：主窗体按业务类型建导航，菜单项打开视图（torteria_test 库）
 [Collection("TorteRia")]
 public class ServiceMainTests
 {
-    static ServiceMainTests()
-    {
-        Config.Load(null);
-        Config.DBName = "torteria_test";
-    }
-
-    private static ConnectManag SignIn(string UserNo, string Password)
-    {
-        ConnectManag Connect = new ConnectManag();
-        string Err;
-        Assert.True(new SignManag(Connect).SignIn(UserNo, Password, out Err), Err);
-        return Connect;
-    }
-
     // 导航页键 → 页内菜单项
     private static map<string, vector<AccordionControlElement>> GetNav(FormMain Form)
     {
@@ -52,8 +38,8 @@ public class ServiceMainTests
     [Fact]
     public void CorpNavOpensEveryPurcAnalyChartView()
     {
-        ConnectManag Connect = SignIn(Config.UserNo, Config.UserPass);
-        FormMain Form = new FormMain(BusinOpera.GetBusinType(Connect.GetBusinNo()), Connect);
+        ConnectManag User = SignIn();
+        FormMain Form = new FormMain(BusinOpera.GetBusinType(User.GetBusinNo()), User);
         map<string, vector<AccordionControlElement>> Nav = GetNav(Form);
 
         Assert.Equal("Search,Dict,Disc,Card,Ticket,Shop,Need,Chie,Purc,Make,Depot,Track,Analy,Fina,Report,Chart,Syem", string.Join(",", Nav.each().Select(s => s.Key)));
@@ -79,7 +65,7 @@ public class ServiceMainTests
     [Fact]
     public void DotNavLeavesOutAnalyAndChart()
     {
-        FormMain Form = new FormMain(BusinType.Dot, SignIn(Config.UserNo, Config.UserPass));
+        FormMain Form = new FormMain(BusinType.Dot, SignIn());
         map<string, vector<AccordionControlElement>> Nav = GetNav(Form);
         Assert.Equal("Search,Dict,Disc,Card,Ticket,Shop,Need,Purc,Report,Syem", string.Join(",", Nav.each().Select(s => s.Key)));
         Assert.Equal(11, Nav["Purc"].size());
@@ -96,7 +82,7 @@ public class ServiceMainTests
         Sql.AddInsert("Syem_RoleInfo", new smap("RoleNo", "T4", "RoleName", "采购员", "IsAll", "0"));
         Sql.AddInsert("Syem_RoleFun", new smap("RoleNo", "T4", "FunKay", "ModuServiceViewPurc.PurcPayList"));
         Sql.AddInsert("Syem_UserInfo", new smap("UserNo", "buyer", "UserName", "采购员", "Password", SignManag.GetHash("pw"), "RoleNo", "T4", "State", "1"));
-        Assert.True(new ConnectManag().GetServerDB().ExecyteSQL(Sql, true));
+        Exec(Sql);
 
         FormMain Form = new FormMain(BusinType.Corp, SignIn("buyer", "pw"));
         map<string, vector<AccordionControlElement>> Nav = GetNav(Form);

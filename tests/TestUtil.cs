@@ -6,6 +6,9 @@ using System.Windows.Forms;
 using ModuBase;
 using ModuConfig;
 using ModuData;
+using ModuHandleBase;
+using ModuServiceView;
+using ModuViewForm;
 using Xunit;
 
 // 测试公用：.ci/run 新建的 torteria_test 库，界面的查找与点击，对话框、视图的私有成员（对话框在测试中不弹出）
@@ -18,6 +21,15 @@ static class TestUtil
         Config.Load(null);
         Config.DBName = "torteria_test";
         Connect = new ConnectManag();
+    }
+
+    // 签到，缺省为 Config.ini 的 [Sign] 用户
+    public static ConnectManag SignIn(string UserNo = null, string Password = null)
+    {
+        ConnectManag Result = new ConnectManag();
+        string Err;
+        Assert.True(new SignManag(Result).SignIn(UserNo ?? Config.UserNo, Password ?? Config.UserPass, out Err), Err);
+        return Result;
     }
 
     public static T Get<T>(object Obj, string Name)
@@ -61,6 +73,23 @@ static class TestUtil
     public static void Query(Control Root)
     {
         All<Button>(Root).Single(s => s.Text == "查询").PerformClick();
+    }
+
+    // 建好视图（如菜单项打开时）
+    public static T Open<T>() where T : BaseView, new()
+    {
+        T View = new T() { m_Connect = Connect };
+        View.Show();
+        return View;
+    }
+
+    // 对话框：建好界面（无用户时不弹出），填值后按确定
+    public static bool Confirm(BaseBox Box, BaseView Owner, smap Data)
+    {
+        Box.Show(Owner);
+        FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
+        Form.SetData(Data);
+        return Form.Confirm();
     }
 
     public static void Exec(DBSql Sql)

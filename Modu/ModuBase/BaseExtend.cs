@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace ModuBase
@@ -45,11 +44,6 @@ namespace ModuBase
         public static vstring separ(this string Value)
         {
             return sys.separ(Value, ',');
-        }
-
-        public static void ForEach<T>(this IEnumerable<T> List, Action<T> Call)
-        {
-            foreach (T Item in List) Call(Item);
         }
     }
 }

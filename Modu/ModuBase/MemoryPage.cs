@@ -6,7 +6,6 @@ namespace ModuBase
     public class MemoryPage
     {
         private int m_PageSize;
-        private int m_PageNum = 0;
         private vmap m_Data = new vmap();
 
         public MemoryPage(int PageSize)
@@ -17,7 +16,6 @@ namespace ModuBase
         public void SetData(vmap Data)
         {
             m_Data = Data;
-            m_PageNum = 0;
         }
 
         public int GetPageSum()
@@ -33,11 +31,10 @@ namespace ModuBase
             return Result;
         }
 
-        // 跳到指定页
+        // 指定页，页号越界时取首页或末页
         public vmap NumPage(int Page)
         {
-            m_PageNum = Math.Max(0, Math.Min(Page, GetPageSum() - 1));
-            return GetPageData(m_PageNum);
+            return GetPageData(Math.Max(0, Math.Min(Page, GetPageSum() - 1)));
         }
     }
 }

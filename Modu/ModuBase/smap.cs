@@ -56,11 +56,6 @@ namespace ModuBase
             return Kay != null && m_Data.ContainsKey(Kay);
         }
 
-        public void Remove(string Kay)
-        {
-            if (m_Data.Remove(Kay)) m_Kay.Remove(Kay);
-        }
-
         public int size()
         {
             return m_Kay.Count;

@@ -39,11 +39,6 @@ namespace ModuBase
             return Contains(Value);
         }
 
-        public void AddRange(vstring Data)
-        {
-            base.AddRange(Data);
-        }
-
         public string ToStr(string Separ)
         {
             return string.Join(Separ, this);

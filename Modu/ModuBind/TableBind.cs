@@ -46,7 +46,7 @@ namespace ModuBind
         // 保存一行：OldKay 为空时新增（自动编号写回 Data），否则按 OldKay 更新；Call 追加语句，返回 false 时放弃
         public bool SaveData(smap Data, string OldKay, Func<DBSql, bool> Call)
         {
-            if (m_Column == null) m_Column = m_DB.GetSqlQuery("SHOW COLUMNS FROM `" + Table + "`", null).Tovstring("Field");
+            if (m_Column == null) m_Column = m_DB.GetSqlQuery("SHOW COLUMNS FROM " + BaseDB.GetName(null, Table), null).Tovstring("Field");
             if (OldKay == "" && AutoNo != "" && Data[AutoNo] == "")
             {
                 Data[AutoNo] = (GetData().Select(s => s[AutoNo].ToInt()).DefaultIfEmpty(0).Max() + 1).ToStr();

@@ -3,29 +3,22 @@ using System.Windows.Forms;
 
 namespace ModuControl
 {
-    // 按屏幕 DPI 缩放界面尺寸
+    // 界面尺寸按 96 DPI 设计，不缩放，原样返回
     public static class LayoutScaleDPI
     {
-        private static float m_Scale = 1;  //缩放比例，96 DPI 为 1
-
-        private static int Scale(int Value)
-        {
-            return (int)(Value * m_Scale);
-        }
-
         public static int GetScaleHeight(int Height)
         {
-            return Scale(Height);
+            return Height;
         }
 
         public static Size GetScaleSize(Size Size)
         {
-            return new Size(Scale(Size.Width), Scale(Size.Height));
+            return Size;
         }
 
         public static Padding GetScalePadding(Padding Padding)
         {
-            return new Padding(Scale(Padding.Left), Scale(Padding.Top), Scale(Padding.Right), Scale(Padding.Bottom));
+            return Padding;
         }
     }
 }

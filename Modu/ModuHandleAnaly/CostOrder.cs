@@ -1,6 +1,7 @@
 using System;
 using ModuBase;
 using ModuData;
+using ModuHandleBase;
 using ModuHandleOrder;
 
 namespace ModuHandleAnaly
@@ -79,13 +80,8 @@ namespace ModuHandleAnaly
         {
             if (Master.CollType == CostPlanCollType.Total) Master.ShopNo = "";
             Master.OptTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            vmap Rows = Detail.ToVmap();
-            Rows.AddExtend(new smap("SID", Master.SID));
             DBSql Sql = new DBSql();
-            Sql.AddDel("Cost_FillMaster", new DBWhere("SID", Master.SID));
-            Sql.AddDel("Cost_FillDetail", new DBWhere("SID", Master.SID));
-            Sql.AddInsert("Cost_FillMaster", Master.GetValue());
-            Sql.AddInsert("Cost_FillDetail", Rows);
+            HandleOpera.AddOrderSql(Sql, "Cost_FillMaster", Master.GetValue(), "Cost_FillDetail", Detail.ToVmap());
             return Sql;
         }
     }

@@ -8,7 +8,6 @@ namespace ModuHandleBI
     {
         public enum FieldType
         {
-            Edit,
             ComboChecked
         }
 

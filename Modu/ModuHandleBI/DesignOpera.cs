@@ -9,13 +9,13 @@ namespace ModuHandleBI
     public class DesignOpera
     {
         private ConnectManag m_Connect;
-        public DesignCateTable DesignCate;
+        public TableInfo<BaseMeta> DesignCate;
         public DesignInfoTable DesignInfo;
 
         public DesignOpera(ConnectManag Connect)
         {
             m_Connect = Connect;
-            DesignCate = new DesignCateTable(Connect.GetServerDB());
+            DesignCate = new TableInfo<BaseMeta>(Connect.GetServerDB(), "Analy_DesignCate", "CateNo", "CateName");
             DesignInfo = new DesignInfoTable(Connect.GetServerDB());
         }
 

@@ -2,7 +2,7 @@ using ModuBase;
 
 namespace ModuHandleBI
 {
-    // 数据集；*Param/*Where 为 "键|值" 逗号连接，*Where 的值是查询条件的 Field
+    // 数据集；*Param/*Where 为 "键|值" 分号连接，*Where 的值是查询条件的 Field
     public class DesignSourceMeta : BaseMeta
     {
         public string PID { get; set; } = "";

@@ -1,9 +1,8 @@
 namespace ModuHandleBase
 {
-    // 审核状态
+    // 审核状态：0 未审核
     public enum AuditState
     {
-        UnAudit = 0,
         Audited = 1,
     }
 }

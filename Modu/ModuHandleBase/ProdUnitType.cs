@@ -1,9 +1,8 @@
 namespace ModuHandleBase
 {
-    // 商品单位：基本单位、包装单位
+    // 商品单位：基本单位；包装单位为 1
     public enum ProdUnitType
     {
         Base = 0,
-        Pack = 1,
     }
 }

@@ -58,25 +58,11 @@ namespace ModuHandleBase
             return m_DB.GetSqlTable("Dict_ShopDep", "DepNo,DepName", new DBWhere("ShopNo", ShopNo), "DepNo").Tosmap("DepNo", "DepName");
         }
 
-        // 门店的销售仓库编号
-        public string FindSaleDepInfo(string ShopNo)
-        {
-            DBWhere Where = new DBWhere("ShopNo", ShopNo);
-            Where.Add("IsSale", "1");
-            smap Info = m_DB.GetSqlTable("Dict_ShopDep", "DepNo", Where, "DepNo").GetTop();
-            return Info == null ? "" : Info["DepNo"];
-        }
-
         // 按 Kay 列的门店编号给每行加上门店列 Fields（逗号分隔）
         public void ExtendShopInfo(vmap Data, string Fields, string Kay)
         {
             vmap Shop = m_DB.GetSqlTable("Dict_ShopInfo", "ShopNo," + Fields, new DBWhere("ShopNo", Data.Tovstring(Kay)), null);
-            vstring Field = sys.separ(Fields, ',');
-            foreach (smap Row in Data.each())
-            {
-                smap Info = Shop.Where(s => s["ShopNo"] == Row[Kay]).GetTop() ?? new smap();
-                foreach (string Item in Field) Row[Item] = Info[Item];
-            }
+            Data.SetValue(Kay, sys.separ(Fields, ','), Shop.ReplaceKay("ShopNo", Kay));
         }
 
         // 门店树的列

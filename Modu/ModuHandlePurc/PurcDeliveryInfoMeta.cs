@@ -12,10 +12,6 @@ namespace ModuHandlePurc
         public string ContactMobile { get; set; } = "";
         public string Remark { get; set; } = "";
 
-        public PurcDeliveryInfoMeta()
-        {
-        }
-
         public PurcDeliveryInfoMeta(smap Info)
         {
             SetValue(Info);

@@ -4,10 +4,6 @@ namespace ModuHandlePurc
 {
     public class PurcInquiryDetailList : BaseMetaList<PurcInquiryDetailMeta>
     {
-        public PurcInquiryDetailList()
-        {
-        }
-
         public PurcInquiryDetailList(vmap Data)
         {
             foreach (smap Row in Data.each()) Add(new PurcInquiryDetailMeta(Row));

@@ -13,10 +13,6 @@ namespace ModuHandlePurc
         public double NewPrice { get; set; }
         public double MinNum { get; set; }
 
-        public PurcInquiryDetailMeta()
-        {
-        }
-
         public PurcInquiryDetailMeta(smap Info)
         {
             SetValue(Info);

@@ -4,10 +4,6 @@ namespace ModuHandlePurc
 {
     public class PurcInquiryMasterList : BaseMetaList<PurcInquiryMasterMeta>
     {
-        public PurcInquiryMasterList()
-        {
-        }
-
         public PurcInquiryMasterList(vmap Data)
         {
             foreach (smap Row in Data.each()) Add(new PurcInquiryMasterMeta(Row));

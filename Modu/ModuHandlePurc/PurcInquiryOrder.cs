@@ -45,13 +45,8 @@ namespace ModuHandlePurc
 
         public bool SaveOrder(PurcInquiryMasterMeta Master, PurcInquiryDetailList Detail)
         {
-            vmap Data = Detail.ToVmap().CutKay("ProdNo,Price,PurcQty,NewPrice,MinNum");
-            Data.AddExtend(new smap("SID", Master.SID));
             DBSql Sql = new DBSql();
-            Sql.AddDel("Purc_InquiryMaster", new DBWhere("SID", Master.SID));
-            Sql.AddDel("Purc_InquiryDetail", new DBWhere("SID", Master.SID));
-            Sql.AddInsert("Purc_InquiryMaster", Master.GetValue());
-            Sql.AddInsert("Purc_InquiryDetail", Data);
+            HandleOpera.AddOrderSql(Sql, "Purc_InquiryMaster", Master.GetValue(), "Purc_InquiryDetail", Detail.ToVmap().CutKay("ProdNo,Price,PurcQty,NewPrice,MinNum"));
             return m_DB.ExecyteSQL(Sql, true);
         }
     }

@@ -13,10 +13,6 @@ namespace ModuHandlePurc
         public double ArriveQty { get; set; }
         public double PurcAmt { get; set; }
 
-        public PurcOrderDetailMeta()
-        {
-        }
-
         public PurcOrderDetailMeta(smap Info)
         {
             SetValue(Info);

@@ -14,10 +14,6 @@ namespace ModuHandlePurc
         public double ArriveSum { get; set; }
         public string OptTime { get; set; } = "";
 
-        public PurcOrderMasterMeta()
-        {
-        }
-
         public PurcOrderMasterMeta(smap Info)
         {
             SetValue(Info);

@@ -1,5 +1,6 @@
 using ModuBase;
 using ModuData;
+using ModuHandleBase;
 using ModuHandleOrder;
 
 namespace ModuHandlePurc
@@ -61,13 +62,8 @@ namespace ModuHandlePurc
                 Master.ExchNo = PurcOpera.NewExchNo("FK");
                 Master.OptTime = PurcOpera.GetTime();
             }
-            vmap Data = Detail.ToVmap();
-            Data.AddExtend(new smap("SID", Master.SID));
             DBSql Sql = new DBSql();
-            Sql.AddDel("Purc_PayMaster", new DBWhere("SID", Master.SID));
-            Sql.AddDel("Purc_PayDetail", new DBWhere("SID", Master.SID));
-            Sql.AddInsert("Purc_PayMaster", Master.GetValue());
-            Sql.AddInsert("Purc_PayDetail", Data);
+            HandleOpera.AddOrderSql(Sql, "Purc_PayMaster", Master.GetValue(), "Purc_PayDetail", Detail.ToVmap());
             return m_DB.ExecyteSQL(Sql, true);
         }
 

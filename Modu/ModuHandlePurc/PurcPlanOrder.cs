@@ -46,17 +46,12 @@ namespace ModuHandlePurc
         public bool SaveOrder(PurcPlanMasterMeta Master, PurcPlanSourceList Source, PurcPlanDetailList Detail)
         {
             Master.PurcSum = Detail.GetSum(s => s.PurcAmt);
-            smap Kay = new smap("SID", Master.SID);
             vmap SourceData = Source.ToVmap();
-            SourceData.AddExtend(Kay);
-            vmap DetailData = Detail.ToVmap().CutKay("ProdNo,SuppNo,Price,NeedQty,ManuaQty,PurcQty,PurcAmt");
-            DetailData.AddExtend(Kay);
-
+            SourceData.AddExtend(new smap("SID", Master.SID));
             DBSql Sql = new DBSql();
-            foreach (string Table in new vstring("Purc_PlanMaster", "Purc_PlanSource", "Purc_PlanDetail")) Sql.AddDel(Table, new DBWhere("SID", Master.SID));
-            Sql.AddInsert("Purc_PlanMaster", Master.GetValue());
+            Sql.AddDel("Purc_PlanSource", new DBWhere("SID", Master.SID));
             Sql.AddInsert("Purc_PlanSource", SourceData);
-            Sql.AddInsert("Purc_PlanDetail", DetailData);
+            HandleOpera.AddOrderSql(Sql, "Purc_PlanMaster", Master.GetValue(), "Purc_PlanDetail", Detail.ToVmap().CutKay("ProdNo,SuppNo,Price,NeedQty,ManuaQty,PurcQty,PurcAmt"));
             return m_DB.ExecyteSQL(Sql, true);
         }
 

@@ -13,10 +13,6 @@ namespace ModuHandlePurc
         public string SourTime { get; set; } = "";
         public string SourInfo { get; set; } = "";
 
-        public PurcPlanSourceMeta()
-        {
-        }
-
         public PurcPlanSourceMeta(smap Info)
         {
             SetValue(Info);

@@ -11,10 +11,6 @@ namespace ModuHandlePurc
         public double PurcQty { get; set; }
         public double PurcAmt { get; set; }
 
-        public PurcSourceDetailMeta()
-        {
-        }
-
         public PurcSourceDetailMeta(smap Info)
         {
             SetValue(Info);

@@ -4,10 +4,6 @@ namespace ModuHandlePurc
 {
     public class PurcStorMasterList : BaseMetaList<PurcStorMasterMeta>
     {
-        public PurcStorMasterList()
-        {
-        }
-
         public PurcStorMasterList(vmap Data)
         {
             foreach (smap Row in Data.each()) Add(new PurcStorMasterMeta(Row));

@@ -69,12 +69,7 @@ namespace ModuHandlePurc
         protected bool SaveStor(PurcStorMasterMeta Master, PurcStorDetailList Detail, DBSql Sql)
         {
             Master.Consume = Detail.GetSum(s => s.Amt);
-            vmap Data = Detail.ToVmap().CutKay("PID,ProdNo,Price,Qty,Amt,TrackSID,Note");
-            Data.AddExtend(new smap("SID", Master.SID));
-            Sql.AddDel("Purc_StorMaster", new DBWhere("SID", Master.SID));
-            Sql.AddDel("Purc_StorDetail", new DBWhere("SID", Master.SID));
-            Sql.AddInsert("Purc_StorMaster", Master.GetValue());
-            Sql.AddInsert("Purc_StorDetail", Data);
+            HandleOpera.AddOrderSql(Sql, "Purc_StorMaster", Master.GetValue(), "Purc_StorDetail", Detail.ToVmap().CutKay("PID,ProdNo,Price,Qty,Amt,TrackSID,Note"));
             return m_DB.ExecyteSQL(Sql, true);
         }
 

@@ -4,10 +4,6 @@ namespace ModuHandlePurc
 {
     public class PurcSuppProdList : BaseMetaList<PurcSuppProdMeta>
     {
-        public PurcSuppProdList()
-        {
-        }
-
         public PurcSuppProdList(vmap Data)
         {
             foreach (smap Row in Data.each()) Add(new PurcSuppProdMeta(Row));

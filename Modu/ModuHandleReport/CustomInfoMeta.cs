@@ -5,8 +5,6 @@ namespace ModuHandleReport
     // 自定义报表 Report_CustomInfo
     public class CustomInfoMeta : BaseMeta
     {
-        public string SID { get; set; } = "";
-        public string CustomName { get; set; } = "";
         public string CustomSql { get; set; } = "";
     }
 }

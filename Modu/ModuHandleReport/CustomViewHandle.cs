@@ -26,7 +26,7 @@ namespace ModuHandleReport
         {
             vmap Data = m_Connect.GetServerDB().GetSqlQuery(m_Info.CustomSql, Query);
             ReportSet Result = new ReportSet();
-            Result.ReportList.Add(new ReportItem() { Source = new SourceSet() { Data = Data, Column = Data.size() == 0 ? new smap() : Data[0].GetKay().Tosmap(s => s, s => s) } });
+            Result.ReportList.Add(new ReportItem() { Source = new SourceSet() { Data = Data } });
             return Result;
         }
     }

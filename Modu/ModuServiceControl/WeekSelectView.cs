@@ -11,7 +11,9 @@ namespace ModuServiceControl
 
         protected override vmap LoadData()
         {
-            return new vstring("一", "二", "三", "四", "五", "六", "日").Tosmap(s => ("一二三四五六日".IndexOf(s) + 1).ToStr(), s => "星期" + s).ToVmap("Week", "Name");
+            vmap Data = new vmap();
+            for (int i = 1; i < 8; i++) Data.Add(new smap("Week", i.ToStr(), "Name", "星期" + "一二三四五六日"[i - 1]));
+            return Data;
         }
     }
 }

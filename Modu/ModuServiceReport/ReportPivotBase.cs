@@ -25,7 +25,7 @@ namespace ModuServiceReport
             m_Pivot = CreatePivot(Kay);
             m_Column = CreateColumn(Kay);
             ReportSet Set = new ReportSet();
-            Set.ReportList.Add(new ReportItem() { Source = new SourceSet() { Data = CreateQuery(Kay).GetData(Query), Column = m_Column.Title } });
+            Set.ReportList.Add(new ReportItem() { Source = new SourceSet() { Data = CreateQuery(Kay).GetData(Query) } });
             return Set;
         }
 

@@ -18,7 +18,6 @@ namespace ModuViewBind
 
         public override Control CreateField(LayoutBind Bind)
         {
-            smap Items = m_Items;
             ButtonEditBox Edit = null;
             Edit = new ButtonEditBox(Value =>
             {
@@ -29,7 +28,7 @@ namespace ModuViewBind
                     return Form.ShowWind() ? Form.Value.ToStr(",") : null;
                 }
             }, Value => sys.separ(Value, ',').Tosmap(s => s, s => ((smap)Edit.Tag).Get(s, s)).GetValue().ToStr(","));
-            Edit.Tag = Items;
+            Edit.Tag = m_Items;
             Edit.ValueChanged += Value => OnChanged(Bind, Value);
             return Edit;
         }

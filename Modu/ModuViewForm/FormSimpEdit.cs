@@ -44,12 +44,6 @@ namespace ModuViewForm
             return m_Confirm == null || m_Confirm();
         }
 
-        // 弹出；没有用户操作时（无可见窗体）不弹，返回 false
-        public bool ShowWind(IWin32Window Owner)
-        {
-            return MessageView.IsUser() && ShowDialog(Owner) == DialogResult.OK;
-        }
-
         public void HideWind(bool IsOk)
         {
             DialogResult = IsOk ? DialogResult.OK : DialogResult.Cancel;

@@ -1,6 +1,5 @@
 using ModuBase;
 using ModuControl;
-using ModuViewBox;
 
 namespace ModuViewForm
 {
@@ -25,7 +24,6 @@ namespace ModuViewForm
 
         public bool ShowWind()
         {
-            if (!MessageView.IsUser()) return false;
             string Kay = m_Column.GetKay().GetTop();
             using (PopupSelect Form = new PopupSelect(m_Title, m_Data, m_Column, Kay, true))
             {
