@@ -16,13 +16,13 @@ namespace NorleZo
             var Entity = new CalendarEntityMeta();
             Entity.Date = Date;
 
-            Entity.WeekList = new GarlelorBase.BaseMetaList<CalendarEntityMeta.WeekMeta>();
+            Entity.WeekList = new ModuBase.BaseMetaList<CalendarEntityMeta.WeekMeta>();
             var monthBegin = Date.AddDays(-(Date.Day - 1));
             var beginDate = monthBegin.AddDays(-(int)monthBegin.DayOfWeek);
             for (int n = 0; n < 6; n++)
             {
                 var item = new CalendarEntityMeta.WeekMeta();
-                item.DayList = new GarlelorBase.BaseMetaList<CalendarEntityMeta.DayMeta>();
+                item.DayList = new ModuBase.BaseMetaList<CalendarEntityMeta.DayMeta>();
                 for (int i = 0; i < 7; i++)
                 {
                     var dayItem = new CalendarEntityMeta.DayMeta();

@@ -1,4 +1,4 @@
-using GarlelorBase;
+using ModuBase;
 using System;
 using TorteRia;
 

@@ -1,6 +1,6 @@
 using TorteRia;
 using System.Windows.Forms;
-using GarlelorBase;
+using ModuBase;
 
 namespace NorleZo
 {

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using GarlelorBase;
+using ModuBase;
 
 namespace NorleZo
 {

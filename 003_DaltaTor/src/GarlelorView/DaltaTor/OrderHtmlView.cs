@@ -1,15 +1,15 @@
-using GarlelorBase;
-using GarlelorClientView;
-using GarlelorConfig;
-using GarlelorControl;
+using ModuBase;
+using ModuClientView;
+using ModuConfig;
+using ModuControl;
 using System;
-using GarlelorHandleBase;
-using GarlelorViewBind;
-using GarlelorViewBox;
-using GarlelorHandleOrder;
+using ModuHandleBase;
+using ModuViewBind;
+using ModuViewBox;
+using ModuHandleOrder;
 using TorteRia;
 using NorleZo;
-using GarlelorHandleDevice;
+using ModuHandleDevice;
 
 namespace DaltaTor
 {
@@ -652,29 +652,29 @@ namespace DaltaTor
 
             OpenCashBox();
 
-            TorteRia.Show(this);
+            WaitView.Show(this);
             try
             {
                 if (!RefundInter(SID, out Err))
                 {
-                    TorteRia.Hide();
+                    WaitView.Hide();
                     FlyoutBox.Show(this, m_Param.RefundTitle + "失败！" + Err);
                     return false;
                 }
                 if (!RefundExecute(SID))
                 {
-                    TorteRia.Hide();
+                    WaitView.Hide();
                     FlyoutBox.Show(this, m_Param.RefundTitle + "失败！");
                     return false;
                 }
             }
             catch (BaseException ex)
             {
-                TorteRia.Hide();
+                WaitView.Hide();
                 FlyoutBox.Show(this,ex.Message);
                 return false;
             }
-            TorteRia.Hide();
+            WaitView.Hide();
 
             ToastView.Show(this, m_Param.RefundTitle + "成功！");
 

@@ -1,9 +1,9 @@
 using System;
-using GarlelorBase;
-using GarlelorData;
-using GarlelorHandleCake;
-using GarlelorHandleBase;
-using GarlelorHandleBuy;
+using ModuBase;
+using ModuData;
+using ModuHandleCake;
+using ModuHandleBase;
+using ModuHandleBuy;
 
 
 namespace CalreZa.Order

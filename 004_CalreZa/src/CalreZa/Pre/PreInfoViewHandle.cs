@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
-using GarlelorData;
-using GarlelorBase;
-using GarlelorHandleBase;
-using GarlelorHandleBuy;
-using GarlelorHandleCake;
-using GarlelorConfig;
+using ModuData;
+using ModuBase;
+using ModuHandleBase;
+using ModuHandleBuy;
+using ModuHandleCake;
+using ModuConfig;
 
 namespace CalreZa.Pre
 {

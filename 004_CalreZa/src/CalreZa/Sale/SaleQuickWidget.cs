@@ -1,24 +1,24 @@
 using System;
 using System.Windows.Forms;
-using GarlelorData;
-using GarlelorBase;
-using GarlelorControl;
-using GarlelorClientView;
-using GarlelorViewBox;
-using GarlelorClientControl;
+using ModuData;
+using ModuBase;
+using ModuControl;
+using ModuClientView;
+using ModuViewBox;
+using ModuClientControl;
 using TorteRia;
 using DaltaTorCard;
-using GarlelorHandleBase;
-using GarlelorHandleBuy;
-using GarlelorHandleCorp;
-using GarlelorHandleGive;
-using GarlelorHandleCard;
-using GarlelorConfig;
-using GarlelorHandleDict;
+using ModuHandleBase;
+using ModuHandleBuy;
+using ModuHandleCorp;
+using ModuHandleGive;
+using ModuHandleCard;
+using ModuConfig;
+using ModuHandleDict;
 using DaltaTorGive;
 using CalreZa.Order;
-using GarlelorInterBuy;
-using GarlelorCloud;
+using ModuInterBuy;
+using ModuCloud;
 
 namespace CalreZa.Sale
 {
@@ -148,7 +148,7 @@ namespace CalreZa.Sale
                 ToastView.Show(m_BaseView, Err);
                 return false;
             }
-            GivePlanMeta PlanMeta = new GiveCalcu(m_Connect, Config.ShopNo).GetGivePlan(DrawInfo.Master.DrawNo, DrawInfo.Master.DrawName, GarlelorHandleDisc.DiscGive.GetDiscGive(DrawInfo.DrawItem));
+            GivePlanMeta PlanMeta = new GiveCalcu(m_Connect, Config.ShopNo).GetGivePlan(DrawInfo.Master.DrawNo, DrawInfo.Master.DrawName, ModuHandleDisc.DiscGive.GetDiscGive(DrawInfo.DrawItem));
             GiveSelectView vdForm = new GiveSelectView(PlanMeta);
             if (!vdForm.ShowDialog(m_BaseView, "奖品选择")) return false;
 

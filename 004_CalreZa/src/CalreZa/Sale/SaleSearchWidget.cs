@@ -1,19 +1,19 @@
 using System;
 using System.Windows.Forms;
-using GarlelorData;
+using ModuData;
 using TorteRia;
-using GarlelorBase;
-using GarlelorClientControl;
-using GarlelorViewBox;
-using GarlelorViewBind;
-using GarlelorControl;
-using GarlelorHandleBase;
-using GarlelorConfig;
-using GarlelorHandleDict;
-using GarlelorHandleBuy;
-using GarlelorHandleDisc;
+using ModuBase;
+using ModuClientControl;
+using ModuViewBox;
+using ModuViewBind;
+using ModuControl;
+using ModuHandleBase;
+using ModuConfig;
+using ModuHandleDict;
+using ModuHandleBuy;
+using ModuHandleDisc;
 using System.Runtime.InteropServices.ComTypes;
-using GarlelorClientView;
+using ModuClientView;
 
 namespace CalreZa.Sale
 {

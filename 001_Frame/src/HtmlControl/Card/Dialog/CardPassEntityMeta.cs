@@ -1,5 +1,5 @@
-using GarlelorBase;
-using GarlelorHandleCard;
+using ModuBase;
+using ModuHandleCard;
 
 namespace DalsaRio
 {

@@ -1,9 +1,9 @@
-using GarlelorHandleBase;
-using GarlelorViewBox;
-using GarlelorClientView;
-using GarlelorData;
+using ModuHandleBase;
+using ModuViewBox;
+using ModuClientView;
+using ModuData;
 using System.Drawing;
-using GarlelorBase;
+using ModuBase;
 using TorteRia;
 namespace DalsaRio
 {
@@ -27,7 +27,7 @@ namespace DalsaRio
         {
             if (length == 0) length = 1;
             int pos = (int)(offset * 100 / length);
-            TorteRia.SetDescription("正在上传 " + FileName + "    " + BaseExtend.ToStr(pos) + "%");
+            WaitView.SetDescription("正在上传 " + FileName + "    " + BaseExtend.ToStr(pos) + "%");
         }
         //打开文件对话框
         public void UploadImg()
@@ -38,14 +38,14 @@ namespace DalsaRio
             ResourMeta Resour = new ResourMeta(File.SafeFileName, File.FileName);
             ResourOprea Resr = new ResourOprea(m_BaseView.m_Connect);
 
-            TorteRia.Show(m_BaseView);
+            WaitView.Show(m_BaseView);
             if (!Resr.UploadFile("ImgWidget", Resour, OnFileProgress))
             {
-                TorteRia.Hide();
+                WaitView.Hide();
                 return;
             }
 
-            TorteRia.Hide();
+            WaitView.Hide();
             m_Inter.SetPath(Resour.FilePath);
             m_Inter.SetImg(Image.FromFile(File.FileName));
         }

@@ -1,7 +1,7 @@
-using GarlelorBase;
-using GarlelorHandleBuy;
-using GarlelorHandleGive;
-using GarlelorHandlePay;
+using ModuBase;
+using ModuHandleBuy;
+using ModuHandleGive;
+using ModuHandlePay;
 using System.Drawing;
 
 namespace CalreZa.Order

@@ -1,16 +1,16 @@
-using GarlelorBase;
-using GarlelorConfig;
-using GarlelorData;
-using GarlelorHandleBase;
-using GarlelorHandleBuy;
-using GarlelorHandlePay;
+using ModuBase;
+using ModuConfig;
+using ModuData;
+using ModuHandleBase;
+using ModuHandleBuy;
+using ModuHandlePay;
 using CalreZa.Code;
 using CalreZa.Fin;
 using DaltaTorPay;
-using GarlelorInterPay;
-using GarlelorViewBox;
+using ModuInterPay;
+using ModuViewBox;
 using TorteRia;
-using static GarlelorInterPay.PayCouponInter;
+using static ModuInterPay.PayCouponInter;
 
 namespace CalreZa.Order
 {

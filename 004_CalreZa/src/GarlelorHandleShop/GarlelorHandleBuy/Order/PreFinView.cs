@@ -1,14 +1,14 @@
-using GarlelorBase;
-using GarlelorClientControl;
-using GarlelorClientView;
-using GarlelorData;
-using GarlelorHandleBase;
-using GarlelorHandleBuy;
-using GarlelorHandlePay;
+using ModuBase;
+using ModuClientControl;
+using ModuClientView;
+using ModuData;
+using ModuHandleBase;
+using ModuHandleBuy;
+using ModuHandlePay;
 using CalreZa.Fin;
 using DaltaTorPay;
-using GarlelorInterBuy;
-using GarlelorViewBox;
+using ModuInterBuy;
+using ModuViewBox;
 using TorteRia;
 
 namespace CalreZa.Order

@@ -1,9 +1,9 @@
-using GarlelorBase;
-using GarlelorHandleBase;
-using GarlelorHandleBuy;
-using GarlelorHandlePay;
+using ModuBase;
+using ModuHandleBase;
+using ModuHandleBuy;
+using ModuHandlePay;
 using CalreZa.Refund;
-using GarlelorViewBox;
+using ModuViewBox;
 using TorteRia;
 
 namespace CalreZa.Order

@@ -1,9 +1,9 @@
-using GarlelorBase;
-using GarlelorClientView;
-using GarlelorData;
-using GarlelorHandleBuy;
+using ModuBase;
+using ModuClientView;
+using ModuData;
+using ModuHandleBuy;
 using CalreZa.Refund;
-using GarlelorViewBox;
+using ModuViewBox;
 using TorteRia;
 
 namespace CalreZa.Order

@@ -94,10 +94,10 @@ namespace DaltaTorRare
         private void PrintShift(string ShiftSID)
         {
             m_Handle.PrintShift(ShiftSID);  
-            TorteRia.Show(this);
-            TorteRia.SetDescription("正在打印结账单...");
+            WaitView.Show(this);
+            WaitView.SetDescription("正在打印结账单...");
             System.Threading.Thread.Sleep(6000);
-            TorteRia.Hide();
+            WaitView.Hide();
         }
         private void OnConfirm(string ID, HtmlEventArgs Event)
         {

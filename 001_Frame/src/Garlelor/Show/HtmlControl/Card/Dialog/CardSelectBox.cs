@@ -1,10 +1,10 @@
 using TorteRia;
-using GarlelorControl;
-using GarlelorClientView;
-using GarlelorViewBox;
+using ModuControl;
+using ModuClientView;
+using ModuViewBox;
 using DalsaRio.Card.Entity;
-using GarlelorHandleCard;
-using GarlelorBase;
+using ModuHandleCard;
+using ModuBase;
 
 namespace DalsaRio
 {

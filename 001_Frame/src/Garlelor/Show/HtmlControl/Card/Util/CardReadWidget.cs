@@ -1,14 +1,14 @@
 using System;
-using GarlelorClientView;
-using GarlelorInterCard;
-using GarlelorHandleCard;
-using GarlelorHandleDevice;
+using ModuClientView;
+using ModuInterCard;
+using ModuHandleCard;
+using ModuHandleDevice;
 using TorteRia;
-using GarlelorViewBox;
-using GarlelorBase;
-using GarlelorConfig;
-using GarlelorHandleBase;
-using GarlelorData;
+using ModuViewBox;
+using ModuBase;
+using ModuConfig;
+using ModuHandleBase;
+using ModuData;
 
 namespace DalsaRio
 {

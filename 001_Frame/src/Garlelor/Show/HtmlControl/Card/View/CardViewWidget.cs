@@ -1,12 +1,12 @@
 using System.Windows.Forms;
 using TorteRia;
-using GarlelorClientView;
-using GarlelorControl;
-using GarlelorBase;
-using GarlelorConfig;
-using GarlelorViewBind;
-using GarlelorHandleCard;
-using GarlelorViewBox;
+using ModuClientView;
+using ModuControl;
+using ModuBase;
+using ModuConfig;
+using ModuViewBind;
+using ModuHandleCard;
+using ModuViewBox;
 
 namespace DalsaRio
 {

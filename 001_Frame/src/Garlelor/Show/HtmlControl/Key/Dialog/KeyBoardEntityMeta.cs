@@ -1,4 +1,4 @@
-using GarlelorBase;
+using ModuBase;
 
 namespace DalsaRio
 {

@@ -1,8 +1,8 @@
 using System;
-using GarlelorClientView;
+using ModuClientView;
 using TorteRia;
-using GarlelorControl;
-using GarlelorBase;
+using ModuControl;
+using ModuBase;
 using System.Windows.Forms;
 
 namespace DalsaRio
