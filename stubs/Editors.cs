@@ -1,5 +1,6 @@
 // DevExpress 替身：编辑器、按钮、面板与窗体基类，建于普通 WinForms 控件之上
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -20,9 +21,18 @@ namespace DevExpress.XtraEditors
         public bool AllowFocus { get => GetStyle(ControlStyles.Selectable); set => SetStyle(ControlStyles.Selectable, value); }
     }
 
-    public class PanelControl : Panel
+    public class XtraUserControl : UserControl
+    {
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+
+    public class PanelControl : Panel, ISupportInitialize
     {
         private BorderStyles m_BorderStyle;
+
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public void BeginInit() { }
+        public void EndInit() { }
 
         public new BorderStyles BorderStyle
         {

@@ -21,6 +21,17 @@ namespace ModuBase
             return Count > 0 ? this[0] : null;
         }
 
+        public T GetLast()
+        {
+            return Count > 0 ? this[Count - 1] : null;
+        }
+
+        public T FindItem(Func<T, bool> Call)
+        {
+            foreach (T Item in this) if (Call(Item)) return Item;
+            return null;
+        }
+
         public void clear()
         {
             Clear();

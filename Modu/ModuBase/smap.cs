@@ -61,6 +61,17 @@ namespace ModuBase
             return m_Kay.Count;
         }
 
+        // 第一个键
+        public string GetTop()
+        {
+            return m_Kay.Count > 0 ? m_Kay[0] : "";
+        }
+
+        public smap Copy()
+        {
+            return new smap() { this };
+        }
+
         public string Get(string Kay, string Default)
         {
             return find(Kay) ? m_Data[Kay] : Default;

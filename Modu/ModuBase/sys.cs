@@ -28,6 +28,14 @@ namespace ModuBase
             return separ(Text, Separ);
         }
 
+        // 逗号分隔，保留空项，不足 Size 项时补 ""
+        public static vstring separ(string Text, int Size)
+        {
+            vstring Result = new vstring((Text ?? "").Split(','));
+            while (Result.Count < Size) Result.Add("");
+            return Result;
+        }
+
         // 分隔为集合，键值相同
         public static smap sepam(string Text, char Separ = ',')
         {
@@ -86,6 +94,17 @@ namespace ModuBase
         public static string GetDay()
         {
             return DateTime.Now.ToString("yyyy-MM-dd");
+        }
+
+        // 今天加 Day 天
+        public static string GetDay(int Day)
+        {
+            return DateTime.Now.AddDays(Day).ToString("yyyy-MM-dd");
+        }
+
+        public static bool IsBool(string Value)
+        {
+            return Value == "1" || string.Equals(Value, "true", StringComparison.OrdinalIgnoreCase);
         }
 
         // 无法识别的日期取当前时间

@@ -42,6 +42,21 @@ namespace ModuBase
             return Result;
         }
 
+        // 去重的列值
+        public vstring Distinct(string Field)
+        {
+            vstring Result = new vstring();
+            foreach (smap Row in this) if (!Result.find(Row[Field])) Result.Add(Row[Field]);
+            return Result;
+        }
+
+        // 列值按 Map 替换（Map 中没有的保留）
+        public vmap ReplaceValue(string Field, smap Map)
+        {
+            foreach (smap Row in this) Row[Field] = Map.Get(Row[Field], Row[Field]);
+            return this;
+        }
+
         // 每行加入固定列
         public void AddExtend(smap Data)
         {

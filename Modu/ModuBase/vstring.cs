@@ -14,6 +14,10 @@ namespace ModuBase
         {
         }
 
+        public vstring(vstring Data) : base(Data)
+        {
+        }
+
         public IEnumerable<string> each()
         {
             return ToArray();

@@ -11,6 +11,11 @@ namespace ModuControl
             return Height;
         }
 
+        public static int GetScaleWidth(int Width)
+        {
+            return Width;
+        }
+
         public static Size GetScaleSize(Size Size)
         {
             return Size;

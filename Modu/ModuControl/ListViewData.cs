@@ -40,6 +40,7 @@ namespace ModuControl
         public ListViewData Format { get { return this; } }
         public ListViewData Column { get { return this; } }
         public ListViewData Filter { get { return this; } }
+        public ListViewData Option { get { return this; } }
 
         public ListViewData()
         {
@@ -119,6 +120,11 @@ namespace ModuControl
             return Result;
         }
 
+        public vstring GetMultiSelect(string Kay)
+        {
+            return GetMultiSelect().Tovstring(Kay);
+        }
+
         public smap GetRowData(int Row)
         {
             return new smap() { GetInfo(Row) };
@@ -151,6 +157,23 @@ namespace ModuControl
         public void SetShowCheck()
         {
             m_Grid.Columns.Insert(0, new DataGridViewCheckBoxColumn() { Name = "#Check", HeaderText = "", Width = 30, AutoSizeMode = DataGridViewAutoSizeColumnMode.None });
+        }
+
+        public void SetHideCheck()
+        {
+            if (IsCheckBoxRow()) m_Grid.Columns.Remove("#Check");
+        }
+
+        public bool IsCheckBoxRow()
+        {
+            return m_Grid.Columns.Contains("#Check");
+        }
+
+        // 勾选改变时回调：行号、全部勾选的行
+        public void SetCallRowCheck(Action<int, vmap> Call)
+        {
+            m_Grid.CurrentCellDirtyStateChanged += (s, e) => { if (m_Grid.IsCurrentCellDirty) m_Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
+            m_Grid.CellValueChanged += (s, e) => { if (e.RowIndex >= 0 && m_Grid.Columns[e.ColumnIndex].Name == "#Check") Call(e.RowIndex, GetMultiSelect()); };
         }
 
         public void SetCallRowSelect(Action<smap> Call)

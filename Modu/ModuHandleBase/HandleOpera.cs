@@ -17,6 +17,12 @@ namespace ModuHandleBase
             return new smap("0", "销售", "1", "退货");
         }
 
+        // 退款状态（RefundState）
+        public static smap GetRefundStateMap()
+        {
+            return new smap("0", "无须退款", "1", "部分退款", "2", "已退款");
+        }
+
         // 整单重写：删去单据（SID 取自主表行）的主表、明细行再写入，明细行加上 SID
         public static void AddOrderSql(DBSql Sql, string Master, smap MasterData, string Detail, vmap DetailData)
         {

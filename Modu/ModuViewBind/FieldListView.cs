@@ -26,6 +26,10 @@ namespace ModuViewBind
             m_Column = Column;
         }
 
+        public FieldListView(string Name, string Kay, smap Column) : this(Name, Kay, Column, null)
+        {
+        }
+
         public FieldListView(string Name, string Kay, Action<string, ListViewData> Create, string Fields, Func<string, string, vmap> Convert) : this(Kay, Create)
         {
             this.Name = Name;

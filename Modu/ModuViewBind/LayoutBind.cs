@@ -133,6 +133,74 @@ namespace ModuViewBind
             return GetFieldTag<ExplorerViewData>(Kay);
         }
 
+        public PivotViewData GetFieldPivotView(string Kay)
+        {
+            return GetFieldTag<PivotViewData>(Kay);
+        }
+
+        public TileViewData GetFieldTileView(string Kay)
+        {
+            return GetFieldTag<TileViewData>(Kay);
+        }
+
+        public TileBoxData GetFieldTileBox(string Kay)
+        {
+            return GetFieldTag<TileBoxData>(Kay);
+        }
+
+        // 字段整体可用（Data 为字段的分项，这里的字段都不分项）
+        public void SetFieldEnabled(string Kay, vstring Data, bool Enabled)
+        {
+            SetEnable(Kay, Enabled);
+        }
+
+        public void SetEnable(string Kay, bool Enable)
+        {
+            Control Item = GetFieldControl(Kay);
+            if (Item != null) Item.Enabled = Enable;
+        }
+
+        // 字段连同标题显示或隐藏
+        public void SetVisibility(string Kay, bool Visibility)
+        {
+            Control Item = GetFieldControl(Kay);
+            if (Item != null) ShowCell(Item, Visibility);
+        }
+
+        // 有键的分组视图显示或隐藏
+        public void SetGroupVisibility(string Kay, bool Visibility)
+        {
+            Control Item = m_ViewList.Get(Kay, null);
+            if (Item != null) ShowCell(Item, Visibility);
+        }
+
+        // 字段所在的整行显示或隐藏
+        public void SetRowVisibility(string Kay, bool Visibility)
+        {
+            Control Item = GetFieldControl(Kay);
+            while (Item != null && !(Item is TableLayoutPanel)) Item = Item.Parent;
+            if (Item != null) Item.Visible = Visibility;
+        }
+
+        // 选中键为 Kay 的视图所在页签
+        public void SelectedTabView(string Kay)
+        {
+            Control Item = m_ViewList.Get(Kay, null);
+            TabPage Page = Item == null ? null : Item.Parent as TabPage;
+            if (Page != null && m_PageList.find(Page)) m_PageList[Page].SelectedTab = Page;
+        }
+
+        // 页签标题后显示数量：键为视图键
+        public void SetBadgeData(smap Data)
+        {
+            foreach (var Item in Data.each())
+            {
+                Control View = m_ViewList.Get(Item.Key, null);
+                TabPage Page = View == null ? null : View.Parent as TabPage;
+                if (Page != null) Page.Text = Page.Text.Split('(')[0] + (Item.Value == "" ? "" : "(" + Item.Value + ")");
+            }
+        }
+
         // 创建字段控件并登记
         protected Control CreateControl(FieldBind Field)
         {
@@ -179,6 +247,13 @@ namespace ModuViewBind
             if (!m_FieldList.find(Kay)) return;
             FieldItem Item = m_FieldList[Kay];
             Item.Field.SetControlSource(this, Item.Control, Data);
+        }
+
+        public void EmptyData()
+        {
+            smap Data = new smap();
+            foreach (var Item in m_FieldList.each()) Data.Add(Item.Key, "");
+            SetData(Data);
         }
 
         public void SetData(smap Data)

@@ -5,10 +5,17 @@ using ModuClientView.Control;
 namespace ModuViewBind
 {
     // 按行排版：每行一组字段、分组或页签
-    public abstract class LayoutLineBind : LayoutBind
+    public class LayoutLineBind : LayoutBind
     {
-        protected abstract LayoutPanelBase CreateLayoutPanel();
-        protected abstract LayoutFrameBase CreateLayoutFrame();
+        protected virtual LayoutPanelBase CreateLayoutPanel()
+        {
+            return new LayoutPanelBase();
+        }
+
+        protected virtual LayoutFrameBase CreateLayoutFrame()
+        {
+            return new LayoutFrameBase();
+        }
 
         protected virtual ViewStyle GetFieldStyle(FieldBind item)
         {

@@ -5,24 +5,6 @@ namespace ModuViewBind
     // 经典窗体的排版：表格行、页签；表格、树、图片类字段占满高度
     public class LayoutViewBind : LayoutLineBind
     {
-        private class LinePanel : LayoutPanelBase
-        {
-        }
-
-        private class TabFrame : LayoutFrameBase
-        {
-        }
-
-        protected override LayoutPanelBase CreateLayoutPanel()
-        {
-            return new LinePanel();
-        }
-
-        protected override LayoutFrameBase CreateLayoutFrame()
-        {
-            return new TabFrame();
-        }
-
         protected override ViewStyle GetFieldStyle(FieldBind item)
         {
             if (item is FieldListView || item is FieldVListView || item is FieldTreeView || item is FieldExplorerView) return new ViewStyle() { FillHeight = true };

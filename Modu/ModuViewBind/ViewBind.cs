@@ -112,6 +112,17 @@ namespace ModuViewBind
             return sys.separ(ColumnView, ',').Tosmap(s => s, s => FindField(s) == null ? s : FindField(s).Name);
         }
 
+        // 本视图各行的字段（不含分组与页签）
+        public vector<FieldBind> GetFieldList()
+        {
+            vector<FieldBind> Result = new vector<FieldBind>();
+            foreach (LineMeta Line in LineList.each())
+            {
+                foreach (FieldBind Field in Line.Fields ?? new FieldBind[0]) if (Field != null) Result.Add(Field);
+            }
+            return Result;
+        }
+
         // 按键找字段（含分组与页签）
         public FieldBind FindField(string Kay)
         {

@@ -22,6 +22,11 @@ namespace ModuViewBox
             m_Form.Refresh();
         }
 
+        public static void Show(ModuClientView.IFormShow Owner)
+        {
+            Show(Owner.GetShowView());
+        }
+
         public static void Hide()
         {
             if (m_Form == null) return;

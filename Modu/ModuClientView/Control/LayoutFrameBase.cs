@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace ModuClientView.Control
 {
     // 布局边框：页签
-    public abstract class LayoutFrameBase
+    public class LayoutFrameBase
     {
         private TabControl m_Frame = new TabControl() { Dock = DockStyle.Fill };
 

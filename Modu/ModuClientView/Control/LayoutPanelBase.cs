@@ -5,7 +5,7 @@ using ModuViewBind;
 namespace ModuClientView.Control
 {
     // 布局容器：表格行，列宽按样式分配
-    public abstract class LayoutPanelBase
+    public class LayoutPanelBase
     {
         private TableLayoutPanel m_Panel = new TableLayoutPanel() { ColumnCount = 1, Dock = DockStyle.Fill };
 

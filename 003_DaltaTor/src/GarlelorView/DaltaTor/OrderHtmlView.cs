@@ -259,18 +259,18 @@ namespace DaltaTor
         {
             if (m_Param.Refund == null)
             {
-                Bind.AddButton("新开单", "NewOrder", OnNewOrder,FootAlignType.左);
+                Bind.AddButton("新开单", "NewOrder", OnNewOrder,FootAlignType.Left);
             }
             else
             {
-                Bind.AddButton("新开单", "NewOrder", OnNewOrder, FootAlignType.左);
-                Bind.AddButton(m_Param.RefundTitle, "Refund", OnRefund, FootAlignType.左);
+                Bind.AddButton("新开单", "NewOrder", OnNewOrder, FootAlignType.Left);
+                Bind.AddButton(m_Param.RefundTitle, "Refund", OnRefund, FootAlignType.Left);
             }
         }
 
         protected virtual void CreateRight(FootViewBind Bind)
         {
-            Bind.AddButton("打印", "Print", OnPrint,FootAlignType.左);
+            Bind.AddButton("打印", "Print", OnPrint,FootAlignType.Left);
         }
 
         protected virtual void TransDetail(smap Info, ref vmap Data)

@@ -1,0 +1,7 @@
+namespace ModuControl
+{
+    // 透视表数据（触屏页面按键取出，当前没有创建它的字段）
+    public class PivotViewData
+    {
+    }
+}
