@@ -141,3 +141,10 @@ INSERT INTO Need_ShopMaster (SID, NeedNo, ShopNo, NeedShop, BatchNo, NeedTime, A
 INSERT INTO Need_ShopDetail (SID, ProdNo, Price, NeedQty, AuditQty) VALUES
     ('NEED00000001', '100001', 6.00, 10, 10),
     ('NEED00000001', '100004', 12.00, 5, 5);
+
+-- ============================================================
+-- 前台单据查询（003）
+-- ============================================================
+
+-- 门店缺省设备配置的钱箱端口
+UPDATE Syem_DeviceConfig SET CashBox = 'COM1' WHERE ShopNo = '1001' AND Mac = '';

@@ -666,3 +666,10 @@ CREATE TABLE IF NOT EXISTS Syem_CustomField (
     Sort        INT          NOT NULL DEFAULT 0,
     PRIMARY KEY (ModuType, FieldKay)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 前台单据查询（003 OrderHtmlView）：退款时打开本机钱箱
+-- ============================================================
+
+-- 钱箱端口（空为没有钱箱）
+ALTER TABLE Syem_DeviceConfig ADD COLUMN IF NOT EXISTS CashBox VARCHAR(50) NOT NULL DEFAULT '';

@@ -76,12 +76,12 @@ namespace NorleZo
 
         public void AddComboBox(string Kay, smap Data)
         {
-            m_FieldList.Add(new HeadFieldMeta(HeadBindType.DateTimeSpanCombo, Kay, Data));
+            m_FieldList.Add(new HeadFieldMeta(HeadBindType.ComboBox, Kay, Data));
         }
 
         public void AddComboBox(string Kay, smap Data, HtmlEventBase.DelegateClick OnClick)
         {
-            m_FieldList.Add(new HeadFieldMeta(HeadBindType.DateTimeSpanCombo, Kay, Data)
+            m_FieldList.Add(new HeadFieldMeta(HeadBindType.ComboBox, Kay, Data)
             {
                 OnClick = OnClick
             });

@@ -501,6 +501,7 @@ namespace NorleZo
              {
                  Widget.Value = s;
                  m_HtmlView.RefreshData();
+                 if (Widget.Item.OnClick != null) Widget.Item.OnClick(s, Event);
              });
             Popup.ShowPopup(Widget.Item.Data, GetPopupPoint(Event));
         }

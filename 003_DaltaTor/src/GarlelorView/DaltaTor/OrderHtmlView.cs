@@ -310,7 +310,7 @@ namespace DaltaTor
         private void OnQueryBadge(string ID, HtmlEventArgs Event)
         {
             m_HandleMode = HandleMode.Badge;
-            m_BadgeType = (QueryBadgeType)Event.Slot.ToInt();
+            m_BadgeType = (QueryBadgeType)ID.ToInt();
             UpData();
         }
 
@@ -596,7 +596,7 @@ namespace DaltaTor
 
         public smap GetSelectInfo()
         {
-            return m_ViewFrom.GetListView("OrderList").GetSelected();
+            return GetSelected();
         }
 
         protected smap GetOrderInfo(string SID)

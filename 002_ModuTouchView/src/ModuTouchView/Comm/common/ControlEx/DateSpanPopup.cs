@@ -80,11 +80,22 @@ namespace NorleZo
         }
         private void OnQuickDay(string ID, HtmlEventArgs Event)
         {
+            m_Entity.StartTime = sys.GetDay(1 - Event.Slot.ToInt());
+            m_Entity.EndTime = sys.GetDay();
+            m_ViewFrom.GetHtmlView("SpanView").RefreshData();
         }
         public void OnCalendarViewCreate(string kay, HtmlViewData HtmlView)
         {
             HtmlView.SetTemplate(GetType().Assembly, "DateSpan.CalendarView");
             m_Handle.InitHtml(HtmlView);
+            HtmlView.Event.AddExtendEvent(OnCalendarDay);
+        }
+        private void OnCalendarDay(string ID, HtmlEventArgs Event)
+        {
+            if (ID != "Day") return;
+            if (m_Entity.IsFocusEnd) m_Entity.EndTime = Event.Slot;
+            else m_Entity.StartTime = Event.Slot;
+            m_ViewFrom.GetHtmlView("SpanView").RefreshData();
         }
 
         /// <summary>
