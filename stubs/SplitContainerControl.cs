@@ -38,17 +38,14 @@ namespace DevExpress.XtraEditors
         {
             base.OnLayout(e);
             Size Size = ClientSize;
-            Panel1.Visible = m_PanelVisibility != SplitPanelVisibility.Panel2;
-            Panel2.Visible = m_PanelVisibility != SplitPanelVisibility.Panel1;
-            if (!Panel1.Visible || !Panel2.Visible)
-            {
-                (Panel1.Visible ? Panel1 : Panel2).Bounds = new Rectangle(Point.Empty, Size);
-                return;
-            }
+            bool Show1 = m_PanelVisibility != SplitPanelVisibility.Panel2, Show2 = m_PanelVisibility != SplitPanelVisibility.Panel1;
+            Panel1.Visible = Show1;
+            Panel2.Visible = Show2;
             int Left = m_FixedPanel == SplitFixedPanel.Panel2 ? Size.Width - m_SplitterPosition : m_SplitterPosition;
             Left = System.Math.Max(0, System.Math.Min(Size.Width, Left));
-            Panel1.Bounds = new Rectangle(0, 0, Left, Size.Height);
-            Panel2.Bounds = new Rectangle(Left + 4, 0, System.Math.Max(0, Size.Width - Left - 4), Size.Height);
+            // 隐藏的一栏仍按分栏定宽，其中的控件宽度不为 0
+            Panel1.Bounds = Show2 ? new Rectangle(0, 0, Left, Size.Height) : new Rectangle(Point.Empty, Size);
+            Panel2.Bounds = Show1 ? new Rectangle(Left + 4, 0, System.Math.Max(0, Size.Width - Left - 4), Size.Height) : new Rectangle(Point.Empty, Size);
         }
     }
 }

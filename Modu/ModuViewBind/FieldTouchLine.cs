@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace ModuViewBind
 {
-    // 分隔线：给定粗细的灰线
+    // 分隔线：行顶给定粗细的灰线
     public class FieldTouchLine : FieldBind
     {
         private int m_Width;
@@ -16,7 +16,9 @@ namespace ModuViewBind
 
         public override Control CreateField(LayoutBind Bind)
         {
-            return new Panel() { Height = m_Width, BackColor = Color.LightGray };
+            Panel Cell = new Panel();
+            Cell.Controls.Add(new Panel() { Dock = DockStyle.Top, Height = m_Width, BackColor = Color.LightGray });
+            return Cell;
         }
     }
 }
