@@ -141,3 +141,30 @@ INSERT INTO Need_ShopMaster (SID, NeedNo, ShopNo, NeedShop, BatchNo, NeedTime, A
 INSERT INTO Need_ShopDetail (SID, ProdNo, Price, NeedQty, AuditQty) VALUES
     ('NEED00000001', '100001', 6.00, 10, 10),
     ('NEED00000001', '100004', 12.00, 5, 5);
+
+-- ============================================================
+-- 前台公用对话框（001，issue 10）
+-- ============================================================
+
+INSERT INTO Dict_ShopArea (AreaNo, AreaName) VALUES ('01', '浦东'), ('02', '浦西');
+UPDATE Dict_ShopInfo SET AreaNo = '01' WHERE ShopNo = '1001';
+UPDATE Dict_ShopInfo SET AreaNo = '02' WHERE ShopNo = '1002';
+
+-- 一店本机通用的读卡器与秤：替身设备读程序目录下的这两个文件（卡号、重量）
+INSERT INTO Syem_DeviceInfo (ShopNo, Mac, HardType, Port) VALUES ('1001', '', 1, 'Scale.txt'), ('1001', '', 2, 'CardReader.txt');
+
+-- 称重的芝士蛋糕带 0.05 千克托盘，可用两种扣皮箱
+UPDATE Dict_ProdInfo SET PackWeigh = 0.05 WHERE ProdNo = '100005';
+INSERT INTO Dict_ProdPeel (ShopNo, ProdNo, BoxNo, BoxName, BoxWeigh) VALUES
+    ('', '100005', 'B1', '小托盘', 0.05),
+    ('1001', '100005', 'B2', '周转箱', 1.20);
+
+-- 卡种：普通卡（手机号查卡须密码）、储值卡（必须设密码，只在一店支付）
+INSERT INTO Card_TypeInfo (TypeNo, TypeName, PassType, FindType, PayShop) VALUES
+    ('01', '普通会员卡', 0, 0, ''),
+    ('02', '储值卡', 1, 2, '1001');
+-- 卡 80000001 密码 123456；手机 13800001111 有两张卡；80000003 未设密码
+INSERT INTO Card_Info (CardNo, CardType, Name, Mobile, CardPass, ReadType, Balance, Score) VALUES
+    ('80000001', '01', '张三', '13800001111', '8d969eef6ecad3c29a3a629280e686cf0c3f5d5a86aff3ca12020c923adc6c92', 0, 200.00, 35.00),
+    ('80000002', '02', '张三', '13800001111', '', 0, 50.00, 0),
+    ('80000003', '02', '李四', '13900002222', '', 0, 0, 0);

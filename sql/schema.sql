@@ -666,3 +666,73 @@ CREATE TABLE IF NOT EXISTS Syem_CustomField (
     Sort        INT          NOT NULL DEFAULT 0,
     PRIMARY KEY (ModuType, FieldKay)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 前台公用对话框（001）：会员卡与卡种、会员支付码、外接设备（读卡器、秤）、
+-- 门店区域、商品扣皮（issue 10）
+-- ============================================================
+
+-- 门店所属区域（门店查找按区域分页）
+ALTER TABLE Dict_ShopInfo ADD COLUMN IF NOT EXISTS AreaNo VARCHAR(20) NOT NULL DEFAULT '';
+
+CREATE TABLE IF NOT EXISTS Dict_ShopArea (
+    AreaNo      VARCHAR(20)  NOT NULL,
+    AreaName    VARCHAR(50)  NOT NULL DEFAULT '',
+    PRIMARY KEY (AreaNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 称重商品的包装重量（千克，称重时扣除）
+ALTER TABLE Dict_ProdInfo ADD COLUMN IF NOT EXISTS PackWeigh DECIMAL(12,3) NOT NULL DEFAULT 0;
+
+-- 称重商品可用的扣皮箱；ShopNo 为空的行各门店通用
+CREATE TABLE IF NOT EXISTS Dict_ProdPeel (
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ProdNo      VARCHAR(20)  NOT NULL,
+    BoxNo       VARCHAR(20)  NOT NULL,
+    BoxName     VARCHAR(50)  NOT NULL DEFAULT '',
+    BoxWeigh    DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (ShopNo, ProdNo, BoxNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 外接设备：HardType 见 DeviceHardType（1 秤 2 读卡器）；Mac 为空的行门店各机通用；
+-- Port 为设备端口（替身设备为程序目录下的文本文件）
+CREATE TABLE IF NOT EXISTS Syem_DeviceInfo (
+    ShopNo      VARCHAR(20)  NOT NULL,
+    Mac         VARCHAR(20)  NOT NULL DEFAULT '',
+    HardType    INT          NOT NULL,
+    Port        VARCHAR(200) NOT NULL DEFAULT '',
+    PRIMARY KEY (ShopNo, Mac, HardType)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 卡种：PassType 1 必须设密码；FindType 0 手机号查卡须输密码 1 不须 2 未设密码的不须；
+-- PayShop 可支付的门店（逗号分隔，空为不限）
+CREATE TABLE IF NOT EXISTS Card_TypeInfo (
+    TypeNo      VARCHAR(20)  NOT NULL,
+    TypeName    VARCHAR(50)  NOT NULL DEFAULT '',
+    PassType    INT          NOT NULL DEFAULT 0,
+    FindType    INT          NOT NULL DEFAULT 0,
+    PayShop     VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (TypeNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 会员卡：CardPass 为 SHA-256 十六进制（空为未设）；ReadType 见 CardReadType（0 可手输卡号）
+CREATE TABLE IF NOT EXISTS Card_Info (
+    CardNo      VARCHAR(30)  NOT NULL,
+    CardType    VARCHAR(20)  NOT NULL DEFAULT '',
+    Name        VARCHAR(50)  NOT NULL DEFAULT '',
+    Mobile      VARCHAR(20)  NOT NULL DEFAULT '',
+    CardPass    CHAR(64)     NOT NULL DEFAULT '',
+    ReadType    INT          NOT NULL DEFAULT 0,
+    Balance     DECIMAL(12,2) NOT NULL DEFAULT 0,
+    Score       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (CardNo),
+    KEY (Mobile)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 会员支付码（会员端生成，18 位数字），有效秒数见系统参数 CardPayCodeExpire
+CREATE TABLE IF NOT EXISTS Card_PayCode (
+    PayCode     VARCHAR(30)  NOT NULL,
+    CardNo      VARCHAR(30)  NOT NULL,
+    CreateTime  DATETIME     NOT NULL,
+    PRIMARY KEY (PayCode)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -253,9 +253,10 @@ namespace DevExpress.Utils.Html
             catch (FormatException) { return Convert.ToString(Value); }
         }
 
-        // 由内向外在各层数据中找字段，都没有时问宿主
+        // 由内向外在各层数据中找字段，都没有时问宿主；"!字段" 为布尔值取反
         private static object Resolve(string Name, List<object> Scopes, IHtmlHost Host)
         {
+            if (Name.StartsWith("!")) return !(Resolve(Name.Substring(1), Scopes, Host) is true);
             for (int k = Scopes.Count - 1; k >= 0; k--)
             {
                 if (TryGet(Scopes[k], Name, out object Value)) return Value;

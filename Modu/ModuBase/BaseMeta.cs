@@ -32,6 +32,19 @@ namespace ModuBase
             }
         }
 
+        // 按名称取属性值（如列表），没有为 null
+        public object FindObject(string Name)
+        {
+            PropertyInfo Prop = GetType().GetProperty(Name, BindingFlags.Public | BindingFlags.Instance);
+            return Prop == null ? null : Prop.GetValue(this, null);
+        }
+
+        // 同名属性取自另一实体
+        public void SetValue(BaseMeta Data)
+        {
+            SetValue(Data.GetValue());
+        }
+
         public vstring GetColumns()
         {
             return GetValue().GetKay();

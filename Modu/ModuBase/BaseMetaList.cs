@@ -6,6 +6,15 @@ namespace ModuBase
     // 数据实体列表
     public class BaseMetaList<T> : List<T>, IMetaList where T : BaseMeta
     {
+        public BaseMetaList()
+        {
+        }
+
+        public BaseMetaList(vmap Data)
+        {
+            AddRange(Data);
+        }
+
         public IEnumerable<T> each()
         {
             return ToArray();
@@ -47,6 +56,13 @@ namespace ModuBase
                 Item.SetValue(Row);
                 Add(Item);
             }
+        }
+
+        // 第一个符合的，没有为 null
+        public T FindItem(Func<T, bool> Call)
+        {
+            foreach (T Item in this) if (Call(Item)) return Item;
+            return null;
         }
 
         public BaseMetaList<T> Where(Func<T, bool> Call)

@@ -73,6 +73,12 @@ namespace ModuBase
             return Guid.NewGuid().ToString("N");
         }
 
+        // 毫秒时间戳
+        public static long GetTimeStamp()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
+
         public static string GetSID()
         {
             return GetSID("");

@@ -7,5 +7,6 @@ namespace ModuClientView
     {
         ConnectManag GetConnect();
         void Invoke(BaseMethodEvent Method);
+        bool IsShow();
     }
 }

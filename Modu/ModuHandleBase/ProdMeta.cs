@@ -12,6 +12,8 @@ namespace ModuHandleBase
         public string ProdUnit { get; set; } = "";
         public int ExpDay { get; set; }
         public int State { get; set; }
+        public double Price { get; set; }
+        public double PackWeigh { get; set; }    //称重时扣除的包装重量
 
         public ProdMeta(smap Info)
         {

@@ -6,7 +6,7 @@ using ModuData;
 
 namespace ModuHandleBase
 {
-    // 资源文件：内容以 Base64 存于 Syem_ResourFile
+    // 资源文件：内容以 Base64 存于 Syem_ResourFile；图片控件的图片存于文件服务器
     public class ResourOprea
     {
         private BaseDB m_DB;
@@ -48,6 +48,22 @@ namespace ModuHandleBase
                 if (Call != null) Call(Info);
             }
             return true;
+        }
+
+        // 上传到文件服务器的目录 Dir，成功后 FilePath 为服务器路径；Progress(文件名, 已传, 总长)
+        public bool UploadFile(string Dir, ResourMeta Info, Action<string, long, long> Progress)
+        {
+            string ServerPath = StandIn.FileServer.Upload(Dir, Info.FilePath, Progress);
+            if (ServerPath == null) return false;
+            Info.FilePath = ServerPath;
+            return true;
+        }
+
+        // 按服务器路径取图片，没有为 null
+        public Image DownloadImg(string ServerPath)
+        {
+            byte[] Data = StandIn.FileServer.Download(ServerPath);
+            return Data == null ? null : Image.FromStream(new MemoryStream(Data));
         }
     }
 }

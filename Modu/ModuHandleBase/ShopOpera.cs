@@ -3,9 +3,25 @@ using ModuData;
 
 namespace ModuHandleBase
 {
-    // 门店与仓库（部门）：Dict_ShopInfo、Dict_ShopDep
+    // 门店与仓库（部门）：Dict_ShopInfo、Dict_ShopDep；区域：Dict_ShopArea
     public class ShopOpera
     {
+        // 门店区域表
+        public class ShopAreaInfo
+        {
+            private BaseDB m_DB;
+
+            public ShopAreaInfo(BaseDB DB)
+            {
+                m_DB = DB;
+            }
+
+            public ShopAreaList GetList()
+            {
+                return new ShopAreaList(m_DB.GetSqlTable("Dict_ShopArea", null, "AreaNo"));
+            }
+        }
+
         // 选中的树节点展开成的门店
         public class ShopSelect
         {
@@ -23,10 +39,17 @@ namespace ModuHandleBase
         }
 
         private BaseDB m_DB;
+        public ShopAreaInfo AreaInfo;
 
         public ShopOpera(ConnectManag Connect)
         {
             m_DB = Connect.GetServerDB();
+            AreaInfo = new ShopAreaInfo(m_DB);
+        }
+
+        public ShopList GetShopList()
+        {
+            return new ShopList(m_DB.GetSqlTable("Dict_ShopInfo", null, "ShopNo"));
         }
 
         public string GetShopName(string ShopNo)

@@ -94,7 +94,7 @@ namespace DalsaRio
                 Weigh = ShowWeighView(ProdInfo);
             }
             if (Weigh <= 0) return null;
-            return new WeighQtyMeta(Weigh);
+            return new WeighQtyMeta(Weigh, BoxList);
         }
         /// <summary>
         /// 显示称重界面

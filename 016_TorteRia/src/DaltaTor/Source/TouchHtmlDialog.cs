@@ -1,5 +1,6 @@
 using ModuBase;
 using ModuControl;
+using ModuViewBox;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -51,6 +52,8 @@ namespace TorteRia
             m_Form.Text = sys.IsNullOrEmpty(Title) ? m_Title : Title;
             if (Size.Width > 0 && Size.Height > 0) m_Form.ClientSize = LayoutScaleDPI.GetScaleSize(Size);
             m_Form.SetConfirmtCall(() => OnConfirm == null || OnConfirm());
+            // 无用户操作（测试）时不弹出：窗体建好，关闭的结果留在其 DialogResult
+            if (!MessageView.IsUser()) return false;
             m_IsShow = true;
             bool Result = m_Form.ShowDialog(Owner) == DialogResult.OK;
             m_IsShow = false;

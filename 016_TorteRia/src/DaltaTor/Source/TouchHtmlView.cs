@@ -57,9 +57,11 @@ namespace TorteRia
             m_HtmlView.Event.AddClick(ID, Call);
         }
 
+        // 模板中 import 的部件按其模板重新载入
         public void AddWidget(IHtmlViewWidget Widget)
         {
             m_HtmlView.AddWidget(Widget);
+            m_HtmlView.Template.UpTemplate();
         }
 
         public void BindData(BaseMeta Data)

@@ -67,9 +67,11 @@ namespace DalsaRio
             {
                 m_Pass = Pass;
 
-                m_Entity.Title = "请在输一次密码";
+                m_Entity.Title = "请再输一次密码";
                 m_Entity.Next = "确定";
                 m_Entity.Pass = "";
+                m_ViewFrom.SetFieldValue("Pass", "");
+                m_ViewFrom.RefreshData();
 
             }
             else

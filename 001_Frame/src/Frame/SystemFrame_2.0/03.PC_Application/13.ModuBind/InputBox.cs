@@ -97,6 +97,7 @@ namespace DalsaRio
 
         private bool OnConfirm()
         {
+            OnSearch();
             return false;
         }
     }

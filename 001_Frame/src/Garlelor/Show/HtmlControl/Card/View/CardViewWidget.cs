@@ -60,6 +60,7 @@ namespace DalsaRio
         public void SetCardInfo(CardInfoMeta CardInfo)
         {
             m_Entity.CardInfo = CardInfo;
+            if (CardInfo != null) m_Entity.SetValue(m_CardOpera.FormatCardInfo(CardInfo));
             UpViewData();
         }
         //获取会员信息

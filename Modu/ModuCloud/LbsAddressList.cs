@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuCloud
+{
+    public class LbsAddressList : BaseMetaList<LbsAddressMeta>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using ModuBase;
+
+namespace ModuHandleBase
+{
+    public class ProdBoxList : BaseMetaList<ProdBoxMeta>
+    {
+        public ProdBoxList(vmap Data) : base(Data)
+        {
+        }
+    }
+}

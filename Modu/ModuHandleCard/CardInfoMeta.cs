@@ -1,0 +1,21 @@
+using ModuBase;
+using ModuInterCard;
+
+namespace ModuHandleCard
+{
+    // 会员卡：Card_Info；ReadSource、VerifPass 为本次查找的结果
+    public class CardInfoMeta : BaseMeta
+    {
+        public string CardNo { get; set; } = "";
+        public string CardType { get; set; } = "";
+        public string Name { get; set; } = "";
+        public string Mobile { get; set; } = "";
+        public string CardPass { get; set; } = "";
+        public CardReadType ReadType { get; set; }
+        public double Balance { get; set; }
+        public double Score { get; set; }
+
+        public CardSourceType ReadSource { get; set; }
+        public bool VerifPass { get; set; }
+    }
+}

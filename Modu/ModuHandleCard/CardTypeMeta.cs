@@ -1,0 +1,12 @@
+using ModuBase;
+
+namespace ModuHandleCard
+{
+    // 卡种：Card_TypeInfo
+    public class CardTypeMeta : BaseMeta
+    {
+        public CardPassType PassType { get; set; }
+        public CardFindType FindType { get; set; }
+        public string PayShop { get; set; } = "";    //可支付的门店，逗号分隔，空为不限
+    }
+}

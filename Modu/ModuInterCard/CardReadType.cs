@@ -1,0 +1,10 @@
+namespace ModuInterCard
+{
+    // 卡的读取方式
+    public enum CardReadType
+    {
+        ReadOnly,   //只有卡号，可手输
+        AllCode,    //扫码即读卡
+        ScanCode    //允许扫码时扫码即读卡
+    }
+}
