@@ -6,6 +6,15 @@ namespace ModuBase
     // 数据实体列表
     public class BaseMetaList<T> : List<T>, IMetaList where T : BaseMeta
     {
+        public BaseMetaList()
+        {
+        }
+
+        public BaseMetaList(vmap Data)
+        {
+            AddRange(Data);
+        }
+
         public IEnumerable<T> each()
         {
             return ToArray();

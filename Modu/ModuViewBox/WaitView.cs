@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using ModuClientView;
 
 namespace ModuViewBox
 {
@@ -22,9 +23,18 @@ namespace ModuViewBox
             m_Form.Refresh();
         }
 
-        public static void Show(ModuClientView.IFormShow Owner)
+        // 前台页面
+        public static void Show(IFormShow Owner)
         {
             Show(Owner.GetShowView());
+        }
+
+        // 提示文字（如进度）
+        public static void SetDescription(string Text)
+        {
+            if (m_Form == null) return;
+            m_Form.Controls[0].Text = Text;
+            m_Form.Refresh();
         }
 
         public static void Hide()
