@@ -175,3 +175,17 @@ INSERT INTO Card_Info (CardNo, CardType, Name, Mobile, CardPass, ReadType, Balan
     ('80000001', '01', '张三', '13800001111', '8d969eef6ecad3c29a3a629280e686cf0c3f5d5a86aff3ca12020c923adc6c92', 0, 200.00, 35.00),
     ('80000002', '02', '张三', '13800001111', '', 0, 50.00, 0),
     ('80000003', '02', '李四', '13900002222', '', 0, 0, 0);
+
+-- ============================================================
+-- 前台大客户（006）
+-- ============================================================
+
+INSERT INTO Chie_Info (ChieNo, ChieName, Mobile, ContactName, ContactMobile, ShopNo) VALUES
+    ('C001', '示例食品公司', '021-5550001', '王经理', '13900000001', '1001'),
+    ('C002', '示例酒店', '021-5550002', '李主管', '13900000002', '1002');
+INSERT INTO Chie_Account (ChieNo, Balance) VALUES ('C001', 500.00);
+INSERT INTO Chie_BuyMaster (SID, ExchNo, ChieNo, ShopNo, Consume, RefundSum, PaySum, OptTime) VALUES
+    ('CB0001', 'KH0001', 'C001', '1001', 300.00, 20.00, 100.00, NOW()),
+    ('CB0002', 'KH0002', 'C001', '1001', 80.00, 0, 80.00, NOW());
+INSERT INTO Chie_PreMaster (SID, ExchNo, ChieNo, ShopNo, FinShopNo, PreSum, DeliSum, State, FinTime) VALUES
+    ('CP0001', 'KY0001', 'C001', '1001', '1001', 260.00, 0, 0, NOW());

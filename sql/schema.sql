@@ -743,3 +743,50 @@ CREATE TABLE IF NOT EXISTS Card_PayCode (
     CreateTime  DATETIME     NOT NULL,
     PRIMARY KEY (PayCode)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 前台大客户（006）：客户、预存账户、挂账购买单、预订送货单
+-- ============================================================
+
+CREATE TABLE IF NOT EXISTS Chie_Info (
+    ChieNo        VARCHAR(20)  NOT NULL,
+    ChieName      VARCHAR(100) NOT NULL DEFAULT '',
+    Mobile        VARCHAR(20)  NOT NULL DEFAULT '',
+    ContactName   VARCHAR(50)  NOT NULL DEFAULT '',
+    ContactMobile VARCHAR(20)  NOT NULL DEFAULT '',
+    ShopNo        VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (ChieNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Chie_Account (
+    ChieNo      VARCHAR(20)  NOT NULL,
+    Balance     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (ChieNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 欠款为 Consume - RefundSum - PaySum
+CREATE TABLE IF NOT EXISTS Chie_BuyMaster (
+    SID         VARCHAR(32)  NOT NULL,
+    ExchNo      VARCHAR(32)  NOT NULL DEFAULT '',
+    ChieNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    Consume     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    RefundSum   DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PaySum      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    OptTime     DATETIME     NOT NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- State 0 = 等待送货
+CREATE TABLE IF NOT EXISTS Chie_PreMaster (
+    SID         VARCHAR(32)  NOT NULL,
+    ExchNo      VARCHAR(32)  NOT NULL DEFAULT '',
+    ChieNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    FinShopNo   VARCHAR(20)  NOT NULL DEFAULT '',
+    PreSum      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    DeliSum     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    State       INT          NOT NULL DEFAULT 0,
+    FinTime     DATETIME     NOT NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

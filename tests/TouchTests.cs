@@ -221,6 +221,7 @@ public class TouchTests : IDisposable
     {
         Control Owner = new Control();
         DateSpanPopup Popup = new DateSpanPopup(Owner);
+        new Form().Show();      // 有可见窗体时对话框才模态弹出
         OnDialog(Form =>
         {
             HtmlContentControl[] Views = All<HtmlContentControl>(Form).ToArray();

@@ -69,6 +69,14 @@ namespace ModuBase
             }
         }
 
+        // 从 Start 起最多 Count 项
+        public BaseMetaList<T> Slice(int Start, int Count)
+        {
+            BaseMetaList<T> Result = new BaseMetaList<T>();
+            for (int i = Start; i < this.Count && i < Start + Count; i++) Result.Add(this[i]);
+            return Result;
+        }
+
         public BaseMetaList<T> Where(Func<T, bool> Call)
         {
             return Where<BaseMetaList<T>>(Call);

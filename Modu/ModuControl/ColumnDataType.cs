@@ -8,6 +8,7 @@ namespace ModuControl
         Double,
         IntQty,
         Money,
+        Money4,
         RmbPrice,
     }
 }

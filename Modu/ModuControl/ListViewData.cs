@@ -316,6 +316,11 @@ namespace ModuControl
             m_Rule.Add(Kay, RuleKay);
         }
 
+        public void SetVisible(string Kay, bool Visible)
+        {
+            if (m_Grid.Columns.Contains(Kay)) m_Grid.Columns[Kay].Visible = Visible;
+        }
+
         public void SetWidthMin(string Kay, int Width)
         {
             if (m_Grid.Columns.Contains(Kay)) m_Grid.Columns[Kay].MinimumWidth = Width;
