@@ -189,3 +189,9 @@ INSERT INTO Chie_BuyMaster (SID, ExchNo, ChieNo, ShopNo, Consume, RefundSum, Pay
     ('CB0002', 'KH0002', 'C001', '1001', 80.00, 0, 80.00, NOW());
 INSERT INTO Chie_PreMaster (SID, ExchNo, ChieNo, ShopNo, FinShopNo, PreSum, DeliSum, State, FinTime) VALUES
     ('CP0001', 'KY0001', 'C001', '1001', '1001', 260.00, 0, 0, NOW());
+
+-- ============================================================
+-- 前台班次交接（011）
+-- ============================================================
+
+INSERT INTO Rare_BankInfo (ShopNo, BankNo, BankName) VALUES ('1001', '01', '工商银行浦东支行');

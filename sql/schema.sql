@@ -790,3 +790,46 @@ CREATE TABLE IF NOT EXISTS Chie_PreMaster (
     FinTime     DATETIME     NOT NULL,
     PRIMARY KEY (SID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 前台班次交接（011）：收银班次、交接单与各支付方式上缴、存款银行
+-- ============================================================
+
+-- 销售单所属的收银班次
+ALTER TABLE Buy_SaleMaster ADD COLUMN IF NOT EXISTS ShiftSID VARCHAR(32) NOT NULL DEFAULT '';
+
+-- State 0 当班，1 已交接
+CREATE TABLE IF NOT EXISTS Rare_ShiftLog (
+    ShiftSID    VARCHAR(32)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    UserNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    StartTime   DATETIME     NOT NULL,
+    State       INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (ShiftSID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Rare_ShiftMaster (
+    ShiftSID    VARCHAR(32)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    UserNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    HandTime    DATETIME     NOT NULL,
+    PRIMARY KEY (ShiftSID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Rare_ShiftCash (
+    ShiftSID    VARCHAR(32)  NOT NULL,
+    PayNo       VARCHAR(20)  NOT NULL,
+    PayName     VARCHAR(50)  NOT NULL DEFAULT '',
+    Balance     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    SpareAmt    DECIMAL(14,2) NOT NULL DEFAULT 0,
+    TurnAmt     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    BankNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (ShiftSID, PayNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Rare_BankInfo (
+    ShopNo      VARCHAR(20)  NOT NULL,
+    BankNo      VARCHAR(20)  NOT NULL,
+    BankName    VARCHAR(50)  NOT NULL DEFAULT '',
+    PRIMARY KEY (ShopNo, BankNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

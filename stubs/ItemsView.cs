@@ -25,6 +25,16 @@ namespace DevExpress.XtraGrid.Views.Items
 
         internal override HtmlTemplate RowTemplate() => HtmlTemplate;
 
+        // 按行换模板：事件中给 Template 赋值的行用它绘制
+        public event EventHandler<QueryItemTemplateEventArgs> QueryItemTemplate;
+
+        internal override string RowHtml(int Row)
+        {
+            QueryItemTemplateEventArgs Args = new QueryItemTemplateEventArgs(Row, GetRow(Row));
+            QueryItemTemplate?.Invoke(this, Args);
+            return Args.Template.Template != "" ? Args.Template.Template : HtmlTemplate.Template;
+        }
+
         internal override void OnElementClick(DxHtmlElement Element, Rectangle Bounds, int RowHandle)
         {
             HtmlElementMouseClick?.Invoke(this, new ItemsViewHtmlElementMouseEventArgs(Element, Bounds, RowHandle, GetRow(RowHandle)));
@@ -40,6 +50,19 @@ namespace DevExpress.XtraGrid.Views.Items
             }
             Click?.Invoke(this, EventArgs.Empty);
         }
+    }
+
+    public class QueryItemTemplateEventArgs : EventArgs
+    {
+        internal QueryItemTemplateEventArgs(int RowHandle, object Row)
+        {
+            this.RowHandle = RowHandle;
+            this.Row = Row;
+        }
+
+        public int RowHandle { get; }
+        public object Row { get; }
+        public HtmlTemplate Template { get; } = new HtmlTemplate();
     }
 
     public class ItemsViewHtmlElementMouseEventArgs : DxHtmlElementMouseEventArgs

@@ -4,6 +4,7 @@ namespace ModuBase
     public enum MixinPosit
     {
         First,
+        Front = First,
         Last
     }
 }

@@ -103,6 +103,12 @@ namespace ModuBase
         }
 
         // 今天加 Day 天
+        // 当前时间 yyyy-MM-dd HH:mm:ss
+        public static string GetTime()
+        {
+            return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
         public static string GetDay(int Day)
         {
             return DateTime.Now.AddDays(Day).ToString("yyyy-MM-dd");

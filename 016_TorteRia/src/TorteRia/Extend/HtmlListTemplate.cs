@@ -1,6 +1,7 @@
 using DevExpress.Utils;
 using DevExpress.Utils.Html;
 using DevExpress.XtraGrid.Views.Items;
+using ModuBase;
 
 namespace TorteRia.Extend
 {
@@ -11,6 +12,14 @@ namespace TorteRia.Extend
         public HtmlListTemplate(ItemsView View)
         {
             m_ItemView = View;
+        }
+
+        public delegate string DelegateItemTemplate(int Row, BaseMeta Meta);
+
+        // 按行取模板名（同目录下的 <名称>.html）
+        public void SetItemTemplate(DelegateItemTemplate Call)
+        {
+            m_ItemView.QueryItemTemplate += (s, e) => e.Template.Template = GetHtml(Call(e.RowHandle, e.Row as BaseMeta));
         }
 
         protected override HtmlTemplate GetTemplate()

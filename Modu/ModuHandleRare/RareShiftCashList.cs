@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleRare
+{
+    public class RareShiftCashList : BaseMetaList<RareShiftCashMeta>
+    {
+    }
+}
