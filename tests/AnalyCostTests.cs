@@ -38,13 +38,17 @@ public class AnalyCostTests
         Exec(Sql);
     }
 
-    // 填报对话框：建好界面后填主表与各项目金额，按确定
+    // 填报对话框：建好界面后填主表与各项目金额，按确定；无规定值的水费可在格中键入
     private static bool Fill(CostFillView Box, BaseView Owner, smap Master, smap Value)
     {
         Box.Show(Owner);
         FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
         Form.SetData(Master);
         Form.GetVListView("SubList").SetData(Value);
+        DataGridView Grid = (DataGridView)Form.GetVListView("SubList").GetControl();
+        Grid.CurrentCell = Grid.Rows.Cast<DataGridViewRow>().First(s => (string)s.Tag == "T601").Cells[1];
+        Assert.True(Grid.BeginEdit(true));
+        Grid.EndEdit();
         return Form.Confirm();
     }
 
@@ -59,6 +63,12 @@ public class AnalyCostTests
             Form.GetLayoutBind().SetData(new smap("PareNo", "T61", "CateNo", "T62", "CateName", "燃气"));
             Click(Form, "保存");
             Assert.Equal("T61", Rows("Cost_SubCate", new DBWhere("CateNo", "T62"), null).GetTop()["PareNo"]);
+
+            // 放回顶层
+            ComboBox Pare = All<ComboBox>(Form).Single();
+            Pare.SelectedIndex = Pare.FindStringExact("顶层");
+            Click(Form, "保存");
+            Assert.Equal("", Rows("Cost_SubCate", new DBWhere("CateNo", "T62"), null).GetTop()["PareNo"]);
         }
         finally
         {
@@ -113,7 +123,8 @@ public class AnalyCostTests
         try
         {
             CostListView View = Open<CostListView>();
-            Assert.True(Fill(new CostFillView(new CostOpera(Connect).PlanInfo.GetInfo("T6P1")), View, new smap("CostDate", "2018-03-05", "ShopNo", "1002"), new smap("T601", "36.5", "T602", "200")));
+            Click(View, "门店填报");   // 新填报 › 方案
+            Assert.True(Fill(new CostFillView(new CostOpera(Connect).PlanInfo.GetInfo((string)Call(View, "GetMenuValue", "NewFill"))), View, new smap("CostDate", "2018-03-05", "ShopNo", "1002"), new smap("T601", "36.5", "T602", "200")));
             Query(View);
             smap Order = Get<ModuControl.ListViewData>(View, "m_OrderList").GetData().Single(s => s["PlanNo"] == "T6P1");
             Assert.Equal("2018-03-05|1002", Order["CostDate"] + "|" + Order["ShopNo"]);

@@ -24,7 +24,7 @@ namespace ModuControl
             m_Grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             m_Grid.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
             m_Grid.Columns.Add(new DataGridViewTextBoxColumn() { Name = "Name", ReadOnly = true, FillWeight = 40 });
-            m_Grid.Columns.Add(new DataGridViewTextBoxColumn() { Name = "Value", ReadOnly = true });
+            m_Grid.Columns.Add(new DataGridViewTextBoxColumn() { Name = "Value" });   //只读按格设（Mono 下只读列的格改不回可编辑）
             m_Grid.CellClick += OnCellClick;
             m_Grid.CellBeginEdit += (s, e) => m_Grid[e.ColumnIndex, e.RowIndex].Value = m_Data[(string)m_Grid.Rows[e.RowIndex].Tag];
             m_Grid.CellEndEdit += (s, e) => SetValue(m_Grid.Rows[e.RowIndex], Convert.ToString(m_Grid[e.ColumnIndex, e.RowIndex].Value));
@@ -47,6 +47,7 @@ namespace ModuControl
             {
                 int Index = m_Grid.Rows.Add(Group.Key, "");
                 m_Grid.Rows[Index].DefaultCellStyle.BackColor = Color.Gainsboro;
+                m_Grid.Rows[Index].ReadOnly = true;
                 InstColumn(Group.Value);
             }
         }
@@ -96,7 +97,7 @@ namespace ModuControl
             m_Column.Add(Kay, Name);
             int Index = m_Grid.Rows.Add(Name, "");
             m_Grid.Rows[Index].Tag = Kay;
-            m_Grid.Rows[Index].Cells[0].ReadOnly = true;
+            m_Grid.Rows[Index].Cells[1].ReadOnly = true;
         }
 
         private void ShowRow(DataGridViewRow Row)

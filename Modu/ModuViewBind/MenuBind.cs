@@ -50,14 +50,14 @@ namespace ModuViewBind
                 m_Bind.AddItem(Kay, Item);
             }
 
-            // 下拉按钮，回调的值为所点项的键
+            // 下拉按钮，回调的值为所点项的键，GetMenuValue 取最近所点项的键
             public void AddListItem(string Title, string Kay, smap Items, MenuImg Img, Action<string> Click)
             {
                 ToolStripDropDownButton Item = new ToolStripDropDownButton(Title);
                 foreach (var Pair in Items.each())
                 {
                     string Sub = Pair.Key;
-                    Item.DropDownItems.Add(Pair.Value, null, (s, e) => Click(Sub));
+                    Item.DropDownItems.Add(Pair.Value, null, (s, e) => { Item.Tag = Sub; Click(Sub); });
                 }
                 m_Bind.AddItem(Kay, Item);
             }
@@ -111,6 +111,7 @@ namespace ModuViewBind
             Control Item = m_Value.Get(Kay, null);
             if (Item is ComboBox) return ((ComboBox)Item).SelectedIndex < 0 ? "" : ((vstring)Item.Tag)[((ComboBox)Item).SelectedIndex];
             if (Item is DateTimePicker) return ((DateTimePicker)Item).Value.ToString("yyyy-MM-dd");
+            if (Item == null && m_Item.find(Kay)) return m_Item[Kay].Tag as string ?? "";
             return Item == null ? "" : Item.Text;
         }
 
