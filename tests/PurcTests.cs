@@ -175,7 +175,7 @@ public class PurcTests
         Handle.ImportData(Import.GetShopNo(), Import.GetSuppNo(), Import.GetMasterList());
         Call(Edit, "UpViewData");
         smap Line = Prod.GetRowData(Prod.FindRowData("ProdNo", "100001"));
-        Assert.Equal(new[] { "10", "10", "0", "S001" }, new[] { Line["NeedQty"], Line["PurcQty"], Line["StockQty"], Line["SuppNo"] });
+        Assert.Equal(new[] { "10", "10", "0", "S001", "6" }, new[] { Line["NeedQty"], Line["PurcQty"], Line["StockQty"], Line["SuppNo"], Line["Price"] });
         Assert.Equal("S002", Prod.GetRowData(Prod.FindRowData("ProdNo", "100004"))["SuppNo"]);
 
         // 选供应商带出其进货价
@@ -191,7 +191,8 @@ public class PurcTests
         Assert.True((bool)Call(Add, "OnConfirm"));
         Handle.AddManuaProd(Add.GetMasterList());
         Call(Edit, "UpViewData");
-        Assert.Equal("3", Prod.GetRowData(Prod.FindRowData("ProdNo", "100002"))["PurcQty"]);
+        Line = Prod.GetRowData(Prod.FindRowData("ProdNo", "100002"));
+        Assert.Equal(new[] { "3", "4" }, new[] { Line["PurcQty"], Line["Price"] });
 
         Click(Edit, "保存");
         string SID = Handle.GetMasterInfo().SID;
@@ -262,9 +263,11 @@ public class PurcTests
         Delivery = new PurcDeliveryEdit(Order);
         Delivery.Show(List);
         Assert.Equal("SF001", Get<FormSimpEdit>(Delivery, "m_ViewFrom").GetFieldValue("DeliveryNo"));
+        Call(List, "UpData");   // 物流确定后列表重读
 
-        // 到货：打开到货编辑，列出订单的待到货数
+        // 到货：打开所选订单的到货编辑，列出订单的待到货数
         Click(List, "到货");
+        Assert.Equal(Order.SID, Get<PurcArriveHandle>(Last<PurcArriveEdit>(), "m_ArriveHandle").GetMasterInfo().OrderSID);
         ListViewData Prod = Get<FormSimpHandle>(Last<PurcArriveEdit>(), "m_ViewFrom").GetListView("ProdList");
         Assert.Equal("100001:10,100003:4", Prod.GetData().Select(s => s["ProdNo"] + ":" + s["Qty"]).Aggregate((a, b) => a + "," + b));
     }
@@ -357,12 +360,14 @@ public class PurcTests
         Select(Stor, "SID", Arrive.SID);
         Assert.True((bool)Call(Pick, "OnConfirm"));
 
-        // 退 2 个，保存、确认退货
+        // 退 2 个，保存、确认退货；应付款仍是付款单可核销的到货未付额
+        double Arrear = new PurcAccountOpera(Connect).GetAccount("S002").ArrearSum;
         PurcReturnEdit Return = Open(new PurcReturnEdit(Pick.GetOrderInfo()));
         Get<ListViewData>(Return, "m_ListView").SetRowData(0, new smap("Qty", "2", "Amt", "24"));
         Click(Return, "保存");
         Click(Return, "确认退货");
         Assert.Equal(Before + 3, Stock("100004"));
+        Assert.Equal(Arrear, new PurcAccountOpera(Connect).GetAccount("S002").ArrearSum, 2);
         PurcStorMasterMeta Master = Get<PurcStorMasterMeta>(Return, "m_MasterInfo");
         Assert.Equal("24", QueryNo(Returns, Master.ExchNo).GetRowData(0, "Consume").ToDouble().ToStr());
     }

@@ -92,9 +92,13 @@ namespace ModuServiceView
             UpData();
         }
 
+        // 重读后选回原来的单据
         protected void UpData()
         {
+            string SID = GetSelectSID();
             m_OrderList.SetData(QueryData(m_QueryView.GetWhere()));
+            int Row = m_OrderList.FindRowData("SID", SID);
+            if (Row >= 0) m_OrderList.SetRowFocused(Row);
         }
 
         protected string GetSelectSID()
