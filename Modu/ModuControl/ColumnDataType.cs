@@ -6,7 +6,7 @@ namespace ModuControl
         Date,
         DateTime,
         Double,
-        IntQty,
+        IntQty,         //数量，显示同 Double（不取整：有的单据金额列也用它）
         Money,
         RmbPrice,
     }

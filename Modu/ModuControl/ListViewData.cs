@@ -352,7 +352,6 @@ namespace ModuControl
             {
                 case ColumnDataType.Date: return sys.SubString(Value, 0, 10);
                 case ColumnDataType.DateTime: return Value;
-                case ColumnDataType.IntQty: return Value.ToDouble().ToString("0");
                 case ColumnDataType.Money: return Value.ToDouble().ToString("0.00");
                 case ColumnDataType.RmbPrice: return "¥" + Value.ToDouble().ToString("0.00");
                 default: return Value.ToDouble().ToString("0.##");
