@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using ModuBase;
 using ModuControl;
 
 namespace ModuViewBind
@@ -23,6 +24,12 @@ namespace ModuViewBind
             Control Result = List.GetControl();
             Result.Tag = List;
             return Result;
+        }
+
+        // 数据源的首行为记录（如单据编辑右侧的主单信息）
+        public override void SetControlSource(LayoutBind Bind, Control control, vmap data)
+        {
+            ((VListViewData)control.Tag).SetData(data.GetTop() ?? new smap());
         }
     }
 }

@@ -235,6 +235,7 @@ namespace ModuServiceViewPurc
             m_UnitOpera.ExtendProdUnit(ProdUnitOrderType.In, Prod, m_UnitColumn);
 
             m_ViewFrom.GetListView("ProdList").SetData(Prod);
+            m_ViewFrom.SetDetailSource("PurcInfo", new vmap() { m_ArriveHandle.GetMasterInfo().GetValue() });
             if (m_Type != HandleType.Edit)
             {
                 m_MenuBind.SetMenuEnabled("Apply", false);
