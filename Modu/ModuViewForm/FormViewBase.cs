@@ -79,7 +79,8 @@ namespace ModuViewForm
             if (Row >= 0) List.SetRowFocused(Row);
         }
 
-        protected void UpData()
+        // 重读列表，选回编辑中的行（编辑区随之重读）
+        public void UpData()
         {
             ShowData(m_TableBind.GetData());
         }
@@ -129,6 +130,7 @@ namespace ModuViewForm
                 ToastView.Show(this, "保存失败！");
                 return;
             }
+            m_EditRow = Data;
             m_EditKay = Data[m_TableBind.Kay];
             ToastView.Show(this, "保存成功！");
             UpData();

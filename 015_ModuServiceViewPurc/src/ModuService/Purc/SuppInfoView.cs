@@ -131,6 +131,7 @@ namespace ModuServiceViewPurc
         {
             SuppBatchBox View = new SuppBatchBox();
             if (View.Show(this) == false) return;
+            ((FormViewBase)Controls[0]).UpData();   //列表与编辑中的供应商重读
             ModuViewBox.ToastView.Show(this, "修改成功！");
         }
 
