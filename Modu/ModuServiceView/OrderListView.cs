@@ -3,6 +3,7 @@ using ModuBase;
 using ModuBind;
 using ModuControl;
 using ModuHandleAudit;
+using ModuHandleBase;
 using ModuHandleOrder;
 using ModuViewBind;
 using ModuViewBox;
@@ -78,6 +79,7 @@ namespace ModuServiceView
             InitQuery(m_QueryView);
             m_ViewFrom.SetQueryView(m_QueryView);
             m_OrderList = m_ViewFrom.GetListView();
+            m_OrderList.Source.SetColumnDisplay("AuditFlag", HandleOpera.GetAuditStateMap());   //审核状态列显示名称
             CreateOrderList(m_OrderList);
             if (m_Param.Edit != null) m_OrderList.SetCallRowDoubleClick(s => OnEdit());
             if (m_Param.IsRightView)

@@ -39,6 +39,11 @@ namespace ModuViewBind
             m_Style = Style;
         }
 
+        public smap GetItems()
+        {
+            return m_Items;
+        }
+
         public override Control CreateField(LayoutBind Bind)
         {
             ComboBox Combo = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList, Tag = "" };

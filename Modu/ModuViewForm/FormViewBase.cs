@@ -58,6 +58,13 @@ namespace ModuViewForm
             return View.GetColumnView();
         }
 
+        // 列表加上各列，下拉字段的列显示选项名称
+        protected static void InstColumn(ListViewData List, ViewBind View)
+        {
+            List.InstColumn(GetColumn(View));
+            foreach (FieldComboBox Field in GetColumn(View).GetKay().Select(s => View.FindField(s)).OfType<FieldComboBox>()) List.SetColumnDisplay(Field.Kay, Field.GetItems());
+        }
+
         // Init 之后设置，已显示的行重新读入
         public void SetDataBindCall(DataBindCall Call)
         {

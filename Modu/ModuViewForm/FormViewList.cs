@@ -17,7 +17,7 @@ namespace ModuViewForm
 
         public void Init(ViewBind View, TableBind Table)
         {
-            m_List.InstColumn(GetColumn(View));
+            InstColumn(m_List, View);
             m_List.SetCallRowSelect(ShowItem);
             Control Left = m_List.GetControl();
             Left.Width = 360;

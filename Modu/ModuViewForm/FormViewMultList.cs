@@ -39,7 +39,7 @@ namespace ModuViewForm
 
         public void Init(ViewBind View, TableBind Table, MenuBind Menu = null)
         {
-            m_List.InstColumn(GetColumn(View));
+            InstColumn(m_List, View);
             InitList(View, Table, Menu);
         }
 
