@@ -133,7 +133,7 @@ namespace DevExpress.XtraBars.Navigation
         {
             Elements = new AccordionControlElementCollection(Rebuild);
             Controls.Add(m_Tree);
-            m_Tree.NodeMouseClick += (s, e) => OnNodeClick(e.Node);
+            m_Tree.NodeMouseClick += (s, e) => { if (m_Tree.HitTest(e.Location).Location != TreeViewHitTestLocations.PlusMinus) OnNodeClick(e.Node); };   // +/- 框由树自己展开收起
             m_Tree.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) OnNodeClick(m_Tree.SelectedNode); };
             m_Tree.BeforeExpand += (s, e) =>
             {
