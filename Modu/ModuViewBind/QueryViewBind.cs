@@ -68,7 +68,7 @@ namespace ModuViewBind
 
         public void AddLine()
         {
-            m_Line = new FlowLayoutPanel() { AutoSize = true, WrapContents = false };
+            m_Line = new FlowLayoutPanel() { AutoSize = true, WrapContents = true };
             m_Panel.Controls.Add(m_Line);
         }
 
