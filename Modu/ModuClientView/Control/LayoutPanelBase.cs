@@ -7,7 +7,7 @@ namespace ModuClientView.Control
     // 布局容器：表格行，列宽按样式分配
     public abstract class LayoutPanelBase
     {
-        private TableLayoutPanel m_Panel = new TableLayoutPanel() { ColumnCount = 1, Dock = DockStyle.Fill };
+        private TableLayoutPanel m_Panel = new TableLayoutPanel() { ColumnCount = 1, RowCount = 1, Dock = DockStyle.Fill };   //末行留空：没有占满高度的行时剩余高度归它
 
         public System.Windows.Forms.Control GetControl()
         {
@@ -19,9 +19,11 @@ namespace ModuClientView.Control
         {
             if (sys.IsNullOrEmpty(Name)) return Item;
             Panel Cell = new Panel();
+            Label Title = new Label() { Text = Name, Dock = DockStyle.Left, Width = 90, TextAlign = System.Drawing.ContentAlignment.MiddleRight };
             Item.Dock = DockStyle.Fill;
             Cell.Controls.Add(Item);
-            Cell.Controls.Add(new Label() { Text = Name, Dock = DockStyle.Left, Width = 90, TextAlign = System.Drawing.ContentAlignment.MiddleRight });
+            Cell.Controls.Add(Title);
+            Cell.Resize += (s, e) => Title.Width = System.Math.Min(90, Cell.Width / 2);   //窄格（一行多个字段）标题至多占一半
             return Cell;
         }
 
@@ -40,7 +42,7 @@ namespace ModuClientView.Control
                 Line.Controls.Add(Items[i], i, 0);
             }
             m_Panel.RowStyles.Add(Style.FillHeight ? new RowStyle(SizeType.Percent, 100) : new RowStyle(SizeType.Absolute, Style.Height > 0 ? Style.Height : 32));
-            m_Panel.Controls.Add(Line, 0, m_Panel.RowCount++);
+            m_Panel.Controls.Add(Line, 0, m_Panel.RowCount++ - 1);
         }
     }
 }
