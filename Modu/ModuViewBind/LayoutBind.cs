@@ -82,6 +82,7 @@ namespace ModuViewBind
                         foreach (var Other in m_PageList.each()) { if (Other.Key == Page) break; if (Tab.TabPages.Contains(Other.Key)) Index++; }
                         Tab.TabPages.Insert(Index, Page);
                     }
+                    if (Tab.SelectedTab != null) Tab.SelectedTab.Show();   //Mono：选中页移出或放回后，顶上的选中页不显示
                 }
             }
         }
