@@ -22,7 +22,7 @@ namespace ModuViewBox
             Rectangle Area = Active == null ? Screen.PrimaryScreen.WorkingArea : Active.Bounds;
             Toast.Location = new Point(Area.Left + (Area.Width - Toast.Width) / 2, Area.Top + (Area.Height - Toast.Height) / 2);
             Timer Close = new Timer() { Interval = 2000 };
-            Close.Tick += (s, e) => { Close.Dispose(); Toast.Close(); };
+            Close.Tick += (s, e) => { Toast.Close(); if (Toast.IsDisposed) Close.Dispose(); };   //有模态框时 Mono 不关，两秒后再试
             Close.Start();
             Toast.Show(Active);
             return false;
