@@ -3,6 +3,7 @@ using ModuBase;
 using ModuBind;
 using ModuControl;
 using ModuHandleAudit;
+using ModuHandleBase;
 using ModuHandleOrder;
 using ModuViewBind;
 using ModuViewBox;
@@ -78,6 +79,7 @@ namespace ModuServiceView
             InitQuery(m_QueryView);
             m_ViewFrom.SetQueryView(m_QueryView);
             m_OrderList = m_ViewFrom.GetListView();
+            m_OrderList.Source.SetColumnDisplay("AuditFlag", HandleOpera.GetAuditStateMap());   //审核状态列显示名称
             CreateOrderList(m_OrderList);
             if (m_Param.Edit != null) m_OrderList.SetCallRowDoubleClick(s => OnEdit());
             if (m_Param.IsRightView)
@@ -92,9 +94,13 @@ namespace ModuServiceView
             UpData();
         }
 
+        // 重读后选回原来的单据
         protected void UpData()
         {
+            string SID = GetSelectSID();
             m_OrderList.SetData(QueryData(m_QueryView.GetWhere()));
+            int Row = m_OrderList.FindRowData("SID", SID);
+            if (Row >= 0) m_OrderList.SetRowFocused(Row);
         }
 
         protected string GetSelectSID()

@@ -58,6 +58,13 @@ namespace ModuViewForm
             return View.GetColumnView();
         }
 
+        // 列表加上各列，下拉字段的列显示选项名称
+        protected static void InstColumn(ListViewData List, ViewBind View)
+        {
+            List.InstColumn(GetColumn(View));
+            foreach (FieldComboBox Field in GetColumn(View).GetKay().Select(s => View.FindField(s)).OfType<FieldComboBox>()) List.SetColumnDisplay(Field.Kay, Field.GetItems());
+        }
+
         // Init 之后设置，已显示的行重新读入
         public void SetDataBindCall(DataBindCall Call)
         {
@@ -79,7 +86,8 @@ namespace ModuViewForm
             if (Row >= 0) List.SetRowFocused(Row);
         }
 
-        protected void UpData()
+        // 重读列表，选回编辑中的行（编辑区随之重读）
+        public void UpData()
         {
             ShowData(m_TableBind.GetData());
         }
@@ -129,6 +137,7 @@ namespace ModuViewForm
                 ToastView.Show(this, "保存失败！");
                 return;
             }
+            m_EditRow = Data;
             m_EditKay = Data[m_TableBind.Kay];
             ToastView.Show(this, "保存成功！");
             UpData();
