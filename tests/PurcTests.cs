@@ -192,7 +192,7 @@ public class PurcTests
         Handle.AddManuaProd(Add.GetMasterList());
         Call(Edit, "UpViewData");
         Line = Prod.GetRowData(Prod.FindRowData("ProdNo", "100002"));
-        Assert.Equal(new[] { "3", "4" }, new[] { Line["PurcQty"], Line["Price"] });
+        Assert.Equal(new[] { "3", "4", "12" }, new[] { Line["PurcQty"], Line["Price"], Line["PurcAmt"] });
 
         Click(Edit, "保存");
         string SID = Handle.GetMasterInfo().SID;

@@ -74,7 +74,6 @@ namespace ModuServiceViewPurc
             if (nItem == null) { m_SourceList.AddRange(SourceMaster.GetSourceList()); }
 
             PurcPlanDetailList nDetailList = m_CalcuOpera.GetPlanDetail(m_MasterInfo.ShopNo, SourceMaster);
-            nDetailList.ForEach(s => s.PurcAmt = s.PurcQty * s.Price);
 
             m_SuppOpera.ExtendSuppInfo<PurcPlanDetailMeta>(nDetailList, "ProdNo", m_DefaultSuppNo);
             m_PriceCalcu.ExtendProdPrice<PurcPlanDetailMeta>(nDetailList, m_MasterInfo.ShopNo, "PurcPrice", "ProdNo", "Price");
@@ -84,6 +83,7 @@ namespace ModuServiceViewPurc
             foreach (var item in nDetailList.each())
             {
                 item.PurcQty = item.ManuaQty;
+                item.PurcAmt = item.PurcQty * item.Price;
                 if (nProdInfo.find(item.ProdNo))
                 {
                     nProdInfo[item.ProdNo].ManuaQty += item.ManuaQty;
