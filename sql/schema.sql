@@ -833,3 +833,18 @@ CREATE TABLE IF NOT EXISTS Rare_BankInfo (
     BankName    VARCHAR(50)  NOT NULL DEFAULT '',
     PRIMARY KEY (ShopNo, BankNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 前台主窗体（008）：通知（ShopNo 为空即全部门店；NoteType 0 系统 1 人工；ShowType 0 全屏 1 滑出 2 通知栏）
+-- ============================================================
+
+CREATE TABLE IF NOT EXISTS Note_Notice (
+    NoteID      INT          NOT NULL AUTO_INCREMENT,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    NoteType    INT          NOT NULL DEFAULT 0,
+    ShowType    INT          NOT NULL DEFAULT 0,
+    Title       VARCHAR(100) NOT NULL DEFAULT '',
+    Content     VARCHAR(1000) NOT NULL DEFAULT '',
+    CreateTime  DATETIME     NOT NULL,
+    PRIMARY KEY (NoteID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -1,0 +1,9 @@
+namespace ModuNotice
+{
+    // 通知类型
+    public enum NoticeType
+    {
+        System,
+        Manual,
+    }
+}
