@@ -144,12 +144,12 @@ INSERT INTO Need_ShopDetail (SID, ProdNo, Price, NeedQty, AuditQty) VALUES
 
 -- ============================================================
 -- 前台单据查询（003）
--- =====================================================
 -- ============================================================
 
 -- 门店缺省设备配置的钱箱端口
 UPDATE Syem_DeviceConfig SET CashBox = 'COM1' WHERE ShopNo = '1001' AND Mac = '';
-=======
+
+-- ============================================================
 -- 前台公用对话框（001，issue 10）
 -- ============================================================
 
@@ -175,3 +175,37 @@ INSERT INTO Card_Info (CardNo, CardType, Name, Mobile, CardPass, ReadType, Balan
     ('80000001', '01', '张三', '13800001111', '8d969eef6ecad3c29a3a629280e686cf0c3f5d5a86aff3ca12020c923adc6c92', 0, 200.00, 35.00),
     ('80000002', '02', '张三', '13800001111', '', 0, 50.00, 0),
     ('80000003', '02', '李四', '13900002222', '', 0, 0, 0);
+
+-- ============================================================
+-- 出入库单据（009，issue 12）
+-- ============================================================
+
+-- 一店另有原料仓；管理员可做盘点单 PD01
+INSERT INTO Dict_ShopDep (DepNo, DepName, ShopNo) VALUES ('100102', '一店原料仓', '1001');
+INSERT INTO Syem_RoleItem (RoleNo, ItemKay, ItemValue) VALUES ('01', 'DepotRole', ''), ('01', 'MakeInvenType', 'PD01');
+
+-- 业务类型（MoveType 0 配送 1 调拨出库 2 调拨入库 3 领用入库 4 盘点 5 采购入库）
+INSERT INTO Move_HandType (MoveType, HandType, HandName, ShopInfo, DepInfo, InShopInfo, InDepInfo) VALUES
+    (0, '01', '门店配送', '', '100101', '', ''),
+    (1, '01', '门店调拨', '', '', '', ''),
+    (2, '01', '配送收货', '', '100101', '', ''),
+    (3, '01', '原料领用', '', '100102', '', ''),
+    (3, '02', '成品领用', '1002', '', '', ''),
+    (4, '01', '月末盘点', '', '', '', ''),
+    (5, '01', '采购入库', '', '100102', '', '');
+
+INSERT INTO Move_InvenInfo (InvenNo, InvenName, ShopNo, DepNo, State) VALUES
+    ('PD01', '一店月末盘点', '1001', '100101', 0),
+    ('PD02', '一店上月盘点', '1001', '100102', 1);
+
+INSERT INTO Move_ProdTemp (TempNo, TempName, MoveType, HandType, ShopInfo) VALUES
+    ('T01', '面包配送', 0, '', ''),
+    ('T02', '原料领用', 3, '01', '1001');
+INSERT INTO Move_ProdTempDetail (TempNo, ProdNo, Qty) VALUES
+    ('T01', '100001', 10), ('T01', '100002', 5), ('T02', '100003', 2);
+
+-- 二店配送给一店、待一店调拨入库的单据
+INSERT INTO Move_OrderMaster (SID, MoveNo, MoveType, HandType, ShopNo, OutShopNo, OutDepNo, InShopNo, InDepNo, OptTime) VALUES
+    ('MOVE0001', 'YD0001', 0, '01', '1002', '1002', '100201', '1001', '100101', NOW());
+INSERT INTO Move_OrderDetail (SID, ProdNo, Qty, Price, Amt) VALUES
+    ('MOVE0001', '100001', 4, 12.00, 48.00), ('MOVE0001', '100004', 1, 22.00, 22.00);

@@ -669,12 +669,12 @@ CREATE TABLE IF NOT EXISTS Syem_CustomField (
 
 -- ============================================================
 -- 前台单据查询（003 OrderHtmlView）：退款时打开本机钱箱
--- =====================================================
 -- ============================================================
 
 -- 钱箱端口（空为没有钱箱）
 ALTER TABLE Syem_DeviceConfig ADD COLUMN IF NOT EXISTS CashBox VARCHAR(50) NOT NULL DEFAULT '';
-=======
+
+-- ============================================================
 -- 前台公用对话框（001）：会员卡与卡种、会员支付码、外接设备（读卡器、秤）、
 -- 门店区域、商品扣皮（issue 10）
 -- ============================================================
@@ -742,4 +742,78 @@ CREATE TABLE IF NOT EXISTS Card_PayCode (
     CardNo      VARCHAR(30)  NOT NULL,
     CreateTime  DATETIME     NOT NULL,
     PRIMARY KEY (PayCode)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 出入库单据（009 新开单据，issue 12）
+-- ============================================================
+
+-- 业务类型：MoveType 见 MoveManageType；ShopInfo 可用门店、DepInfo 本店仓库、InShopInfo 入库门店、
+-- InDepInfo 入库门店的仓库（逗号分隔，空为不限）
+CREATE TABLE IF NOT EXISTS Move_HandType (
+    MoveType    INT          NOT NULL,
+    HandType    VARCHAR(20)  NOT NULL,
+    HandName    VARCHAR(50)  NOT NULL DEFAULT '',
+    ShopInfo    VARCHAR(500) NOT NULL DEFAULT '',
+    DepInfo     VARCHAR(500) NOT NULL DEFAULT '',
+    InShopInfo  VARCHAR(500) NOT NULL DEFAULT '',
+    InDepInfo   VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (MoveType, HandType)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 盘点单；State 0 未完成 1 完成
+CREATE TABLE IF NOT EXISTS Move_InvenInfo (
+    InvenNo     VARCHAR(20)  NOT NULL,
+    InvenName   VARCHAR(50)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    DepNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    State       INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (InvenNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 商品模板（开单时带出的商品）；HandType、ShopInfo 逗号分隔，空为不限
+CREATE TABLE IF NOT EXISTS Move_ProdTemp (
+    TempNo      VARCHAR(20)  NOT NULL,
+    TempName    VARCHAR(50)  NOT NULL DEFAULT '',
+    MoveType    INT          NOT NULL,
+    HandType    VARCHAR(200) NOT NULL DEFAULT '',
+    ShopInfo    VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (TempNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Move_ProdTempDetail (
+    TempNo      VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Qty         DECIMAL(12,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (TempNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 出入库单：ShopNo 开单门店；RelateSID 关联单据（调拨入库为所收的配送单）
+CREATE TABLE IF NOT EXISTS Move_OrderMaster (
+    SID         VARCHAR(40)  NOT NULL,
+    MoveNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    MoveType    INT          NOT NULL,
+    HandType    VARCHAR(20)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    OutShopNo   VARCHAR(20)  NOT NULL DEFAULT '',
+    OutDepNo    VARCHAR(20)  NOT NULL DEFAULT '',
+    InShopNo    VARCHAR(20)  NOT NULL DEFAULT '',
+    InDepNo     VARCHAR(20)  NOT NULL DEFAULT '',
+    SuppNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    InvenNo     VARCHAR(20)  NOT NULL DEFAULT '',
+    ProdTempNo  VARCHAR(20)  NOT NULL DEFAULT '',
+    RelateSID   VARCHAR(40)  NOT NULL DEFAULT '',
+    RelateNo    VARCHAR(40)  NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (SID),
+    KEY (InShopNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Move_OrderDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Qty         DECIMAL(12,3) NOT NULL DEFAULT 0,
+    Price       DECIMAL(12,4) NOT NULL DEFAULT 0,
+    Amt         DECIMAL(14,2) NOT NULL DEFAULT 0,
+    KEY (SID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

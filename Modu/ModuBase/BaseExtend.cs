@@ -45,5 +45,10 @@ namespace ModuBase
         {
             return sys.separ(Value, ',');
         }
+
+        public static bool IsIn<T>(this T Value, params T[] List)
+        {
+            return sys.IsIn(Value, List);
+        }
     }
 }

@@ -108,6 +108,15 @@ namespace ModuBase
             return Result;
         }
 
+        // 只保留指定的键（逗号分隔），顺序不变
+        public smap CutKay(string Kays)
+        {
+            vstring List = sys.separ(Kays, ',');
+            smap Result = new smap();
+            foreach (var Item in each()) if (List.find(Item.Key)) Result.Add(Item.Key, Item.Value);
+            return Result;
+        }
+
         // 混入一项，First 放在最前
         public smap Mixin(string Kay, string Value, MixinPosit Posit = MixinPosit.Last)
         {
