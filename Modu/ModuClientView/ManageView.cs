@@ -103,7 +103,7 @@ namespace ModuClientView
             m_PageList.Remove(View);
             System.Windows.Forms.Control Page = View.GetShowView();
             m_Form.Controls.Remove(Page);
-            Page.Dispose();
+            TorteRia.TimeDispose.Dispose(Page.Dispose);     // 页面可能正处在自己的点击事件中
         }
 
         private void ShowActivity()
