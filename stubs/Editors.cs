@@ -9,7 +9,21 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
-    public class XtraForm : Form { }
+    public class XtraForm : Form
+    {
+        public FormIconOptions IconOptions { get; } = new FormIconOptions();
+
+        // 屏幕 DPI 相对 96 的比例
+        public SizeF ScaleDPI
+        {
+            get { using (Graphics Screen = CreateGraphics()) return new SizeF(Screen.DpiX / 96f, Screen.DpiY / 96f); }
+        }
+    }
+
+    public class FormIconOptions
+    {
+        public Image Image { get; set; }
+    }
 
     public class DirectXFormContainerControl : Panel { }
 
