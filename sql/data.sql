@@ -149,7 +149,8 @@ INSERT INTO Need_ShopDetail (SID, ProdNo, Price, NeedQty, AuditQty) VALUES
 
 -- 门店缺省设备配置的钱箱端口
 UPDATE Syem_DeviceConfig SET CashBox = 'COM1' WHERE ShopNo = '1001' AND Mac = '';
-=======
+
+-- ============================================================
 -- 前台公用对话框（001，issue 10）
 -- ============================================================
 
@@ -175,3 +176,45 @@ INSERT INTO Card_Info (CardNo, CardType, Name, Mobile, CardPass, ReadType, Balan
     ('80000001', '01', '张三', '13800001111', '8d969eef6ecad3c29a3a629280e686cf0c3f5d5a86aff3ca12020c923adc6c92', 0, 200.00, 35.00),
     ('80000002', '02', '张三', '13800001111', '', 0, 50.00, 0),
     ('80000003', '02', '李四', '13900002222', '', 0, 0, 0);
+
+-- ============================================================
+-- 支付与赠送（010、007，issue 11）
+-- ============================================================
+
+-- 付款方式：现金、卡、券、扫码与抖音券在收银台直接列出；美团券、有赞券与卡在"更多支付"
+UPDATE Dict_PayType SET IsQuick = 1, PayMode = 0 WHERE PayNo = '0';
+UPDATE Dict_PayType SET IsQuick = 1, PayMode = 1 WHERE PayNo = '1';
+UPDATE Dict_PayType SET IsQuick = 1, PayMode = 2 WHERE PayNo = '2';
+UPDATE Dict_PayType SET IsQuick = 1, PayMode = 4 WHERE PayNo IN ('9901', '9902');
+UPDATE Dict_PayType SET IsQuick = 1, IsSurplus = 1 WHERE PayNo = '9815';
+INSERT INTO Dict_PayType (PayNo, PayName, State, IsQuick, IsSurplus, MutexPay, LimitAmt) VALUES
+    ('9805', '美团券', 1, 0, 1, '9815', 0),
+    ('9819', '有赞券', 1, 0, 1, '', 0),
+    ('9824', '有赞卡', 1, 0, 0, '', 0),
+    ('9001', '内部挂账', 1, 0, 0, '', 50);
+UPDATE Card_TypeInfo SET ScoreRate = 1 WHERE TypeNo = '01';
+
+-- 优惠方案：九折；满 100 减 10（带赠送）；会员卡专享九五折
+INSERT INTO Disc_PrefInfo (PrefNo, PrefName, DiscType, DiscValue, LeastAmt, PayType) VALUES
+    ('P01', '全场九折', 0, 90, 0, ''),
+    ('P02', '满100减10', 1, 10, 100, ''),
+    ('P03', '会员卡九五折', 0, 95, 0, '1');
+
+-- 券类别：10 元现金券（实体，赠送时录号）、九折电子券（绑卡）、5 元现金券（实体，赠送时自动取号）
+INSERT INTO Ticket_TypeInfo (TypeNo, TypeName, DiscType, TakeMoney, TakeDisc, CodeType, SendType, LeastAmt) VALUES
+    ('T01', '十元现金券', 1, 10, 100, 1, 0, 0),
+    ('T02', '九折电子券', 0, 0, 90, 2, 0, 50),
+    ('T03', '五元现金券', 1, 5, 100, 0, 0, 0);
+INSERT INTO Ticket_Info (TicketNo, TicketType, State, CardNo, ValidTime) VALUES
+    ('Q0001', 'T01', 1, '', '2099-12-31'),
+    ('Q0002', 'T01', 0, '', '2099-12-31'),
+    ('Q0003', 'T01', 2, '', '2099-12-31'),
+    ('Q0004', 'T01', 1, '', '2020-01-01'),
+    ('Q0005', 'T03', 0, '', '2099-12-31'),
+    ('V0001', 'T02', 1, '80000001', '2099-12-31');
+
+-- 满 100 减 10 送：面包两选一 1 件、组合商品两选一、十元现金券 1 张（录号）
+INSERT INTO Give_PlanInfo (PrefNo, PrefName) VALUES ('P02', '满100减10');
+INSERT INTO Give_PlanProd (PrefNo, RangeNo, ProdNo, Num) VALUES ('P02', '1', '100001', 1), ('P02', '1', '100002', 1);
+INSERT INTO Give_PlanMeal (PrefNo, MealNo, ProdNo, Num) VALUES ('P02', 'M1', '100003', 1), ('P02', 'M2', '100004', 2);
+INSERT INTO Give_PlanTicket (PrefNo, TypeNo, Num) VALUES ('P02', 'T01', 1);

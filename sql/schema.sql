@@ -674,7 +674,8 @@ CREATE TABLE IF NOT EXISTS Syem_CustomField (
 
 -- 钱箱端口（空为没有钱箱）
 ALTER TABLE Syem_DeviceConfig ADD COLUMN IF NOT EXISTS CashBox VARCHAR(50) NOT NULL DEFAULT '';
-=======
+
+-- ============================================================
 -- 前台公用对话框（001）：会员卡与卡种、会员支付码、外接设备（读卡器、秤）、
 -- 门店区域、商品扣皮（issue 10）
 -- ============================================================
@@ -742,4 +743,123 @@ CREATE TABLE IF NOT EXISTS Card_PayCode (
     CardNo      VARCHAR(30)  NOT NULL,
     CreateTime  DATETIME     NOT NULL,
     PRIMARY KEY (PayCode)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 支付（010）与赠送（007）：付款方式的规则、优惠方案、券、赠送方案、扫码与第三方交易（issue 11）
+-- ============================================================
+
+-- 付款方式：IsQuick 在收银台直接列出；InterMode 见 PayInterMode（1 只由接口调用）；PayMode 见 PayModeType；
+-- IsSurplus 可高于应付且不找零；MutexPay 不能同单的付款方式（逗号分隔）；LimitAmt 单笔上限（0 不限）
+ALTER TABLE Dict_PayType ADD COLUMN IF NOT EXISTS IsQuick INT NOT NULL DEFAULT 0;
+ALTER TABLE Dict_PayType ADD COLUMN IF NOT EXISTS InterMode INT NOT NULL DEFAULT 0;
+ALTER TABLE Dict_PayType ADD COLUMN IF NOT EXISTS PayMode INT NOT NULL DEFAULT 3;
+ALTER TABLE Dict_PayType ADD COLUMN IF NOT EXISTS IsSurplus INT NOT NULL DEFAULT 0;
+ALTER TABLE Dict_PayType ADD COLUMN IF NOT EXISTS MutexPay VARCHAR(200) NOT NULL DEFAULT '';
+ALTER TABLE Dict_PayType ADD COLUMN IF NOT EXISTS LimitAmt DECIMAL(12,2) NOT NULL DEFAULT 0;
+
+-- 卡种的消费积分：每元所得积分
+ALTER TABLE Card_TypeInfo ADD COLUMN IF NOT EXISTS ScoreRate DECIMAL(8,2) NOT NULL DEFAULT 0;
+
+-- 商品套餐（抖音券按本地价计优惠）
+CREATE TABLE IF NOT EXISTS Dict_ProdPack (
+    PackNo      VARCHAR(20)  NOT NULL,
+    PackName    VARCHAR(100) NOT NULL DEFAULT '',
+    Price       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (PackNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 扫码、第三方支付的交易；State 0 待确认 1 已完成
+CREATE TABLE IF NOT EXISTS Pay_CodeState (
+    SID         VARCHAR(40)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PayNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    ExchNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    TradeNo     VARCHAR(40)  NOT NULL DEFAULT '',
+    PayCode     VARCHAR(200) NOT NULL DEFAULT '',
+    PayAmt      DECIMAL(12,2) NOT NULL DEFAULT 0,
+    State       INT          NOT NULL DEFAULT 0,
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (SID),
+    KEY (TradeNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 优惠方案：DiscType 0 折扣（DiscValue 百分数）1 满减（满 LeastAmt 减 DiscValue）；PayType 限用的付款方式（空为不限）；
+-- ShopInfo 门店（逗号分隔，空为全部）；BeginDay..EndDay 有效期（空为不限）
+CREATE TABLE IF NOT EXISTS Disc_PrefInfo (
+    PrefNo      VARCHAR(20)  NOT NULL,
+    PrefName    VARCHAR(50)  NOT NULL DEFAULT '',
+    DiscType    INT          NOT NULL DEFAULT 0,
+    DiscValue   DECIMAL(12,2) NOT NULL DEFAULT 0,
+    LeastAmt    DECIMAL(12,2) NOT NULL DEFAULT 0,
+    PayType     VARCHAR(200) NOT NULL DEFAULT '',
+    ShopInfo    VARCHAR(500) NOT NULL DEFAULT '',
+    BeginDay    DATE         NULL,
+    EndDay      DATE         NULL,
+    State       INT          NOT NULL DEFAULT 1,
+    PRIMARY KEY (PrefNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 券类别：DiscType 见 TicketDiscType；CodeType 0 实体券自动取号 1 实体券录号 2 电子券；SendType 见 TicketSendType；
+-- LeastAmt 起用金额；ValidDay 电子券有效天数；PayShop 可用门店（空为不限）
+CREATE TABLE IF NOT EXISTS Ticket_TypeInfo (
+    TypeNo      VARCHAR(20)  NOT NULL,
+    TypeName    VARCHAR(50)  NOT NULL DEFAULT '',
+    DiscType    INT          NOT NULL DEFAULT 1,
+    TakeMoney   DECIMAL(12,2) NOT NULL DEFAULT 0,
+    TakeDisc    DECIMAL(8,2) NOT NULL DEFAULT 100,
+    CodeType    INT          NOT NULL DEFAULT 0,
+    SendType    INT          NOT NULL DEFAULT 0,
+    LeastAmt    DECIMAL(12,2) NOT NULL DEFAULT 0,
+    ValidDay    INT          NOT NULL DEFAULT 30,
+    PayShop     VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (TypeNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 券：State 0 未发放 1 可用 2 已使用；CardNo 电子券所属卡
+CREATE TABLE IF NOT EXISTS Ticket_Info (
+    TicketNo    VARCHAR(40)  NOT NULL,
+    TicketType  VARCHAR(20)  NOT NULL DEFAULT '',
+    State       INT          NOT NULL DEFAULT 0,
+    CardNo      VARCHAR(30)  NOT NULL DEFAULT '',
+    Mobile      VARCHAR(20)  NOT NULL DEFAULT '',
+    ValidTime   DATE         NULL,
+    PRIMARY KEY (TicketNo),
+    KEY (CardNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 赠送方案（挂在优惠方案 PrefNo 上；PayNo 非空时须有该付款方式）：充值、积分，及可选商品、组合商品、券
+CREATE TABLE IF NOT EXISTS Give_PlanInfo (
+    PrefNo      VARCHAR(20)  NOT NULL,
+    PrefName    VARCHAR(50)  NOT NULL DEFAULT '',
+    PayNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    Income      DECIMAL(12,2) NOT NULL DEFAULT 0,
+    Score       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    State       INT          NOT NULL DEFAULT 1,
+    PRIMARY KEY (PrefNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 可选商品：同一 RangeNo 的商品中共选 Num 件
+CREATE TABLE IF NOT EXISTS Give_PlanProd (
+    PrefNo      VARCHAR(20)  NOT NULL,
+    RangeNo     VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Num         DECIMAL(12,3) NOT NULL DEFAULT 1,
+    PRIMARY KEY (PrefNo, RangeNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 组合商品：同一 MealNo 为一组，选其一
+CREATE TABLE IF NOT EXISTS Give_PlanMeal (
+    PrefNo      VARCHAR(20)  NOT NULL,
+    MealNo      VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    Num         DECIMAL(12,3) NOT NULL DEFAULT 1,
+    PRIMARY KEY (PrefNo, MealNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Give_PlanTicket (
+    PrefNo      VARCHAR(20)  NOT NULL,
+    TypeNo      VARCHAR(20)  NOT NULL,
+    Num         INT          NOT NULL DEFAULT 1,
+    PRIMARY KEY (PrefNo, TypeNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Globalization;
 
@@ -34,6 +35,16 @@ namespace ModuBase
             if (Value is Enum) return sys._i((Enum)Value);
             if (Value is DateTime) return ((DateTime)Value).ToString("yyyy-MM-dd HH:mm:ss");
             return Convert.ToString(Value, CultureInfo.InvariantCulture) ?? "";
+        }
+
+        public static string ToStr(this IEnumerable<string> Value, string Separ)
+        {
+            return string.Join(Separ, Value);
+        }
+
+        public static bool IsLessThan(this double Value, double Other)
+        {
+            return Value < Other - 0.000001;
         }
 
         public static bool IsNullOrEmpty(this string Value)

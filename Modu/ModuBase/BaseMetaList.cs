@@ -97,6 +97,32 @@ namespace ModuBase
             RemoveAll(s => Call(s));
         }
 
+        public BaseMetaList<T> FilterKay(Func<T, string> Kay, vstring Value)
+        {
+            return FilterKay<BaseMetaList<T>>(Kay, Value);
+        }
+
+        public int GetCount(Func<T, bool> Call)
+        {
+            return FindAll(s => Call(s)).Count;
+        }
+
+        // 满足条件的移到前面，各自保持原顺序
+        public void StickTop(Func<T, bool> Call)
+        {
+            List<T> Top = FindAll(s => Call(s));
+            RemoveAll(s => Call(s));
+            InsertRange(0, Top);
+        }
+
+        // 按同名属性加一项
+        public void Add(smap Data)
+        {
+            T Item = (T)Activator.CreateInstance(typeof(T));
+            Item.SetValue(Data);
+            Add(Item);
+        }
+
         public TList FilterKay<TList>(Func<T, string> Kay, vstring Value) where TList : BaseMetaList<T>, new()
         {
             return Where<TList>(s => Value.find(Kay(s)));

@@ -32,6 +32,12 @@ namespace ModuBase
             return m_Data.TryGetValue(Kay, out Value) ? Value : Default;
         }
 
+        // 按插入顺序的值
+        public IEnumerable<V> GetValue()
+        {
+            foreach (K Kay in m_Kay) yield return m_Data[Kay];
+        }
+
         public int size()
         {
             return m_Kay.Count;

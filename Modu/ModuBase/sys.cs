@@ -60,6 +60,17 @@ namespace ModuBase
             return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out Result);
         }
 
+        public static bool IsGreaterThan(double Value1, double Value2)
+        {
+            return Value1 > Value2 + 0.000001;
+        }
+
+        // 日期时间取日期部分
+        public static string FormatDay(string Value)
+        {
+            return Value.Length > 10 ? Value.Substring(0, 10) : Value;
+        }
+
         public static bool IsIn<T>(T Value, params T[] List)
         {
             return Array.IndexOf(List, Value) >= 0;

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 
@@ -115,6 +116,23 @@ namespace ModuBase
         {
             vmap Result = new vmap();
             foreach (smap Row in this) Result.Add(Row.MapKay(s => s == Kay ? NewKay : s));
+            return Result;
+        }
+
+        // 按 Kay 分组：Sum、Max、Min 为逗号分隔的列（空为无），Count 为行数列名（空为不计）
+        public vmap GroupKay(string Kay, string Sum, string Max, string Count, string Min)
+        {
+            vmap Result = new vmap();
+            foreach (string Value in Distinct(Kay).each())
+            {
+                vmap Rows = Where(s => s[Kay] == Value);
+                smap Row = new smap(Kay, Value);
+                foreach (string Field in sys.separ(Sum, ',').each()) Row.Add(Field, Rows.GetSum(Field).ToStr());
+                foreach (string Field in sys.separ(Max, ',').each()) Row.Add(Field, Rows.Max(s => s[Field].ToDouble()).ToStr());
+                foreach (string Field in sys.separ(Min, ',').each()) Row.Add(Field, Rows.Min(s => s[Field].ToDouble()).ToStr());
+                if (Count != "") Row.Add(Count, Rows.size().ToStr());
+                Result.Add(Row);
+            }
             return Result;
         }
 

@@ -43,6 +43,17 @@ namespace ModuBase
             return Contains(Value);
         }
 
+        public int FindKay(string Value)
+        {
+            return IndexOf(Value);
+        }
+
+        // 各项为键，值都为 Value
+        public smap Tosmap(string Value)
+        {
+            return Tosmap(s => s, s => Value);
+        }
+
         public string ToStr(string Separ)
         {
             return string.Join(Separ, this);

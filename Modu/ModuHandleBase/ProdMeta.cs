@@ -15,6 +15,10 @@ namespace ModuHandleBase
         public double Price { get; set; }
         public double PackWeigh { get; set; }    //称重时扣除的包装重量
 
+        public ProdMeta()
+        {
+        }
+
         public ProdMeta(smap Info)
         {
             SetValue(Info);

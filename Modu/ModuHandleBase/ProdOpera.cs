@@ -17,7 +17,7 @@ namespace ModuHandleBase
         // Unit 列即单位 ProdUnit；PinYin 为名称各字的首字母
         private vmap GetProdData(DBWhere Where)
         {
-            vmap Data = m_DB.GetSqlTable("Dict_ProdInfo", "ProdNo,ProdName,CateNo,ExpDay,State,Unit AS ProdUnit", Where, "ProdNo");
+            vmap Data = m_DB.GetSqlTable("Dict_ProdInfo", "ProdNo,ProdName,CateNo,ExpDay,State,Price,Unit AS ProdUnit", Where, "ProdNo");
             foreach (smap Row in Data.each()) Row["PinYin"] = string.Concat(Row["ProdName"].Select(PinYin.GetPinyin));
             return Data;
         }

@@ -81,6 +81,13 @@ namespace ModuHandleBase
             return m_DB.GetSqlTable("Dict_ShopDep", "DepNo,DepName", new DBWhere("ShopNo", ShopNo), "DepNo").Tosmap("DepNo", "DepName");
         }
 
+        // 门店的销售仓（首个仓库），没有为 ""
+        public string FindSaleDepInfo(string ShopNo)
+        {
+            smap Info = m_DB.GetSqlTable("Dict_ShopDep", "DepNo", new DBWhere("ShopNo", ShopNo), "DepNo").GetTop();
+            return Info == null ? "" : Info["DepNo"];
+        }
+
         // 按 Kay 列的门店编号给每行加上门店列 Fields（逗号分隔）
         public void ExtendShopInfo(vmap Data, string Fields, string Kay)
         {

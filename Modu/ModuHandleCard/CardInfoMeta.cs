@@ -17,5 +17,6 @@ namespace ModuHandleCard
 
         public CardSourceType ReadSource { get; set; }
         public bool VerifPass { get; set; }
+        public CardTypeMeta Type;      //卡种（取了才有）
     }
 }

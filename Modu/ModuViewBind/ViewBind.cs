@@ -71,6 +71,11 @@ namespace ModuViewBind
         {
             LineList.Add(new LineMeta() { Style = new ViewStyle() { FillHeight = true }, Tabbed = Views });
         }
+
+        public void AddTabbedField(ViewStyle Style, vector<ViewBind> Views)
+        {
+            LineList.Add(new LineMeta() { Style = Style, Tabbed = Views.ToArray() });
+        }
     
         public void AddHidden(string Kay)
         {

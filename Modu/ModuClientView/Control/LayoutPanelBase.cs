@@ -36,11 +36,16 @@ namespace ModuClientView.Control
                 Line.ColumnStyles.Add(Width.EndsWith("%") ? new ColumnStyle(SizeType.Percent, Width.TrimEnd('%').ToInt()) : new ColumnStyle(SizeType.Absolute, Width.ToInt()));
                 if (Items[i] == null) continue;
                 Items[i].Dock = DockStyle.Fill;
-                Items[i].Margin = new Padding(Style.Margin);
+                Items[i].Margin = new Padding(Side(Style.MarginLeft, Style.Margin), Side(Style.MarginTop, Style.Margin), Side(Style.MarginRight, Style.Margin), Side(Style.MarginBottom, Style.Margin));
                 Line.Controls.Add(Items[i], i, 0);
             }
             m_Panel.RowStyles.Add(Style.FillHeight ? new RowStyle(SizeType.Percent, 100) : new RowStyle(SizeType.Absolute, Style.Height > 0 ? Style.Height : 32));
             m_Panel.Controls.Add(Line, 0, m_Panel.RowCount++);
+        }
+    
+        private static int Side(int Value, int Margin)
+        {
+            return Value < 0 ? Margin : Value;
         }
     }
 }

@@ -76,7 +76,7 @@ namespace DaltaTorGive
             foreach (var item in ItemList.each())
             {
                 var goods = GiveOpera.GetGoodsTicket(item.TicketInfo, 1);
-                giveInfo.Add(new GiveInfoMeta(item.GivePlan, goods));
+                giveInfo.Add(new GiveInfoMeta(item.GivePlan, new ModuHandleBase.GoodsList() { goods }));
             }
             return giveInfo;
         }

@@ -19,7 +19,7 @@ using System.Windows.Forms;
 using static ModuViewBase.ViewBaseExtend;
 namespace DaltaTorPay.Extend
 {
-    class ExtendHandleYouzanTicket : ExtendHandleBase
+    class ExtendHandleYouzanTicket : DaltaTorPay.ExtendHandleBase
     {
         PayYouzanTicketInter m_Inter;
         CouponEntityMeta m_Entity;
@@ -108,7 +108,7 @@ namespace DaltaTorPay.Extend
             
 
             var item = m_Inter.Remedy(code);
-            if (item.State != PayExtendState.已成功)
+            if (item.State != PayExtendState.Success)
             {
                 ToastView.Show(m_BaseView, item.Err);
                 return;

@@ -42,7 +42,7 @@ namespace DaltaTorPay.Extend
     }
 
     // 美团券支付扩展
-    class ExtendHandleMeituan : ExtendHandleBase
+    class ExtendHandleMeituan : DaltaTorPay.ExtendHandleBase
     {
         private PayCouponInter m_Inter;
         private SyemOpera m_SyemOpera;
@@ -192,7 +192,7 @@ namespace DaltaTorPay.Extend
     }
 
     // 有赞卡支付扩展
-    class ExtendHandleYouzanCard : ExtendHandleBase
+    class ExtendHandleYouzanCard : DaltaTorPay.ExtendHandleBase
     {
         private ConnectManag m_Connect;
         private PayYouzanCardInter m_Inter;

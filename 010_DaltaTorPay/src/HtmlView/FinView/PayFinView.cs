@@ -35,7 +35,7 @@ namespace DaltaTorPay
         protected override BuyPayMoney NewPayMoney()
         {
             BuyPayMoney tPayData = new BuyPayMoney(m_Connect,Config.ShopNo);
-            tPayData.Init(this.m_ProdList, this.m_DeliverFee,ExchType.FIN);
+            tPayData.Init(this.m_ProdList, this.m_DeliverFee,ExchType.Fin);
             return tPayData;
         }
         //-------------------------------

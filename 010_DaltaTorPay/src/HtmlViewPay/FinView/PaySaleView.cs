@@ -33,7 +33,7 @@ namespace DaltaTorPay
         protected override BuyPayMoney NewPayMoney()
         {
             BuyPayMoney tPayData = new BuyPayMoney(m_Connect, Config.ShopNo);
-            tPayData.Init(this.m_ProdList,0,ExchType.SALE);
+            tPayData.Init(this.m_ProdList,0,ExchType.Sale);
             return tPayData;
         }
         //-------------------------------

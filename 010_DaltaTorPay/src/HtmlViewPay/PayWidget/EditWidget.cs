@@ -45,7 +45,7 @@ namespace DaltaTorPay
             HtmlView.Event.AddClick(OnItemClick);
             //--------------
             HtmlView.BindData(this.m_Handle.GetViewData());
-            HtmlView.AddWidget(new KeyBoardWidget(KeyBoardMode.ENG, this.TextField));
+            HtmlView.AddWidget(new KeyBoardWidget(KeyBoardMode.Abc, this.TextField));
             //------------------
             HtmlView.SetTemplate(this.GetType().Assembly, "Widget.EditView");
         }

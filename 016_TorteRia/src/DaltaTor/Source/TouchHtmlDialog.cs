@@ -14,6 +14,7 @@ namespace TorteRia
 
         protected string m_Title = "";
         protected DelegateConfirm OnConfirm;
+        private DelegateClosing OnClosing;
 
         private HtmlDialogStyle m_Style = HtmlDialogStyle.Normal;
         private HtmlFromDisposeEvent OnDisposeCall;
@@ -36,6 +37,12 @@ namespace TorteRia
             m_Style = Style;
         }
 
+        // 返回 false 时不关闭
+        public void SetClosingCall(DelegateClosing Call)
+        {
+            OnClosing = Call;
+        }
+
         public void SetDispose(HtmlFromDisposeEvent Call)
         {
             OnDisposeCall = Call;
@@ -52,6 +59,7 @@ namespace TorteRia
             m_Form.Text = sys.IsNullOrEmpty(Title) ? m_Title : Title;
             if (Size.Width > 0 && Size.Height > 0) m_Form.ClientSize = LayoutScaleDPI.GetScaleSize(Size);
             m_Form.SetConfirmtCall(() => OnConfirm == null || OnConfirm());
+            if (OnClosing != null) m_Form.SetClosingCall(OnClosing);
             // 无用户操作（测试）时不弹出：窗体建好，关闭的结果留在其 DialogResult
             if (!MessageView.IsUser()) return false;
             m_IsShow = true;

@@ -1,0 +1,7 @@
+namespace DaltaTor
+{
+    // 010 以 using static 引入，未用其成员
+    public static class PayWin
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleBase
+{
+    public class GoodsList : BaseMetaList<GoodsMeta>
+    {
+    }
+}

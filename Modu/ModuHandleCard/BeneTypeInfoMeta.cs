@@ -1,0 +1,11 @@
+using ModuBase;
+
+namespace ModuHandleCard
+{
+    // 会员权益
+    public class BeneTypeInfoMeta : BaseMeta
+    {
+        public string BeneSID { get; set; } = "";
+        public string BeneName { get; set; } = "";
+    }
+}

@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleDisc
+{
+    public class DiscInfoList : BaseMetaList<DiscInfoMeta>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleGive
+{
+    public class GiveInfoList : BaseMetaList<GiveInfoMeta>
+    {
+    }
+}

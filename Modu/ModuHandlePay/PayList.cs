@@ -1,0 +1,19 @@
+using System;
+using ModuBase;
+
+namespace ModuHandlePay
+{
+    public class PayList : BaseMetaList<PayMeta>
+    {
+        // 付款合计高于应付的部分（不找零的溢收）从后往前记入各笔的 PaySurp
+        public void UpPaySurp(double OrderSum)
+        {
+            double Surp = Math.Round(GetSum(s => s.PayAmt) - OrderSum, 2);
+            for (int i = Count - 1; i >= 0; i--)
+            {
+                this[i].PaySurp = Math.Max(0, Math.Min(Surp, this[i].PayAmt));
+                Surp -= this[i].PaySurp;
+            }
+        }
+    }
+}

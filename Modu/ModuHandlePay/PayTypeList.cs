@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandlePay
+{
+    public class PayTypeList : BaseMetaList<PayTypeMeta>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleTicket
+{
+    public class TicketInfoList : BaseMetaList<TicketInfoMeta>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ModuBase;
+
+namespace ModuInterPay
+{
+    public class PayExtendStateMeta : BaseMeta
+    {
+        public PayExtendState State { get; set; }
+        public string Err { get; set; } = "";
+    }
+}
