@@ -58,6 +58,13 @@ public class PayTests
         return Money;
     }
 
+    private static DBSql Sql(string Text)
+    {
+        DBSql Sql = new DBSql();
+        foreach (string Item in Text.Split(';')) Sql.Add(Item, null);
+        return Sql;
+    }
+
     // 执行 Call 期间写到标准错误的提示
     private static string Said(Action Call)
     {
@@ -145,6 +152,80 @@ public class PayTests
         Assert.Contains("卡余额不足！", Said(() => Enter(View, "PayEnter", "56.5")));
         Enter(View, "PayEnter", "40");
         Assert.Equal(16.5, Money.Order.GetOrderSum() - Money.Order.GetPaySum());
+    }
+
+    [Fact]
+    public void PreOrderPaysDepositWithinShopLimit()
+    {
+        Exec(Sql("DELETE FROM Syem_ShopConfig WHERE ShopNo = '1001' AND ConfigKay = 'PrePaymentLimit'; INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES ('1001', 'PrePaymentLimit', '1')"));
+        PreInfoMeta Pre = null;
+        PreUserMeta User = new PreUserMeta() { UserDeliver = BuyDeliverType.Deliver, UserAddress = "浦东大道 1 号" };
+        PayPreView View = new PayPreView((PreInfoMeta Info, out string Err) => { Err = ""; Pre = Info; return true; }, User, Cart());
+        View.ShowDialog(new Host());
+        Assert.Equal("浦东大道 1 号", Shown(View, "Close", "UserAddress"));
+        Assert.Contains("预订金额必须大于0", Said(() => Enter(View, "PayEnter", "")));
+        Enter(View, "PayEnter", "40");
+        Enter(View, "PayEnter", "");
+        Exec(Sql("DELETE FROM Syem_ShopConfig WHERE ShopNo = '1001' AND ConfigKay = 'PrePaymentLimit'"));
+        Assert.Equal("32.5|浦东大道 1 号", Pre.PayList.Single().PayAmt + "|" + Pre.UserInfo.UserAddress);
+    }
+
+    [Fact]
+    public void PickUpPaysDeliverFeeAndMarksDiscount()
+    {
+        PreFinInfoMeta Fin = null;
+        PayFinView View = new PayFinView((PreFinInfoMeta Info, out string Err) => { Err = ""; Fin = Info; return true; }, Cart(), 5);
+        View.ShowDialog(new Host());
+        Call(Get<object>(View, "m_DiscWidget"), "OnDiscItemClick", new smap("PrefNo", "P01"));
+        Enter(View, "PayEnter", "40");
+        Enter(View, "PayEnter", "");
+        Assert.Equal("34.25|True", Fin.PayList.Single().PayAmt + "|" + Fin.IsFinDisc);
+    }
+
+    [Fact]
+    public void TopUpRefusesCardPayAndTakesCash()
+    {
+        PayList Paid = null;
+        PayOtherView View = new PayOtherView((PayList List, object Tag, out string Err) => { Err = ""; Paid = List; return true; }, 100, new CardOpera(Connect).GetCardInfo("80000001"), ExchType.CardIncomePay);
+        View.ShowDialog(new Host());
+        object Types = Get<object>(View, "m_PayTypeWidget");
+        Assert.Contains("充值不能用会员卡支付！", Said(() => Call(Types, "OnPayTypeClick", new smap("PayNo", "1", "PayName", "卡支付"))));
+        Enter(View, "PayEnter", "100");
+        Enter(View, "PayEnter", "");
+        Assert.Equal("0|100", Paid.Single().PayNo + "|" + Paid.Single().PayAmt);
+    }
+
+    [Fact]
+    public void PayTypeListOffersQuickPaysAndOthersUnderMore()
+    {
+        PaySaleView View = new PaySaleView((SaleInfoMeta Info, out string Err) => { Err = ""; return true; }, Cart());
+        View.ShowDialog(new Host());
+        object Types = Get<object>(View, "m_PayTypeWidget");
+        PayTypeHandle Handle = Get<PayTypeHandle>(Types, "m_Handle");
+        Assert.Equal("0,1,2,9815,9901,9902,Add", string.Join(",", Handle.GetViewData().Select(s => s.PayNo)));
+        Assert.Equal("9001,9805,9819,9824", Handle.GetOtherPayList().GetKay().ToStr(","));
+        Enter(View, "PayEnter", "10");
+        Call(Types, "OnPayTypeClick", new smap("PayNo", "9902", "PayName", "微信支付"));
+        Enter(View, "PayEnter", "20");
+        Click(View, "Delete", "0");
+        Assert.Equal("9902|20", string.Join(",", Get<BuyPayMoney>(View, "m_PayData").GetPayList().Select(s => s.PayNo + "|" + s.PayAmt)));
+    }
+
+    [Fact]
+    public void CardTicketsShowWithCardAndAreDeleted()
+    {
+        PaySaleView View = new PaySaleView((SaleInfoMeta Info, out string Err) => { Err = ""; return true; }, Cart(4));
+        View.SetBuyUser(new BuyUserMeta() { UserType = BuyUserType.Member, CardInfo = new CardOpera(Connect).GetCardInfo("80000001") });
+        View.ShowDialog(new Host());
+        BuyPayMoney Pay = Get<BuyPayMoney>(View, "m_PayData");
+        Assert.True(Pay.Ticket.AddTicket("V0001", out string Err, "80000001"));
+        Pay.Card.UpCardPay("80000001");
+        Assert.Equal("5.65|1", Pay.Ticket.GetTicketList().Single().PayAmt + "|" + Pay.Card.GetCardList().Single().TicketCount);
+        Click(View, "PayItem", "0");
+        Click(View, "TicketDelete", Pay.Ticket.GetTicketList().Single().TicketSID);
+        Assert.Equal("0|0", Pay.Ticket.GetTicketList().size() + "|" + Pay.Card.GetCardList().Single().TicketCount);
+        Call(Get<object>(View, "m_CardListWidget"), "OnCardDelete", "Delete", new HtmlEventArgs() { Slot = "80000001" });
+        Assert.Equal(0, Pay.GetPayList().size());
     }
 
     [Fact]
@@ -337,6 +418,23 @@ public class PayTests
     }
 
     [Fact]
+    public void YouzanCouponIsCheckedForStateAndDates()
+    {
+        PayPlatform.Register("YouzanTicket", "Z0100", new Dictionary<string, string>() { { "Title", "满减券" }, { "TicketAmt", "15" }, { "Status", "1" }, { "StartTime", "2020-01-01" }, { "ExpireTime", "2020-12-31" } });
+        PayPlatform.Register("YouzanTicket", "Z0200", new Dictionary<string, string>() { { "TicketAmt", "15" }, { "Status", "0" } });
+        PayPlatform.Register("YouzanTicket", "Z0300", new Dictionary<string, string>() { { "TicketAmt", "15" }, { "Status", "1" }, { "StartTime", "2020-01-01" }, { "ExpireTime", "2099-12-31" } });
+        PayOtherMeta Other = new PayOtherMeta() { PayNo = "9819", WaitAmt = 32.5 };
+        PayExtendView View = new PayExtendView(Other);
+        View.ShowDialog(new Host(), "有赞券");
+        Assert.Contains("券状态错误！", Said(() => Enter(View, "PayCode", "Z0200")));
+        Enter(View, "PayCode", "Z0100");
+        Assert.Contains("券已过有效期", Said(() => Call(View, "OnConfirm")));
+        Enter(View, "PayCode", "Z0300");
+        Assert.True((bool)Call(View, "OnConfirm"));
+        Assert.Equal("15|Z0300", Other.PayAmt + "|" + Other.PayInfo);
+    }
+
+    [Fact]
     public void DouyinCodeAddsEachCouponOfTheCode()
     {
         PayPlatform.Register("Douyin", "D0300", new Dictionary<string, string>() { { "Title", "面包代金券" }, { "Price", "10" }, { "CouponPay", "8" }, { "GrouponType", "2" }, { "Count", "2" } });
@@ -366,6 +464,24 @@ public class PayTests
         Wait(() => IsOK(View));
         Assert.True(IsOK(View));
         Assert.Equal("0,1", Rows("Pay_CodeState", new DBWhere("ExchNo", ExchNo), "State").Tovstring("State").ToStr(","));
+    }
+
+    [Fact]
+    public void CodePayRemedyCompletesTradePaidLater()
+    {
+        string Code = sys.GetSID("R");
+        PayMeta Pay = new PayMeta() { PayNo = "9901", PayName = "支付宝", PayAmt = 41.5 };
+        PayCodeView View = new PayCodeView(new Host(), null, false);
+        ((IPayCodeView)View).ShowView(new ExchMeta() { ExchNo = Code }, Pay);
+        Enter(View, "PayCode", Code);
+        Wait(() => Shown(View, "Cancel", "PayTip") == "用户未支付");
+        PayPlatform.Register("Code", Code, new Dictionary<string, string>());
+        PayPlatform.Pay("Code", Code, 41.5, out string Err);
+        string TradeNo = ((smap)Call(View, "OnRemedyList")).GetKay().Single(s => Rows("Pay_CodeState", new DBWhere("TradeNo", s)).GetTop()["PayCode"] == Code);
+        Call(View, "OnRemedyPay", new HtmlEventArgs(), TradeNo);
+        Wait(() => IsOK(View));
+        Assert.True(IsOK(View));
+        Assert.Equal("1", Rows("Pay_CodeState", new DBWhere("TradeNo", TradeNo)).GetTop()["State"]);
     }
 
     [Fact]
