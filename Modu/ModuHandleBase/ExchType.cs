@@ -6,8 +6,6 @@ namespace ModuHandleBase
         Sale,           // 销售
         Fin,            // 预订提货
         Change,         // 预订（可部分支付）
-        CardIncomePay,  // 充值
-        Entry,
-        Progress
+        CardIncomePay   // 充值
     }
 }

@@ -2,7 +2,7 @@ using ModuBase;
 
 namespace ModuHandleTicket
 {
-    // 券类别：Ticket_TypeInfo；LeastAmt 起用金额，ValidDay 电子券有效天数，PayShop 可用门店（逗号分隔，空为不限）
+    // 券类别：Ticket_TypeInfo；ValidDay 电子券有效天数
     public class TicketTypeMeta : BaseMeta
     {
         public string TypeNo { get; set; } = "";
@@ -12,8 +12,6 @@ namespace ModuHandleTicket
         public double TakeDisc { get; set; }
         public TicketCodeType CodeType { get; set; }
         public TicketSendType SendType { get; set; }
-        public double LeastAmt { get; set; }
         public int ValidDay { get; set; }
-        public string PayShop { get; set; } = "";
     }
 }
