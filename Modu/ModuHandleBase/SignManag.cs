@@ -18,6 +18,17 @@ namespace ModuHandleBase
             m_DB = Connect.GetServerDB();
         }
 
+        // 程序启动：读设置，以设置中的用户在其门店签到；失败时报错，返回 null
+        public static ConnectManag SignStart()
+        {
+            Config.Load(null);
+            ConnectManag Connect = new ConnectManag();
+            string Err;
+            if (new SignManag(Connect).SignIn(Config.UserNo, Config.UserPass, out Err)) return Connect;
+            System.Console.Error.WriteLine(Err);
+            return null;
+        }
+
         // 在 Config.ShopNo 门店签到
         public bool SignIn(string UserNo, string Password, out string Err)
         {

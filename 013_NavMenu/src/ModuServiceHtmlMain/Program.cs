@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ModuConfig;
 using ModuData;
 using ModuHandleBase;
 
@@ -12,14 +11,8 @@ namespace ModuServiceHtmlMain
         [STAThread]
         static int Main()
         {
-            Config.Load(null);
-            ConnectManag Connect = new ConnectManag();
-            string Err;
-            if (!new SignManag(Connect).SignIn(Config.UserNo, Config.UserPass, out Err))
-            {
-                Console.Error.WriteLine(Err);
-                return 1;
-            }
+            ConnectManag Connect = SignManag.SignStart();
+            if (Connect == null) return 1;
             Application.EnableVisualStyles();
             Application.Run(new FormMain(BusinOpera.GetBusinType(Connect.GetBusinNo()), Connect));
             return 0;
