@@ -229,3 +229,20 @@ INSERT INTO Move_OrderMaster (SID, MoveNo, MoveType, HandType, ShopNo, OutShopNo
     ('MOVE0001', 'YD0001', 0, '01', '1002', '1002', '100201', '1001', '100101', NOW());
 INSERT INTO Move_OrderDetail (SID, ProdNo, Qty, Price, Amt) VALUES
     ('MOVE0001', '100001', 4, 12.00, 48.00), ('MOVE0001', '100004', 1, 22.00, 22.00);
+
+-- ============================================================
+-- 前台会员卡（005）
+-- ============================================================
+
+-- 储值卡打折、按金额积分，可读写的密码卡，只在一店发行；80000020 是制好未发行的储值卡
+UPDATE Card_TypeInfo SET DiscType = 2, ScoreType = 1, ReadType = 3, IssueShop = '1001' WHERE TypeNo = '02';
+INSERT INTO Card_Info (CardNo, CardType, State, ReadType) VALUES ('80000020', '02', 0, 3);
+INSERT INTO Card_TagInfo (TagNo, TagName) VALUES ('T1', '常客'), ('T2', '生日蛋糕');
+INSERT INTO Card_Tag (CardNo, TagNo) VALUES ('80000001', 'T1');
+INSERT INTO Card_BeneType (BeneNo, BeneName) VALUES ('B1', '生日九折'), ('B2', '免费配送');
+INSERT INTO Card_Bene (CardNo, BeneNo, ValidTime) VALUES ('80000001', 'B1', '2099-12-31'), ('80000001', 'B2', '2020-01-01');
+-- 充 100 送 10 元；充 500 送 60 元和 100 积分、送权益 B2（储值卡，只用现金或扫码）
+INSERT INTO Card_IncomeInfo (IncomeNo, IncomeName, CardType, IncomeAmt, DonateAmt, DonateScore, DonateBene, LimitPay) VALUES
+    ('I100', '充100送10', '', 100, 10, 0, '', ''),
+    ('I500', '充500送60', '02', 500, 60, 100, 'B2', '0,9901');
+INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES ('1001', 'CardIncomeMin', '50'), ('1001', 'CardIncomeCustom', '1');

@@ -922,3 +922,83 @@ CREATE TABLE IF NOT EXISTS Move_OrderDetail (
     Amt         DECIMAL(14,2) NOT NULL DEFAULT 0,
     KEY (SID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 前台会员卡（005）：发卡、标签、权益、充值方案与充值单（issue 12）
+-- ============================================================
+
+-- 卡：CardID 写入卡片的卡内码；Sex 0 男 1 女；State 0 未发行（制好的卡）1 正常 2 挂失 3 作废
+ALTER TABLE Card_Info ADD COLUMN IF NOT EXISTS CardID VARCHAR(40) NOT NULL DEFAULT '';
+ALTER TABLE Card_Info ADD COLUMN IF NOT EXISTS Sex INT NOT NULL DEFAULT 0;
+ALTER TABLE Card_Info ADD COLUMN IF NOT EXISTS IDCard VARCHAR(20) NOT NULL DEFAULT '';
+ALTER TABLE Card_Info ADD COLUMN IF NOT EXISTS Address VARCHAR(200) NOT NULL DEFAULT '';
+ALTER TABLE Card_Info ADD COLUMN IF NOT EXISTS BirthDate VARCHAR(10) NOT NULL DEFAULT '';
+ALTER TABLE Card_Info ADD COLUMN IF NOT EXISTS LaunchTime VARCHAR(19) NOT NULL DEFAULT '';
+ALTER TABLE Card_Info ADD COLUMN IF NOT EXISTS State INT NOT NULL DEFAULT 1;
+
+-- 卡种：DiscType 0 不打折 1 会员价 2 折扣；ScoreType 0 不积分 1 按金额；ReadType 新卡的读取方式（CardReadType）；
+-- IssueShop 可发行的门店（逗号分隔，空为不限）
+ALTER TABLE Card_TypeInfo ADD COLUMN IF NOT EXISTS DiscType INT NOT NULL DEFAULT 0;
+ALTER TABLE Card_TypeInfo ADD COLUMN IF NOT EXISTS ScoreType INT NOT NULL DEFAULT 0;
+ALTER TABLE Card_TypeInfo ADD COLUMN IF NOT EXISTS ReadType INT NOT NULL DEFAULT 0;
+ALTER TABLE Card_TypeInfo ADD COLUMN IF NOT EXISTS IssueShop VARCHAR(500) NOT NULL DEFAULT '';
+
+-- 发卡单：LaunchType 0 新卡号 1 制好的卡
+CREATE TABLE IF NOT EXISTS Card_LaunchOrder (
+    LaunchNo    VARCHAR(40)  NOT NULL,
+    CardNo      VARCHAR(30)  NOT NULL,
+    CardType    VARCHAR(20)  NOT NULL DEFAULT '',
+    LaunchType  INT          NOT NULL DEFAULT 0,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    UserNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (LaunchNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Card_TagInfo (
+    TagNo       VARCHAR(20)  NOT NULL,
+    TagName     VARCHAR(50)  NOT NULL DEFAULT '',
+    PRIMARY KEY (TagNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Card_Tag (
+    CardNo      VARCHAR(30)  NOT NULL,
+    TagNo       VARCHAR(20)  NOT NULL,
+    PRIMARY KEY (CardNo, TagNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 权益种类与卡上的权益（到 ValidTime 为止）
+CREATE TABLE IF NOT EXISTS Card_BeneType (
+    BeneNo      VARCHAR(20)  NOT NULL,
+    BeneName    VARCHAR(50)  NOT NULL DEFAULT '',
+    PRIMARY KEY (BeneNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Card_Bene (
+    CardNo      VARCHAR(30)  NOT NULL,
+    BeneNo      VARCHAR(20)  NOT NULL,
+    ValidTime   DATE         NOT NULL,
+    PRIMARY KEY (CardNo, BeneNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 充值方案：CardType 卡种（空为全部）；ShopInfo 门店（逗号分隔，空为全部）；充 IncomeAmt 送 DonateAmt 元、
+-- DonateScore 积分，DonateProd/DonateTicket/DonateBene 赠送的商品、券类别、权益（逗号分隔）；
+-- LimitPay 只能用的付款方式（逗号分隔，空为不限）；LimitCodeDisc 不享扫码优惠
+CREATE TABLE IF NOT EXISTS Card_IncomeInfo (
+    IncomeNo     VARCHAR(20)  NOT NULL,
+    IncomeName   VARCHAR(50)  NOT NULL DEFAULT '',
+    CardType     VARCHAR(20)  NOT NULL DEFAULT '',
+    ShopInfo     VARCHAR(500) NOT NULL DEFAULT '',
+    IncomeAmt    DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DonateAmt    DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DonateScore  DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DonateMonth  INT          NOT NULL DEFAULT 0,
+    DonateProd   VARCHAR(200) NOT NULL DEFAULT '',
+    DonateTicket VARCHAR(200) NOT NULL DEFAULT '',
+    DonateBene   VARCHAR(200) NOT NULL DEFAULT '',
+    DonateDraw   VARCHAR(200) NOT NULL DEFAULT '',
+    LimitPay     VARCHAR(200) NOT NULL DEFAULT '',
+    LimitCodeDisc INT         NOT NULL DEFAULT 0,
+    State        INT          NOT NULL DEFAULT 1,
+    PRIMARY KEY (IncomeNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

@@ -23,6 +23,12 @@ namespace ModuBase
             return Result;
         }
 
+        // 只取指定的属性（逗号分隔）
+        public smap GetValue(string Fields)
+        {
+            return GetValue().CutKay(Fields);
+        }
+
         public void SetValue(smap Data)
         {
             foreach (PropertyInfo Prop in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))

@@ -76,6 +76,18 @@ namespace ModuBase
             return Convert.ToInt32(Value).ToString();
         }
 
+        // 两位小数
+        public static string _2d(double Value)
+        {
+            return Value.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+
+        // 补零到 Length 位
+        public static string _FixNum(int Value, int Length)
+        {
+            return Value.ToString().PadLeft(Length, '0');
+        }
+
         public static string GetPID()
         {
             return Guid.NewGuid().ToString("N");

@@ -14,6 +14,13 @@ namespace ModuHandleCard
         public CardReadType ReadType { get; set; }
         public double Balance { get; set; }
         public double Score { get; set; }
+        public string CardID { get; set; } = "";     //写入卡片的卡内码
+        public CardSexType Sex { get; set; }
+        public string IDCard { get; set; } = "";
+        public string Address { get; set; } = "";
+        public string BirthDate { get; set; } = "";
+        public string LaunchTime { get; set; } = "";
+        public int State { get; set; }                //见 CardOpera.GetStateTypeMap
 
         public CardSourceType ReadSource { get; set; }
         public bool VerifPass { get; set; }

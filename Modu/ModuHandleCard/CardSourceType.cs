@@ -6,6 +6,7 @@ namespace ModuHandleCard
         NO,         //手输卡号
         MOBILE,     //手机号
         CODE,       //会员支付码
-        READ        //读卡器或扫码
+        READ,       //读卡器或扫码
+        Manag       //门店收银台（充值方案的来源）
     }
 }

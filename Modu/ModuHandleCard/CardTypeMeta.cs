@@ -1,4 +1,5 @@
 using ModuBase;
+using ModuInterCard;
 
 namespace ModuHandleCard
 {
@@ -6,6 +7,10 @@ namespace ModuHandleCard
     public class CardTypeMeta : BaseMeta
     {
         public CardPassType PassType { get; set; }
+        public string TypeNo { get; set; } = "";
+        public int DiscType { get; set; }
+        public int ScoreType { get; set; }
+        public CardReadType ReadType { get; set; }     //新发的卡
         public CardFindType FindType { get; set; }
         public string PayShop { get; set; } = "";    //可支付的门店，逗号分隔，空为不限
     }

@@ -25,6 +25,28 @@ namespace ModuInterCard
             return m_DeviceOpera.GetDeviceList(ShopNo, Mac, DeviceHardType.StatusCard);
         }
 
+        // 读卡器都能读写各种卡
+        public DeviceInfoList GetCardDevice(string ShopNo, string Mac, CardReadType ReadType)
+        {
+            return GetCardDevice(ShopNo, Mac);
+        }
+
+        public bool WriteCard(DeviceInfoMeta Device, string CardNo, string CardID, CardReadType ReadType)
+        {
+            return new CardReader(Device.Port).Write(CardNo, CardID, out m_Err);
+        }
+
+        // 重写卡内码
+        public bool ResetCard(DeviceInfoMeta Device, string CardNo, string CardID, CardReadType ReadType)
+        {
+            return WriteCard(Device, CardNo, CardID, ReadType);
+        }
+
+        public bool DellCard(DeviceInfoMeta Device, string CardNo)
+        {
+            return new CardReader(Device.Port).Clear(CardNo, out m_Err);
+        }
+
         public bool ReadCard(DeviceInfoMeta Device, out string CardNo)
         {
             return new CardReader(Device.Port).Read(out CardNo, out m_Err);

@@ -5,6 +5,9 @@ namespace ModuInterCard
     {
         ReadOnly,   //只有卡号，可手输
         AllCode,    //扫码即读卡
-        ScanCode    //允许扫码时扫码即读卡
+        ScanCode,   //允许扫码时扫码即读卡
+        ReadWritePwd,   //可读写的密码卡
+        通用二维码,
+        静态二维码
     }
 }

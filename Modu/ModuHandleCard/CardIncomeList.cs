@@ -1,0 +1,11 @@
+using ModuBase;
+
+namespace ModuHandleCard
+{
+    public class CardIncomeList : BaseMetaList<CardIncomeMeta>
+    {
+        public CardIncomeList(vmap Data) : base(Data)
+        {
+        }
+    }
+}

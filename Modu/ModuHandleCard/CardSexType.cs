@@ -1,0 +1,8 @@
+namespace ModuHandleCard
+{
+    public enum CardSexType
+    {
+        Male,
+        Female
+    }
+}

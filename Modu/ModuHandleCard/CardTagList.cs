@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace ModuHandleCard
+{
+    public class CardTagList : BaseMetaList<CardTagMeta>
+    {
+    }
+}
