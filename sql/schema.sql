@@ -1002,3 +1002,40 @@ CREATE TABLE IF NOT EXISTS Card_IncomeInfo (
     State        INT          NOT NULL DEFAULT 1,
     PRIMARY KEY (IncomeNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 充值单：充 IncomeAmt（自定义金额时 IncomeNo 为空），卡另得 DonateAmt 元、DonateScore 积分
+CREATE TABLE IF NOT EXISTS Card_IncomeOrder (
+    IncomeSID   VARCHAR(40)  NOT NULL,
+    CardNo      VARCHAR(30)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    IncomeNo    VARCHAR(20)  NOT NULL DEFAULT '',
+    IncomeName  VARCHAR(50)  NOT NULL DEFAULT '',
+    IncomeAmt   DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DonateAmt   DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DonateScore DECIMAL(12,2) NOT NULL DEFAULT 0,
+    UserNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ShiftSID    VARCHAR(40)  NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (IncomeSID),
+    KEY (CardNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Card_IncomePay (
+    IncomeSID   VARCHAR(40)  NOT NULL,
+    PayNo       VARCHAR(20)  NOT NULL,
+    PayName     VARCHAR(50)  NOT NULL DEFAULT '',
+    PayAmt      DECIMAL(12,2) NOT NULL DEFAULT 0,
+    PayInfo     VARCHAR(100) NOT NULL DEFAULT '',
+    KEY (IncomeSID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 充值选定的赠品：ItemType 见 GoodsType
+CREATE TABLE IF NOT EXISTS Card_IncomeGive (
+    IncomeSID   VARCHAR(40)  NOT NULL,
+    PrefNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ItemType    INT          NOT NULL DEFAULT 0,
+    ItemNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    ItemName    VARCHAR(100) NOT NULL DEFAULT '',
+    ItemCnt     DECIMAL(12,3) NOT NULL DEFAULT 0,
+    KEY (IncomeSID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
