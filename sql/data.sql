@@ -241,10 +241,12 @@ INSERT INTO Card_TagInfo (TagNo, TagName) VALUES ('T1', '常客'), ('T2', '生�
 INSERT INTO Card_Tag (CardNo, TagNo) VALUES ('80000001', 'T1');
 INSERT INTO Card_BeneType (BeneNo, BeneName) VALUES ('B1', '生日九折'), ('B2', '免费配送');
 INSERT INTO Card_Bene (CardNo, BeneNo, ValidTime) VALUES ('80000001', 'B1', '2099-12-31'), ('80000001', 'B2', '2020-01-01');
--- 充 100 送 10 元；充 500 送 60 元和 100 积分、送权益 B2（储值卡，只用现金或扫码）
+-- 充 100 送 10 元；充 500 送 60 元和 100 积分、送权益 B2（储值卡，只用现金或支付宝）
 INSERT INTO Card_IncomeInfo (IncomeNo, IncomeName, CardType, IncomeAmt, DonateAmt, DonateScore, DonateBene, LimitPay) VALUES
     ('I100', '充100送10', '', 100, 10, 0, '', ''),
     ('I500', '充500送60', '02', 500, 60, 100, 'B2', '0,9901');
+-- 充 200 送面包两选一和一张五元券（赠送选择）
+INSERT INTO Card_IncomeInfo (IncomeNo, IncomeName, IncomeAmt, DonateProd, DonateTicket) VALUES ('I200', '充200送面包', 200, '100001,100002', 'T03');
 INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES ('1001', 'CardIncomeMin', '50'), ('1001', 'CardIncomeCustom', '1');
 
 -- ============================================================

@@ -48,6 +48,12 @@ namespace ModuBase
             return IndexOf(Value);
         }
 
+        // 各项为键，值为空
+        public smap Tosmap()
+        {
+            return Tosmap("");
+        }
+
         // 各项为键，值都为 Value
         public smap Tosmap(string Value)
         {

@@ -2,6 +2,7 @@ using System.Linq;
 using ModuBase;
 using ModuData;
 using ModuHandleBase;
+using ModuHandlePay;
 
 namespace ModuHandleCard
 {
@@ -63,15 +64,28 @@ namespace ModuHandleCard
             return m_SyemOpera.GetConfigBool("CardLaunchMsg");
         }
 
-        // 正常的卡才能充值，金额不低于门店参数 CardIncomeMin
+        // 挂失、作废的卡不能充值（CardInfo 为空是正在发行的新卡），金额不低于门店参数 CardIncomeMin
         public bool VerifIncome(CardInfoMeta CardInfo, string ShopNo, double Amt, out string Err)
         {
             Err = "";
             double Least = m_SyemOpera.GetShopConfig(ShopNo, "CardIncomeMin").ToDouble();
-            if (CardInfo == null) Err = "卡不存在！";
-            else if (CardInfo.State != 1) Err = "卡" + CardInfo.CardNo + "不是正常状态！";
+            if (CardInfo != null && CardInfo.State > 1) Err = "卡" + CardInfo.CardNo + "已" + CardOpera.GetStateTypeMap()[CardInfo.State.ToStr()] + "！";
             else if (Amt <= 0) Err = "充值金额必须大于0！";
             else if (Amt < Least) Err = "充值金额不能低于" + Least.ToStr() + "元！";
+            return Err == "";
+        }
+
+        // 付款合计等于充值金额，不能用卡付，方案限了付款方式的只能用这些
+        public bool VerifIncomePay(CardIncomeMeta Income, PayList PayList, out string Err)
+        {
+            Err = "";
+            vstring Limit = sys.separ(Income.LimitPay, ',');
+            foreach (PayMeta Pay in PayList.each())
+            {
+                if (Pay.PayNo == "1") Err = "充值不能用卡支付！";
+                else if (Limit.size() > 0 && !Limit.find(Pay.PayNo)) Err = "该充值方案不能用" + Pay.PayName + "！";
+            }
+            if (Err == "" && !sys.IsEqual(PayList.GetSum(s => s.PayAmt), Income.IncomeAmt)) Err = "付款合计与充值金额不符！";
             return Err == "";
         }
     }

@@ -18,5 +18,6 @@ namespace ModuHandleTicket
         public string CardNo { get; set; } = "";
         public string Mobile { get; set; } = "";
         public string TicketSID { get; set; } = "";
+        public TicketTypeMeta Type;     //类别（查询时带上）
     }
 }

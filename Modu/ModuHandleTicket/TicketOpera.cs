@@ -19,6 +19,7 @@ namespace ModuHandleTicket
         {
             TicketInfoList List = new TicketInfoList();
             List.AddRange(DB.GetSqlQuery(InfoSql + " WHERE " + Where + " ORDER BY i.TicketNo", Param));
+            foreach (TicketInfoMeta Item in List.each()) Item.Type = new TicketTypeMeta() { TypeNo = Item.TicketType, TypeName = Item.TicketName, DiscType = Item.DiscType, TakeMoney = Item.TakeMoney, TakeDisc = Item.TakeDisc };
             return List;
         }
 

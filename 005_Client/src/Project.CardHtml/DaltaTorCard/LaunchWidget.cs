@@ -36,6 +36,8 @@ namespace DaltaTorCard
         {
             m_BaseView = BaseView;
             m_Handle = new LaunchHandle(BaseView.GetConnect());
+            m_CardVerif = new CardVerif(BaseView.GetConnect());
+            m_DeviceHandle = new CardDeviceHandle(BaseView.GetConnect());
             m_IncomeWidget = Widget;
         }
 
@@ -49,7 +51,7 @@ namespace DaltaTorCard
             HtmlView.Control.SetEdit("CardNo", new HtmlEditStyle { ImeDisable = true, OnKeyDown = OnCardKeyDown });
 
             HtmlView.Widget.SetRadio("Sex");
-            HtmlView.Control.SetEdit("UserName");
+            HtmlView.Control.SetEdit("Name");
             HtmlView.Edit.SetEdit("Mobile");
             HtmlView.Widget.SetDate("BirthDate");
             HtmlView.Edit.SetEdit("IDCard");
@@ -151,6 +153,7 @@ namespace DaltaTorCard
             ToastView.Show(m_BaseView, "发卡成功！");
             if (IncomeInfo != null)
             {
+                IncomeInfo.CardInfo = CardInfo;
                 m_IncomeWidget.SaveIncome(IncomeInfo);
             }
 

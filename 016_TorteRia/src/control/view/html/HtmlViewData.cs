@@ -120,6 +120,7 @@ namespace TorteRia
         {
             Edit.PostEditor();
             object Data = m_HtmlView.DataContext;
+            if (Data is BindingSource) Data = (Data as BindingSource).DataSource;
             if ( Data != null && Data is BaseMeta)
             {
                 var form = Control.GetData();

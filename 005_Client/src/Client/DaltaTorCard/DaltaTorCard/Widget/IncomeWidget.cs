@@ -6,6 +6,7 @@ using ModuData;
 using ModuHandleBase;
 using ModuHandleCard;
 using ModuHandlePay;
+using ModuHandleGive;
 using DalsaRio;
 using DaltaTorCard.Widget;
 using DaltaTorGive;
