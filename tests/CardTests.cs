@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DaltaTorCard;
 using DaltaTorCard.Widget;
+using DaltaTorGive;
 using DevExpress.XtraEditors;
 using ModuBase;
 using ModuClientView;
@@ -11,11 +12,13 @@ using ModuConfig;
 using ModuControl;
 using ModuData;
 using ModuHandleCard;
+using ModuHandleGive;
 using ModuHandlePay;
 using NorleZo;
 using TorteRia;
 using Xunit;
 using static TestUtil;
+using CardEntityMeta = DaltaTorCard.Widget.CardEntityMeta;
 
 // 前台会员卡（005）：种子卡 80000001（普通卡，券 V0001、权益 B1 与过期的 B2、标签 T1）、80000002（储值卡，余额 50）、
 // 80000003（储值卡，李四）、80000020（制好未发行的储值卡）；储值卡须设密码、可写卡、一店发行；一店充值不低于 50 元
@@ -44,10 +47,13 @@ public class CardTests : IDisposable
         Sql.AddDel("Card_Info", new DBWhere("CardNo", "80000030"));
         Sql.AddUp("Card_Info", new smap("State", "0", "Name", "", "Mobile", "", "CardPass", ""), new DBWhere("CardNo", "80000020"));
         Sql.AddUp("Card_Info", new smap("Balance", "50", "Score", "0"), new DBWhere("CardNo", "80000002"));
+        Sql.AddUp("Card_Info", new smap("Balance", "200", "Score", "35"), new DBWhere("CardNo", "80000001"));
+        Sql.AddUp("Ticket_Info", new smap("State", "0", "CardNo", ""), new DBWhere("TicketNo", "Q0005"));
         Sql.AddDel("Card_Bene", new DBWhere("CardNo", "80000002"));
         Sql.AddDel("Card_LaunchOrder", new DBWhere("CardNo", new vstring("80000020", "80000030")));
-        Sql.Add("DELETE FROM Card_IncomePay WHERE IncomeSID IN (SELECT IncomeSID FROM Card_IncomeOrder WHERE CardNo = '80000002')", null);
-        Sql.AddDel("Card_IncomeOrder", new DBWhere("CardNo", "80000002"));
+        Sql.Add("DELETE FROM Card_IncomePay WHERE IncomeSID IN (SELECT IncomeSID FROM Card_IncomeOrder)", null);
+        Sql.Add("DELETE FROM Card_IncomeGive WHERE IncomeSID IN (SELECT IncomeSID FROM Card_IncomeOrder)", null);
+        Sql.Add("DELETE FROM Card_IncomeOrder", null);
         Exec(Sql);
         File.Delete(Reader);
     }
@@ -186,6 +192,28 @@ public class CardTests : IDisposable
         Assert.Equal("B2", new CardBeneQuery(Connect).QueryCardBene("80000002").Single().BeneNo);
     }
 
+    // 带赠品的充值：方案的赠品在赠送选择中选定，记入充值单，赠送的券绑到卡上
+    [Fact]
+    public void TopUpWithGiftsRecordsChosenGiftsAndBindsTheTicket()
+    {
+        CardInfoMeta Card = new CardOpera(Connect).GetCardInfo("80000001");
+        CardIncomeMeta Income = new CardIncomeOpera(Connect).GetIncomeList("1001", Card).FindItem(s => s.IncomeNo == "I200");
+        GiveSelectView Give = new GiveSelectView(new CardIncomeOrder(Connect).GetIncomeGive("1001", Income));
+        Give.SetCardInfo(Card);
+        Give.ShowDialog(new Host(), "赠送选择");
+        object Prod = Get<object>(Give, "m_ProdWidget");
+        Call(Prod, "OnProdItem", "ProdItem", new HtmlEventArgs() { Slot = "100001", Meta = Get<ProdHandle>(Prod, "m_Handle").GetViewData().Single() });
+        Assert.True((bool)Call(Give, "OnConfirm"));
+
+        CardIncomeInfoMeta Info = new CardIncomeInfoMeta() { CardInfo = Card, IncomeInfo = Income, GiveList = Give.GetGiveList() };
+        PayList Pays = new PayList() { new PayMeta() { PayNo = "0", PayName = "现金", PayAmt = 200 } };
+        Assert.True((bool)Call(new IncomeWidget(new Host()), "OnOrderConfirm", Pays, Info, null));
+        Assert.Equal(400, new CardOpera(Connect).GetCardInfo("80000001").Balance);
+        smap Order = Rows("Card_IncomeOrder", new DBWhere("CardNo", "80000001")).Single();
+        Assert.Equal("100001*1,Q0005*1", string.Join(",", Rows("Card_IncomeGive", new DBWhere("IncomeSID", Order["IncomeSID"]), "ItemType").Select(s => s["ItemNo"] + "*" + s["ItemCnt"].ToDouble())));
+        Assert.Equal("1|80000001", string.Join(",", Rows("Ticket_Info", new DBWhere("TicketNo", "Q0005")).Select(s => s["State"] + "|" + s["CardNo"])));
+    }
+
     #endregion
 
     #region 规则
@@ -218,6 +246,9 @@ public class CardTests : IDisposable
     [Fact]
     public void TopUpRefusesBelowMinimumLostCardAndWrongPays()
     {
+        DBSql Sql = new DBSql();
+        Sql.Add("REPLACE INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES ('1001', 'CardIncomeMin', '50')", null);
+        Exec(Sql);
         CardVerif Verif = new CardVerif(Connect);
         CardOpera Opera = new CardOpera(Connect);
         CardInfoMeta Card = Opera.GetCardInfo("80000002");
