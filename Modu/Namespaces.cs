@@ -1,5 +1,6 @@
-// 010 只 using 而未用其类型的命名空间
+// 只被 using 而未用其类型的命名空间（010、008 FormMain）
 namespace ModuViewGive { }
 namespace ModuPayBank { }
 namespace ModuPayOut { }
 namespace DalsaRio.Markup { }
+namespace ModuHandleSeat { }

@@ -29,6 +29,8 @@ namespace DevExpress.Utils
         private Point Locate()
         {
             Rectangle Owner = OwnerControl == null ? Screen.PrimaryScreen.WorkingArea : OwnerControl.RectangleToScreen(OwnerControl.ClientRectangle);
+            if (Width == 0) Width = Owner.Width;        // 宽或高为 0：占满拥有者的这一边
+            if (Height == 0) Height = Owner.Height;
             int Left = Owner.Left + Options.HorzIndent, Right = Owner.Right - Width - Options.HorzIndent, MidX = Owner.Left + (Owner.Width - Width) / 2 + Options.HorzIndent;
             int Top = Owner.Top + Options.VertIndent, Bottom = Owner.Bottom - Height - Options.VertIndent, MidY = Owner.Top + (Owner.Height - Height) / 2 + Options.VertIndent;
             switch (Options.AnchorType)

@@ -36,6 +36,12 @@ namespace ModuViewBind
             return Style;
         }
 
+        // 未设样式的行：列表、表格、Html 内容这类可伸展的字段占满高度
+        private static bool IsGrow(Control Item)
+        {
+            return Item is DevExpress.XtraEditors.HtmlContentControl || Item is DevExpress.XtraGrid.GridControl || Item.Tag is ModuControl.ListViewData || Item.Tag is ModuControl.VListViewData || Item.Tag is ModuControl.TreeViewData;
+        }
+
         protected override Control CreateView(ViewBind View)
         {
             LayoutPanelBase Panel = CreateLayoutPanel();
@@ -67,7 +73,9 @@ namespace ModuViewBind
                         FieldBind Field = Line.Fields[i];
                         if (Field == null) continue;
                         if (Style == null) Style = GetLineStyle(Line.Fields, Field);
-                        Items[i] = Panel.CreateCell(Field.Name, CreateControl(Field));
+                        Control Item = CreateControl(Field);
+                        if (Line.Style == null && IsGrow(Item)) Style.FillHeight = true;
+                        Items[i] = Panel.CreateCell(Field.Name, Item);
                     }
                     Panel.AddLine(Style ?? new ViewStyle(), Items);
                 }

@@ -74,7 +74,12 @@ namespace ModuViewBind
 
         public void AddTabbedField(ViewStyle Style, vector<ViewBind> Views)
         {
-            LineList.Add(new LineMeta() { Style = Style, Tabbed = Views.ToArray() });
+            AddTabbedField(Style, Views.ToArray());
+        }
+
+        public void AddTabbedField(ViewStyle Style, params ViewBind[] Views)
+        {
+            LineList.Add(new LineMeta() { Style = Style, Tabbed = Views });
         }
     
         public void AddHidden(string Kay)

@@ -18,6 +18,14 @@ namespace ModuViewBox
             else Console.Error.WriteLine(Text);
         }
 
+        // 提示后返回 false，以便 return MessageView.Alert(...)
+        public static bool Alert(string Text)
+        {
+            if (IsUser()) MessageBox.Show(Form.ActiveForm, Text, "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            else Console.Error.WriteLine(Text);
+            return false;
+        }
+
         // 无用户操作时按"是"处理
         public static bool Confirm(string Text)
         {

@@ -144,7 +144,7 @@ namespace DaltaTorMain
         private void InitScreen()
         {
             //获取扩展屏
-            if (Screen.AllScreens.Length < 2) return;
+            if (System.Windows.Forms.Screen.AllScreens.Length < 2) return;
             FormScreen Screen = new FormScreen(m_Connect);
             Screen.Show();
         }
