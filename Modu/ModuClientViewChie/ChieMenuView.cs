@@ -12,6 +12,7 @@ namespace ModuClientViewChie
 
         protected override void Init()
         {
+            AddGroup("客户");
             Add("客户", "ChieInfoView");
         }
     }

@@ -12,6 +12,7 @@ namespace ModuClientViewMove
 
         protected override void Init()
         {
+            AddGroup("单据");
             Add("新开单据", "MoveOrderNew");
         }
     }

@@ -17,6 +17,7 @@ namespace ModuClientViewRare
 
         protected override void Init()
         {
+            AddGroup("班次");
             Add("班次交接", "RareShiftView");
         }
     }
