@@ -3,3 +3,4 @@ namespace ModuViewGive { }
 namespace ModuPayBank { }
 namespace ModuPayOut { }
 namespace DalsaRio.Markup { }
+namespace DaltaTorCard { }

@@ -271,3 +271,33 @@ INSERT INTO Give_PlanInfo (PrefNo, PrefName) VALUES ('P02', '满100减10');
 INSERT INTO Give_PlanProd (PrefNo, RangeNo, ProdNo, Num) VALUES ('P02', '1', '100001', 1), ('P02', '1', '100002', 1);
 INSERT INTO Give_PlanMeal (PrefNo, MealNo, ProdNo, Num) VALUES ('P02', 'M1', '100003', 1), ('P02', 'M2', '100004', 2);
 INSERT INTO Give_PlanTicket (PrefNo, TypeNo, Num) VALUES ('P02', 'T01', 1);
+
+-- ============================================================
+-- 前台收银（004，issue 13）：销售仓、台位、饮品（带口味）、套餐、标记、备注
+-- ============================================================
+
+INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES
+    ('1001', 'SaleDepNo', '100101'),
+    ('1001', 'SeatNumber', 'A1,A2,B1');
+
+INSERT INTO Dict_ProdCate (CateNo, CateName, PareNo) VALUES ('03', '饮品', '');
+INSERT INTO Dict_ProdInfo (ProdNo, ProdName, Unit, Price, State, CateNo, BarCode, ProdTast) VALUES
+    ('100006', '拿铁咖啡', '杯', 18.00, 1, '03', '6900000000063', 'T1,T2');
+INSERT INTO Dict_TastInfo (TastNo, TastName, Must, Multiple, ManyNum) VALUES
+    ('T1', '温度', 1, 0, 0),
+    ('T2', '加料', 0, 1, 0);
+INSERT INTO Dict_TastItem (TastNo, PID, Item, Price) VALUES
+    ('T1', '1', '热', 0), ('T1', '2', '冰', 0), ('T2', '3', '加奶油', 2.00);
+
+-- 套餐：P001 固定成员；P002 面包任选 2 件（商品范围 R1）
+INSERT INTO Dict_ProdPack (PackNo, PackName, Price, RangeType) VALUES
+    ('P001', '早餐套餐', 20.00, 0),
+    ('P002', '面包任选', 18.00, 1);
+INSERT INTO Dict_ProdPackItem (PackNo, PID, ProdNo, Qty, Price, ProdRange) VALUES
+    ('P001', '1', '100002', 1, 8.50, ''),
+    ('P001', '2', '100003', 1, 15.00, ''),
+    ('P002', '1', '', 2, 0, 'R1');
+INSERT INTO Dict_ProdSelect (RangeNo, ProdNo) VALUES ('R1', '100001'), ('R1', '100002');
+
+INSERT INTO Market_TagPlan (PlanNo, PlanName, ItemType, TagItem) VALUES ('TG1', '蛋糕用途', 0, '生日,纪念日,节日');
+INSERT INTO Dict_RemarInfo (RemarType, Remark) VALUES (1, '少糖'), (1, '不要刀叉');

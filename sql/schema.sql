@@ -1041,3 +1041,321 @@ CREATE TABLE IF NOT EXISTS Give_PlanTicket (
     Num         INT          NOT NULL DEFAULT 1,
     PRIMARY KEY (PrefNo, TypeNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- ============================================================
+-- 前台收银（004）：商品查找与口味、商品范围、备注、订单标记、蛋糕制作规则、配送、外卖单（issue 13）
+-- ============================================================
+
+-- BarCode 条码；IsWeigh 称重；ProdTast 口味组（Dict_TastInfo.TastNo，逗号分隔）；SpecNo 同规格组；ProdImg 图片路径
+ALTER TABLE Dict_ProdInfo ADD COLUMN IF NOT EXISTS BarCode VARCHAR(40) NOT NULL DEFAULT '',
+                          ADD COLUMN IF NOT EXISTS IsWeigh INT NOT NULL DEFAULT 0,
+                          ADD COLUMN IF NOT EXISTS ProdTast VARCHAR(100) NOT NULL DEFAULT '',
+                          ADD COLUMN IF NOT EXISTS SpecNo VARCHAR(20) NOT NULL DEFAULT '',
+                          ADD COLUMN IF NOT EXISTS ProdImg VARCHAR(200) NOT NULL DEFAULT '';
+
+-- 口味组：Must 必选，Multiple 可多选，ManyNum 可选份数；口味选项 Price 加价
+CREATE TABLE IF NOT EXISTS Dict_TastInfo (
+    TastNo      VARCHAR(20)  NOT NULL,
+    TastName    VARCHAR(50)  NOT NULL DEFAULT '',
+    Must        INT          NOT NULL DEFAULT 0,
+    Multiple    INT          NOT NULL DEFAULT 0,
+    ManyNum     INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (TastNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Dict_TastItem (
+    TastNo      VARCHAR(20)  NOT NULL,
+    PID         VARCHAR(20)  NOT NULL,
+    Item        VARCHAR(50)  NOT NULL DEFAULT '',
+    Price       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (TastNo, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 商品范围（套餐可选商品、可改价商品）
+CREATE TABLE IF NOT EXISTS Dict_ProdSelect (
+    RangeNo     VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    PRIMARY KEY (RangeNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 常用备注；RemarType 见 RemarType
+CREATE TABLE IF NOT EXISTS Dict_RemarInfo (
+    RemarType   INT          NOT NULL,
+    Remark      VARCHAR(100) NOT NULL,
+    PRIMARY KEY (RemarType, Remark)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 订单标记：ItemType 0 单选 1 多选；TagItem 可选标记（逗号分隔）；ShopInfo 门店（空为全部）
+CREATE TABLE IF NOT EXISTS Market_TagPlan (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    PlanName    VARCHAR(50)  NOT NULL DEFAULT '',
+    ItemType    INT          NOT NULL DEFAULT 0,
+    TagItem     VARCHAR(500) NOT NULL DEFAULT '',
+    ShopInfo    VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (PlanNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 蛋糕制作规则：ProdNo 规则商品，MakeRule 见 CakeMakeRule，MakeShop 制作门店（逗号分隔）；产能：门店每半小时可做数
+CREATE TABLE IF NOT EXISTS Cake_MakeRule (
+    RuleNo      VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL,
+    MakeRule    INT          NOT NULL DEFAULT 0,
+    MakeShop    VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (RuleNo, ProdNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Cake_CapaPlan (
+    ShopNo      VARCHAR(20)  NOT NULL,
+    MakeNum     INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (ShopNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 配送方案（PlatType 见 DeliveryChannel；ShopInfo 门店，空为全部）与配送单
+CREATE TABLE IF NOT EXISTS Delivery_PlanInfo (
+    PlanNo      VARCHAR(20)  NOT NULL,
+    PlanName    VARCHAR(50)  NOT NULL DEFAULT '',
+    PlatType    INT          NOT NULL DEFAULT 0,
+    DeliverFee  DECIMAL(12,2) NOT NULL DEFAULT 0,
+    ShopInfo    VARCHAR(500) NOT NULL DEFAULT '',
+    PRIMARY KEY (PlanNo)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Delivery_OrderInfo (
+    SID         VARCHAR(40)  NOT NULL,
+    State       INT          NOT NULL DEFAULT 0,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    PreShopNo   VARCHAR(20)  NOT NULL DEFAULT '',
+    ExchType    INT          NOT NULL DEFAULT 0,
+    Consume     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    UserLocation VARCHAR(50) NOT NULL DEFAULT '',
+    UserAddress VARCHAR(200) NOT NULL DEFAULT '',
+    PlanNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    TradeNo     VARCHAR(40)  NOT NULL DEFAULT '',
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 外卖单（平台写入）：TakeType 见 BuyTakeType，State 见 BuyTakeState，AfterType/AfterState 售后
+CREATE TABLE IF NOT EXISTS Take_OrderMaster (
+    SID         VARCHAR(40)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    TakeType    INT          NOT NULL DEFAULT 1,
+    AfterType   INT          NOT NULL DEFAULT 0,
+    State       INT          NOT NULL DEFAULT 0,
+    AfterState  INT          NOT NULL DEFAULT 0,
+    UserFinTime VARCHAR(20)  NOT NULL DEFAULT '',
+    OptTime     DATETIME     NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Take_OrderDetail (
+    SID         VARCHAR(40)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdName    VARCHAR(100) NOT NULL DEFAULT '',
+    ItemCnt     DECIMAL(14,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 门店位置（"经度,纬度"）
+ALTER TABLE Dict_ShopInfo ADD COLUMN IF NOT EXISTS Location VARCHAR(50) NOT NULL DEFAULT '';
+
+-- 套餐：RangeType 见 PackRangeType，ShopInfo 门店（空为全部）；成员 PID 组号、ProdRange 可选商品范围、Qty 组内件数
+ALTER TABLE Dict_ProdPack ADD COLUMN IF NOT EXISTS RangeType INT NOT NULL DEFAULT 0,
+                          ADD COLUMN IF NOT EXISTS ShopInfo VARCHAR(500) NOT NULL DEFAULT '';
+
+CREATE TABLE IF NOT EXISTS Dict_ProdPackItem (
+    PackNo      VARCHAR(20)  NOT NULL,
+    PID         VARCHAR(20)  NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    Qty         DECIMAL(12,3) NOT NULL DEFAULT 1,
+    Price       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    ProdRange   VARCHAR(20)  NOT NULL DEFAULT '',
+    PRIMARY KEY (PackNo, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 销售单：来源、台位、会员卡、收银员、退款状态、退货单的原单；商品行的名称、类别、价格、折扣、仓库、口味、已退数；付款的溢收
+ALTER TABLE Buy_SaleMaster ADD COLUMN IF NOT EXISTS SourceType INT NOT NULL DEFAULT 0,
+                           ADD COLUMN IF NOT EXISTS SeatNo VARCHAR(20) NOT NULL DEFAULT '',
+                           ADD COLUMN IF NOT EXISTS MealNum INT NOT NULL DEFAULT 0,
+                           ADD COLUMN IF NOT EXISTS MealType INT NOT NULL DEFAULT 0,
+                           ADD COLUMN IF NOT EXISTS CardNo VARCHAR(30) NOT NULL DEFAULT '',
+                           ADD COLUMN IF NOT EXISTS UserNo VARCHAR(20) NOT NULL DEFAULT '',
+                           ADD COLUMN IF NOT EXISTS RefundState INT NOT NULL DEFAULT 0,
+                           ADD COLUMN IF NOT EXISTS RelateSID VARCHAR(32) NOT NULL DEFAULT '';
+ALTER TABLE Buy_SaleDetail ADD COLUMN IF NOT EXISTS ProdName VARCHAR(100) NOT NULL DEFAULT '',
+                           ADD COLUMN IF NOT EXISTS BuyType INT NOT NULL DEFAULT 0,
+                           ADD COLUMN IF NOT EXISTS Price DECIMAL(12,2) NOT NULL DEFAULT 0,
+                           ADD COLUMN IF NOT EXISTS ItemPrice DECIMAL(12,2) NOT NULL DEFAULT 0,
+                           ADD COLUMN IF NOT EXISTS Discount INT NOT NULL DEFAULT 100,
+                           ADD COLUMN IF NOT EXISTS DepNo VARCHAR(20) NOT NULL DEFAULT '',
+                           ADD COLUMN IF NOT EXISTS Tast VARCHAR(200) NOT NULL DEFAULT '',
+                           ADD COLUMN IF NOT EXISTS RefundCnt DECIMAL(14,3) NOT NULL DEFAULT 0;
+
+CREATE TABLE IF NOT EXISTS Buy_SaleGive (
+    SID         VARCHAR(32)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ProdName    VARCHAR(100) NOT NULL DEFAULT '',
+    ItemCnt     DECIMAL(14,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 挂单：StayType 见 BuyStayType；行上 TastData、PackData 为口味、套餐成员（sys.vmapTostring 文本）
+CREATE TABLE IF NOT EXISTS Buy_StayMaster (
+    SID         VARCHAR(32)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    StayType    INT          NOT NULL DEFAULT 0,
+    SeatNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    MealNum     INT          NOT NULL DEFAULT 0,
+    MealType    INT          NOT NULL DEFAULT 0,
+    UserName    VARCHAR(50)  NOT NULL DEFAULT '',
+    UserMobile  VARCHAR(20)  NOT NULL DEFAULT '',
+    OptTime     DATETIME     NOT NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Buy_StayDetail (
+    SID         VARCHAR(32)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ProdName    VARCHAR(100) NOT NULL DEFAULT '',
+    BuyType     INT          NOT NULL DEFAULT 0,
+    ItemCnt     DECIMAL(14,3) NOT NULL DEFAULT 0,
+    Price       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    ItemPrice   DECIMAL(12,2) NOT NULL DEFAULT 0,
+    Discount    INT          NOT NULL DEFAULT 100,
+    ItemSum     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    DepNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    Tast        VARCHAR(200) NOT NULL DEFAULT '',
+    Note        VARCHAR(200) NOT NULL DEFAULT '',
+    CustomPrice INT          NOT NULL DEFAULT 0,
+    CustomDiscount DECIMAL(8,2) NOT NULL DEFAULT 0,
+    CustomFloat DECIMAL(12,2) NOT NULL DEFAULT 0,
+    TastData    TEXT         NULL,
+    PackData    TEXT         NULL,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 预订单：State 见 PreStateType，SourceType 见 BuySourceType，UserDeliver 见 BuyDeliverType，MakeType 见 PreMakeType
+CREATE TABLE IF NOT EXISTS Buy_PreMaster (
+    SID         VARCHAR(32)  NOT NULL,
+    ExchNo      VARCHAR(40)  NOT NULL DEFAULT '',
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    State       INT          NOT NULL DEFAULT 0,
+    SourceType  INT          NOT NULL DEFAULT 0,
+    SourceApp   INT          NOT NULL DEFAULT 0,
+    RefundState INT          NOT NULL DEFAULT 0,
+    SeatNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    MealNum     INT          NOT NULL DEFAULT 0,
+    MealType    INT          NOT NULL DEFAULT 0,
+    UserName    VARCHAR(50)  NOT NULL DEFAULT '',
+    UserMobile  VARCHAR(20)  NOT NULL DEFAULT '',
+    UserFetchName VARCHAR(50) NOT NULL DEFAULT '',
+    UserFetchMobile VARCHAR(20) NOT NULL DEFAULT '',
+    UserMemoStr VARCHAR(200) NOT NULL DEFAULT '',
+    UserDeliver INT          NOT NULL DEFAULT 0,
+    UserAddress VARCHAR(200) NOT NULL DEFAULT '',
+    UserLocation VARCHAR(50) NOT NULL DEFAULT '',
+    UserImg     VARCHAR(200) NOT NULL DEFAULT '',
+    UserFinTime VARCHAR(20)  NOT NULL DEFAULT '',
+    FinTime     VARCHAR(20)  NOT NULL DEFAULT '',
+    FinShopNo   VARCHAR(20)  NOT NULL DEFAULT '',
+    MakeType    INT          NOT NULL DEFAULT 0,
+    MakeShopNo  VARCHAR(20)  NOT NULL DEFAULT '',
+    Consume     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PrePayAmt   DECIMAL(14,2) NOT NULL DEFAULT 0,
+    FinPayAmt   DECIMAL(14,2) NOT NULL DEFAULT 0,
+    DeliverFee  DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DeliverSID  VARCHAR(40)  NOT NULL DEFAULT '',
+    DeliverUserNo VARCHAR(20) NOT NULL DEFAULT '',
+    DiscSID     VARCHAR(40)  NOT NULL DEFAULT '',
+    ShiftSID    VARCHAR(32)  NOT NULL DEFAULT '',
+    OptTime     DATETIME     NOT NULL,
+    PRIMARY KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Buy_PreDetail (
+    SID         VARCHAR(32)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ProdName    VARCHAR(100) NOT NULL DEFAULT '',
+    BuyType     INT          NOT NULL DEFAULT 0,
+    ItemCnt     DECIMAL(14,3) NOT NULL DEFAULT 0,
+    Price       DECIMAL(12,2) NOT NULL DEFAULT 0,
+    ItemPrice   DECIMAL(12,2) NOT NULL DEFAULT 0,
+    ItemSum     DECIMAL(14,2) NOT NULL DEFAULT 0,
+    DepNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    Tast        VARCHAR(200) NOT NULL DEFAULT '',
+    RefundCnt   DECIMAL(14,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Buy_PrePay (
+    SID         VARCHAR(32)  NOT NULL,
+    PID         INT          NOT NULL,
+    PayNo       VARCHAR(20)  NOT NULL DEFAULT '',
+    PayAmt      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Buy_PreGive (
+    SID         VARCHAR(32)  NOT NULL,
+    PID         INT          NOT NULL,
+    ProdNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ProdName    VARCHAR(100) NOT NULL DEFAULT '',
+    ItemCnt     DECIMAL(14,3) NOT NULL DEFAULT 0,
+    PRIMARY KEY (SID, PID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 预订顾客信息的修改记录
+CREATE TABLE IF NOT EXISTS Buy_PreUserLog (
+    SID         VARCHAR(32)  NOT NULL,
+    FieldKay    VARCHAR(40)  NOT NULL,
+    OldValue    VARCHAR(200) NOT NULL DEFAULT '',
+    NewValue    VARCHAR(200) NOT NULL DEFAULT '',
+    OptTime     DATETIME     NOT NULL,
+    KEY (SID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 外部提货码（EX 开头）→ 预订单；State 1 已核销
+CREATE TABLE IF NOT EXISTS Buy_ExtendOrder (
+    Code        VARCHAR(40)  NOT NULL,
+    SID         VARCHAR(32)  NOT NULL DEFAULT '',
+    State       INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (Code)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 支付平台接口参数
+CREATE TABLE IF NOT EXISTS Pay_InterParam (
+    InterNo     VARCHAR(20)  NOT NULL,
+    ParamKay    VARCHAR(40)  NOT NULL,
+    ParamValue  VARCHAR(200) NOT NULL DEFAULT '',
+    PRIMARY KEY (InterNo, ParamKay)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 抽奖兑奖码（中奖的赠送方案 PrefNo，State 1 已兑）与兑出的赠品
+CREATE TABLE IF NOT EXISTS Give_DrawInfo (
+    DrawCode    VARCHAR(40)  NOT NULL,
+    DrawNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    DrawName    VARCHAR(50)  NOT NULL DEFAULT '',
+    PrefNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    State       INT          NOT NULL DEFAULT 0,
+    PRIMARY KEY (DrawCode)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Give_DrawLog (
+    DrawCode    VARCHAR(40)  NOT NULL,
+    ShopNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ItemNo      VARCHAR(20)  NOT NULL DEFAULT '',
+    ItemName    VARCHAR(100) NOT NULL DEFAULT '',
+    ItemCnt     DECIMAL(14,3) NOT NULL DEFAULT 0,
+    OptTime     DATETIME     NOT NULL,
+    KEY (DrawCode)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 跨机互斥锁（过期时间前有效）
+CREATE TABLE IF NOT EXISTS Syem_MutexLock (
+    LockName    VARCHAR(40)  NOT NULL,
+    LockKay     VARCHAR(40)  NOT NULL,
+    ExpireTime  DATETIME     NOT NULL,
+    PRIMARY KEY (LockName, LockKay)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

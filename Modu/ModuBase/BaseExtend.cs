@@ -61,5 +61,17 @@ namespace ModuBase
         {
             return sys.IsIn(Value, List);
         }
+
+        // Digits 位小数的文本
+        public static string d(this double Value, int Digits)
+        {
+            return Value.ToString("F" + Digits, CultureInfo.InvariantCulture);
+        }
+
+        // 枚举的整数文本
+        public static string i(this Enum Value)
+        {
+            return sys._i(Value);
+        }
     }
 }

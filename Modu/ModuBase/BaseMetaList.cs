@@ -46,6 +46,30 @@ namespace ModuBase
             Clear();
         }
 
+        public int FindKay(Func<T, bool> Call)
+        {
+            return FindIndex(s => Call(s));
+        }
+
+        public TList ToMetaList<TList>() where TList : BaseMetaList<T>, new()
+        {
+            TList List = new TList();
+            List.AddRange(this);
+            return List;
+        }
+
+        public vstring Tovstring(string Field)
+        {
+            return Tovstring(s => s.GetValue()[Field]);
+        }
+
+        // 按 Kay 列升序，Type 为数值时按数值比较
+        public void Sort(string Kay, DataType Type)
+        {
+            if (Type == DataType.Double) Sort((a, b) => a.GetValue()[Kay].ToDouble().CompareTo(b.GetValue()[Kay].ToDouble()));
+            else Sort((a, b) => string.CompareOrdinal(a.GetValue()[Kay], b.GetValue()[Kay]));
+        }
+
         public IMetaList ToMetaList()
         {
             return this;

@@ -26,6 +26,11 @@ namespace ModuBase
             return m_Data.ContainsKey(Kay);
         }
 
+        public V Get(K Kay)
+        {
+            return Get(Kay, default(V));
+        }
+
         public V Get(K Kay, V Default)
         {
             V Value;

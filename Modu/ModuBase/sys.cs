@@ -71,6 +71,30 @@ namespace ModuBase
             return Value.Length > 10 ? Value.Substring(0, 10) : Value;
         }
 
+        // 枚举在所列值中（列表可混有空的数组）
+        public static bool IsIn(Enum Value, params object[] List)
+        {
+            return Array.IndexOf(List, Value) >= 0;
+        }
+
+        // 日期时间取时间部分
+        public static string FormatTime(string Value)
+        {
+            return Value.Length > 11 ? Value.Substring(11) : Value;
+        }
+
+        // 两位小数的文本
+        public static string _2d(double Value)
+        {
+            return Value.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+
+        // 左补 0 到 Width 位
+        public static string _FixNum(int Value, int Width)
+        {
+            return Value.ToString().PadLeft(Width, '0');
+        }
+
         public static bool IsIn<T>(T Value, params T[] List)
         {
             return Array.IndexOf(List, Value) >= 0;

@@ -22,6 +22,12 @@ namespace ModuBase
             return Count > 0 ? this[0] : null;
         }
 
+        // Field 列为 Value 的首行行号，没有为 -1
+        public int FindKay(string Field, string Value)
+        {
+            return FindIndex(s => s[Field] == Value);
+        }
+
         public vmap Where(Func<smap, bool> Call)
         {
             vmap Result = new vmap();

@@ -10,5 +10,6 @@ namespace ModuControl
         Money,
         Money4,
         RmbPrice,
+        S_DateTime_yyMdHms,     //年(两位)-月-日 时:分:秒
     }
 }

@@ -33,6 +33,7 @@ namespace ModuControl
         private Action<string, smap, int, ListViewData> m_Changed;
         private Action<smap> m_RowSelect;
         private Action<smap> m_RowDoubleClick;
+        private Action<smap> m_RowClick;
 
         public ListViewData Edit { get { return this; } }
         public ListViewData Source { get { return this; } }
@@ -179,6 +180,11 @@ namespace ModuControl
         public void SetCallRowSelect(Action<smap> Call)
         {
             m_RowSelect = Call;
+        }
+
+        public void SetCallRowClick(Action<smap> Call)
+        {
+            m_RowClick = Call;
         }
 
         public void SetCallRowDoubleClick(Action<smap> Call)
@@ -380,6 +386,7 @@ namespace ModuControl
             {
                 case ColumnDataType.Date: return sys.SubString(Value, 0, 10);
                 case ColumnDataType.DateTime: return Value;
+                case ColumnDataType.S_DateTime_yyMdHms: return sys.SubString(Value, 2);
                 case ColumnDataType.Money: return Value.ToDouble().ToString("0.00");
                 case ColumnDataType.RmbPrice: return "¥" + Value.ToDouble().ToString("0.00");
                 default: return Value.ToDouble().ToString("0.##");
@@ -415,6 +422,7 @@ namespace ModuControl
                 if (Data != null) SetCellData(e.RowIndex, Kay, Data);
             }
             else if (!m_Grid.Columns[e.ColumnIndex].ReadOnly) m_Grid.BeginEdit(true);
+            else if (m_RowClick != null && m_Grid.Rows[e.RowIndex].Tag != null) m_RowClick(GetRowData(e.RowIndex));
         }
 
         // 编辑时显示原值

@@ -9,6 +9,10 @@ namespace ModuHandleBase
         public string CateName { get; set; } = "";
         public string PareNo { get; set; } = "";
 
+        public ProdCateMeta()
+        {
+        }
+
         public ProdCateMeta(smap Info)
         {
             SetValue(Info);

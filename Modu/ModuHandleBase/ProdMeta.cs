@@ -14,6 +14,17 @@ namespace ModuHandleBase
         public int State { get; set; }
         public double Price { get; set; }
         public double PackWeigh { get; set; }    //称重时扣除的包装重量
+        public string BarCode { get; set; } = "";
+        public string ProdTast { get; set; } = "";   //口味组
+        public string SpecNo { get; set; } = "";     //同规格组
+        public string ProdImg { get; set; } = "";
+        public bool IsWeigh { get; set; }
+        public bool IsSpec { get; set; }
+        public bool IsPack { get; set; }             //套餐（ProdNo 为套餐编号）
+        public double WeighQty { get; set; }         //称得的数量
+        public ProdRoundType RoundType { get; set; }
+        public double BuyQty { get; set; }           //销量
+        public ProdBoxList WeighBox;
 
         public ProdMeta()
         {

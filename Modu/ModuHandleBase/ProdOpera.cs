@@ -17,7 +17,7 @@ namespace ModuHandleBase
         // Unit 列即单位 ProdUnit；PinYin 为名称各字的首字母
         private vmap GetProdData(DBWhere Where)
         {
-            vmap Data = m_DB.GetSqlTable("Dict_ProdInfo", "ProdNo,ProdName,CateNo,ExpDay,State,Price,Unit AS ProdUnit", Where, "ProdNo");
+            vmap Data = m_DB.GetSqlTable("Dict_ProdInfo", "ProdNo,ProdName,CateNo,ExpDay,State,Price,Unit AS ProdUnit,ProdTast,IsWeigh", Where, "ProdNo");
             foreach (smap Row in Data.each()) Row["PinYin"] = string.Concat(Row["ProdName"].Select(PinYin.GetPinyin));
             return Data;
         }
@@ -54,6 +54,28 @@ namespace ModuHandleBase
         {
             BaseMetaList<ProdCateMeta> List = new BaseMetaList<ProdCateMeta>();
             foreach (smap Row in m_DB.GetSqlTable("Dict_ProdCate", null, "CateNo").each()) List.Add(new ProdCateMeta(Row));
+            return List;
+        }
+
+        public string GetProdName(string ProdNo)
+        {
+            ProdMeta Prod = FindProdInfo(ProdNo);
+            return Prod == null ? "" : Prod.ProdName;
+        }
+
+        // 商品口味 ProdTast 为口味组编号（逗号分隔）：Dict_TastInfo、Dict_TastItem
+        public BaseMetaList<ProdTastInfoMeta> GetProdTast(string ProdTast)
+        {
+            vstring TastNo = sys.separ(ProdTast, ',');
+            vmap Item = m_DB.GetSqlTable("Dict_TastItem", new DBWhere("TastNo", TastNo), "TastNo,PID");
+            BaseMetaList<ProdTastInfoMeta> List = new BaseMetaList<ProdTastInfoMeta>();
+            foreach (smap Row in m_DB.GetSqlTable("Dict_TastInfo", new DBWhere("TastNo", TastNo), "TastNo").each())
+            {
+                ProdTastInfoMeta Info = new ProdTastInfoMeta();
+                Info.SetValue(Row);
+                Info.ItemList = new ProdTastItemList(Item.Where(s => s["TastNo"] == Row["TastNo"]));
+                List.Add(Info);
+            }
             return List;
         }
     }

@@ -8,5 +8,6 @@ namespace ModuHandleBase
         public string ShopNo { get; set; } = "";
         public string ShopName { get; set; } = "";
         public string AreaNo { get; set; } = "";
+        public string Location { get; set; } = "";     //经度,纬度
     }
 }

@@ -52,6 +52,12 @@ namespace ModuHandleBase
             return new ShopList(m_DB.GetSqlTable("Dict_ShopInfo", null, "ShopNo"));
         }
 
+        // 没有为 null
+        public ShopMeta GetShopInfo(string ShopNo)
+        {
+            return new ShopList(m_DB.GetSqlTable("Dict_ShopInfo", new DBWhere("ShopNo", ShopNo))).GetTop();
+        }
+
         public string GetShopName(string ShopNo)
         {
             smap Info = m_DB.GetSqlTable("Dict_ShopInfo", "ShopName", new DBWhere("ShopNo", ShopNo), null).GetTop();

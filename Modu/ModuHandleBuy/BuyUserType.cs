@@ -3,7 +3,8 @@ namespace ModuHandleBuy
     // 购买人类别
     public enum BuyUserType
     {
-        Guest,      // 散客
-        Member      // 会员
+        Guest = 0,      // 散客
+        Member = 1,     // 会员
+        WxCorp = 1,     // 会员卡登录的会员
     }
 }

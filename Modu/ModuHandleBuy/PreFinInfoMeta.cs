@@ -8,6 +8,9 @@ namespace ModuHandleBuy
     // 预订提货结账结果
     public class PreFinInfoMeta : BaseMeta
     {
+        public PreMasterMeta OrderInfo;
+        public BuyDetailList Detail;
+        public string DeliverUserNo = "";
         public ProdBuyList BuyProd;
         public PayList PayList;
         public DiscSelectList DiscList;

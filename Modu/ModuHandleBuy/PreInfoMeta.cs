@@ -9,6 +9,10 @@ namespace ModuHandleBuy
     // 预订支付结果
     public class PreInfoMeta : BaseMeta
     {
+        public BuySourceType SourceType { get; set; }
+        public string SeatNo { get; set; } = "";
+        public int MealNum { get; set; }
+        public BuyMealType MealType { get; set; }
         public ProdBuyList ProdList;
         public PayList PayList;
         public DiscSelectList DiscList;

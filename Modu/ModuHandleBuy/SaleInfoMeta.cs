@@ -6,9 +6,13 @@ using ModuHandlePay;
 
 namespace ModuHandleBuy
 {
-    // 销售结账结果：交给销售单保存
+    // 销售结账结果：交给销售单保存（台位由 SetValue(BuySeatMeta) 带入）
     public class SaleInfoMeta : BaseMeta
     {
+        public BuySourceType SourceType { get; set; }
+        public string SeatNo { get; set; } = "";
+        public int MealNum { get; set; }
+        public BuyMealType MealType { get; set; }
         public ProdBuyList ProdList;
         public PayList PayList;
         public DiscSelectList DiscList;

@@ -30,6 +30,13 @@ namespace ModuHandleCorp
             return Meta != null && Meta.ShopNo == ShopNo && Meta.State == 0;
         }
 
+        // 保存单据前锁定班次：班次须在本店当班
+        public bool ShiftLock(string ShopNo, string ShiftSID, out string Err)
+        {
+            Err = VerifActivityShift(ShopNo, ShiftSID) ? "" : "当前班次已交接,请重新登录！";
+            return Err == "";
+        }
+
         // 收银员在本店当班的班次，没有时开班
         public string OpenShift(string ShopNo, string UserNo)
         {

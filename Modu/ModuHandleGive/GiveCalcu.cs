@@ -38,6 +38,14 @@ namespace ModuHandleGive
             return List;
         }
 
+        // 抽奖的奖品：中奖方案的赠送，名称为抽奖名；没有为 null
+        public GivePlanMeta GetGivePlan(string DrawNo, string DrawName, DiscSelectList DiscList)
+        {
+            GivePlanMeta Plan = GetGivePlan(ExchType.Sale, DiscList, new PayList()).GetTop();
+            if (Plan != null) Plan.PrefName = DrawName;
+            return Plan;
+        }
+
         private void LoadPlan(GivePlanMeta Plan)
         {
             DBWhere Where = new DBWhere("PrefNo", Plan.PrefNo);

@@ -5,6 +5,12 @@ namespace ModuHandlePay
 {
     public class PayList : BaseMetaList<PayMeta>
     {
+        // 第三方付款（券、平台）：Extend 为平台数据
+        public void AddOtherPay(string PayNo, string PayName, double PayAmt, string PayInfo, smap Extend)
+        {
+            Add(new PayMeta() { PayNo = PayNo, PayName = PayName, PayAmt = PayAmt, PayInfo = PayInfo, PayType = PayModeType.Other, Extend = Extend });
+        }
+
         // 付款合计高于应付的部分（不找零的溢收）从后往前记入各笔的 PaySurp
         public void UpPaySurp(double OrderSum)
         {

@@ -20,6 +20,19 @@ namespace ModuHandlePay
             return List;
         }
 
+        // 付款方式在用（门店、交易类型不另限）
+        public bool VerifPayType(string PayNo, string ShopNo, ModuHandleBase.ExchType Type)
+        {
+            smap Info = m_DB.GetSqlTable("Dict_PayType", "State", new DBWhere("PayNo", PayNo), null).GetTop();
+            return Info != null && Info["State"] == "1";
+        }
+
+        public string GetPayTypeName(string PayNo)
+        {
+            PayTypeMeta Info = GetPayTypeInfo(PayNo);
+            return Info == null ? "" : Info.PayName;
+        }
+
         // 没有为 null
         public PayTypeMeta GetPayTypeInfo(string PayNo)
         {

@@ -21,6 +21,11 @@ namespace ModuViewBind
             this.Height = Height;
         }
 
+        public ViewStyle(string Widths, int Height) : this(Widths)
+        {
+            this.Height = Height;
+        }
+
         public ViewStyle(string Widths)
         {
             this.Widths = Widths;

@@ -43,7 +43,7 @@ namespace CalreZa
             m_Gallery.SetImgSize(80, 80);
             m_SearchOpera = new ProdSearchOpera(m_Connect, Config.ShopNo, "");
 
-            m_ViewFrom.AddWidget(new KeyBoardWidget());
+            m_ViewFrom.AddWidget(new KeyBoardWidget(KeyBoardMode.Abc));
             HtmlViewData HtmlView = m_ViewFrom.GetHtmlView();
             HtmlView.Control.SetEdit("Text", new HtmlEditStyle() { OnChanged = OnChangedEvent, FontSize = 21, ImeDisable = true }); ;
             HtmlView.Event.AddClick("ProdItem", OnProdClick);

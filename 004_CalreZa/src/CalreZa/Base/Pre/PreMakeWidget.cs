@@ -38,7 +38,7 @@ namespace CalreZa.Pre
         public void InitView(HtmlViewData HtmlView)
         {
             HtmlView.Widget.SetRadio("MakeType", null);
-            HtmlView.Widget.SetTileSelect("MakeShopNo", null, OnMakeShopChanged);
+            HtmlView.Widget.SetTileSelect("MakeShopNo", (TreeSelectParam)null, OnMakeShopChanged);
             HtmlView.Format.SetDisplay("MakeShopNo", m_ShopOpera.GetShopMap());
 
             HtmlView.Event.AddClick("AddUserImg", OnAddUserImg);

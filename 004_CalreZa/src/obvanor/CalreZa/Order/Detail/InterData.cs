@@ -11,7 +11,6 @@ using ModuHandleDevice;
 using ModuHandleOrder;
 using ModuHandlePay;
 using NorleZo;
-using CalreZa.Pay;
 using ModuInterBuy;
 using ModuInterPay;
 using ModuViewBind;
@@ -33,11 +32,5 @@ namespace CalreZa.Order
     {
         TouchSimpHandle GetViewFrom();
         BaseView GetBaseView();
-    }
-
-    interface ICodeCoupon
-	{
-        Code.CouponEntityList GetCouponList();
-        PayList GetPayList(BaseHtmlView View, Code.CouponEntityList Coupon, ProdBuyList ProdList, out string Err);
     }
 }

@@ -1,0 +1,78 @@
+using System;
+using ModuBase;
+using ModuConfig;
+using ModuData;
+using ModuHandlePay;
+using ReceiptPrint;
+
+namespace ModuHandleBuy
+{
+    // 销售单保存：Buy_SaleMaster（ShiftSID 当班班次）、Buy_SaleDetail、Buy_SalePay
+    public class BuySaleOrder
+    {
+        private BaseDB m_DB;
+
+        public BuySaleOrder(ConnectManag Connect)
+        {
+            m_DB = Connect.GetServerDB();
+        }
+
+        public bool VerifOrder(string ShopNo, SaleInfoMeta SaleInfo, out string Err)
+        {
+            Err = "";
+            if (SaleInfo.ProdList == null || SaleInfo.ProdList.size() == 0) Err = "没有销售商品！";
+            else if (SaleInfo.ProdList.FindItem(s => s.DepNo == "") != null) Err = "未设置默认仓库！";
+            else if (SaleInfo.PayList == null || sys.IsGreaterThan(SaleInfo.ProdList.GetTotalAmt(), SaleInfo.PayList.GetSum(s => s.PayAmt))) Err = "付款金额不足！";
+            return Err == "";
+        }
+
+        public bool SaveOrderSynch(string ShopNo, SaleInfoMeta SaleInfo)
+        {
+            return ExecyteSQL(GetSaveSql(ShopNo, SaleInfo));
+        }
+
+        public DBSql GetSaveSql(string ShopNo, SaleInfoMeta SaleInfo)
+        {
+            string SID = sys.GetSID();
+            smap Master = new smap("SID", SID, "ShopNo", ShopNo, "ExchType", "0", "Consume", SaleInfo.ProdList.GetTotalAmt().ToStr(), "OptTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "ShiftSID", Config.ShiftSID, "UserNo", Config.UserNo);
+            Master.Add("SourceType", sys._i(SaleInfo.SourceType));
+            Master.Add("SeatNo", SaleInfo.SeatNo);
+            Master.Add("MealNum", SaleInfo.MealNum.ToStr());
+            Master.Add("MealType", sys._i(SaleInfo.MealType));
+            Master.Add("CardNo", SaleInfo.PayUser == null ? "" : SaleInfo.PayUser.CardNo);
+            vmap Detail = new vmap();
+            foreach (ProdBuyMeta Item in SaleInfo.ProdList.each())
+            {
+                Detail.Add(new smap("SID", SID, "PID", (Detail.size() + 1).ToStr(), "ProdNo", Item.ProdNo, "ProdName", Item.ProdName, "BuyType", sys._i(Item.BuyType), "ItemCnt", Item.ItemCnt.ToStr(), "Price", Item.Price.ToStr(),
+                    "ItemPrice", Item.ItemPrice.ToStr(), "Discount", Item.Discount.ToStr(), "ItemSum", Item.ItemSum.ToStr(), "DepNo", Item.DepNo, "Tast", Item.Tast));
+            }
+            vmap Pay = new vmap();
+            foreach (PayMeta Item in SaleInfo.PayList.each())
+            {
+                Pay.Add(new smap("SID", SID, "PID", (Pay.size() + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr()));
+            }
+            DBSql Sql = new DBSql();
+            Sql.AddInsert("Buy_SaleMaster", Master);
+            Sql.AddInsert("Buy_SaleDetail", Detail);
+            Sql.AddInsert("Buy_SalePay", Pay);
+            return Sql;
+        }
+
+        public bool ExecyteSQL(DBSql Sql)
+        {
+            return m_DB.ExecyteSQL(Sql, true);
+        }
+
+        // 发票：单据的金额与商品打到小票机
+        public bool PrintInvoice(string SID, out string Err)
+        {
+            smap Master = m_DB.GetSqlTable("Buy_SaleMaster", new DBWhere("SID", SID)).GetTop();
+            Err = Master == null ? "没有此单据！" : "";
+            if (Master == null) return false;
+            string Text = "发票  单号 " + SID + "\n";
+            foreach (smap Row in m_DB.GetSqlTable("Buy_SaleDetail", new DBWhere("SID", SID), "PID").each()) Text += Row["ProdName"] + " ×" + Row["ItemCnt"] + "  " + Row["ItemSum"] + "\n";
+            ReceiptPrinter.Print(Text + "合计 " + Master["Consume"]);
+            return true;
+        }
+    }
+}

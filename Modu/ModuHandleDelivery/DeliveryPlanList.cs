@@ -1,0 +1,11 @@
+using ModuBase;
+
+namespace ModuHandleDelivery
+{
+    public class DeliveryPlanList : BaseMetaList<DeliveryPlanMeta>
+    {
+        public DeliveryPlanList(vmap Data) : base(Data)
+        {
+        }
+    }
+}

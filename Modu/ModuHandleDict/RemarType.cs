@@ -1,0 +1,7 @@
+namespace ModuHandleDict
+{
+    public enum RemarType
+    {
+        PreOrder = 1,
+    }
+}

@@ -1,0 +1,8 @@
+namespace ModuHandleMarket
+{
+    public enum TagItemType
+    {
+        Single = 0,
+        Multiple = 1,
+    }
+}

@@ -1,0 +1,11 @@
+namespace ModuInterTake
+{
+    // 售后状态
+    public enum BuyTakeAfterState
+    {
+        none = 0,
+        applyRefund = 1,
+        agreeRefund = 2,
+        refuseRefund = 3,
+    }
+}
