@@ -14,6 +14,7 @@ namespace ModuInterPay
             public double Price { get; set; }
             public double Money { get; set; }
             public string EndTime { get; set; } = "";
+            public string ProdNo { get; set; } = "";
         }
 
         public class CouponList : BaseMetaList<CouponMeta>
