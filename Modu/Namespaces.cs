@@ -3,4 +3,3 @@ namespace ModuViewGive { }
 namespace ModuPayBank { }
 namespace ModuPayOut { }
 namespace DalsaRio.Markup { }
-namespace DaltaTorCard { }
