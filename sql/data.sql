@@ -298,6 +298,7 @@ INSERT INTO Give_PlanTicket (PrefNo, TypeNo, Num) VALUES ('P02', 'T01', 1);
 INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES
     ('1001', 'SaleDepNo', '100101'),
     ('1001', 'SeatNumber', 'A1,A2,B1');
+INSERT INTO Syem_ConfigInfo (ConfigKay, ConfigValue) VALUES ('SaleScaleHead', '2');   -- 条码秤码前缀
 
 INSERT INTO Dict_ProdCate (CateNo, CateName, PareNo) VALUES ('03', '饮品', '');
 INSERT INTO Dict_ProdInfo (ProdNo, ProdName, Unit, Price, State, CateNo, BarCode, ProdTast) VALUES

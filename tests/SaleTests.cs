@@ -44,6 +44,7 @@ public class SaleTests : IDisposable
         foreach (string Table in new[] { "Buy_SaleDetail", "Buy_SalePay", "Buy_SaleMaster" }) Sql.Add("DELETE FROM " + Table + " WHERE SID IN (SELECT SID FROM (SELECT SID FROM Buy_SaleMaster WHERE ShiftSID = @ShiftSID) s)", new smap("ShiftSID", Config.ShiftSID));
         Sql.Add("DELETE FROM Buy_StayDetail", new smap());
         Sql.Add("DELETE FROM Buy_StayMaster", new smap());
+        Sql.Add(Track("TR0001", ""));
         Exec(Sql);
         foreach (Form Item in Application.OpenForms.Cast<Form>().ToArray()) Item.Dispose();
     }
@@ -167,6 +168,14 @@ public class SaleTests : IDisposable
         Enter(Pay.GetShowView(), "PayEnter", "");
     }
 
+    private static DBSql Track(string TrackSID, string ProdNo)
+    {
+        DBSql Sql = new DBSql();
+        Sql.AddDel("Track_ProdInfo", new DBWhere("TrackSID", TrackSID));
+        if (ProdNo != "") Sql.AddInsert("Track_ProdInfo", new smap("TrackSID", TrackSID, "ProdNo", ProdNo));
+        return Sql;
+    }
+
     private static DBSql DeleteDepNo()
     {
         DBSql Sql = new DBSql();
@@ -177,13 +186,15 @@ public class SaleTests : IDisposable
     private static smap Sale() => Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
     #endregion
 
-    // 选两样商品，现金结账：存下一张销售单，含两行商品（默认销售仓）、一笔现金，记在当班班次
+    // 选两样商品（顾客屏同时列出），现金结账：存下一张销售单，含两行商品（默认销售仓）、一笔现金，记在当班班次
     [Fact]
     public void CashPaySavesSaleWithLinesAndShift()
     {
         SaleBuyView View = Open();
+        FormScreen Screen = new FormScreen(Connect);
         Pick(View, "01", "100001", "100001", "100002");
         Assert.Equal("100001×2,100002×1", Lines(View));
+        Assert.EndsWith("牛角包  ×1  8.5\n合计 32.5", Get<Label>(Screen, "m_Cart").Text);
         PayCash(View, "50");
         smap Master = Sale();
         Assert.Equal("32.50|0", Master["Consume"] + "|" + Master["ExchType"]);
@@ -207,6 +218,26 @@ public class SaleTests : IDisposable
         Assert.Equal("", Lines(View));
     }
 
+    // 商品按页列出，可翻页；排序选价格时按价格列出
+    [Fact]
+    public void ProdPagesAndSortsByPrice()
+    {
+        SaleBuyView View = Open();
+        Form Host = new Form() { Width = 700, Height = 420 };
+        View.GetShowView().Dock = DockStyle.Fill;
+        Host.Controls.Add(View.GetShowView());
+        Host.Show();
+        Tile(View, "CateList", "CateNo", "01");
+        HtmlTileData Prod = Page(View).GetHtmlTile("ProdList");
+        Assert.Equal("100001,100002", Prod.GetData().Tovstring("ProdNo").ToStr(","));
+        Click(Html(View, "ProdPage"), "Next");
+        Assert.Equal("100003", Prod.GetData().Tovstring("ProdNo").ToStr(","));
+        Assert.Null(Html(View, "ProdPage").FindElementById("Next"));
+        Click(Html(View, "ProdPage"), "Sort");
+        Click(LastHtml("Item"), "Item", "2");
+        Assert.Equal("100002,100001", Prod.GetData().Tovstring("ProdNo").ToStr(","));
+    }
+
     // 套餐磁贴列出套餐；点固定成员的套餐，购物车加一行套餐（成员在行上）
     [Fact]
     public void PackTileAddsPackLineWithMembers()
@@ -219,14 +250,17 @@ public class SaleTests : IDisposable
         Assert.Equal("Pack|20|100002,100003", Line.BuyType + "|" + Line.ItemSum + "|" + Line.PackProd.Tovstring(s => s.ProdNo).ToStr(","));
     }
 
-    // 搜索框：回车按编号或条码加入；空框回车即结账
+    // 搜索框：回车按编号、秤码（前缀 2、编号、克数）、追溯码加入；空框回车即结账
     [Fact]
-    public void SearchEnterAddsByCodeAndEmptyEnterPays()
+    public void SearchEnterAddsByCodeScaleAndTrack()
     {
+        Exec(Track("TR0001", "100002"));
         SaleBuyView View = Open();
         Enter(View.GetShowView(), "Search", "100003");
         Enter(View.GetShowView(), "Search", "9999");
-        Assert.Equal("100003×1", Lines(View));
+        Enter(View.GetShowView(), "Search", "2100001005000");
+        Enter(View.GetShowView(), "Search", "TR0001");
+        Assert.Equal("100003×1,100001×0.5,100002×1", Lines(View));
         Assert.Equal("", Html(View, "ManageView").GetFieldValue("Search") ?? "");
         Config.ShiftSID = "";
         Assert.Equal("当前班次已交接,请重新登录！", Said(() => Enter(View.GetShowView(), "Search", "")));
@@ -355,6 +389,27 @@ public class SaleTests : IDisposable
         Click(Manage, "UserClose");
         Assert.Null(((CalreZa.Sale.ISaleBuyData)View).GetUserInfo());
         Assert.NotNull(Manage.FindElementById("UserLogin"));
+    }
+
+    // 页头：菜单、快捷菜单、会员信息交给主窗体的弹出菜单；单据切到现购单据页
+    [Fact]
+    public void HeadButtonsReachMenusAndOrderPage()
+    {
+        ManageView Manage = new ManageView();
+        Manage.Init(new Form(), Connect);
+        vstring Menu = new vstring();
+        Manage.SetPopupMenu((Kay, Param) => Menu.Add(Kay + (Param == null ? "" : ":" + Param["CardNo"])));
+        Manage.SetMainPage(new SaleBuyView());
+        SaleBuyView View = (SaleBuyView)Manage.GetActivityView();
+        View.OnShowView();
+        Get<CalreZa.Sale.SaleHeadHandle>(Get<object>(View, "m_HeadWidget"), "m_HeadHandle").SetUserInfo(new ModuHandleCard.CardOpera(Connect).GetCardInfo("80000002"));
+        Page(View).GetHtmlView("ManageView").RefreshData();
+        Click(Html(View, "SeatView"), "MenuHome");
+        Click(Html(View, "ManageView"), "Quick");
+        Click(Html(View, "ManageView"), "UserInfo");
+        Assert.Equal(",Quick,UserInfo:80000002", Menu.ToStr(","));
+        Click(Html(View, "SeatView"), "Order");
+        Assert.IsType<CalreZa.Order.SaleOrderView>(Manage.GetActivityView());
     }
 
     #region 规则

@@ -5,7 +5,7 @@ using ModuHandleBuy;
 
 namespace ModuClientControl
 {
-    // 商品批次（追溯）：加入的商品按数量成行交回（WeighQty 为该行数量）；追溯信息已在商品上，无须另问
+    // 商品批次（追溯）：加入的商品按数量成行交回（WeighQty 为该行数量）；批次由扫追溯码带入（ProdSearchOpera.FindTrackCode），此处无须另问
     public class ProdTrackWidget
     {
         private IBaseHtmlInfo m_View;
@@ -28,7 +28,7 @@ namespace ModuClientControl
 
         public bool ExtendTrackInfo(string DepNo, PackProdList Prod, int Mode)
         {
-            return DepNo != "";
+            return true;
         }
 
         public bool ExtendTrackInfo(PackProdList Prod, int Mode)
@@ -43,7 +43,7 @@ namespace ModuClientControl
 
         public bool ExtendTrackInfo(string DepNo, BuyDetailList Detail)
         {
-            return DepNo != "";
+            return true;
         }
     }
 }

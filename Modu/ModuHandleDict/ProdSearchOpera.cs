@@ -80,14 +80,14 @@ namespace ModuHandleDict
             return FindProdInfo(ProdNo);
         }
 
-        // 条码秤码：前缀（SaleScaleHead）+ 5 位商品编号 + 5 位重量（克）+ 校验位，共 13 位
+        // 条码秤码：前缀（SaleScaleHead）+ 6 位商品编号 + 5 位重量（克）+ 校验位
         public ProdMeta CodeScaleProdInfo(string Code)
         {
             string Head = m_SyemOpera.GetConfig("SaleScaleHead");
-            if (Head == "" || Code.Length != 13 || !Code.StartsWith(Head) || !sys.IsNumberic(Code)) return null;
-            ProdMeta Prod = FindProdInfo(Code.Substring(Head.Length, 5));
+            if (Head == "" || Code.Length != Head.Length + 12 || !Code.StartsWith(Head) || !sys.IsNumberic(Code)) return null;
+            ProdMeta Prod = FindProdInfo(Code.Substring(Head.Length, 6));
             if (Prod == null) return null;
-            Prod.WeighQty = Code.Substring(Head.Length + 5, 5).ToInt() / 1000D;
+            Prod.WeighQty = Code.Substring(Head.Length + 6, 5).ToInt() / 1000D;
             return Prod;
         }
 

@@ -83,7 +83,7 @@ namespace CalreZa.Prod
         {
             get
             {
-                if (PageTotal > 1 && PageNum < PageTotal) return true;
+                if (PageTotal > 1 && PageNum < PageTotal - 1) return true;
                 return false;
             }
         }
