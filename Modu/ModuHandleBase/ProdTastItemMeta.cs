@@ -6,7 +6,6 @@ namespace ModuHandleBase
     public class ProdTastItemMeta : BaseMeta
     {
         public string PID { get; set; } = "";
-        public string TastNo { get; set; } = "";
         public string Item { get; set; } = "";
         public double Price { get; set; }
         public int TastQty { get; set; } = 1;

@@ -3,7 +3,6 @@ namespace ModuHandleBuy
     // 单据商品行：Buy_SaleDetail、Buy_PreDetail
     public class BuyDetailMeta : BuyPartMeta
     {
-        public string SID { get; set; } = "";
         public double ItemPrice { get; set; }
         public double ItemSum { get; set; }
         public string DepNo { get; set; } = "";

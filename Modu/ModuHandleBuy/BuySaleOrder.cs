@@ -2,6 +2,8 @@ using System;
 using ModuBase;
 using ModuConfig;
 using ModuData;
+using ModuHandleBase;
+using ModuHandleGive;
 using ModuHandlePay;
 using ReceiptPrint;
 
@@ -55,7 +57,20 @@ namespace ModuHandleBuy
             Sql.AddInsert("Buy_SaleMaster", Master);
             Sql.AddInsert("Buy_SaleDetail", Detail);
             Sql.AddInsert("Buy_SalePay", Pay);
+            Sql.AddInsert("Buy_SaleGive", GetGiveData(SID, SaleInfo.GiveList));
             return Sql;
+        }
+
+        // 赠品行（各赠送方案的商品）
+        public static vmap GetGiveData(string SID, GiveInfoList GiveList)
+        {
+            vmap Data = new vmap();
+            if (GiveList == null) return Data;
+            foreach (GiveInfoMeta Give in GiveList.each())
+            {
+                foreach (GoodsMeta Item in Give.GiveList.each()) Data.Add(new smap("SID", SID, "PID", (Data.size() + 1).ToStr(), "ProdNo", Item.ItemNo, "ProdName", Item.ItemName, "ItemCnt", Item.ItemCnt.ToStr()));
+            }
+            return Data;
         }
 
         public bool ExecyteSQL(DBSql Sql)

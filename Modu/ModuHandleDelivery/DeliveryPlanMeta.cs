@@ -8,6 +8,5 @@ namespace ModuHandleDelivery
         public string PlanNo { get; set; } = "";
         public string PlanName { get; set; } = "";
         public DeliveryChannel PlatType { get; set; }
-        public double DeliverFee { get; set; }
     }
 }

@@ -5,7 +5,6 @@ namespace ModuHandleMarket
     // 订单标记方案：Market_TagPlan；TagItem 为可选的标记（逗号分隔）
     public class TagPlanMeta : BaseMeta
     {
-        public string PlanNo { get; set; } = "";
         public string PlanName { get; set; } = "";
         public TagItemType ItemType { get; set; }
         public string TagItem { get; set; } = "";

@@ -6,12 +6,10 @@ namespace ModuInterTake
     public class BuyTakeMasterMeta : BaseMeta
     {
         public string SID { get; set; } = "";
-        public string ShopNo { get; set; } = "";
         public BuyTakeType TakeType { get; set; }
         public BuyTakeAfterType AfterType { get; set; }
         public BuyTakeState State { get; set; }
         public BuyTakeAfterState AfterState { get; set; }
         public string UserFinTime { get; set; } = "";
-        public string OptTime { get; set; } = "";
     }
 }
