@@ -186,7 +186,7 @@ public class SaleTests : IDisposable
     private static smap Sale() => Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
     #endregion
 
-    // 选两样商品（顾客屏同时列出），现金结账：存下一张销售单，含两行商品（默认销售仓）、一笔现金，记在当班班次
+    // 选两样商品（顾客屏同时列出），现金结账：存下一张销售单，含两行商品（默认销售仓）、一笔现金，记在当班班次；两样随即列入常用
     [Fact]
     public void CashPaySavesSaleWithLinesAndShift()
     {
@@ -200,6 +200,8 @@ public class SaleTests : IDisposable
         Assert.Equal("32.50|0", Master["Consume"] + "|" + Master["ExchType"]);
         Assert.Equal("100001:2.000:24.00:100101,100002:1.000:8.50:100101", string.Join(",", Rows("Buy_SaleDetail", new DBWhere("SID", Master["SID"]), "PID").Select(s => s["ProdNo"] + ":" + s["ItemCnt"] + ":" + s["ItemSum"] + ":" + s["DepNo"])));
         Assert.Equal("0:32.50", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+        Tile(View, "CateList", "CateNo", "#HotProd");
+        Assert.Equal("100001,100002", Page(View).GetHtmlTile("ProdList").GetData().Tovstring("ProdNo").ToStr(","));
     }
 
     // 侧栏：选中行后加一、减一、删除、清空
