@@ -2,7 +2,6 @@ namespace ModuHandleDict
 {
     public enum ProdSearchType
     {
-        编号检索 = 0,
-        品名检索 = 1,
+        品名检索 = 0,
     }
 }

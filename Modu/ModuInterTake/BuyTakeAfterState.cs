@@ -6,6 +6,5 @@ namespace ModuInterTake
         none = 0,
         applyRefund = 1,
         agreeRefund = 2,
-        refuseRefund = 3,
     }
 }
