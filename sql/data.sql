@@ -299,6 +299,7 @@ INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES
     ('1001', 'SaleDepNo', '100101'),
     ('1001', 'SeatNumber', 'A1,A2,B1');
 INSERT INTO Syem_ConfigInfo (ConfigKay, ConfigValue) VALUES ('SaleScaleHead', '2');   -- 条码秤码前缀
+UPDATE Dict_ProdInfo SET IsWeigh = 1 WHERE ProdNo = '100005';                        -- 芝士蛋糕按秤重卖
 
 INSERT INTO Dict_ProdCate (CateNo, CateName, PareNo) VALUES ('03', '饮品', '');
 INSERT INTO Dict_ProdInfo (ProdNo, ProdName, Unit, Price, State, CateNo, BarCode, ProdTast) VALUES

@@ -240,6 +240,23 @@ public class SaleTests : IDisposable
         Assert.Equal("100002,100001", Prod.GetData().Tovstring("ProdNo").ToStr(","));
     }
 
+    // 称重商品：按秤上的重量（扣去托盘）成行
+    [Fact]
+    public void WeighedProductTakesScaleWeight()
+    {
+        File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scale.txt"), "0.530");
+        try
+        {
+            SaleBuyView View = Open();
+            Pick(View, "02", "100005");
+            Assert.Equal("0.48|61.44", Cart(View)[0].ItemCnt + "|" + Cart(View)[0].ItemSum);
+        }
+        finally
+        {
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scale.txt"));
+        }
+    }
+
     // 套餐磁贴列出套餐；点固定成员的套餐，购物车加一行套餐（成员在行上）
     [Fact]
     public void PackTileAddsPackLineWithMembers()
