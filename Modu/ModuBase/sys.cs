@@ -71,6 +71,18 @@ namespace ModuBase
             return Value.Length > 10 ? Value.Substring(0, 10) : Value;
         }
 
+        // 枚举在所列值中（列表可混有空的数组）
+        public static bool IsIn(Enum Value, params object[] List)
+        {
+            return Array.IndexOf(List, Value) >= 0;
+        }
+
+        // 日期时间取时间部分
+        public static string FormatTime(string Value)
+        {
+            return Value.Length > 11 ? Value.Substring(11) : Value;
+        }
+
         public static bool IsIn<T>(T Value, params T[] List)
         {
             return Array.IndexOf(List, Value) >= 0;

@@ -1,0 +1,7 @@
+namespace ModuHandleDict
+{
+    public enum ProdSearchType
+    {
+        品名检索 = 0,
+    }
+}
