@@ -1,0 +1,8 @@
+using ModuBase;
+
+namespace DaltaTorMain.Menu
+{
+    public class ItemEntityList : BaseMetaList<ItemEntityMeta>
+    {
+    }
+}
