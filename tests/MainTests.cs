@@ -37,7 +37,9 @@ public class MainTests : IDisposable
         using (FormMain Form = new FormMain(Connect, UserModuType.Buy))
         {
             Form.GetType().GetMethod("FormMain_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, new object[] { Form, EventArgs.Empty });
-            Assert.Equal("SaleBuyView", Get<ManageView>(Form, "m_ManageView").GetActivityView().GetType().Name);
+            BaseView Home = Get<ManageView>(Form, "m_ManageView").GetActivityView();
+            Assert.Equal("SaleBuyView", Home.GetType().Name);
+            Assert.Contains("#Pack", Get<NorleZo.TouchSimpHtml>(Home, "m_ViewFrom").GetFieldSource("CateList").Tovstring("CateNo"));   // 显示时载入分类
         }
     }
 

@@ -71,6 +71,7 @@ namespace ModuClientView
             m_Form.Controls.Add(Page);
             Page.BringToFront();
             m_PageList.Add(View);
+            View.OnShowView();
         }
 
         public BaseView GetActivityView()
