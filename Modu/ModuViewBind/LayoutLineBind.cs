@@ -36,7 +36,7 @@ namespace ModuViewBind
             return Style;
         }
 
-        // 未设样式的行：列表、表格、Html 内容这类可伸展的字段占满高度
+        // 未设行高的行：列表、表格、Html 内容这类可伸展的字段占满高度
         private static bool IsGrow(Control Item)
         {
             return Item is DevExpress.XtraEditors.HtmlContentControl || Item is DevExpress.XtraGrid.GridControl || Item.Tag is ModuControl.ListViewData || Item.Tag is ModuControl.VListViewData || Item.Tag is ModuControl.TreeViewData;
@@ -74,7 +74,7 @@ namespace ModuViewBind
                         if (Field == null) continue;
                         if (Style == null) Style = GetLineStyle(Line.Fields, Field);
                         Control Item = CreateControl(Field);
-                        if (Line.Style == null && IsGrow(Item)) Style.FillHeight = true;
+                        if (Style.Height == 0 && IsGrow(Item)) Style.FillHeight = true;
                         Items[i] = Panel.CreateCell(Field.Name, Item);
                     }
                     Panel.AddLine(Style ?? new ViewStyle(), Items);
