@@ -350,7 +350,28 @@ namespace DevExpress.Utils.Html
             int Top = Y, Indent = Element.TagName.Length == 0 || X >= 80 ? 0 : 8;
             bool Own = Element.m_Text.Length > 0;
             if (Own) Y += LineHeight;
-            foreach (DxHtmlElement Child in Element.m_Children) Y = Layout(Child, X + Indent, Y, Width - Indent);
+            int LineX = -1, LineTop = 0, Left = X + Indent, Right = X + Width, MaxRight = Right;
+            foreach (DxHtmlElement Child in Element.m_Children)
+            {
+                if (Child.TagName != "span" && Child.TagName != "input")
+                {
+                    LineX = -1;
+                    Y = Layout(Child, Left, Y, Width - Indent);
+                    MaxRight = Math.Max(MaxRight, Child.AbsoluteBounds.Right);
+                    continue;
+                }
+                // 行内元素（span、input）同一行从左到右排，排不下换行
+                if (LineX < 0) { LineX = Left; LineTop = Y; Y += LineHeight; }
+                int End = Inline(Child, LineX, LineTop);
+                if (End > Right && LineX > Left)
+                {
+                    LineTop = Y;
+                    Y += LineHeight;
+                    End = Inline(Child, Left, LineTop);
+                }
+                LineX = End + 8;
+                MaxRight = Math.Max(MaxRight, End);
+            }
             if (Y == Top && Element.TagName.Length > 0 && (Element.Id.Length > 0 || Element.Slot.Length > 0 || Element.TagName == "img" || Element.TagName == "input"))
             {
                 string Src = Element.Attr("src");
@@ -359,8 +380,25 @@ namespace DevExpress.Utils.Html
                 Y += LineHeight;
             }
             Element.m_Line = Own ? new Rectangle(X, Top, Width, LineHeight) : Rectangle.Empty;
-            Element.AbsoluteBounds = Y > Top ? new Rectangle(X, Top, Width, Y - Top) : Rectangle.Empty;
+            Element.AbsoluteBounds = Y > Top ? new Rectangle(X, Top, MaxRight - X, Y - Top) : Rectangle.Empty;   //含排出右边的行内元素
             return Y;
+        }
+
+        // 排一个行内元素及其行内子元素，返回其右端
+        private static int Inline(DxHtmlElement Element, int X, int Y)
+        {
+            int Start = X;
+            if (Element.m_Text.Length == 0 && Element.m_Children.Count == 0) Element.m_Text = "[" + (Element.Id.Length > 0 ? Element.Id : Element.TagName) + "]";
+            Element.m_Line = Rectangle.Empty;
+            if (Element.m_Text.Length > 0)
+            {
+                int Width = Math.Max(TextRenderer.MeasureText(Element.m_Text, DxFont.Default).Width + 4, Element.TagName == "input" ? 160 : 0);
+                Element.m_Line = new Rectangle(X, Y, Width, LineHeight);
+                X += Width;
+            }
+            foreach (DxHtmlElement Child in Element.m_Children) X = Inline(Child, X, Y);
+            Element.AbsoluteBounds = new Rectangle(Start, Y, X - Start, LineHeight);
+            return X;
         }
 
         internal static void Paint(Graphics Graph, DxHtmlElement Root, Color ForeColor)
