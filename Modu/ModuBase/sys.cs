@@ -83,18 +83,6 @@ namespace ModuBase
             return Value.Length > 11 ? Value.Substring(11) : Value;
         }
 
-        // 两位小数的文本
-        public static string _2d(double Value)
-        {
-            return Value.ToString("0.00", CultureInfo.InvariantCulture);
-        }
-
-        // 左补 0 到 Width 位
-        public static string _FixNum(int Value, int Width)
-        {
-            return Value.ToString().PadLeft(Width, '0');
-        }
-
         public static bool IsIn<T>(T Value, params T[] List)
         {
             return Array.IndexOf(List, Value) >= 0;
@@ -109,6 +97,18 @@ namespace ModuBase
         public static string _i(Enum Value)
         {
             return Convert.ToInt32(Value).ToString();
+        }
+
+        // 两位小数
+        public static string _2d(double Value)
+        {
+            return Value.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+
+        // 补零到 Length 位
+        public static string _FixNum(int Value, int Length)
+        {
+            return Value.ToString().PadLeft(Length, '0');
         }
 
         public static string GetPID()
