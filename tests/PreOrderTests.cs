@@ -41,7 +41,10 @@ public class PreOrderTests : IDisposable
     public void Dispose()
     {
         DBSql Sql = new DBSql();
-        foreach (string Table in new[] { "Buy_PreDetail", "Buy_PrePay", "Buy_PreUserLog", "Buy_PreMaster", "Buy_SaleDetail", "Buy_SalePay", "Buy_SaleMaster" }) Sql.Add("DELETE FROM " + Table, new smap());
+        foreach (string Head in new[] { "Buy_Pre", "Buy_Sale" })
+        {
+            foreach (string Table in new[] { "Detail", "Pay", "UserLog", "Master" }) if (Head == "Buy_Pre" || Table != "UserLog") Sql.Add("DELETE FROM " + Head + Table + " WHERE SID IN (SELECT SID FROM (SELECT SID FROM " + Head + "Master WHERE ShiftSID = @ShiftSID) s)", new smap("ShiftSID", Config.ShiftSID));
+        }
         Exec(Sql);
         foreach (Form Item in Application.OpenForms.Cast<Form>().ToArray()) Item.Dispose();
     }
@@ -103,7 +106,7 @@ public class PreOrderTests : IDisposable
         return Text.ToString().Trim();
     }
 
-    private static smap Pre() => Rows("Buy_PreMaster", null).Single();
+    private static smap Pre() => Rows("Buy_PreMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
     #endregion
 
     // 购物车两样商品预订：填顾客后付定金 10 元，存下预订单；预订提货列出该单，提货时付余款，再提货被拒
@@ -143,9 +146,80 @@ public class PreOrderTests : IDisposable
         Enter(Other, "PayEnter", "");
         Master = Pre();
         Assert.Equal("5|22.50", Master["State"] + "|" + Master["FinPayAmt"]);
-        Assert.Equal("0:10.00,0:22.50", string.Join(",", Rows("Buy_PrePay", null, "PID").Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+        Assert.Equal("0:10.00,0:22.50", string.Join(",", Rows("Buy_PrePay", new DBWhere("SID", Master["SID"]), "PID").Select(s => s["PayNo"] + ":" + s["PayAmt"])));
         PreFinView Again = new PreFinView(Master["SID"]);
         Again.ShowDialog(Order);
         Assert.Equal("单据已提货或作废！", Said(() => FormClick(Again, "Confirm")));
+    }
+
+    // 现金销售单：现购单据列出，打印、开发票到小票机；全单退货写入负数的退货单、原单记退数，再退被拒
+    [Fact]
+    public void CashSaleRefundedOnce()
+    {
+        ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
+        SaleInfoMeta Info = new SaleInfoMeta() { ProdList = new ProdBuyList(), PayList = new PayList() };
+        Info.ProdList.Add("100101", Search.FindProdInfo("100001"), 2);
+        Info.PayList.AddOtherPay("0", "现金", 24, "", null);
+        Assert.True(new BuySaleOrder(Connect).SaveOrderSynch("1001", Info));
+        string SID = Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single()["SID"];
+        File.Delete(ReceiptPrint.ReceiptPrinter.LogFile);
+        SaleOrderView Order = Open<SaleOrderView>();
+        TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
+        Page.GetHtmlList("OrderList").SetSelected("SID", SID);
+        Call(Page.GetHtmlList("OrderList"), "OnGridItemCellClick", null, null);
+        Click(Order, "Button", "Print");
+        Click(Order, "Button", "Invoice");
+        string Printed = File.ReadAllText(ReceiptPrint.ReceiptPrinter.LogFile);
+        Assert.True(Printed.Contains("单号 " + SID) && Printed.Contains("发票  单号 " + SID) && Printed.Contains("法式长棍 ×2  24"), Printed);
+        Click(Order, "Button", "Refund");
+        SaleRefundView Refund = new SaleRefundView(SID);
+        Refund.ShowDialog(Order);
+        Click(Refund, "Confirm");
+        Assert.Equal("0:24", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayNo + ":" + s.PayAmt)));
+        Call(Refund, "OnConfirm", "Confirm", null);   //确定即关窗（未弹出的窗体随即释放），故直接调确定的处理
+        smap Back = Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Single();
+        Assert.Equal("1|-24.00", Back["ExchType"] + "|" + Back["Consume"]);
+        Assert.Equal("-2.000|-24.00", string.Join(",", Rows("Buy_SaleDetail", new DBWhere("SID", Back["SID"])).Select(s => s["ItemCnt"] + "|" + s["ItemSum"])));
+        Assert.Equal("2.000", Rows("Buy_SaleDetail", new DBWhere("SID", SID)).Single()["RefundCnt"]);
+        SaleRefundView Again = new SaleRefundView(SID);
+        Again.ShowDialog(Order);
+        Assert.Equal("请先选择要退的商品！", Said(() => Click(Again, "Confirm")));
+    }
+
+    // 预订单：未提货的不能退货，可作废；提货后可退货，不能再作废；作废、退货的单列在"已退款"
+    [Fact]
+    public void PreCancelBeforeAndRefundAfterPickUp()
+    {
+        string Open = NewPre(), Fin = NewPre();
+        PreFinInfoMeta Done = new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(Fin), PayList = new PayList() };
+        Assert.True(new BuyFinOrder(Connect).SaveOrder(Done));
+        PreOrderView Order = Open<PreOrderView>();
+        PreRefundView Refund = new PreRefundView(Open, PreRefundView.RefundType.Refund);
+        Refund.ShowDialog(Order);
+        Assert.Equal("该单不能退货！", Said(() => Click(Refund, "Confirm")));
+        PreRefundView Cancel = new PreRefundView(Fin, PreRefundView.RefundType.Cancel);
+        Cancel.ShowDialog(Order);
+        Assert.Equal("单据已提货或作废！", Said(() => Click(Cancel, "Confirm")));
+        foreach (var Item in new[] { new { SID = Open, Type = PreRefundView.RefundType.Cancel }, new { SID = Fin, Type = PreRefundView.RefundType.Refund } })
+        {
+            PreRefundView View = new PreRefundView(Item.SID, Item.Type);
+            View.ShowDialog(Order);
+            Click(View, "Confirm");
+            Call(View, "OnConfirm", "Confirm", null);
+        }
+        Assert.Equal("6|2,7|2", string.Join(",", new[] { Open, Fin }.Select(s => Rows("Buy_PreMaster", new DBWhere("SID", s)).Single()).Select(s => s["State"] + "|" + s["RefundState"])));
+        Click(Order, "RaidoItem", "Order,OrderRefund");
+        Assert.Equal(2, Get<TouchSimpHandle>(Order, "m_ViewFrom").GetHtmlList("OrderList").GetData().size());
+    }
+
+    // 存一张预订单（本店自取、无预付），返回单号
+    private static string NewPre()
+    {
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100002"), 1);
+        string[] Before = Rows("Buy_PreMaster", null).Select(s => s["SID"]).ToArray();
+        PreUserMeta User = new PreUserMeta() { UserName = "王五", UserFinTime = sys.GetDay(1) + " 10:00:00", FinShopNo = "1001" };
+        Assert.True(new BuyPreOrder(Connect).SaveOrderSynch("1001", new PreInfoMeta() { ProdList = Cart, PayList = new PayList(), UserInfo = User }));
+        return Rows("Buy_PreMaster", null).Select(s => s["SID"]).Except(Before).Single();
     }
 }

@@ -40,7 +40,7 @@ namespace ModuHandleBuy
         public static map<string, string> GetStateTypeMap()
         {
             map<string, string> Map = new map<string, string>();
-            foreach (var Item in new smap("0", "已下单", "1", "待制作", "2", "制作中", "3", "备货中", "4", "待提货", "5", "已提货", "6", "已作废", "7", "已退货").each()) Map.Add(Item.Key, Item.Value);
+            foreach (var Item in new smap("0", "已下单", "1", "待制作", "2", "制作中", "3", "备货中", "5", "已提货", "6", "已作废", "7", "已退货").each()) Map.Add(Item.Key, Item.Value);
             return Map;
         }
 

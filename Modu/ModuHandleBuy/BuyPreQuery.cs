@@ -22,7 +22,7 @@ namespace ModuHandleBuy
         public BaseMetaList<PreMasterMeta> GetWaitFinList(string ShopNo)
         {
             DBWhere Where = new DBWhere();
-            Where.AddIn("State", PreStateType.Normal, PreStateType.Wait, PreStateType.Make, PreStateType.Prepare, PreStateType.OK);
+            Where.AddIn("State", PreStateType.Normal, PreStateType.Wait, PreStateType.Make, PreStateType.Prepare);
             return QueryPreList(ShopNo, Where);
         }
 

@@ -8,8 +8,8 @@ namespace ModuHandleBuy
         Wait = 1,
         Make = 2,
         Prepare = 3,
-        OK = 4,
         Fin = 5,
+        OK = 5,         // 已提货，退货只退已提货的单
         Finish = 5,
         Cancel = 6,
         Repeal = 6,

@@ -79,7 +79,7 @@ namespace CalreZa.Order
         protected override void CreateRight(FootViewBind Bind)
         {
             Bind.AddButton("打印", "Print", OnPrint);
-            Bind.AddButton("发票", "Print", OnInvoice);
+            Bind.AddButton("发票", "Invoice", OnInvoice);
         }
 
         /// <summary>
