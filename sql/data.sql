@@ -322,3 +322,11 @@ INSERT INTO Dict_ProdSelect (RangeNo, ProdNo) VALUES ('R1', '100001'), ('R1', '1
 
 INSERT INTO Market_TagPlan (PlanNo, PlanName, ItemType, TagItem) VALUES ('TG1', '蛋糕用途', 0, '生日,纪念日,节日');
 INSERT INTO Dict_RemarInfo (RemarType, Remark) VALUES (1, '少糖'), (1, '不要刀叉');
+
+-- ============================================================
+-- 前台预订、扫码提货、外卖（004，issue 14）
+-- ============================================================
+
+-- 抽奖兑奖码：中奖的是赠送方案 P02；美团券接口的参数
+INSERT INTO Give_DrawInfo (DrawCode, DrawNo, DrawName, PrefNo, State) VALUES ('DRAW0001', 'D01', '周年抽奖', 'P02', 0);
+INSERT INTO Pay_InterParam (InterNo, ParamKay, ParamValue) VALUES ('9805', 'AppKey', 'mt-key'), ('9805', 'AppSecret', 'mt-secret');

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,7 @@ using ModuHandleBuy;
 using ModuHandleCorp;
 using ModuHandleDict;
 using ModuHandlePay;
+using StandIn;
 using NorleZo;
 using TorteRia;
 using Xunit;
@@ -221,5 +223,49 @@ public class PreOrderTests : IDisposable
         PreUserMeta User = new PreUserMeta() { UserName = "王五", UserFinTime = sys.GetDay(1) + " 10:00:00", FinShopNo = "1001" };
         Assert.True(new BuyPreOrder(Connect).SaveOrderSynch("1001", new PreInfoMeta() { ProdList = Cart, PayList = new PayList(), UserInfo = User }));
         return Rows("Buy_PreMaster", null).Select(s => s["SID"]).Except(Before).Single();
+    }
+
+    // 扫码：PreFin/单号 开该单提货，DaySeqPlay/号 叫号，DrawGive/兑奖码 开奖品选择，美团券开券码提货；抖音券由支付平台拒绝
+    [Fact]
+    public void ScannedCodesOpenTheirJobs()
+    {
+        string SID = NewPre();
+        File.Delete(SpeechService.LogFile);
+        PayPlatform.Register("Meituan", "123456789012", new Dictionary<string, string>() { { "Name", "长棍券" }, { "Price", "12" }, { "Money", "10" }, { "ProdNo", "100001" } });
+        SaleBuyView Sale = Open<SaleBuyView>();
+        Assert.Contains("不存在", Said(() => Enter(Sale, "Search", "https://v.douyin.com/AbCdEfGh123/")));
+        Assert.Equal("兑奖码不存在！", Said(() => Enter(Sale, "Search", "DrawGive/DRAW9999")));
+        new Form().Show();      // 有可见窗体时对话框才模态弹出：记下标题后关掉
+        List<string> Title = new List<string>();
+        foreach (string Code in new[] { "PreFin/" + SID, "DaySeqPlay/12", "DrawGive/DRAW0001", "123456789012" })
+        {
+            EventHandler Idle = null;
+            Idle = (o, e) => { Application.Idle -= Idle; Form Top = Application.OpenForms.Cast<Form>().Last(); Title.Add(Top.Text); Top.Close(); };
+            if (!Code.StartsWith("DaySeq")) Application.Idle += Idle;
+            Enter(Sale, "Search", Code);
+        }
+        Assert.EndsWith(" 请 12 号取餐", File.ReadAllText(SpeechService.LogFile).Trim());
+        Assert.Equal(new[] { "预订提货 YD" + SID, "奖品选择", "美团券提货" }, Title);
+        for (int i = 0; i < 6; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }   //搜索框的延时处理（下拉提示窗）在此走完，不留给后面的测试
+    }
+
+    // 美团券提货：券列出所映射的商品，提货存为扫码点单的销售单、以美团券付结算价；删光券后不能提货
+    [Fact]
+    public void MeituanVoucherSaleSavesTouchOrder()
+    {
+        PayPlatform.Register("Meituan", "223456789012", new Dictionary<string, string>() { { "Name", "长棍券" }, { "Price", "12" }, { "Money", "10" }, { "ProdNo", "100001" } });
+        MeituanFinHandle Handle = new MeituanFinHandle(Connect);
+        Assert.True(Handle.Init("223456789012", out string Err), Err);
+        SaleBuyView Sale = Open<SaleBuyView>();
+        CodeFinView Empty = new CodeFinView(Handle);
+        Empty.ShowDialog(Sale);
+        Click(Empty, "Del", Html(Empty, "Del").FindElementById("Del").Slot);
+        Assert.Equal("券列表不能为空！", Said(() => Click(Empty, "Sale")));
+        CodeFinView View = new CodeFinView(Handle);
+        View.ShowDialog(Sale);
+        Call(View, "OnSaleConfirm", "Sale", null);
+        smap Master = Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
+        Assert.Equal("1|10.00|100101", Master["SourceType"] + "|" + Master["Consume"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", Master["SID"])).Single()["DepNo"]);
+        Assert.Equal("9805:10.00", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
     }
 }

@@ -13,15 +13,18 @@ namespace ModuHandleBuy
     public class BuySaleOrder
     {
         private BaseDB m_DB;
+        private BuyOpera m_BuyOpera;
 
         public BuySaleOrder(ConnectManag Connect)
         {
             m_DB = Connect.GetServerDB();
+            m_BuyOpera = new BuyOpera(Connect);
         }
 
         public bool VerifOrder(string ShopNo, SaleInfoMeta SaleInfo, out string Err)
         {
             Err = "";
+            SaleInfo.ProdList?.ForEach(s => s.DepNo = s.DepNo == "" ? m_BuyOpera.GetSaleDepNo(ShopNo) : s.DepNo);   //未指定仓库的行（券码提货）出本店销售仓
             if (SaleInfo.ProdList == null || SaleInfo.ProdList.size() == 0) Err = "没有销售商品！";
             else if (SaleInfo.ProdList.FindItem(s => s.DepNo == "") != null) Err = "未设置默认仓库！";
             else if (SaleInfo.PayList == null || sys.IsGreaterThan(SaleInfo.ProdList.GetTotalAmt(), SaleInfo.PayList.GetSum(s => s.PayAmt))) Err = "付款金额不足！";
