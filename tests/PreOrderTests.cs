@@ -43,6 +43,8 @@ public class PreOrderTests : IDisposable
     public void Dispose()
     {
         DBSql Sql = new DBSql();
+        Sql.Add("DELETE FROM Take_OrderDetail WHERE SID LIKE 'TK%'", new smap());
+        Sql.Add("DELETE FROM Take_OrderMaster WHERE SID LIKE 'TK%'", new smap());
         foreach (string Head in new[] { "Buy_Pre", "Buy_Sale" })
         {
             foreach (string Table in new[] { "Detail", "Pay", "UserLog", "Master" }) if (Head == "Buy_Pre" || Table != "UserLog") Sql.Add("DELETE FROM " + Head + Table + " WHERE SID IN (SELECT SID FROM (SELECT SID FROM " + Head + "Master WHERE ShiftSID = @ShiftSID) s)", new smap("ShiftSID", Config.ShiftSID));
@@ -98,6 +100,9 @@ public class PreOrderTests : IDisposable
         List.SetSelected(Row);
         Call(List, "OnGridItemCellClick", null, null);
     }
+
+    // Html 控件所绑的实体
+    private static T Bound<T>(HtmlContentControl Html) => (T)(Html.DataContext is BindingSource ? ((BindingSource)Html.DataContext).DataSource : Html.DataContext);
 
     private static string Said(Action Call)
     {
@@ -267,5 +272,34 @@ public class PreOrderTests : IDisposable
         smap Master = Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
         Assert.Equal("1|10.00|100101", Master["SourceType"] + "|" + Master["Consume"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", Master["SID"])).Single()["DepNo"]);
         Assert.Equal("9805:10.00", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+    }
+
+    // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页按状态查、点单看明细
+    [Fact]
+    public void TakeawayOrdersOfTodayPerPlatform()
+    {
+        string Now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        DBSql Sql = new DBSql();
+        Sql.AddInsert("Take_OrderMaster", new vmap() {
+            new smap("SID", "TK1", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", Now), new smap("SID", "TK2", "ShopNo", "1001", "TakeType", "1", "State", "1", "OptTime", Now),
+            new smap("SID", "TK3", "ShopNo", "1001", "TakeType", "2", "State", "1", "AfterType", "1", "AfterState", "1", "OptTime", Now), new smap("SID", "TK4", "ShopNo", "1001", "TakeType", "2", "State", "2", "OptTime", Now),
+            new smap("SID", "TK5", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")) });
+        Sql.AddInsert("Take_OrderDetail", new vmap() { new smap("SID", "TK1", "PID", "1", "ProdName", "法式长棍", "ItemCnt", "2"), new smap("SID", "TK1", "PID", "2", "ProdName", "牛角包", "ItemCnt", "1") });
+        Exec(Sql);
+        TakeQuickView Quick = new TakeQuickView();
+        Quick.ShowDialog(Open<SaleBuyView>());
+        var Entity = Bound<CalreZa.Take.QuickEntityMeta>(Html(Quick, "Close"));
+        Assert.Equal("MeiTuan:1/1/0/2,EleMe:0/1/1/2,Mini:0/0/0/0", string.Join(",", Entity.SummaryList.Select(s => s.TakeType + ":" + s.Wait + "/" + s.Buy + "/" + s.Refund + "/" + s.Count)));
+        Click(Quick, "LinkOrder", "TK1");
+        Assert.Equal("法式长棍*2 , 牛角包*1", Bound<CalreZa.Take.OrderEntityMeta>(Html(Quick, "LinkBack")).ProdInfo);
+        Click(Quick, "LinkBack");
+        Assert.NotNull(Html(Quick, "LinkOrder", "TK3"));
+        TakeOrderView Order = Open<TakeOrderView>();
+        Click(Order, "RaidoItem", "Order,Wait");
+        TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
+        Assert.Equal("TK1", Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
+        Select(Page, "OrderList", 0);
+        var Detail = Bound<CalreZa.Take.OrderEntityMeta>(Get<HtmlContentControl>(Page.GetHtmlView("DetailView"), "m_HtmlView"));
+        Assert.Equal("法式长棍×2,牛角包×1", string.Join(",", Detail.ProdList.Select(s => s.ProdName + "×" + s.ItemCnt)));
     }
 }

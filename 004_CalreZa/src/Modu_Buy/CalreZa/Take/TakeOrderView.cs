@@ -65,11 +65,12 @@ namespace CalreZa
 
         private void OnOrderItemClick(smap Info)
         {
+            UpDetail();
         }
 
         private void UpData()
         {
-            string OptTime = m_ViewFrom.GetFieldValue("OptTime");
+            string OptTime = m_ViewFrom.GetFieldValue("OptTime"); if (OptTime == "") OptTime = sys.GetDay();   //页头的日期不在 GetFieldValue 所查的面板中：按当日
             
             Take.OrderEntityList OrderList = m_Handle.GetyOrderEntity(m_QueryMode, OptTime);
             m_ViewFrom.GetHtmlList("OrderList").BindData(OrderList);
