@@ -330,3 +330,6 @@ INSERT INTO Dict_RemarInfo (RemarType, Remark) VALUES (1, '少糖'), (1, '不要
 -- 抽奖兑奖码：中奖的是赠送方案 P02；美团券接口的参数
 INSERT INTO Give_DrawInfo (DrawCode, DrawNo, DrawName, PrefNo, State) VALUES ('DRAW0001', 'D01', '周年抽奖', 'P02', 0);
 INSERT INTO Pay_InterParam (InterNo, ParamKay, ParamValue) VALUES ('9805', 'AppKey', 'mt-key'), ('9805', 'AppSecret', 'mt-secret');
+-- 芝士蛋糕由一店制作，一店每半小时能做 2 个
+INSERT INTO Cake_MakeRule (RuleNo, ProdNo, MakeRule, MakeShop) VALUES ('MR1', '100005', 0, '1001');
+INSERT INTO Cake_CapaPlan (ShopNo, MakeNum) VALUES ('1001', 2);

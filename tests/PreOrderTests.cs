@@ -219,13 +219,13 @@ public class PreOrderTests : IDisposable
         Assert.Equal(2, Get<TouchSimpHandle>(Order, "m_ViewFrom").GetHtmlList("OrderList").GetData().size());
     }
 
-    // 存一张预订单（本店自取、无预付），返回单号
-    private static string NewPre()
+    // 存一张明日 10 点本店自取、无预付的预订单（蛋糕由本店制作），返回单号
+    private static string NewPre(string ProdNo = "100002")
     {
         ProdBuyList Cart = new ProdBuyList();
-        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100002"), 1);
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo(ProdNo), 1);
         string[] Before = Rows("Buy_PreMaster", null).Select(s => s["SID"]).ToArray();
-        PreUserMeta User = new PreUserMeta() { UserName = "王五", UserFinTime = sys.GetDay(1) + " 10:00:00", FinShopNo = "1001" };
+        PreUserMeta User = new PreUserMeta() { UserName = "王五", UserFinTime = sys.GetDay(1) + " 10:00:00", FinShopNo = "1001", MakeShopNo = ProdNo == "100005" ? "1001" : "" };
         Assert.True(new BuyPreOrder(Connect).SaveOrderSynch("1001", new PreInfoMeta() { ProdList = Cart, PayList = new PayList(), UserInfo = User }));
         return Rows("Buy_PreMaster", null).Select(s => s["SID"]).Except(Before).Single();
     }
@@ -302,4 +302,44 @@ public class PreOrderTests : IDisposable
         var Detail = Bound<CalreZa.Take.OrderEntityMeta>(Get<HtmlContentControl>(Page.GetHtmlView("DetailView"), "m_HtmlView"));
         Assert.Equal("法式长棍×2,牛角包×1", string.Join(",", Detail.ProdList.Select(s => s.ProdName + "×" + s.ItemCnt)));
     }
+
+    #region 规则
+    // 预订信息：缺顾客姓名与电话、配送缺地址、蛋糕的制作门店该时段做不下的都不交给付款
+    [Fact]
+    public void PreInfoRefusesMissingContactAddressAndFullSlot()
+    {
+        string FinTime = sys.GetDay(1) + " 10:00:00";
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100005"), 2);
+        NewPre("100005");
+        bool Paid = false;
+        PreInfoView Info = new PreInfoView(Cart, s => Paid = true);
+        Info.ShowDialog(Open<SaleBuyView>());
+        Assert.Equal("请填写顾客姓名或电话！", Said(() => Click(Info, "Confirm")));
+        Info.GetPreInfo().UserMobile = "13800000002";
+        Click(Info, "UserDeliver", "1");
+        Assert.Equal("请填写配送地址！", Said(() => Click(Info, "Confirm")));
+        Click(Info, "UserDeliver", "0");
+        Info.GetPreInfo().UserFinTime = FinTime;
+        Assert.Equal("1001|" + "该时段制作已满，请另选提货时间！", Info.GetPreInfo().MakeShopNo + "|" + Said(() => Click(Info, "Confirm")));
+        Assert.False(Paid);
+    }
+
+    // 修改预订信息：改动的列记入修改记录；已提货的单不能再改
+    [Fact]
+    public void PreEditLogsChangesUntilPickedUp()
+    {
+        string SID = NewPre();
+        PreInfoView Edit = new PreInfoView(new BuyPreQuery(Connect).GetOrderInfo(SID));
+        PreOrderView Order = Open<PreOrderView>();
+        Edit.ShowDialog(Order);
+        Edit.GetPreInfo().UserMobile = "13900000003";
+        Call(Edit, "OnConfirm", "Confirm", null);
+        Assert.Equal("UserMobile::13900000003", string.Join(",", Rows("Buy_PreUserLog", new DBWhere("SID", SID)).Select(s => s["FieldKay"] + ":" + s["OldValue"] + ":" + s["NewValue"])));
+        Assert.True(new BuyFinOrder(Connect).SaveOrder(new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(SID), PayList = new PayList() }));
+        Click(Order, "RaidoItem", "Order,OrderSucce");
+        Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);
+        Assert.Equal("该单已提货无法修改!", Said(() => Click(Order, "Button", "PreUserEdit")));
+    }
+    #endregion
 }

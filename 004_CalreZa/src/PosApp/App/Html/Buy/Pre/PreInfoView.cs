@@ -65,6 +65,7 @@ namespace CalreZa
 
             InitData();
             InitBind();
+            if (m_Tyep == HandleTyep.Edit) m_ViewFrom.GetHtmlView().Control.SetData(m_Master.GetValue());   //编辑框在 InitBind 中才建，建好后再填
 
             SetFromSize(1200, 728);
             AddViewFrom(m_ViewFrom);
