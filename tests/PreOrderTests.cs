@@ -43,6 +43,8 @@ public class PreOrderTests : IDisposable
     public void Dispose()
     {
         DBSql Sql = new DBSql();
+        Sql.Add("DELETE FROM Syem_ConfigInfo WHERE ConfigKay = 'DeliveryStateVerif'", new smap());
+        Sql.Add("DELETE FROM Delivery_OrderInfo WHERE SID = 'DL1'", new smap());
         Sql.Add("DELETE FROM Take_OrderDetail WHERE SID LIKE 'TK%'", new smap());
         Sql.Add("DELETE FROM Take_OrderMaster WHERE SID LIKE 'TK%'", new smap());
         foreach (string Head in new[] { "Buy_Pre", "Buy_Sale" })
@@ -193,7 +195,7 @@ public class PreOrderTests : IDisposable
         Assert.Equal("请先选择要退的商品！", Said(() => Click(Again, "Confirm")));
     }
 
-    // 预订单：未提货的不能退货，可作废；提货后可退货，不能再作废；作废、退货的单列在"已退款"
+    // 预订单：未提货的不能退货，可作废（同城配送中的要平台肯取消）；提货后可退货，不能再作废；作废、退货的单列在"已退款"
     [Fact]
     public void PreCancelBeforeAndRefundAfterPickUp()
     {
@@ -207,6 +209,19 @@ public class PreOrderTests : IDisposable
         PreRefundView Cancel = new PreRefundView(Fin, PreRefundView.RefundType.Cancel);
         Cancel.ShowDialog(Order);
         Assert.Equal("单据已提货或作废！", Said(() => Click(Cancel, "Confirm")));
+        // 同城配送中的单：配送平台（替身）不肯取消时不能作废
+        DBSql Sql = new DBSql();
+        Sql.AddInsert("Syem_ConfigInfo", new smap("ConfigKay", "DeliveryStateVerif", "ConfigValue", "PreCancel"));
+        Sql.AddInsert("Delivery_OrderInfo", new smap("SID", "DL1", "ShopNo", "1001", "PlanNo", "D1", "TradeNo", "T-1"));
+        Sql.AddUp("Buy_PreMaster", new smap("DeliverSID", "DL1"), new DBWhere("SID", Open));
+        Exec(Sql);
+        PreRefundView Busy = new PreRefundView(Open, PreRefundView.RefundType.Cancel);
+        Busy.ShowDialog(Order);
+        Assert.Equal("请先作废 同城配送！", Said(() => Click(Busy, "Confirm")));
+        Sql = new DBSql();
+        Sql.Add("DELETE FROM Syem_ConfigInfo WHERE ConfigKay = 'DeliveryStateVerif'", new smap());   //不查配送状态时照常作废
+        Exec(Sql);
+
         foreach (var Item in new[] { new { SID = Open, Type = PreRefundView.RefundType.Cancel }, new { SID = Fin, Type = PreRefundView.RefundType.Refund } })
         {
             PreRefundView View = new PreRefundView(Item.SID, Item.Type);
