@@ -145,6 +145,7 @@ public class PreOrderTests : IDisposable
         TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
         Assert.Equal(Master["SID"], Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
         Select(Page, "OrderList", 0);
+        Assert.Equal("Step,Prod,Pay,Order", string.Join(",", Page.GetHtmlList("DetailList").GetData().Select(s => (DetailItemType)s["Type"].ToInt())));
         Click(Order, "Button", "PreFin");
         PreFinView Fin = new PreFinView(Master["SID"]);
         Fin.ShowDialog(Order);
@@ -176,6 +177,7 @@ public class PreOrderTests : IDisposable
         TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
         Page.GetHtmlList("OrderList").SetSelected("SID", SID);
         Call(Page.GetHtmlList("OrderList"), "OnGridItemCellClick", null, null);
+        Assert.Equal("Prod,Pay", string.Join(",", Page.GetHtmlList("DetailList").GetData().Select(s => (DetailItemType)s["Type"].ToInt())));
         Click(Order, "Button", "Print");
         Click(Order, "Button", "Invoice");
         string Printed = File.ReadAllText(ReceiptPrint.ReceiptPrinter.LogFile);
@@ -184,7 +186,7 @@ public class PreOrderTests : IDisposable
         SaleRefundView Refund = new SaleRefundView(SID);
         Refund.ShowDialog(Order);
         Click(Refund, "Confirm");
-        Assert.Equal("0:24", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayNo + ":" + s.PayAmt)));
+        Assert.Equal("现金:24", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayName + ":" + s.PayAmt)));
         Call(Refund, "OnConfirm", "Confirm", null);   //确定即关窗（未弹出的窗体随即释放），故直接调确定的处理
         smap Back = Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Single();
         Assert.Equal("1|-24.00", Back["ExchType"] + "|" + Back["Consume"]);
