@@ -333,3 +333,5 @@ INSERT INTO Pay_InterParam (InterNo, ParamKay, ParamValue) VALUES ('9805', 'AppK
 -- 芝士蛋糕由一店制作，一店每半小时能做 2 个
 INSERT INTO Cake_MakeRule (RuleNo, ProdNo, MakeRule, MakeShop) VALUES ('MR1', '100005', 0, '1001');
 INSERT INTO Cake_CapaPlan (ShopNo, MakeNum) VALUES ('1001', 2);
+-- 同城配送方案：配送费 5 元（配送平台为替身）
+INSERT INTO Delivery_PlanInfo (PlanNo, PlanName, PlatType, DeliverFee) VALUES ('D1', '同城配送', 1, 5.00);

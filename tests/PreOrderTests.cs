@@ -44,6 +44,7 @@ public class PreOrderTests : IDisposable
     {
         DBSql Sql = new DBSql();
         Sql.Add("DELETE FROM Syem_ConfigInfo WHERE ConfigKay = 'DeliveryStateVerif'", new smap());
+        Sql.Add("UPDATE Syem_ConfigInfo SET ConfigValue = '0' WHERE ConfigKay = 'DeliveryFeePay'", new smap());
         Sql.Add("DELETE FROM Delivery_OrderInfo WHERE SID = 'DL1'", new smap());
         Sql.Add("DELETE FROM Take_OrderDetail WHERE SID LIKE 'TK%'", new smap());
         Sql.Add("DELETE FROM Take_OrderMaster WHERE SID LIKE 'TK%'", new smap());
@@ -318,6 +319,36 @@ public class PreOrderTests : IDisposable
         Select(Page, "OrderList", 0);
         var Detail = Bound<CalreZa.Take.OrderEntityMeta>(Get<HtmlContentControl>(Page.GetHtmlView("DetailView"), "m_HtmlView"));
         Assert.Equal("法式长棍×2,牛角包×1", string.Join(",", Detail.ProdList.Select(s => s.ProdName + "×" + s.ItemCnt)));
+    }
+
+    // 配送预订：选配送、填地址后按配送方案算出配送费，随单存下；提货时（DeliveryFeePay）连配送费一起收
+    [Fact]
+    public void DeliveryFeeGoesWithPreOrderToPickUp()
+    {
+        SaleBuyView Sale = Open<SaleBuyView>();
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100001"), 1);
+        object Handle = Get<object>(Get<object>(Sale, "m_PayWidget"), "m_OrderHandle");
+        PreInfoView Info = new PreInfoView(Cart, s => true);
+        Info.ShowDialog(Sale);
+        Click(Info, "UserDeliver", "1");
+        var User = ((CalreZa.Pre.IPreInfoData)Info).GetEntity();
+        User.UserMobile = "13800000004";
+        User.UserAddress = "浦东大道 1 号";
+        User.UserLocation = "121.50,31.23";
+        ((CalreZa.Pre.IPreInfoData)Info).UpDeliverFee();
+        Assert.Equal("D1|5.00", User.DeliverPlanNo + "|" + User.DeliverFeeText);
+        PayList Cash = new PayList();
+        Cash.AddOtherPay("0", "现金", 12, "", null);
+        Assert.True(Callback<PayPreView.DelegateConfirmCall>(Handle, "OnPreConfirm", typeof(PreInfoMeta), typeof(string).MakeByRefType())(new PreInfoMeta() { ProdList = Cart, PayList = Cash, UserInfo = User }, out string Err), Err);
+        smap Master = Pre();
+        Assert.Equal("1|5.00", Master["UserDeliver"] + "|" + Master["DeliverFee"]);
+        DBSql Sql = new DBSql();
+        Sql.AddUp("Syem_ConfigInfo", new smap("ConfigValue", "1"), new DBWhere("ConfigKay", "DeliveryFeePay"));
+        Exec(Sql);
+        PreFinView Fin = new PreFinView(Master["SID"]);
+        Fin.ShowDialog(Sale);
+        Assert.Equal(5, Get<PreFinHandle>(Fin, "m_Handle").GetFinPayAmt());
     }
 
     #region 规则

@@ -54,6 +54,8 @@ namespace ModuHandleBuy
         {
             string SID = sys.GetSID();
             smap Master = PreInfo.UserInfo.GetValue().CutKay("UserName,UserMobile,UserFetchName,UserFetchMobile,UserMemoStr,UserDeliver,UserAddress,UserLocation,UserFinTime,FinShopNo,MakeType,MakeShopNo,DeliverFee");
+            smap Plan = m_DB.GetSqlTable("Delivery_PlanInfo", new DBWhere("PlanNo", PreInfo.UserInfo.DeliverPlanNo)).GetTop();
+            if (PreInfo.UserInfo.UserDeliver != BuyDeliverType.ShopFin && Plan != null) Master["DeliverFee"] = Plan["DeliverFee"];   //配送费按所选配送方案
             Master.Add(new smap("SID", SID, "ExchNo", "YD" + SID, "ShopNo", ShopNo, "State", sys._i(PreStateType.Normal), "SourceType", sys._i(PreInfo.SourceType), "SeatNo", PreInfo.SeatNo, "MealNum", PreInfo.MealNum.ToStr(), "MealType", sys._i(PreInfo.MealType)));
             Master.Add(new smap("Consume", PreInfo.ProdList.GetTotalAmt().ToStr(), "PrePayAmt", PreInfo.PayList.GetSum(s => s.PayAmt).ToStr(), "OptTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "ShiftSID", Config.ShiftSID));
             DBSql Sql = new DBSql();
