@@ -46,6 +46,7 @@ public class PreOrderTests : IDisposable
         Sql.Add("DELETE FROM Syem_ConfigInfo WHERE ConfigKay = 'DeliveryStateVerif'", new smap());
         Sql.Add("UPDATE Syem_ConfigInfo SET ConfigValue = '0' WHERE ConfigKay = 'DeliveryFeePay'", new smap());
         Sql.Add("DELETE FROM Delivery_OrderInfo WHERE SID = 'DL1'", new smap());
+        Sql.Add("DELETE FROM Buy_ExtendOrder WHERE Code = 'EX000000001'", new smap());
         Sql.Add("DELETE FROM Take_OrderDetail WHERE SID LIKE 'TK%'", new smap());
         Sql.Add("DELETE FROM Take_OrderMaster WHERE SID LIKE 'TK%'", new smap());
         foreach (string Head in new[] { "Buy_Pre", "Buy_Sale" })
@@ -248,19 +249,22 @@ public class PreOrderTests : IDisposable
         return Rows("Buy_PreMaster", null).Select(s => s["SID"]).Except(Before).Single();
     }
 
-    // 扫码：PreFin/单号 开该单提货，DaySeqPlay/号 叫号，DrawGive/兑奖码 开奖品选择，美团券开券码提货；抖音券由支付平台拒绝
+    // 扫码：PreFin/单号、外部提货码 EX… 开该单提货，DaySeqPlay/号 叫号，DrawGive/兑奖码 开奖品选择，美团券开券码提货；抖音券由支付平台拒绝
     [Fact]
     public void ScannedCodesOpenTheirJobs()
     {
         string SID = NewPre();
         File.Delete(SpeechService.LogFile);
         PayPlatform.Register("Meituan", "123456789012", new Dictionary<string, string>() { { "Name", "长棍券" }, { "Price", "12" }, { "Money", "10" }, { "ProdNo", "100001" } });
+        DBSql Sql = new DBSql();
+        Sql.AddInsert("Buy_ExtendOrder", new smap("Code", "EX000000001", "SID", SID));   //外部系统给的提货码
+        Exec(Sql);
         SaleBuyView Sale = Open<SaleBuyView>();
         Assert.Contains("不存在", Said(() => Enter(Sale, "Search", "https://v.douyin.com/AbCdEfGh123/")));
         Assert.Equal("兑奖码不存在！", Said(() => Enter(Sale, "Search", "DrawGive/DRAW9999")));
         new Form().Show();      // 有可见窗体时对话框才模态弹出：记下标题后关掉
         List<string> Title = new List<string>();
-        foreach (string Code in new[] { "PreFin/" + SID, "DaySeqPlay/12", "DrawGive/DRAW0001", "123456789012" })
+        foreach (string Code in new[] { "PreFin/" + SID, "DaySeqPlay/12", "DrawGive/DRAW0001", "123456789012", "EX000000001" })
         {
             EventHandler Idle = null;
             Idle = (o, e) => { Application.Idle -= Idle; Form Top = Application.OpenForms.Cast<Form>().Last(); Title.Add(Top.Text); Top.Close(); };
@@ -268,7 +272,7 @@ public class PreOrderTests : IDisposable
             Enter(Sale, "Search", Code);
         }
         Assert.EndsWith(" 请 12 号取餐", File.ReadAllText(SpeechService.LogFile).Trim());
-        Assert.Equal(new[] { "预订提货 YD" + SID, "奖品选择", "美团券提货" }, Title);
+        Assert.Equal(new[] { "预订提货 YD" + SID, "奖品选择", "美团券提货", "预订提货 YD" + SID }, Title);
         for (int i = 0; i < 6; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }   //搜索框的延时处理（下拉提示窗）在此走完，不留给后面的测试
     }
 
