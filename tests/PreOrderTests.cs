@@ -164,7 +164,7 @@ public class PreOrderTests : IDisposable
         Assert.Equal("单据已提货或作废！", Said(() => FormClick(Again, "Confirm")));
     }
 
-    // 现金销售单：现购单据列出，打印、开发票到小票机；全单退货写入负数的退货单、原单记退数，再退被拒
+    // 现金销售单：现购单据列出，打印、开发票到小票机；先退一件、再退余下一件，各写一张负数的退货单（按比例退款）、原单记退数；退完再退被拒
     [Fact]
     public void CashSaleRefundedOnce()
     {
@@ -187,13 +187,17 @@ public class PreOrderTests : IDisposable
         Click(Order, "Button", "Refund");
         SaleRefundView Refund = new SaleRefundView(SID);
         Refund.ShowDialog(Order);
+        Click(Refund, "ProdMinus", "1");
         Click(Refund, "Confirm");
-        Assert.Equal("现金:24", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayName + ":" + s.PayAmt)));
+        Assert.Equal("现金:12", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayName + ":" + s.PayAmt)));
         Call(Refund, "OnConfirm", "Confirm", null);   //确定即关窗（未弹出的窗体随即释放），故直接调确定的处理
-        smap Back = Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Single();
-        Assert.Equal("1|-24.00", Back["ExchType"] + "|" + Back["Consume"]);
-        Assert.Equal("-2.000|-24.00", string.Join(",", Rows("Buy_SaleDetail", new DBWhere("SID", Back["SID"])).Select(s => s["ItemCnt"] + "|" + s["ItemSum"])));
-        Assert.Equal("2.000", Rows("Buy_SaleDetail", new DBWhere("SID", SID)).Single()["RefundCnt"]);
+        SaleRefundView Rest = new SaleRefundView(SID);
+        Rest.ShowDialog(Order);
+        Click(Rest, "Confirm");
+        Call(Rest, "OnConfirm", "Confirm", null);
+        Assert.Equal("1|-1.000|-12.00,1|-1.000|-12.00", string.Join(",", Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Select(s => s["ExchType"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", s["SID"])).Single()["ItemCnt"] + "|" + s["Consume"])));
+        Assert.Equal("2.000|2", Rows("Buy_SaleDetail", new DBWhere("SID", SID)).Single()["RefundCnt"] + "|" + Rows("Buy_SaleMaster", new DBWhere("SID", SID)).Single()["RefundState"]);
+        Assert.False(new BuySaleRefund(Connect).VerifRefund(SID, out string Err));
         SaleRefundView Again = new SaleRefundView(SID);
         Again.ShowDialog(Order);
         Assert.Equal("请先选择要退的商品！", Said(() => Click(Again, "Confirm")));

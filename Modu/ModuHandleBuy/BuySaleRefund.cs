@@ -28,7 +28,7 @@ namespace ModuHandleBuy
         public bool VerifRefund(string SID, out string Err)
         {
             SaleMasterMeta Master = m_Query.GetOrderInfo(SID);
-            Err = Master == null ? "没有此单据！" : Master.RefundState != RefundState.无须 ? "单据已退过货！" : "";
+            Err = Master == null ? "没有此单据！" : Master.RefundState == RefundState.All ? "单据已退过货！" : "";   //部分退过的还可退余下的
             return Err == "";
         }
 
@@ -76,6 +76,7 @@ namespace ModuHandleBuy
                 Sql.AddUp("Buy_SaleDetail", new smap("RefundCnt", (Item.RefundCnt + Item.RealityCnt).ToStr()), Line);
             }
             foreach (PayMeta Item in PayList.each()) Sql.AddInsert("Buy_SalePay", new smap("SID", RefundSID, "PID", (PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", (-Item.PayAmt).ToStr()));
+            if (m_Query.GetOrderDetail(SID).FindItem(s => s.ItemCnt - s.RefundCnt - (PartList.FindItem(p => p.PID == s.PID)?.RealityCnt ?? 0) > 0.0001) == null) State = RefundState.All;   //各行都退完
             Sql.AddUp("Buy_SaleMaster", new smap("RefundState", sys._i(State)), new DBWhere("SID", SID));
             return m_DB.ExecyteSQL(Sql, true);
         }
