@@ -1,0 +1,401 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CalreZa;
+using CalreZa.Order;
+using DaltaTorPay;
+using DevExpress.Utils.Html;
+using DevExpress.XtraEditors;
+using ModuBase;
+using ModuClientView;
+using ModuConfig;
+using ModuHandleBase;
+using ModuHandleBuy;
+using ModuHandleCorp;
+using ModuHandleDict;
+using ModuHandlePay;
+using StandIn;
+using NorleZo;
+using TorteRia;
+using Xunit;
+using static TestUtil;
+
+// 前台预订、销售单与退货、扫码、外卖（004）：对话框在测试中不弹出，只建好；对话框里再开的窗由测试照原样建起
+[Collection("TorteRia")]
+public class PreOrderTests : IDisposable
+{
+    public PreOrderTests()
+    {
+        Config.ShopNo = "1001";
+        Config.UserNo = "admin";
+        Config.Role = new RoleConfig(new smap("DiscountUse", "1"));
+        Config.ShiftSID = new ShiftBuyOpera(Connect).OpenShift("1001", "admin");
+        DBSql Sql = new DBSql();
+        Sql.Add("DELETE FROM Syem_ShopConfig WHERE ShopNo = '1001' AND ConfigKay = 'SaleDepNo'", new smap());
+        Sql.AddInsert("Syem_ShopConfig", new smap("ShopNo", "1001", "ConfigKay", "SaleDepNo", "ConfigValue", "100101"));
+        Exec(Sql);
+    }
+
+    public void Dispose()
+    {
+        DBSql Sql = new DBSql();
+        Sql.Add("DELETE FROM Syem_ConfigInfo WHERE ConfigKay = 'DeliveryStateVerif'", new smap());
+        Sql.Add("UPDATE Syem_ConfigInfo SET ConfigValue = '0' WHERE ConfigKay = 'DeliveryFeePay'", new smap());
+        Sql.Add("DELETE FROM Delivery_OrderInfo WHERE SID = 'DL1'", new smap());
+        Sql.Add("DELETE FROM Buy_ExtendOrder WHERE Code = 'EX000000001'", new smap());
+        Sql.Add("DELETE FROM Take_OrderDetail WHERE SID LIKE 'TK%'", new smap());
+        Sql.Add("DELETE FROM Take_OrderMaster WHERE SID LIKE 'TK%'", new smap());
+        foreach (string Head in new[] { "Buy_Pre", "Buy_Sale" })
+        {
+            foreach (string Table in new[] { "Detail", "Pay", "UserLog", "Master" }) if (Head == "Buy_Pre" || Table != "UserLog") Sql.Add("DELETE FROM " + Head + Table + " WHERE SID IN (SELECT SID FROM (SELECT SID FROM " + Head + "Master WHERE ShiftSID = @ShiftSID) s)", new smap("ShiftSID", Config.ShiftSID));
+        }
+        Exec(Sql);
+        foreach (Form Item in Application.OpenForms.Cast<Form>().ToArray()) Item.Dispose();
+    }
+
+    #region 界面操作
+    private static T Open<T>() where T : ModuClientView.BaseView, new()
+    {
+        T View = new T();
+        View.Init(null, Connect);
+        View.GetShowView().CreateControl();
+        View.OnShowView();
+        return View;
+    }
+
+    private static Control Root(object View) => ((IFormShow)View).GetShowView();
+
+    private static DxHtmlElement Find(HtmlContentControl Html, string Id, string Slot) => Slot == null ? Html.FindElementById(Id) : Html.FindElement(Id, Slot);
+
+    // 界面中 id（与 slot）的元素所在的 Html 控件；页脚的按钮为 id Button、slot 按钮键
+    private static HtmlContentControl Html(object View, string Id, string Slot = null) => new[] { Root(View) }.Concat(All<Control>(Root(View))).OfType<HtmlContentControl>().First(s => Find(s, Id, Slot) != null);
+
+    private static void Click(object View, string Id, string Slot = null) => Html(View, Id, Slot).ClickElement(Find(Html(View, Id, Slot), Id, Slot));
+
+    // 对话框窗体上的按钮（确定）
+    private static void FormClick(BaseHtmlView View, string Id)
+    {
+        HtmlContentControl Frame = Get<Form>(Get<object>(View, "m_HtmlControl"), "m_Form").Controls.OfType<HtmlContentControl>().First();
+        Frame.ClickElement(Frame.FindElementById(Id));
+    }
+
+    private static void Enter(object View, string Name, string Text)
+    {
+        Control Edit = Root(View).Controls.Find(Name, true).First();
+        Edit.Text = Text;
+        Call(Edit, "OnKeyDown", new KeyEventArgs(Keys.Return));
+    }
+
+    // Obj 的私有方法作委托（对话框的回调）
+    private static T Callback<T>(object Obj, string Name, params Type[] Args) where T : Delegate
+    {
+        MethodInfo Method = Obj.GetType().GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic, null, Args, null);
+        return (T)Delegate.CreateDelegate(typeof(T), Obj, Method);
+    }
+
+    // 点列表第 Row 行
+    private static void Select(TouchSimpHandle Page, string Name, int Row)
+    {
+        HtmlListData List = Page.GetHtmlList(Name);
+        List.SetSelected(Row);
+        Call(List, "OnGridItemCellClick", null, null);
+    }
+
+    // Html 控件所绑的实体
+    private static T Bound<T>(HtmlContentControl Html) => (T)(Html.DataContext is BindingSource ? ((BindingSource)Html.DataContext).DataSource : Html.DataContext);
+
+    private static string Said(Action Call)
+    {
+        TextWriter Err = Console.Error;
+        StringWriter Text = new StringWriter();
+        Console.SetError(Text);
+        try { Call(); } finally { Console.SetError(Err); }
+        return Text.ToString().Trim();
+    }
+
+    private static smap Pre() => Rows("Buy_PreMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
+    #endregion
+
+    // 购物车两样商品预订：填顾客后付定金 10 元，存下预订单；预订提货列出该单，提货时付余款，再提货被拒
+    [Fact]
+    public void PreOrderWithDepositIsListedAndPickedUpOnce()
+    {
+        SaleBuyView Sale = Open<SaleBuyView>();
+        ProdBuyList Cart = Get<ProdBuyList>(Sale, "m_ProdList");
+        ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
+        Cart.Add("100101", Search.FindProdInfo("100001"), 2);
+        Cart.Add("100101", Search.FindProdInfo("100002"), 1);
+        object Handle = Get<object>(Get<object>(Sale, "m_PayWidget"), "m_OrderHandle");
+        PreInfoView Info = new PreInfoView(Cart, Callback<PreInfoView.DelegatePayCall>(Handle, "OnPrePay", typeof(PreUserMeta)));
+        Info.ShowDialog(Sale);
+        Root(Info).Controls.Find("UserName", true).First().Text = "李四";
+        Info.GetPreInfo().UserMobile = "13800000001";
+        Click(Info, "Confirm");
+        // 付定金（收银窗在付不足时问"要重新输入吗"，无用户时按"是"，故由测试交定金给确认的回调）
+        PayList Deposit = new PayList();
+        Deposit.AddOtherPay("0", "现金", 10, "", null);
+        PayPreView.DelegateConfirmCall Save = Callback<PayPreView.DelegateConfirmCall>(Handle, "OnPreConfirm", typeof(PreInfoMeta), typeof(string).MakeByRefType());
+        Assert.True(Save(new PreInfoMeta() { ProdList = Cart, PayList = Deposit, UserInfo = Info.GetPreInfo() }, out string Err), Err);
+        smap Master = Pre();
+        Assert.Equal("李四|13800000001|32.50|10.00|0", Master["UserName"] + "|" + Master["UserMobile"] + "|" + Master["Consume"] + "|" + Master["PrePayAmt"] + "|" + Master["State"]);
+
+        PreOrderView Order = Open<PreOrderView>();
+        TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
+        Assert.Equal(Master["SID"], Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
+        Select(Page, "OrderList", 0);
+        Assert.Equal("Step,Prod,Pay,Order", string.Join(",", Page.GetHtmlList("DetailList").GetData().Select(s => (DetailItemType)s["Type"].ToInt())));
+        Click(Order, "Button", "PreFin");
+        PreFinView Fin = new PreFinView(Master["SID"]);
+        Fin.ShowDialog(Order);
+        FormClick(Fin, "Confirm");
+        PayOtherView Other = new PayOtherView(Callback<PayOtherView.DelegateConfirmCall>(Fin, "OnPayConfirm", typeof(PayList), typeof(object), typeof(string).MakeByRefType()), 32.5, 22.5, ExchType.Fin);
+        Other.ShowDialog(Order);
+        Enter(Other, "PayEnter", "22.5");
+        Enter(Other, "PayEnter", "");
+        Master = Pre();
+        Assert.Equal("5|22.50", Master["State"] + "|" + Master["FinPayAmt"]);
+        Assert.Equal("0:10.00,0:22.50", string.Join(",", Rows("Buy_PrePay", new DBWhere("SID", Master["SID"]), "PID").Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+        PreFinView Again = new PreFinView(Master["SID"]);
+        Again.ShowDialog(Order);
+        Assert.Equal("单据已提货或作废！", Said(() => FormClick(Again, "Confirm")));
+    }
+
+    // 现金销售单：现购单据列出，打印、开发票到小票机；先退一件、再退余下一件，各写一张负数的退货单（按比例退款）、原单记退数；退完再退被拒
+    [Fact]
+    public void CashSaleRefundedOnce()
+    {
+        ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
+        SaleInfoMeta Info = new SaleInfoMeta() { ProdList = new ProdBuyList(), PayList = new PayList() };
+        Info.ProdList.Add("100101", Search.FindProdInfo("100001"), 2);
+        Info.PayList.AddOtherPay("0", "现金", 24, "", null);
+        Assert.True(new BuySaleOrder(Connect).SaveOrderSynch("1001", Info));
+        string SID = Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single()["SID"];
+        File.Delete(ReceiptPrint.ReceiptPrinter.LogFile);
+        SaleOrderView Order = Open<SaleOrderView>();
+        TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
+        Page.GetHtmlList("OrderList").SetSelected("SID", SID);
+        Call(Page.GetHtmlList("OrderList"), "OnGridItemCellClick", null, null);
+        Assert.Equal("Prod,Pay", string.Join(",", Page.GetHtmlList("DetailList").GetData().Select(s => (DetailItemType)s["Type"].ToInt())));
+        Click(Order, "Button", "Print");
+        Click(Order, "Button", "Invoice");
+        string Printed = File.ReadAllText(ReceiptPrint.ReceiptPrinter.LogFile);
+        Assert.True(Printed.Contains("单号 " + SID) && Printed.Contains("发票  单号 " + SID) && Printed.Contains("法式长棍 ×2  24"), Printed);
+        Click(Order, "Button", "Refund");
+        SaleRefundView Refund = new SaleRefundView(SID);
+        Refund.ShowDialog(Order);
+        Click(Refund, "ProdMinus", "1");
+        Click(Refund, "Confirm");
+        Assert.Equal("现金:12", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayName + ":" + s.PayAmt)));
+        Call(Refund, "OnConfirm", "Confirm", null);   //确定即关窗（未弹出的窗体随即释放），故直接调确定的处理
+        SaleRefundView Rest = new SaleRefundView(SID);
+        Rest.ShowDialog(Order);
+        Click(Rest, "Confirm");
+        Call(Rest, "OnConfirm", "Confirm", null);
+        Assert.Equal("1|-1.000|-12.00,1|-1.000|-12.00", string.Join(",", Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Select(s => s["ExchType"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", s["SID"])).Single()["ItemCnt"] + "|" + s["Consume"])));
+        Assert.Equal("2.000|2", Rows("Buy_SaleDetail", new DBWhere("SID", SID)).Single()["RefundCnt"] + "|" + Rows("Buy_SaleMaster", new DBWhere("SID", SID)).Single()["RefundState"]);
+        Assert.False(new BuySaleRefund(Connect).VerifRefund(SID, out string Err));
+        SaleRefundView Again = new SaleRefundView(SID);
+        Again.ShowDialog(Order);
+        Assert.Equal("请先选择要退的商品！", Said(() => Click(Again, "Confirm")));
+    }
+
+    // 预订单：未提货的不能退货，可作废（同城配送中的要平台肯取消）；提货后可退货，不能再作废；作废、退货的单列在"已退款"
+    [Fact]
+    public void PreCancelBeforeAndRefundAfterPickUp()
+    {
+        string Open = NewPre(), Fin = NewPre();
+        PreFinInfoMeta Done = new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(Fin), PayList = new PayList() };
+        Assert.True(new BuyFinOrder(Connect).SaveOrder(Done));
+        PreOrderView Order = Open<PreOrderView>();
+        PreRefundView Refund = new PreRefundView(Open, PreRefundView.RefundType.Refund);
+        Refund.ShowDialog(Order);
+        Assert.Equal("该单不能退货！", Said(() => Click(Refund, "Confirm")));
+        PreRefundView Cancel = new PreRefundView(Fin, PreRefundView.RefundType.Cancel);
+        Cancel.ShowDialog(Order);
+        Assert.Equal("单据已提货或作废！", Said(() => Click(Cancel, "Confirm")));
+        // 同城配送中的单：配送平台（替身）不肯取消时不能作废
+        DBSql Sql = new DBSql();
+        Sql.AddInsert("Syem_ConfigInfo", new smap("ConfigKay", "DeliveryStateVerif", "ConfigValue", "PreCancel"));
+        Sql.AddInsert("Delivery_OrderInfo", new smap("SID", "DL1", "ShopNo", "1001", "PlanNo", "D1", "TradeNo", "T-1"));
+        Sql.AddUp("Buy_PreMaster", new smap("DeliverSID", "DL1"), new DBWhere("SID", Open));
+        Exec(Sql);
+        PreRefundView Busy = new PreRefundView(Open, PreRefundView.RefundType.Cancel);
+        Busy.ShowDialog(Order);
+        Assert.Equal("请先作废 同城配送！", Said(() => Click(Busy, "Confirm")));
+        Sql = new DBSql();
+        Sql.Add("DELETE FROM Syem_ConfigInfo WHERE ConfigKay = 'DeliveryStateVerif'", new smap());   //不查配送状态时照常作废
+        Exec(Sql);
+
+        foreach (var Item in new[] { new { SID = Open, Type = PreRefundView.RefundType.Cancel }, new { SID = Fin, Type = PreRefundView.RefundType.Refund } })
+        {
+            PreRefundView View = new PreRefundView(Item.SID, Item.Type);
+            View.ShowDialog(Order);
+            Click(View, "Confirm");
+            Call(View, "OnConfirm", "Confirm", null);
+        }
+        Assert.Equal("6|2,7|2", string.Join(",", new[] { Open, Fin }.Select(s => Rows("Buy_PreMaster", new DBWhere("SID", s)).Single()).Select(s => s["State"] + "|" + s["RefundState"])));
+        Click(Order, "RaidoItem", "Order,OrderRefund");
+        Assert.Equal(2, Get<TouchSimpHandle>(Order, "m_ViewFrom").GetHtmlList("OrderList").GetData().size());
+    }
+
+    // 存一张明日 10 点本店自取、无预付的预订单（蛋糕由本店制作），返回单号
+    private static string NewPre(string ProdNo = "100002")
+    {
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo(ProdNo), 1);
+        string[] Before = Rows("Buy_PreMaster", null).Select(s => s["SID"]).ToArray();
+        PreUserMeta User = new PreUserMeta() { UserName = "王五", UserFinTime = sys.GetDay(1) + " 10:00:00", FinShopNo = "1001", MakeShopNo = ProdNo == "100005" ? "1001" : "" };
+        Assert.True(new BuyPreOrder(Connect).SaveOrderSynch("1001", new PreInfoMeta() { ProdList = Cart, PayList = new PayList(), UserInfo = User }));
+        return Rows("Buy_PreMaster", null).Select(s => s["SID"]).Except(Before).Single();
+    }
+
+    // 扫码：PreFin/单号、外部提货码 EX… 开该单提货，DaySeqPlay/号 叫号，DrawGive/兑奖码 开奖品选择，美团券开券码提货；抖音券由支付平台拒绝
+    [Fact]
+    public void ScannedCodesOpenTheirJobs()
+    {
+        string SID = NewPre();
+        File.Delete(SpeechService.LogFile);
+        PayPlatform.Register("Meituan", "123456789012", new Dictionary<string, string>() { { "Name", "长棍券" }, { "Price", "12" }, { "Money", "10" }, { "ProdNo", "100001" } });
+        DBSql Sql = new DBSql();
+        Sql.AddInsert("Buy_ExtendOrder", new smap("Code", "EX000000001", "SID", SID));   //外部系统给的提货码
+        Exec(Sql);
+        SaleBuyView Sale = Open<SaleBuyView>();
+        Assert.Contains("不存在", Said(() => Enter(Sale, "Search", "https://v.douyin.com/AbCdEfGh123/")));
+        Assert.Equal("兑奖码不存在！", Said(() => Enter(Sale, "Search", "DrawGive/DRAW9999")));
+        new Form().Show();      // 有可见窗体时对话框才模态弹出：记下标题后关掉
+        List<string> Title = new List<string>();
+        foreach (string Code in new[] { "PreFin/" + SID, "DaySeqPlay/12", "DrawGive/DRAW0001", "123456789012", "EX000000001" })
+        {
+            EventHandler Idle = null;
+            Idle = (o, e) => { Application.Idle -= Idle; Form Top = Application.OpenForms.Cast<Form>().Last(); Title.Add(Top.Text); Top.Close(); };
+            if (!Code.StartsWith("DaySeq")) Application.Idle += Idle;
+            Enter(Sale, "Search", Code);
+        }
+        Assert.EndsWith(" 请 12 号取餐", File.ReadAllText(SpeechService.LogFile).Trim());
+        Assert.Equal(new[] { "预订提货 YD" + SID, "奖品选择", "美团券提货", "预订提货 YD" + SID }, Title);
+        for (int i = 0; i < 6; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }   //搜索框的延时处理（下拉提示窗）在此走完，不留给后面的测试
+    }
+
+    // 美团券提货：券列出所映射的商品，提货存为扫码点单的销售单、以美团券付结算价；删光券后不能提货
+    [Fact]
+    public void MeituanVoucherSaleSavesTouchOrder()
+    {
+        PayPlatform.Register("Meituan", "223456789012", new Dictionary<string, string>() { { "Name", "长棍券" }, { "Price", "12" }, { "Money", "10" }, { "ProdNo", "100001" } });
+        MeituanFinHandle Handle = new MeituanFinHandle(Connect);
+        Assert.True(Handle.Init("223456789012", out string Err), Err);
+        SaleBuyView Sale = Open<SaleBuyView>();
+        CodeFinView Empty = new CodeFinView(Handle);
+        Empty.ShowDialog(Sale);
+        Click(Empty, "Del", Html(Empty, "Del").FindElementById("Del").Slot);
+        Assert.Equal("券列表不能为空！", Said(() => Click(Empty, "Sale")));
+        CodeFinView View = new CodeFinView(Handle);
+        View.ShowDialog(Sale);
+        Call(View, "OnSaleConfirm", "Sale", null);
+        smap Master = Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
+        Assert.Equal("1|10.00|100101", Master["SourceType"] + "|" + Master["Consume"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", Master["SID"])).Single()["DepNo"]);
+        Assert.Equal("9805:10.00", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+    }
+
+    // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页按状态查、点单看明细
+    [Fact]
+    public void TakeawayOrdersOfTodayPerPlatform()
+    {
+        string Now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        DBSql Sql = new DBSql();
+        Sql.AddInsert("Take_OrderMaster", new vmap() {
+            new smap("SID", "TK1", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", Now), new smap("SID", "TK2", "ShopNo", "1001", "TakeType", "1", "State", "1", "OptTime", Now),
+            new smap("SID", "TK3", "ShopNo", "1001", "TakeType", "2", "State", "1", "AfterType", "1", "AfterState", "1", "OptTime", Now), new smap("SID", "TK4", "ShopNo", "1001", "TakeType", "2", "State", "2", "OptTime", Now),
+            new smap("SID", "TK5", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")) });
+        Sql.AddInsert("Take_OrderDetail", new vmap() { new smap("SID", "TK1", "PID", "1", "ProdName", "法式长棍", "ItemCnt", "2"), new smap("SID", "TK1", "PID", "2", "ProdName", "牛角包", "ItemCnt", "1") });
+        Exec(Sql);
+        TakeQuickView Quick = new TakeQuickView();
+        Quick.ShowDialog(Open<SaleBuyView>());
+        var Entity = Bound<CalreZa.Take.QuickEntityMeta>(Html(Quick, "Close"));
+        Assert.Equal("MeiTuan:1/1/0/2,EleMe:0/1/1/2,Mini:0/0/0/0", string.Join(",", Entity.SummaryList.Select(s => s.TakeType + ":" + s.Wait + "/" + s.Buy + "/" + s.Refund + "/" + s.Count)));
+        Click(Quick, "LinkOrder", "TK1");
+        Assert.Equal("法式长棍*2 , 牛角包*1", Bound<CalreZa.Take.OrderEntityMeta>(Html(Quick, "LinkBack")).ProdInfo);
+        Click(Quick, "LinkBack");
+        Assert.NotNull(Html(Quick, "LinkOrder", "TK3"));
+        TakeOrderView Order = Open<TakeOrderView>();
+        Click(Order, "RaidoItem", "Order,Wait");
+        TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
+        Assert.Equal("TK1", Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
+        Select(Page, "OrderList", 0);
+        var Detail = Bound<CalreZa.Take.OrderEntityMeta>(Get<HtmlContentControl>(Page.GetHtmlView("DetailView"), "m_HtmlView"));
+        Assert.Equal("法式长棍×2,牛角包×1", string.Join(",", Detail.ProdList.Select(s => s.ProdName + "×" + s.ItemCnt)));
+    }
+
+    // 配送预订：选配送、填地址后按配送方案算出配送费，随单存下；提货时（DeliveryFeePay）连配送费一起收
+    [Fact]
+    public void DeliveryFeeGoesWithPreOrderToPickUp()
+    {
+        SaleBuyView Sale = Open<SaleBuyView>();
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100001"), 1);
+        object Handle = Get<object>(Get<object>(Sale, "m_PayWidget"), "m_OrderHandle");
+        PreInfoView Info = new PreInfoView(Cart, s => true);
+        Info.ShowDialog(Sale);
+        Click(Info, "UserDeliver", "1");
+        var User = ((CalreZa.Pre.IPreInfoData)Info).GetEntity();
+        User.UserMobile = "13800000004";
+        User.UserAddress = "浦东大道 1 号";
+        User.UserLocation = "121.50,31.23";
+        ((CalreZa.Pre.IPreInfoData)Info).UpDeliverFee();
+        Assert.Equal("D1|5.00", User.DeliverPlanNo + "|" + User.DeliverFeeText);
+        PayList Cash = new PayList();
+        Cash.AddOtherPay("0", "现金", 12, "", null);
+        Assert.True(Callback<PayPreView.DelegateConfirmCall>(Handle, "OnPreConfirm", typeof(PreInfoMeta), typeof(string).MakeByRefType())(new PreInfoMeta() { ProdList = Cart, PayList = Cash, UserInfo = User }, out string Err), Err);
+        smap Master = Pre();
+        Assert.Equal("1|5.00", Master["UserDeliver"] + "|" + Master["DeliverFee"]);
+        DBSql Sql = new DBSql();
+        Sql.AddUp("Syem_ConfigInfo", new smap("ConfigValue", "1"), new DBWhere("ConfigKay", "DeliveryFeePay"));
+        Exec(Sql);
+        PreFinView Fin = new PreFinView(Master["SID"]);
+        Fin.ShowDialog(Sale);
+        Assert.Equal(5, Get<PreFinHandle>(Fin, "m_Handle").GetFinPayAmt());
+    }
+
+    #region 规则
+    // 预订信息：缺顾客姓名与电话、配送缺地址、蛋糕的制作门店该时段做不下的都不交给付款
+    [Fact]
+    public void PreInfoRefusesMissingContactAddressAndFullSlot()
+    {
+        string FinTime = sys.GetDay(1) + " 10:00:00";
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100005"), 2);
+        NewPre("100005");
+        bool Paid = false;
+        PreInfoView Info = new PreInfoView(Cart, s => Paid = true);
+        Info.ShowDialog(Open<SaleBuyView>());
+        Assert.Equal("请填写顾客姓名或电话！", Said(() => Click(Info, "Confirm")));
+        Info.GetPreInfo().UserMobile = "13800000002";
+        Click(Info, "UserDeliver", "1");
+        Assert.Equal("请填写配送地址！", Said(() => Click(Info, "Confirm")));
+        Click(Info, "UserDeliver", "0");
+        Info.GetPreInfo().UserFinTime = FinTime;
+        Assert.Equal("1001|" + "该时段制作已满，请另选提货时间！", Info.GetPreInfo().MakeShopNo + "|" + Said(() => Click(Info, "Confirm")));
+        Assert.False(Paid);
+    }
+
+    // 修改预订信息：改动的列记入修改记录；已提货的单不能再改
+    [Fact]
+    public void PreEditLogsChangesUntilPickedUp()
+    {
+        string SID = NewPre();
+        PreInfoView Edit = new PreInfoView(new BuyPreQuery(Connect).GetOrderInfo(SID));
+        PreOrderView Order = Open<PreOrderView>();
+        Edit.ShowDialog(Order);
+        Edit.GetPreInfo().UserMobile = "13900000003";
+        Call(Edit, "OnConfirm", "Confirm", null);
+        Assert.Equal("UserMobile::13900000003", string.Join(",", Rows("Buy_PreUserLog", new DBWhere("SID", SID)).Select(s => s["FieldKay"] + ":" + s["OldValue"] + ":" + s["NewValue"])));
+        Assert.True(new BuyFinOrder(Connect).SaveOrder(new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(SID), PayList = new PayList() }));
+        Click(Order, "RaidoItem", "Order,OrderSucce");
+        Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);
+        Assert.Equal("该单已提货无法修改!", Said(() => Click(Order, "Button", "PreUserEdit")));
+    }
+    #endregion
+}
