@@ -269,7 +269,7 @@ public class SaleTests : IDisposable
         Assert.Equal("Pack|20|100002,100003", Line.BuyType + "|" + Line.ItemSum + "|" + Line.PackProd.Tovstring(s => s.ProdNo).ToStr(","));
     }
 
-    // 搜索框：回车按编号、秤码（前缀 2、编号、克数）、追溯码加入；空框回车即结账
+    // 搜索框：回车按编号、拼音首字母、秤码（前缀 2、编号、克数，称重商品不再称）、追溯码加入；空框回车即结账
     [Fact]
     public void SearchEnterAddsByCodeScaleAndTrack()
     {
@@ -277,9 +277,10 @@ public class SaleTests : IDisposable
         SaleBuyView View = Open();
         Enter(View.GetShowView(), "Search", "100003");
         Enter(View.GetShowView(), "Search", "9999");
-        Enter(View.GetShowView(), "Search", "2100001005000");
+        Enter(View.GetShowView(), "Search", "TLMS");
+        Enter(View.GetShowView(), "Search", "2100005005007");
         Enter(View.GetShowView(), "Search", "TR0001");
-        Assert.Equal("100003×1,100001×0.5,100002×1", Lines(View));
+        Assert.Equal("100003×1,100004×1,100005×0.5,100002×1", Lines(View));
         Assert.Equal("", Html(View, "ManageView").GetFieldValue("Search") ?? "");
         Config.ShiftSID = "";
         Assert.Equal("当前班次已交接,请重新登录！", Said(() => Enter(View.GetShowView(), "Search", "")));

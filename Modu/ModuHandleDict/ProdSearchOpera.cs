@@ -47,8 +47,8 @@ namespace ModuHandleDict
         // 编号、条码开头，或名称、拼音含 Text
         public ProdList SearchProdList(string Text)
         {
-            string Upper = Text.ToUpper();
-            return GetProdData(null).Where<ProdList>(s => s.ProdNo.StartsWith(Text) || s.BarCode.StartsWith(Text) || s.ProdName.Contains(Text) || s.PinYin.Contains(Upper));
+            string Lower = Text.ToLower();
+            return GetProdData(null).Where<ProdList>(s => s.ProdNo.StartsWith(Text) || s.BarCode.StartsWith(Text) || s.ProdName.Contains(Text) || s.PinYin.Contains(Lower));
         }
 
         public BaseMetaList<ProdMeta> SearchProdList(string Text, ProdSearchType Type, ProdSearchRange Range)
@@ -88,6 +88,7 @@ namespace ModuHandleDict
             ProdMeta Prod = FindProdInfo(Code.Substring(Head.Length, 6));
             if (Prod == null) return null;
             Prod.WeighQty = Code.Substring(Head.Length + 6, 5).ToInt() / 1000D;
+            Prod.IsWeigh = false;   //码中已有重量，不再称
             return Prod;
         }
 
