@@ -1,12 +1,13 @@
-// DevExpress 替身：悬浮面板——在无边框顶层窗体中按 OwnerControl 与停靠方式显示面板内容
+// DevExpress 替身：悬浮面板——在无边框顶层窗体中按 OwnerControl 与停靠方式显示面板内容；CloseOnOuterClick 时点到拥有者窗体即关闭
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils.Win;
 
 namespace DevExpress.Utils
 {
-    public class FlyoutPanel : Panel
+    public class FlyoutPanel : Panel, IMessageFilter
     {
         private Form m_Form;
 
@@ -21,8 +22,17 @@ namespace DevExpress.Utils
         public void HidePopup()
         {
             if (m_Form == null || !m_Form.Visible) return;
+            Application.RemoveMessageFilter(this);
             Hiding?.Invoke(this, new FlyoutPanelEventArgs());
             m_Form.Hide();
+        }
+
+        // 鼠标在拥有者窗体上按下（抽屉外；其上另有模态对话框时不算）
+        bool IMessageFilter.PreFilterMessage(ref Message Msg)
+        {
+            Form Owner = OwnerControl?.FindForm();
+            if (Msg.Msg == 0x201 && Options.CloseOnOuterClick && FromHandle(Msg.HWnd)?.FindForm() == Owner && !Application.OpenForms.Cast<Form>().Any(s => s.Modal && s != Owner)) HidePopup();
+            return false;
         }
 
         // 按停靠方式在 OwnerControl 的屏幕范围内定位，缩进向内
@@ -59,12 +69,14 @@ namespace DevExpress.Utils
             Form Owner = OwnerControl?.FindForm();
             if (Owner != null && Owner != m_Form) m_Form.Show(Owner);
             else m_Form.Show();
+            Application.AddMessageFilter(this);
         }
 
         protected override void Dispose(bool disposing)
         {
             Form Popup = m_Form;
             m_Form = null;
+            Application.RemoveMessageFilter(this);
             if (disposing && Popup != null)
             {
                 Popup.Controls.Remove(this);

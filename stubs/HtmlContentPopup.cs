@@ -1,16 +1,18 @@
-// DevExpress 替身：HTML 弹出内容——在给定屏幕位置的无边框窗体中显示 HtmlContentControl 的绘制
+// DevExpress 替身：HTML 弹出内容——在给定屏幕位置的无边框窗体中显示 HtmlContentControl 的绘制；非模态时点到拥有者窗体即关闭
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Html;
 
 namespace DevExpress.XtraEditors
 {
-    public class HtmlContentPopup : Component
+    public class HtmlContentPopup : Component, IMessageFilter
     {
         private readonly HtmlContentControl m_View = new HtmlContentControl { Dock = DockStyle.Fill };
         private Form m_Form;
+        private Form m_Owner;
 
         // 元素范围换算为屏幕坐标（弹出窗不是调用方的控件）
         public HtmlContentPopup()
@@ -31,6 +33,8 @@ namespace DevExpress.XtraEditors
             if (Popup.Visible) return;
             if (OwnerForm != null) Popup.Show(OwnerForm);
             else Popup.Show();
+            m_Owner = OwnerForm;
+            Application.AddMessageFilter(this);
         }
 
         public DialogResult ShowDialog(Control Owner, Rectangle Bounds)
@@ -44,6 +48,14 @@ namespace DevExpress.XtraEditors
             if (m_Form == null) return;
             m_Form.DialogResult = Result;
             if (!m_Form.Modal) m_Form.Hide();
+            Application.RemoveMessageFilter(this);
+        }
+
+        // 鼠标在拥有者窗体上按下（弹出窗外；其上另有模态对话框时不算）
+        bool IMessageFilter.PreFilterMessage(ref Message Msg)
+        {
+            if (Msg.Msg == 0x201 && Control.FromHandle(Msg.HWnd)?.FindForm() == m_Owner && !Application.OpenForms.Cast<Form>().Any(s => s.Modal && s != m_Owner)) Close(DialogResult.Cancel);
+            return false;
         }
 
         private Form Prepare(Rectangle Bounds)
@@ -61,6 +73,7 @@ namespace DevExpress.XtraEditors
         {
             if (disposing)
             {
+                Application.RemoveMessageFilter(this);
                 m_Form?.Dispose();
                 m_View.Dispose();
             }

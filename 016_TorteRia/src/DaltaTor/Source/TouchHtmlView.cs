@@ -89,7 +89,7 @@ namespace TorteRia
             m_HtmlView.PostEditor();
         }
 
-        // 抽屉上再弹对话框时保持抽屉显示（替代的抽屉不会因点击外部而关闭）
+        // 抽屉上再弹对话框时保持抽屉显示（替代的抽屉只在点到拥有者窗体时关闭，对话框中的点击不算）
         public IDisposable NewFlyoutShow()
         {
             return new System.ComponentModel.Component();
