@@ -1,4 +1,4 @@
-// DevExpress 替身：磁贴视图——每行用 TileHtmlTemplate 绘制，一行接一行
+// DevExpress 替身：磁贴视图——每行用 TileHtmlTemplate 绘制，按 ItemSize 与间距排成网格
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -35,6 +35,17 @@ namespace DevExpress.XtraGrid.Views.Tile
         public event EventHandler<TileViewItemClickEventArgs> ItemClick;
 
         internal override HtmlTemplate RowTemplate() => TileHtmlTemplate;
+
+        // 磁贴按 ItemSize 与间距从左到右、从上到下排（即 HtmlTileOption.GetShowAreaSize 所算的页）
+        internal override Rectangle Place(int Index, DxHtmlElement Doc, int Width, ref int Y)
+        {
+            Size Item = OptionsTiles.ItemSize;
+            int Indent = OptionsTiles.IndentBetweenItems, Cols = Math.Max(1, ViewBounds.Width / (Item.Width + Indent));
+            Rectangle Rect = new Rectangle(Index % Cols * (Item.Width + Indent), Index / Cols * (Item.Height + Indent), Item.Width, Item.Height);
+            HtmlDoc.Layout(Doc, Rect.X + 4, Rect.Y + 2, Item.Width - 8);
+            Y = Rect.Bottom + Indent;
+            return Rect;
+        }
 
         internal override void OnElementClick(DxHtmlElement Element, Rectangle Bounds, int RowHandle)
         {
