@@ -66,13 +66,6 @@ public class FrameTests
 
     private static bool IsOK(BaseHtmlView Box) => Dialog(Box).DialogResult == DialogResult.OK;
 
-    // 点对话框窗体上的按钮（确定、取消）
-    private static void FormClick(BaseHtmlView Box, string Id)
-    {
-        HtmlContentControl Frame = Dialog(Box).Controls.OfType<HtmlContentControl>().First();
-        Frame.ClickElement(Frame.FindElementById(Id));
-    }
-
     // 点模板中第一个该 id 的元素
     private static void Click(BaseHtmlView Box, string Id) => Html(Box).ClickElement(Html(Box).FindElementById(Id));
 
@@ -115,8 +108,7 @@ public class FrameTests
         Open(Box);
         Enter(View(Box), "Text", "X100");
         Assert.False(IsOK(Box));
-        View(Box).Controls.Find("Text", true).First().Text = "Q100";
-        FormClick(Box, "Confirm");
+        Enter(View(Box), "Text", "Q100");
         Assert.True(IsOK(Box));
         Assert.Equal("Q100", Box.GetInput());
     }
