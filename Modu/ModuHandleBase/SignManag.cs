@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using System.Text;
+using System.Windows.Forms;
 using ModuBase;
 using ModuConfig;
 using ModuData;
@@ -18,7 +19,7 @@ namespace ModuHandleBase
             m_DB = Connect.GetServerDB();
         }
 
-        // 程序启动：读设置，以设置中的用户在其门店签到；失败时报错，返回 null
+        // 程序启动：读设置，以设置中的用户在其门店签到；失败时报错（标准错误与消息框），返回 null
         public static ConnectManag SignStart()
         {
             Config.Load(null);
@@ -26,6 +27,7 @@ namespace ModuHandleBase
             string Err;
             if (new SignManag(Connect).SignIn(Config.UserNo, Config.UserPass, out Err)) return Connect;
             System.Console.Error.WriteLine(Err);
+            MessageBox.Show(Err, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
             return null;
         }
 
