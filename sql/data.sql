@@ -335,3 +335,10 @@ INSERT INTO Cake_MakeRule (RuleNo, ProdNo, MakeRule, MakeShop) VALUES ('MR1', '1
 INSERT INTO Cake_CapaPlan (ShopNo, MakeNum) VALUES ('1001', 2);
 -- 同城配送方案：配送费 5 元（配送平台为替身）
 INSERT INTO Delivery_PlanInfo (PlanNo, PlanName, PlatType, DeliverFee) VALUES ('D1', '同城配送', 1, 5.00);
+
+-- ============================================================
+-- 配送预订（issue 20）
+-- ============================================================
+
+-- 一店的经纬度（"经度,纬度"），在地址替身所列上海各地址附近，送货地址选择才能打开
+UPDATE Dict_ShopInfo SET Location = '121.5000,31.2300' WHERE ShopNo = '1001';
