@@ -359,6 +359,37 @@ public class PreOrderTests : IDisposable
         Assert.Equal(5, Get<PreFinHandle>(Fin, "m_Handle").GetFinPayAmt());
     }
 
+    // 配送预订：选常用顾客、在送货地址选择里搜地址确定，顾客名与地址显示在各自框中，确定时连同配送方案交给付款
+    [Fact]
+    public void DeliveryPreOrderKeepsChosenAddressAndCustomer()
+    {
+        string Before = NewPre();
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100001"), 1);
+        PreUserMeta Paid = null;
+        PreInfoView Info = new PreInfoView(Cart, s => (Paid = s) != null);
+        Info.ShowDialog(Open<SaleBuyView>());
+        Call(Get<object>(Info, "m_UserWidget"), "OnUserQuickChanged", null, Before);   // 常用顾客
+        Click(Info, "UserDeliver", "1");
+        new Form().Show();      // 有可见窗体时送货地址选择才模态弹出：搜地址后确定
+        EventHandler Idle = null;
+        Idle = (o, e) =>
+        {
+            Application.Idle -= Idle;
+            Form Box = Application.OpenForms.Cast<Form>().Last();
+            Control Keyword = Box.Controls.Find("Keyword", true).First();
+            Keyword.Text = "世纪公园";
+            Call(Keyword, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            HtmlContentControl Frame = Box.Controls.OfType<HtmlContentControl>().First();
+            Frame.ClickElement(Frame.FindElementById("Confirm"));
+        };
+        Application.Idle += Idle;
+        Click(Info, "DeliverAddress");
+        Assert.Equal("王五|上海市浦东新区锦绣路1001号,世纪公园,", string.Join("|", new[] { "UserName", "UserAddress" }.Select(s => Root(Info).Controls.Find(s, true).First().Text)));
+        Call(Info, "OnConfirm", "Confirm", null);   //确定即关窗，故直接调确定的处理
+        Assert.Equal("王五|上海市浦东新区锦绣路1001号,世纪公园,|D1", Paid.UserName + "|" + Paid.UserAddress + "|" + Paid.DeliverPlanNo);
+    }
+
     #region 规则
     // 预订信息：缺顾客姓名与电话、配送缺地址、蛋糕的制作门店该时段做不下的都不交给付款
     [Fact]
