@@ -423,6 +423,11 @@ public class PreOrderTests : IDisposable
         Edit.GetPreInfo().UserMobile = "13900000003";
         Call(Edit, "OnConfirm", "Confirm", null);
         Assert.Equal("UserMobile::13900000003", string.Join(",", Rows("Buy_PreUserLog", new DBWhere("SID", SID)).Select(s => s["FieldKay"] + ":" + s["OldValue"] + ":" + s["NewValue"])));
+        Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);
+        Click(Order, "Button", "PreUserLog");   // 记录查询：弹出的列表列出改动
+        DataGridView Log = All<DataGridView>(Application.OpenForms.Cast<Form>().Last()).Single();
+        Assert.Equal("电话::13900000003", string.Join(",", Log.Rows.Cast<DataGridViewRow>().Select(s => s.Cells["FieldKay"].Value + ":" + s.Cells["OldValue"].Value + ":" + s.Cells["NewValue"].Value)));
+        Log.FindForm().Hide();
         Assert.True(new BuyFinOrder(Connect).SaveOrder(new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(SID), PayList = new PayList() }));
         Click(Order, "RaidoItem", "Order,OrderSucce");
         Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);

@@ -152,6 +152,9 @@ namespace CalreZa
         {
             if (m_SelectSID == "") return;
             vmap temp = m_Handle.GetUserLog(m_SelectSID);
+            TouchPopupListTip Popup = new TouchPopupListTip(new smap("OptTime", "修改时间", "FieldKay", "修改项", "OldValue", "原值", "NewValue", "新值"), PopupCreateList);
+            Popup.SetData(temp);
+            Popup.ShowPopup(this, GetShowView(), null, PopupView.Location.BottomLeft);
         }
         //弹窗列表
         private void PopupCreateList(string kay, ListViewData ListView)
