@@ -300,7 +300,7 @@ public class PreOrderTests : IDisposable
         Assert.Equal("9805:10.00", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
     }
 
-    // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页按状态查、点单看明细
+    // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页（菜单 › 其他）按状态与页头所选日期查、点单看明细
     [Fact]
     public void TakeawayOrdersOfTodayPerPlatform()
     {
@@ -309,7 +309,7 @@ public class PreOrderTests : IDisposable
         Sql.AddInsert("Take_OrderMaster", new vmap() {
             new smap("SID", "TK1", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", Now), new smap("SID", "TK2", "ShopNo", "1001", "TakeType", "1", "State", "1", "OptTime", Now),
             new smap("SID", "TK3", "ShopNo", "1001", "TakeType", "2", "State", "1", "AfterType", "1", "AfterState", "1", "OptTime", Now), new smap("SID", "TK4", "ShopNo", "1001", "TakeType", "2", "State", "2", "OptTime", Now),
-            new smap("SID", "TK5", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")) });
+            new smap("SID", "TK5", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")), new smap("SID", "TK6", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", sys.GetDay(1) + " 09:00:00") });
         Sql.AddInsert("Take_OrderDetail", new vmap() { new smap("SID", "TK1", "PID", "1", "ProdName", "法式长棍", "ItemCnt", "2"), new smap("SID", "TK1", "PID", "2", "ProdName", "牛角包", "ItemCnt", "1") });
         Exec(Sql);
         TakeQuickView Quick = new TakeQuickView();
@@ -320,13 +320,21 @@ public class PreOrderTests : IDisposable
         Assert.Equal("法式长棍*2 , 牛角包*1", Bound<CalreZa.Take.OrderEntityMeta>(Html(Quick, "LinkBack")).ProdInfo);
         Click(Quick, "LinkBack");
         Assert.NotNull(Html(Quick, "LinkOrder", "TK3"));
-        TakeOrderView Order = Open<TakeOrderView>();
+        DaltaTorMain.Menu.NavMenuHandle Menu = new DaltaTorMain.Menu.NavMenuHandle(SignIn(), UserModuType.ShopUser);
+        BaseView Order = Menu.GetMenuItem(Menu.GetSubData("Rare").SelectMany(s => s.MenuList).Single(s => s.Name == "外卖订单").ID);
+        Order.Init(null, Connect);
+        Order.GetShowView().CreateControl();
         Click(Order, "RaidoItem", "Order,Wait");
         TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
         Assert.Equal("TK1", Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
         Select(Page, "OrderList", 0);
         var Detail = Bound<CalreZa.Take.OrderEntityMeta>(Get<HtmlContentControl>(Page.GetHtmlView("DetailView"), "m_HtmlView"));
         Assert.Equal("法式长棍×2,牛角包×1", string.Join(",", Detail.ProdList.Select(s => s.ProdName + "×" + s.ItemCnt)));
+        Click(Order, "Date", "OptTime");   // 页头日期选明天
+        HtmlContentControl Calendar = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<HtmlContentControl>()).Last();
+        Calendar.ClickElement(Calendar.FindElement("Day", sys.GetDay(1)));
+        Click(Order, "RaidoItem", "Order,Wait");
+        Assert.Equal("TK6", Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
     }
 
     // 配送预订：选配送、填地址后按配送方案算出配送费，随单存下；提货时（DeliveryFeePay）连配送费一起收

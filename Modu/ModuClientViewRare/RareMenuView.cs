@@ -19,6 +19,8 @@ namespace ModuClientViewRare
         {
             AddGroup("班次");
             Add("班次交接", "RareShiftView");
+            AddGroup("外卖");
+            Add("外卖订单", "TakeOrderView");
         }
     }
 }

@@ -178,6 +178,15 @@ namespace NorleZo
         }
 
         /// <summary>
+        /// 获取头部字段值（日期按限制天数）
+        /// </summary>
+        /// <returns></returns>
+        public smap GetHeadQuery()
+        {
+            return m_HeadHandle.GetQuery();
+        }
+
+        /// <summary>
         /// 设置焦点一次
         /// </summary>
         private void InitFocus()

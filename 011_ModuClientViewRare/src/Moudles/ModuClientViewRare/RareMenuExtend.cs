@@ -13,6 +13,7 @@ namespace DaltaTorRare
         protected override void Init()
         {
             Add(typeof(RareShiftView));
+            Add(typeof(CalreZa.TakeOrderView));
         }
     }
 }

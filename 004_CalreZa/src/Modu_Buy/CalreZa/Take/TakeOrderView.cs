@@ -70,7 +70,7 @@ namespace CalreZa
 
         private void UpData()
         {
-            string OptTime = m_ViewFrom.GetFieldValue("OptTime"); if (OptTime == "") OptTime = sys.GetDay();   //页头的日期不在 GetFieldValue 所查的面板中：按当日
+            string OptTime = m_ViewFrom.GetFieldValue("OptTime");
             
             Take.OrderEntityList OrderList = m_Handle.GetyOrderEntity(m_QueryMode, OptTime);
             m_ViewFrom.GetHtmlList("OrderList").BindData(OrderList);

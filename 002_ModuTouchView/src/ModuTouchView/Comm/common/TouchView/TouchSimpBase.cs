@@ -64,6 +64,14 @@ namespace NorleZo
                 string tText = item.GetFieldValue(Kay);
                 if (tText != "") return tText;
             }
+            return GetHeadValue(Kay);
+        }
+
+        /// <summary>
+        /// 获取页头字段值
+        /// </summary>
+        protected virtual string GetHeadValue(string Kay)
+        {
             return "";
         }
 

@@ -27,6 +27,10 @@ namespace NorleZo
         {
             return m_TouchPanel.GetViewList();
         }
+        protected override string GetHeadValue(string Kay)
+        {
+            return m_TouchPanel.GetHeadQuery()[Kay];
+        }
 
         /// <summary>
         /// 设置面板标题
