@@ -140,6 +140,44 @@ public class AnalyCostTests
         }
     }
 
+    // 新填报：点开编辑中的电费格，在规定值的弹窗里点另一个金额再确定，存下所点的金额
+    [Fact]
+    public void ClickedFixedAmountIsSaved()
+    {
+        SetCost(true);
+        try
+        {
+            CostFillView Box = new CostFillView(new CostOpera(Connect).PlanInfo.GetInfo("T6P1"));
+            Box.Show(Open<CostListView>());
+            FormSimpEdit Form = Get<FormSimpEdit>(Box, "m_ViewFrom");
+            Form.SetData(new smap("CostDate", "2018-03-05", "ShopNo", "1001"));
+            Form.GetVListView("SubList").SetData(new smap("T602", "100"));
+            DataGridView Grid = (DataGridView)Form.GetVListView("SubList").GetControl();
+            Grid.CurrentCell = Grid.Rows.Cast<DataGridViewRow>().First(s => (string)s.Tag == "T602").Cells[1];
+            Assert.True(Grid.BeginEdit(true));   // Mono 单击当前格先开始编辑，再报单击
+            Form Shown = new Form();
+            Shown.Show();   // 有可见窗体时弹窗才模态弹出：点 200 后确定
+            EventHandler Idle = null;
+            Idle = (o, e) =>
+            {
+                Application.Idle -= Idle;
+                ModuControl.PopupSelect Popup = Application.OpenForms.OfType<ModuControl.PopupSelect>().Single();
+                DataGridView List = All<DataGridView>(Popup).Single();
+                List.CurrentCell = List.Rows[1].Cells[0];
+                ((Button)Popup.AcceptButton).PerformClick();
+            };
+            Application.Idle += Idle;
+            Call(Grid, "OnCellClick", new DataGridViewCellEventArgs(1, Grid.CurrentCell.RowIndex));
+            Shown.Dispose();
+            Assert.True(Form.Confirm());
+            Assert.Equal("T602 200.00", string.Join(";", Rows("Cost_FillDetail", new DBWhere("SubNo", "T602"), "SubNo").Select(s => s["SubNo"] + " " + s["SubValue"])));
+        }
+        finally
+        {
+            SetCost(false);
+        }
+    }
+
     [Fact]
     public void FillOutsideItemLimitIsRefused()
     {

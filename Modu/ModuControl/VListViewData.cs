@@ -122,6 +122,7 @@ namespace ModuControl
             string Kay = Row.Tag as string;
             if (Kay == null || Row.Cells[1].ReadOnly && !m_Check.find(Kay)) return;
             if (!m_Check.find(Kay)) { m_Grid.BeginEdit(true); return; }
+            m_Grid.EndEdit();   //Mono 单击当前格即开始编辑：先结束，免得编辑框的旧值在其后盖过所选的值
             using (PopupSelect Form = new PopupSelect(m_Column[Kay], m_Display[Kay].ToVmap("Kay", "Name"), new smap("Name", m_Column[Kay]), "Kay", m_Check[Kay]))
             {
                 Form.Value = sys.separ(m_Data[Kay], ',');
