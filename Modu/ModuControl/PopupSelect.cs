@@ -41,12 +41,15 @@ namespace ModuControl
         // 弹窗，确定返回 true，选中的键在 Value
         public bool ShowWind()
         {
-            foreach (DataGridViewRow Row in m_Grid.Rows)
+            Shown += (s, e) =>
             {
-                bool Find = Value.find(((smap)Row.Tag)[m_KayField]);
-                if (m_Check) Row.Cells[0].Value = Find;
-                else if (Find) m_Grid.CurrentCell = Row.Cells[0];
-            }
+                foreach (DataGridViewRow Row in m_Grid.Rows)
+                {
+                    bool Find = Value.find(((smap)Row.Tag)[m_KayField]);
+                    if (m_Check) Row.Cells[0].Value = Find;
+                    else if (Find) m_Grid.CurrentCell = Row.Cells[0];
+                }
+            };
             return ShowWind(null);
         }
 
