@@ -300,7 +300,7 @@ public class PreOrderTests : IDisposable
         Assert.Equal("9805:10.00", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
     }
 
-    // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页按状态查、点单看明细
+    // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页（菜单 › 其他）按状态与页头所选日期查、点单看明细
     [Fact]
     public void TakeawayOrdersOfTodayPerPlatform()
     {
@@ -309,7 +309,7 @@ public class PreOrderTests : IDisposable
         Sql.AddInsert("Take_OrderMaster", new vmap() {
             new smap("SID", "TK1", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", Now), new smap("SID", "TK2", "ShopNo", "1001", "TakeType", "1", "State", "1", "OptTime", Now),
             new smap("SID", "TK3", "ShopNo", "1001", "TakeType", "2", "State", "1", "AfterType", "1", "AfterState", "1", "OptTime", Now), new smap("SID", "TK4", "ShopNo", "1001", "TakeType", "2", "State", "2", "OptTime", Now),
-            new smap("SID", "TK5", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")) });
+            new smap("SID", "TK5", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss")), new smap("SID", "TK6", "ShopNo", "1001", "TakeType", "1", "State", "0", "OptTime", sys.GetDay(1) + " 09:00:00") });
         Sql.AddInsert("Take_OrderDetail", new vmap() { new smap("SID", "TK1", "PID", "1", "ProdName", "法式长棍", "ItemCnt", "2"), new smap("SID", "TK1", "PID", "2", "ProdName", "牛角包", "ItemCnt", "1") });
         Exec(Sql);
         TakeQuickView Quick = new TakeQuickView();
@@ -320,13 +320,21 @@ public class PreOrderTests : IDisposable
         Assert.Equal("法式长棍*2 , 牛角包*1", Bound<CalreZa.Take.OrderEntityMeta>(Html(Quick, "LinkBack")).ProdInfo);
         Click(Quick, "LinkBack");
         Assert.NotNull(Html(Quick, "LinkOrder", "TK3"));
-        TakeOrderView Order = Open<TakeOrderView>();
+        DaltaTorMain.Menu.NavMenuHandle Menu = new DaltaTorMain.Menu.NavMenuHandle(SignIn(), UserModuType.ShopUser);
+        BaseView Order = Menu.GetMenuItem(Menu.GetSubData("Rare").SelectMany(s => s.MenuList).Single(s => s.Name == "外卖订单").ID);
+        Order.Init(null, Connect);
+        Order.GetShowView().CreateControl();
         Click(Order, "RaidoItem", "Order,Wait");
         TouchSimpHandle Page = Get<TouchSimpHandle>(Order, "m_ViewFrom");
         Assert.Equal("TK1", Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
         Select(Page, "OrderList", 0);
         var Detail = Bound<CalreZa.Take.OrderEntityMeta>(Get<HtmlContentControl>(Page.GetHtmlView("DetailView"), "m_HtmlView"));
         Assert.Equal("法式长棍×2,牛角包×1", string.Join(",", Detail.ProdList.Select(s => s.ProdName + "×" + s.ItemCnt)));
+        Click(Order, "Date", "OptTime");   // 页头日期选明天
+        HtmlContentControl Calendar = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<HtmlContentControl>()).Last();
+        Calendar.ClickElement(Calendar.FindElement("Day", sys.GetDay(1)));
+        Click(Order, "RaidoItem", "Order,Wait");
+        Assert.Equal("TK6", Page.GetHtmlList("OrderList").GetData().Tovstring("SID").ToStr(","));
     }
 
     // 配送预订：选配送、填地址后按配送方案算出配送费，随单存下；提货时（DeliveryFeePay）连配送费一起收
@@ -357,6 +365,37 @@ public class PreOrderTests : IDisposable
         PreFinView Fin = new PreFinView(Master["SID"]);
         Fin.ShowDialog(Sale);
         Assert.Equal(5, Get<PreFinHandle>(Fin, "m_Handle").GetFinPayAmt());
+    }
+
+    // 配送预订：选常用顾客、在送货地址选择里搜地址确定，顾客名与地址显示在各自框中，确定时连同配送方案交给付款
+    [Fact]
+    public void DeliveryPreOrderKeepsChosenAddressAndCustomer()
+    {
+        string Before = NewPre();
+        ProdBuyList Cart = new ProdBuyList();
+        Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100001"), 1);
+        PreUserMeta Paid = null;
+        PreInfoView Info = new PreInfoView(Cart, s => (Paid = s) != null);
+        Info.ShowDialog(Open<SaleBuyView>());
+        Call(Get<object>(Info, "m_UserWidget"), "OnUserQuickChanged", null, Before);   // 常用顾客
+        Click(Info, "UserDeliver", "1");
+        new Form().Show();      // 有可见窗体时送货地址选择才模态弹出：搜地址后确定
+        EventHandler Idle = null;
+        Idle = (o, e) =>
+        {
+            Application.Idle -= Idle;
+            Form Box = Application.OpenForms.Cast<Form>().Last();
+            Control Keyword = Box.Controls.Find("Keyword", true).First();
+            Keyword.Text = "世纪公园";
+            Call(Keyword, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            HtmlContentControl Frame = Box.Controls.OfType<HtmlContentControl>().First();
+            Frame.ClickElement(Frame.FindElementById("Confirm"));
+        };
+        Application.Idle += Idle;
+        Click(Info, "DeliverAddress");
+        Assert.Equal("王五|上海市浦东新区锦绣路1001号,世纪公园,", string.Join("|", new[] { "UserName", "UserAddress" }.Select(s => Root(Info).Controls.Find(s, true).First().Text)));
+        Call(Info, "OnConfirm", "Confirm", null);   //确定即关窗，故直接调确定的处理
+        Assert.Equal("王五|上海市浦东新区锦绣路1001号,世纪公园,|D1", Paid.UserName + "|" + Paid.UserAddress + "|" + Paid.DeliverPlanNo);
     }
 
     #region 规则
@@ -392,6 +431,11 @@ public class PreOrderTests : IDisposable
         Edit.GetPreInfo().UserMobile = "13900000003";
         Call(Edit, "OnConfirm", "Confirm", null);
         Assert.Equal("UserMobile::13900000003", string.Join(",", Rows("Buy_PreUserLog", new DBWhere("SID", SID)).Select(s => s["FieldKay"] + ":" + s["OldValue"] + ":" + s["NewValue"])));
+        Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);
+        Click(Order, "Button", "PreUserLog");   // 记录查询：弹出的列表列出改动
+        DataGridView Log = All<DataGridView>(Application.OpenForms.Cast<Form>().Last()).Single();
+        Assert.Equal("电话::13900000003", string.Join(",", Log.Rows.Cast<DataGridViewRow>().Select(s => s.Cells["FieldKay"].Value + ":" + s.Cells["OldValue"].Value + ":" + s.Cells["NewValue"].Value)));
+        Log.FindForm().Hide();
         Assert.True(new BuyFinOrder(Connect).SaveOrder(new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(SID), PayList = new PayList() }));
         Click(Order, "RaidoItem", "Order,OrderSucce");
         Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);
