@@ -177,10 +177,7 @@ namespace NorleZo
             return m_HeadHandle.GetWhere();
         }
 
-        /// <summary>
-        /// 获取头部字段值（日期按限制天数）
-        /// </summary>
-        /// <returns></returns>
+        // 获取头部字段值（日期按限制天数）
         public smap GetHeadQuery()
         {
             return m_HeadHandle.GetQuery();

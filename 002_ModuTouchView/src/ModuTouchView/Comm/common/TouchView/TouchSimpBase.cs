@@ -67,9 +67,7 @@ namespace NorleZo
             return GetHeadValue(Kay);
         }
 
-        /// <summary>
-        /// 获取页头字段值
-        /// </summary>
+        // 获取页头字段值
         protected virtual string GetHeadValue(string Kay)
         {
             return "";
