@@ -265,6 +265,8 @@ INSERT INTO Dict_PayType (PayNo, PayName, State, IsQuick, IsSurplus, MutexPay, L
     ('9824', '有赞卡', 1, 0, 0, '', 0),
     ('9001', '内部挂账', 1, 0, 0, '', 50);
 UPDATE Card_TypeInfo SET ScoreRate = 1 WHERE TypeNo = '01';
+-- 普通卡每 10 分抵 1 元
+INSERT INTO Card_ScorePay (TypeNo, Score, PayAmt) VALUES ('01', 10, 1);
 
 -- 优惠方案：九折；满 100 减 10（带赠送）；会员卡专享九五折
 INSERT INTO Disc_PrefInfo (PrefNo, PrefName, DiscType, DiscValue, LeastAmt, PayType) VALUES

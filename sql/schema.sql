@@ -722,7 +722,7 @@ CREATE TABLE IF NOT EXISTS Card_TypeInfo (
     PRIMARY KEY (TypeNo)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
--- 会员卡：CardPass 为 SHA-256 十六进制（空为未设）；ReadType 见 CardReadType（0 可手输卡号）
+-- 会员卡：CardPass 为 SHA-256 十六进制（空为未设）；ReadType 见 CardReadType（0 可手输卡号）；余额不能扣成负数
 CREATE TABLE IF NOT EXISTS Card_Info (
     CardNo      VARCHAR(30)  NOT NULL,
     CardType    VARCHAR(20)  NOT NULL DEFAULT '',
@@ -730,7 +730,7 @@ CREATE TABLE IF NOT EXISTS Card_Info (
     Mobile      VARCHAR(20)  NOT NULL DEFAULT '',
     CardPass    CHAR(64)     NOT NULL DEFAULT '',
     ReadType    INT          NOT NULL DEFAULT 0,
-    Balance     DECIMAL(12,2) NOT NULL DEFAULT 0,
+    Balance     DECIMAL(12,2) NOT NULL DEFAULT 0 CHECK (Balance >= 0),
     Score       DECIMAL(12,2) NOT NULL DEFAULT 0,
     PRIMARY KEY (CardNo),
     KEY (Mobile)
@@ -1055,6 +1055,14 @@ ALTER TABLE Dict_PayType ADD COLUMN IF NOT EXISTS LimitAmt DECIMAL(12,2) NOT NUL
 
 -- 卡种的消费积分：每元所得积分
 ALTER TABLE Card_TypeInfo ADD COLUMN IF NOT EXISTS ScoreRate DECIMAL(8,2) NOT NULL DEFAULT 0;
+
+-- 卡种的积分抵现：每 Score 分抵 PayAmt 元
+CREATE TABLE IF NOT EXISTS Card_ScorePay (
+    TypeNo      VARCHAR(20)  NOT NULL,
+    Score       DECIMAL(12,2) NOT NULL,
+    PayAmt      DECIMAL(12,2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (TypeNo, Score)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- 商品套餐（抖音券按本地价计优惠）
 CREATE TABLE IF NOT EXISTS Dict_ProdPack (
@@ -1406,11 +1414,13 @@ CREATE TABLE IF NOT EXISTS Buy_PreDetail (
     PRIMARY KEY (SID, PID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
+-- 预付与提货的付款：ShiftSID 收款的班次
 CREATE TABLE IF NOT EXISTS Buy_PrePay (
     SID         VARCHAR(32)  NOT NULL,
     PID         INT          NOT NULL,
     PayNo       VARCHAR(20)  NOT NULL DEFAULT '',
     PayAmt      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    ShiftSID    VARCHAR(32)  NOT NULL DEFAULT '',
     PRIMARY KEY (SID, PID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -1468,6 +1478,12 @@ CREATE TABLE IF NOT EXISTS Give_DrawLog (
     OptTime     DATETIME     NOT NULL,
     KEY (DrawCode)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+-- 班次收的各笔付款：销售与退货、预订的预付与提货、会员卡充值
+CREATE OR REPLACE VIEW Rare_ShiftPay AS
+    SELECT m.ShiftSID, p.PayNo, p.PayAmt FROM Buy_SalePay p JOIN Buy_SaleMaster m ON m.SID = p.SID
+    UNION ALL SELECT ShiftSID, PayNo, PayAmt FROM Buy_PrePay
+    UNION ALL SELECT o.ShiftSID, p.PayNo, p.PayAmt FROM Card_IncomePay p JOIN Card_IncomeOrder o ON o.IncomeSID = p.IncomeSID;
 
 -- 跨机互斥锁（过期时间前有效）
 CREATE TABLE IF NOT EXISTS Syem_MutexLock (

@@ -242,7 +242,7 @@ public class CardTests : IDisposable
         Assert.Equal("卡号80000003已经发行！", Err);
     }
 
-    // 充值：低于门店最低额、挂失的卡、卡付、方案不许的付款方式、付款不足、他种卡用储值卡方案都拒绝
+    // 充值：低于门店最低额、挂失的卡、卡付、方案不许的付款方式、付款不足、他种卡用储值卡方案都拒绝；充值窗不列卡支付
     [Fact]
     public void TopUpRefusesBelowMinimumLostCardAndWrongPays()
     {
@@ -268,6 +268,7 @@ public class CardTests : IDisposable
         Assert.Equal("付款合计与充值金额不符！", Err);
         Assert.False(new CardIncomeOrder(Connect).VerifSave(Income, "80000001", out Err));
         Assert.Equal("该卡不能用充值方案充500送60！", Err);
+        Assert.Equal("1", new IncomeHandle(Connect).GetHidePayList(new CardIncomeOpera(Connect).GetIncomeList("1001", Card).FindItem(s => s.IncomeNo == "I100")).ToStr(","));   //充值窗不列卡支付
     }
 
     #endregion

@@ -183,12 +183,14 @@ public class PayTests
     }
 
     [Fact]
-    public void TopUpRefusesCardPayAndTakesCash()
+    public void TopUpListsNoCardPayAndTakesCash()
     {
         PayList Paid = null;
         PayOtherView View = new PayOtherView((PayList List, object Tag, out string Err) => { Err = ""; Paid = List; return true; }, 100, new CardOpera(Connect).GetCardInfo("80000001"), ExchType.CardIncomePay);
+        View.SetHidePay(new vstring("1"));     // 充值（005）隐去卡支付
         View.ShowDialog(new Host());
         object Types = Get<object>(View, "m_PayTypeWidget");
+        Assert.Equal("0,2,9815,9901,9902,Add", string.Join(",", Get<PayTypeHandle>(Types, "m_Handle").GetViewData().Select(s => s.PayNo)));
         Assert.Contains("充值不能用会员卡支付！", Said(() => Call(Types, "OnPayTypeClick", new smap("PayNo", "1", "PayName", "卡支付"))));
         Enter(View, "PayEnter", "100");
         Enter(View, "PayEnter", "");
@@ -212,7 +214,7 @@ public class PayTests
     }
 
     [Fact]
-    public void CardTicketsShowWithCardAndAreDeleted()
+    public void CardTicketsBenefitsAndScorePayShowWithCard()
     {
         PaySaleView View = new PaySaleView((SaleInfoMeta Info, out string Err) => { Err = ""; return true; }, Cart(4));
         View.SetBuyUser(new BuyUserMeta() { UserType = BuyUserType.Member, CardInfo = new CardOpera(Connect).GetCardInfo("80000001") });
@@ -222,6 +224,9 @@ public class PayTests
         Pay.Card.UpCardPay("80000001");
         Assert.Equal("5.65|1", Pay.Ticket.GetTicketList().Single().PayAmt + "|" + Pay.Card.GetCardList().Single().TicketCount);
         Click(View, "PayItem", "0");
+        CardPayHandle Card = Get<CardPayHandle>(Get<object>(View, "m_CardPayWidget"), "m_Handle");
+        ScorePayMeta Score = Card.GetViewData().PayInfo.ScorePay.Single();
+        Assert.Equal("生日九折,不使用|10分抵1元×3", Card.GetBeneMap().GetValue().ToStr(",") + "|" + Score.Score + "分抵" + Score.PayAmt + "元×" + Score.CumulNum);
         Click(View, "TicketDelete", Pay.Ticket.GetTicketList().Single().TicketSID);
         Assert.Equal("0|0", Pay.Ticket.GetTicketList().size() + "|" + Pay.Card.GetCardList().Single().TicketCount);
         Call(Get<object>(View, "m_CardListWidget"), "OnCardDelete", "Delete", new HtmlEventArgs() { Slot = "80000001" });

@@ -15,6 +15,8 @@ using ModuClientView;
 using ModuConfig;
 using ModuHandleBase;
 using ModuHandleBuy;
+using ModuHandleCard;
+using ModuHandleMoney;
 using ModuHandleCorp;
 using ModuHandleDict;
 using ModuHandlePay;
@@ -49,6 +51,7 @@ public class PreOrderTests : IDisposable
         Sql.Add("DELETE FROM Buy_ExtendOrder WHERE Code = 'EX000000001'", new smap());
         Sql.Add("DELETE FROM Take_OrderDetail WHERE SID LIKE 'TK%'", new smap());
         Sql.Add("DELETE FROM Take_OrderMaster WHERE SID LIKE 'TK%'", new smap());
+        Sql.AddUp("Card_Info", new smap("Balance", "200", "Score", "35"), new DBWhere("CardNo", "80000001"));
         foreach (string Head in new[] { "Buy_Pre", "Buy_Sale" })
         {
             foreach (string Table in new[] { "Detail", "Pay", "UserLog", "Master" }) if (Head == "Buy_Pre" || Table != "UserLog") Sql.Add("DELETE FROM " + Head + Table + " WHERE SID IN (SELECT SID FROM (SELECT SID FROM " + Head + "Master WHERE ShiftSID = @ShiftSID) s)", new smap("ShiftSID", Config.ShiftSID));
@@ -120,7 +123,7 @@ public class PreOrderTests : IDisposable
     private static smap Pre() => Rows("Buy_PreMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
     #endregion
 
-    // 购物车两样商品预订：填顾客后付定金 10 元，存下预订单；预订提货列出该单，提货时付余款，再提货被拒
+    // 购物车两样商品预订：填顾客后付定金 10 元（未经平台的扫码付款不存），存下预订单；预订提货列出该单，提货时以会员卡付余款（支付宝未经平台不存），再提货被拒
     [Fact]
     public void PreOrderWithDepositIsListedAndPickedUpOnce()
     {
@@ -139,7 +142,10 @@ public class PreOrderTests : IDisposable
         PayList Deposit = new PayList();
         Deposit.AddOtherPay("0", "现金", 10, "", null);
         PayPreView.DelegateConfirmCall Save = Callback<PayPreView.DelegateConfirmCall>(Handle, "OnPreConfirm", typeof(PreInfoMeta), typeof(string).MakeByRefType());
-        Assert.True(Save(new PreInfoMeta() { ProdList = Cart, PayList = Deposit, UserInfo = Info.GetPreInfo() }, out string Err), Err);
+        PayList Code = new PayList();
+        Code.AddOtherPay("9901", "支付宝", 10, "", null);
+        Assert.False(Save(new PreInfoMeta() { ProdList = Cart, PayList = Code, UserInfo = Info.GetPreInfo() }, out string Err));     // 未经支付平台的扫码付款不存
+        Assert.True(Save(new PreInfoMeta() { ProdList = Cart, PayList = Deposit, UserInfo = Info.GetPreInfo() }, out Err), Err);
         smap Master = Pre();
         Assert.Equal("李四|13800000001|32.50|10.00|0", Master["UserName"] + "|" + Master["UserMobile"] + "|" + Master["Consume"] + "|" + Master["PrePayAmt"] + "|" + Master["State"]);
 
@@ -154,14 +160,40 @@ public class PreOrderTests : IDisposable
         FormClick(Fin, "Confirm");
         PayOtherView Other = new PayOtherView(Callback<PayOtherView.DelegateConfirmCall>(Fin, "OnPayConfirm", typeof(PayList), typeof(object), typeof(string).MakeByRefType()), 32.5, 22.5, ExchType.Fin);
         Other.ShowDialog(Order);
+        object Types = Get<object>(Other, "m_PayTypeWidget");
+        Call(Types, "OnPayTypeClick", new smap("PayNo", "9901", "PayName", "支付宝"));
         Enter(Other, "PayEnter", "22.5");
+        Assert.Equal("保存订单失败！", Said(() => Enter(Other, "PayEnter", "")));
+        Click(Other, "Delete", "0");
+        Assert.True(Get<BuyPayMoney>(Other, "m_PayData").Card.AddCard(new CardOpera(Connect).GetCardInfo("80000001"), out Err), Err);
         Enter(Other, "PayEnter", "");
         Master = Pre();
-        Assert.Equal("5|22.50", Master["State"] + "|" + Master["FinPayAmt"]);
-        Assert.Equal("0:10.00,0:22.50", string.Join(",", Rows("Buy_PrePay", new DBWhere("SID", Master["SID"]), "PID").Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+        Assert.Equal("5|22.50|177.50", Master["State"] + "|" + Master["FinPayAmt"] + "|" + Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single()["Balance"]);
+        Assert.Equal("0:10.00:True,1:22.50:True", string.Join(",", Rows("Buy_PrePay", new DBWhere("SID", Master["SID"]), "PID").Select(s => s["PayNo"] + ":" + s["PayAmt"] + ":" + (s["ShiftSID"] == Config.ShiftSID))));
         PreFinView Again = new PreFinView(Master["SID"]);
         Again.ShowDialog(Order);
         Assert.Equal("单据已提货或作废！", Said(() => FormClick(Again, "Confirm")));
+    }
+
+    // 会员卡付清全场九折的预订：预订单按优惠后的应付存下，卡扣余额
+    [Fact]
+    public void CardPaysDiscountedPreOrderInFull()
+    {
+        SaleBuyView Sale = Open<SaleBuyView>();
+        ProdBuyList Cart = Get<ProdBuyList>(Sale, "m_ProdList");
+        ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
+        Cart.Add("100101", Search.FindProdInfo("100001"), 2);
+        Cart.Add("100101", Search.FindProdInfo("100002"), 1);
+        object Handle = Get<object>(Get<object>(Sale, "m_PayWidget"), "m_OrderHandle");
+        PreUserMeta User = new PreUserMeta() { UserName = "李四", UserDeliver = BuyDeliverType.ShopFin, UserFinTime = "2099-12-31 10:00" };
+        PayPreView Pay = new PayPreView(Callback<PayPreView.DelegateConfirmCall>(Handle, "OnPreConfirm", typeof(PreInfoMeta), typeof(string).MakeByRefType()), User, Cart);
+        Pay.SetBuyUser(new BuyUserMeta() { UserType = BuyUserType.Member, CardInfo = new CardOpera(Connect).GetCardInfo("80000001") });
+        Pay.ShowDialog(Sale);
+        Call(Get<object>(Pay, "m_DiscWidget"), "OnDiscItemClick", new smap("PrefNo", "P01"));
+        Get<BuyPayMoney>(Pay, "m_PayData").Card.SetCardAmt("80000001", 29.25);
+        Enter(Pay, "PayEnter", "");
+        smap Master = Pre();
+        Assert.Equal("29.25|29.25|170.75", Master["Consume"] + "|" + Master["PrePayAmt"] + "|" + Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single()["Balance"]);
     }
 
     // 现金销售单：现购单据列出，打印、开发票到小票机；先退一件、再退余下一件，各写一张负数的退货单（按比例退款）、原单记退数；退完再退被拒
@@ -280,9 +312,9 @@ public class PreOrderTests : IDisposable
         for (int i = 0; i < 6; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }   //搜索框的延时处理（下拉提示窗）在此走完，不留给后面的测试
     }
 
-    // 美团券提货：券列出所映射的商品，提货存为扫码点单的销售单、以美团券付结算价；删光券后不能提货
+    // 美团券提货：券列出所映射的商品；存单前经平台核销（核销窗在测试中不弹出，没确认付成即不存单）；删光券后不能提货
     [Fact]
-    public void MeituanVoucherSaleSavesTouchOrder()
+    public void MeituanVoucherSaleRunsPlatformBeforeSaving()
     {
         PayPlatform.Register("Meituan", "223456789012", new Dictionary<string, string>() { { "Name", "长棍券" }, { "Price", "12" }, { "Money", "10" }, { "ProdNo", "100001" } });
         MeituanFinHandle Handle = new MeituanFinHandle(Connect);
@@ -294,10 +326,9 @@ public class PreOrderTests : IDisposable
         Assert.Equal("券列表不能为空！", Said(() => Click(Empty, "Sale")));
         CodeFinView View = new CodeFinView(Handle);
         View.ShowDialog(Sale);
-        Call(View, "OnSaleConfirm", "Sale", null);
-        smap Master = Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
-        Assert.Equal("1|10.00|100101", Master["SourceType"] + "|" + Master["Consume"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", Master["SID"])).Single()["DepNo"]);
-        Assert.Equal("9805:10.00", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+        Assert.Equal("保存订单失败", Said(() => Call(View, "OnSaleConfirm", "Sale", null)));
+        Assert.Equal("9805:10.00", string.Join(",", Rows("Pay_CodeState", new DBWhere("PayCode", "223456789012")).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+        Assert.Empty(Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)));
     }
 
     // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页按状态查、点单看明细

@@ -15,6 +15,8 @@ using ModuClientView;
 using ModuConfig;
 using ModuHandleBase;
 using ModuHandleBuy;
+using ModuHandleCard;
+using ModuHandleMoney;
 using ModuHandleCorp;
 using ModuHandleDict;
 using NorleZo;
@@ -45,6 +47,8 @@ public class SaleTests : IDisposable
         Sql.Add("DELETE FROM Buy_StayDetail", new smap());
         Sql.Add("DELETE FROM Buy_StayMaster", new smap());
         Sql.Add(Track("TR0001", ""));
+        Sql.AddUp("Card_Info", new smap("Balance", "200", "Score", "35"), new DBWhere("CardNo", "80000001"));
+        Sql.AddUp("Ticket_Info", new smap("State", "1"), new DBWhere("TicketNo", "V0001"));
         Exec(Sql);
         foreach (Form Item in Application.OpenForms.Cast<Form>().ToArray()) Item.Dispose();
     }
@@ -156,14 +160,23 @@ public class SaleTests : IDisposable
     // 抽屉开着时提示为小窗：最后一个窗体上的文字
     private static string Toasted() => Last().Controls.OfType<Label>().Single().Text;
 
-    // 结账：按收银后，在收银窗（由购物车的结账处理建起）付现金 Cash
-    private static void PayCash(SaleBuyView View, string Cash)
+    // 按收银后的收银窗（由购物车的结账处理建起），CardNo 为结账的会员
+    private static PaySaleView PayView(SaleBuyView View, string CardNo = null)
     {
         Click(Html(View, "PayView"), "BuyPay");
         object Handle = Get<object>(Get<object>(View, "m_PayWidget"), "m_OrderHandle");
         var Confirm = (PaySaleView.DelegateConfirmCall)Delegate.CreateDelegate(typeof(PaySaleView.DelegateConfirmCall), Handle, Handle.GetType().GetMethod("OnSaleConfirm", BindingFlags.Instance | BindingFlags.NonPublic));
         PaySaleView Pay = new PaySaleView(Confirm, Cart(View));
+        if (CardNo != null) Pay.SetBuyUser(new BuyUserMeta() { UserType = BuyUserType.Member, CardInfo = new CardOpera(Connect).GetCardInfo(CardNo) });
         Pay.ShowDialog(View);
+        return Pay;
+    }
+
+    // 结账：在收银窗选优惠方案 PrefNo 后付现金 Cash
+    private static void PayCash(SaleBuyView View, string Cash, string PrefNo = null)
+    {
+        PaySaleView Pay = PayView(View);
+        if (PrefNo != null) Call(Get<object>(Pay, "m_DiscWidget"), "OnDiscItemClick", new smap("PrefNo", PrefNo));
         Enter(Pay.GetShowView(), "PayEnter", Cash);
         Enter(Pay.GetShowView(), "PayEnter", "");
     }
@@ -202,6 +215,47 @@ public class SaleTests : IDisposable
         Assert.Equal("0:32.50", string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Master["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
         Tile(View, "CateList", "CateNo", "#HotProd");
         Assert.Equal("100001,100002", Page(View).GetHtmlTile("ProdList").GetData().Tovstring("ProdNo").ToStr(","));
+    }
+
+    // 全场九折的现金结账：单据按优惠后的应付 29.25 存下
+    [Fact]
+    public void DiscountPlanSaleSavesSumAfterDiscount()
+    {
+        SaleBuyView View = Open();
+        Pick(View, "01", "100001", "100001", "100002");
+        PayCash(View, "30", "P01");
+        Assert.Equal("29.25|0:29.25", Sale()["Consume"] + "|" + string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Sale()["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
+    }
+
+    // 会员卡与其电子券结账：存单时卡扣余额、加积分，券记为已使用；余额已不够的卡付不存
+    [Fact]
+    public void CardPayChargesCardUsesTicketAndAddsScore()
+    {
+        SaleBuyView View = Open();
+        Pick(View, "01", "100001", "100001", "100001", "100001", "100002");
+        PaySaleView Pay = PayView(View, "80000001");
+        BuyPayMoney Money = Get<BuyPayMoney>(Pay, "m_PayData");
+        Assert.True(Money.Ticket.AddTicket("V0001", out string Err, "80000001"), Err);
+        Money.Card.SetCardAmt("80000001", 50.85);
+        Enter(Pay.GetShowView(), "PayEnter", "");
+        smap Card = Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single();
+        Assert.Equal("149.15|85.00|2", Card["Balance"] + "|" + Card["Score"] + "|" + Rows("Ticket_Info", new DBWhere("TicketNo", "V0001")).Single()["State"]);
+        Money.Card.SetCardAmt("80000001", 150);
+        Assert.False(new BuySaleOrder(Connect).SaveOrderSynch("1001", new SaleInfoMeta() { ProdList = Get<ProdBuyList>(Pay, "m_ProdList"), PayList = Money.Card.GetPayList() }));
+        Assert.Equal("149.15", Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single()["Balance"]);
+    }
+
+    // 微信支付结账：存单前的扫码窗（测试中不弹出）没有付成，单据不存
+    [Fact]
+    public void CodePaySaleIsRefusedUnpaid()
+    {
+        SaleBuyView View = Open();
+        Pick(View, "01", "100002");
+        PaySaleView Pay = PayView(View);
+        Call(Get<object>(Pay, "m_PayTypeWidget"), "OnPayTypeClick", new smap("PayNo", "9902", "PayName", "微信支付"));
+        Enter(Pay.GetShowView(), "PayEnter", "8.5");
+        Assert.Equal("保存订单失败！", Said(() => Enter(Pay.GetShowView(), "PayEnter", "")));
+        Assert.Empty(Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)));
     }
 
     // 侧栏：选中行后加一、减一、删除、清空

@@ -14,13 +14,14 @@ namespace ModuBase
         {
         }
 
-        // 键值成对传入：("Kay1", Value1, "Kay2", Value2 ...)，空键空值为占位（空键有值的如 "" → "全部" 保留）
+        // 键值成对传入：("Kay1", Value1, "Kay2", Value2 ...)，空键空值为占位（空键有值的如 "" → "全部" 保留）；落单的末键值为 ""
         public smap(params object[] KayValue)
         {
-            for (int i = 0; i + 1 < KayValue.Length; i += 2)
+            for (int i = 0; i < KayValue.Length; i += 2)
             {
                 string Kay = Convert.ToString(KayValue[i]);
-                if (Kay != "" || BaseExtend.ToStr(KayValue[i + 1]) != "") Add(Kay, KayValue[i + 1]);
+                object Value = i + 1 < KayValue.Length ? KayValue[i + 1] : "";
+                if (Kay != "" || BaseExtend.ToStr(Value) != "") Add(Kay, Value);
             }
         }
 

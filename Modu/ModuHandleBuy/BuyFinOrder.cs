@@ -1,5 +1,6 @@
 using System;
 using ModuBase;
+using ModuConfig;
 using ModuData;
 using ModuHandleBase;
 using ModuHandlePay;
@@ -65,10 +66,12 @@ namespace ModuHandleBuy
         public bool SaveOrder(PreFinInfoMeta FinInfo)
         {
             string SID = FinInfo.OrderInfo.SID;
+            if (!FinInfo.PayList.RunCodePay(FinInfo.OrderInfo.ExchNo)) return false;
             DBSql Sql = new DBSql();
             Sql.AddUp("Buy_PreMaster", new smap("State", sys._i(PreStateType.Fin), "FinTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "FinPayAmt", FinInfo.PayList.GetSum(s => s.PayAmt).ToStr(), "DeliverUserNo", FinInfo.DeliverUserNo), new DBWhere("SID", SID));
             int PID = m_Query.GetPayList(SID).size();
-            foreach (PayMeta Item in FinInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (++PID).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr()));
+            foreach (PayMeta Item in FinInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (++PID).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr(), "ShiftSID", Config.ShiftSID));
+            Sql.Add(BuySaleOrder.GetCardSql(FinInfo.PayList));
             return m_DB.ExecyteSQL(Sql, true);
         }
 

@@ -50,14 +50,16 @@ namespace ModuHandleBuy
             return ExecyteSQL(GetSaveSql(ShopNo, PreInfo));
         }
 
+        // 扫码、第三方支付没付成时为 null（不存单）
         public DBSql GetSaveSql(string ShopNo, PreInfoMeta PreInfo)
         {
             string SID = sys.GetSID();
+            if (!PreInfo.PayList.RunCodePay("YD" + SID)) return null;
             smap Master = PreInfo.UserInfo.GetValue().CutKay("UserName,UserMobile,UserFetchName,UserFetchMobile,UserMemoStr,UserDeliver,UserAddress,UserLocation,UserFinTime,FinShopNo,MakeType,MakeShopNo,DeliverFee");
             smap Plan = m_DB.GetSqlTable("Delivery_PlanInfo", new DBWhere("PlanNo", PreInfo.UserInfo.DeliverPlanNo)).GetTop();
             if (PreInfo.UserInfo.UserDeliver != BuyDeliverType.ShopFin && Plan != null) Master["DeliverFee"] = Plan["DeliverFee"];   //配送费按所选配送方案
             Master.Add(new smap("SID", SID, "ExchNo", "YD" + SID, "ShopNo", ShopNo, "State", sys._i(PreStateType.Normal), "SourceType", sys._i(PreInfo.SourceType), "SeatNo", PreInfo.SeatNo, "MealNum", PreInfo.MealNum.ToStr(), "MealType", sys._i(PreInfo.MealType)));
-            Master.Add(new smap("Consume", PreInfo.ProdList.GetTotalAmt().ToStr(), "PrePayAmt", PreInfo.PayList.GetSum(s => s.PayAmt).ToStr(), "OptTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "ShiftSID", Config.ShiftSID));
+            Master.Add(new smap("Consume", PreInfo.GetOrderSum().ToStr(), "PrePayAmt", PreInfo.PayList.GetSum(s => s.PayAmt).ToStr(), "OptTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "ShiftSID", Config.ShiftSID));
             DBSql Sql = new DBSql();
             Sql.AddInsert("Buy_PreMaster", Master);
             foreach (ProdBuyMeta Item in PreInfo.ProdList.each())
@@ -65,13 +67,14 @@ namespace ModuHandleBuy
                 Sql.AddInsert("Buy_PreDetail", new smap("SID", SID, "PID", (PreInfo.ProdList.IndexOf(Item) + 1).ToStr(), "ProdNo", Item.ProdNo, "ProdName", Item.ProdName, "BuyType", sys._i(Item.BuyType), "ItemCnt", Item.ItemCnt.ToStr(), "Price", Item.Price.ToStr(), "ItemPrice", Item.ItemPrice.ToStr(), "ItemSum", Item.ItemSum.ToStr(), "DepNo", Item.DepNo, "Tast", Item.Tast));
             }
             Sql.AddInsert("Buy_PreGive", BuySaleOrder.GetGiveData(SID, PreInfo.GiveList));
-            foreach (PayMeta Item in PreInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (PreInfo.PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr()));
+            foreach (PayMeta Item in PreInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (PreInfo.PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr(), "ShiftSID", Config.ShiftSID));
+            Sql.Add(BuySaleOrder.GetCardSql(PreInfo.PayList));
             return Sql;
         }
 
         public bool ExecyteSQL(DBSql Sql)
         {
-            return m_DB.ExecyteSQL(Sql, true);
+            return Sql != null && m_DB.ExecyteSQL(Sql, true);
         }
     }
 }

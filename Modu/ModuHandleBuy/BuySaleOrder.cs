@@ -27,7 +27,7 @@ namespace ModuHandleBuy
             SaleInfo.ProdList?.ForEach(s => s.DepNo = s.DepNo == "" ? m_BuyOpera.GetSaleDepNo(ShopNo) : s.DepNo);   //未指定仓库的行（券码提货）出本店销售仓
             if (SaleInfo.ProdList == null || SaleInfo.ProdList.size() == 0) Err = "没有销售商品！";
             else if (SaleInfo.ProdList.FindItem(s => s.DepNo == "") != null) Err = "未设置默认仓库！";
-            else if (SaleInfo.PayList == null || sys.IsGreaterThan(SaleInfo.ProdList.GetTotalAmt(), SaleInfo.PayList.GetSum(s => s.PayAmt))) Err = "付款金额不足！";
+            else if (SaleInfo.PayList == null || sys.IsGreaterThan(SaleInfo.GetOrderSum(), SaleInfo.PayList.GetSum(s => s.PayAmt))) Err = "付款金额不足！";
             return Err == "";
         }
 
@@ -36,10 +36,12 @@ namespace ModuHandleBuy
             return ExecyteSQL(GetSaveSql(ShopNo, SaleInfo));
         }
 
+        // 扫码、第三方支付没付成时为 null（不存单）
         public DBSql GetSaveSql(string ShopNo, SaleInfoMeta SaleInfo)
         {
             string SID = sys.GetSID();
-            smap Master = new smap("SID", SID, "ShopNo", ShopNo, "ExchType", "0", "Consume", SaleInfo.ProdList.GetTotalAmt().ToStr(), "OptTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "ShiftSID", Config.ShiftSID, "UserNo", Config.UserNo);
+            if (!SaleInfo.PayList.RunCodePay(SID)) return null;
+            smap Master = new smap("SID", SID, "ShopNo", ShopNo, "ExchType", "0", "Consume", SaleInfo.GetOrderSum().ToStr(), "OptTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "ShiftSID", Config.ShiftSID, "UserNo", Config.UserNo);
             Master.Add("SourceType", sys._i(SaleInfo.SourceType));
             Master.Add("SeatNo", SaleInfo.SeatNo);
             Master.Add("MealNum", SaleInfo.MealNum.ToStr());
@@ -61,6 +63,19 @@ namespace ModuHandleBuy
             Sql.AddInsert("Buy_SaleDetail", Detail);
             Sql.AddInsert("Buy_SalePay", Pay);
             Sql.AddInsert("Buy_SaleGive", GetGiveData(SID, SaleInfo.GiveList));
+            Sql.Add(GetCardSql(SaleInfo.PayList));
+            return Sql;
+        }
+
+        // 卡付扣余额（不够时库的约束 Balance >= 0 使整单不存）、加本次积分，用掉的券记为已使用
+        public static DBSql GetCardSql(PayList PayList)
+        {
+            DBSql Sql = new DBSql();
+            foreach (PayMeta Item in PayList.each())
+            {
+                if (Item.CardPay != null) Sql.Add("UPDATE Card_Info SET Balance = Balance - @PayAmt, Score = Score + @Score WHERE CardNo = @CardNo", new smap("PayAmt", Item.PayAmt.ToStr(), "Score", Item.CardPay.BuyScore.ToStr(), "CardNo", Item.CardPay.CardNo));
+                if (Item.TicketPay != null) Sql.AddUp("Ticket_Info", new smap("State", "2"), new DBWhere("TicketNo", Item.PayInfo));
+            }
             return Sql;
         }
 
@@ -78,7 +93,7 @@ namespace ModuHandleBuy
 
         public bool ExecyteSQL(DBSql Sql)
         {
-            return m_DB.ExecyteSQL(Sql, true);
+            return Sql != null && m_DB.ExecyteSQL(Sql, true);
         }
 
         // 发票：单据的金额与商品打到小票机

@@ -18,5 +18,11 @@ namespace ModuHandleBuy
         public DiscSelectList DiscList;
         public GiveInfoList GiveList;
         public CardInfoMeta PayUser;
+
+        // 应付：收银窗交来的优惠后金额，没有时为商品合计
+        public double GetOrderSum()
+        {
+            return PayList.OrderSum ?? ProdList.GetTotalAmt();
+        }
     }
 }

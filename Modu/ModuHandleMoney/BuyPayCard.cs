@@ -11,16 +11,18 @@ namespace ModuHandleMoney
     public class BuyPayCard
     {
         private BuyPayMoney m_Money;
+        private BaseDB m_DB;
         private CardOpera m_CardOpera;
         private CardPayList m_CardList = new CardPayList();
 
         public BuyPayCard(BuyPayMoney Money, ConnectManag Connect)
         {
             m_Money = Money;
+            m_DB = Connect.GetServerDB();
             m_CardOpera = new CardOpera(Connect);
         }
 
-        // 加卡：默认扣 余额 与 待付 中的小者
+        // 加卡：默认扣 余额 与 待付 中的小者；带上卡未过期的权益、卡种按卡上积分可抵的现（CumulNum 为可抵的倍数）
         public bool AddCard(CardInfoMeta CardInfo, out string Err)
         {
             Err = "";
@@ -30,7 +32,9 @@ namespace ModuHandleMoney
             if (Err != "") return false;
 
             double Wait = m_Money.Order.GetOrderSum() - m_Money.Order.GetPaySum();
-            m_CardList.Add(new CardPayMeta() { CardInfo = CardInfo, CardNo = CardInfo.CardNo, PayAmt = Math.Max(0, Math.Min(GetPayBalance(CardInfo), Math.Round(Wait, 2))) });
+            m_CardList.Add(new CardPayMeta() { CardInfo = CardInfo, CardNo = CardInfo.CardNo, PayAmt = Math.Max(0, Math.Min(GetPayBalance(CardInfo), Math.Round(Wait, 2))),
+                BeneList = new BaseMetaList<BeneTypeInfoMeta>(m_DB.GetSqlQuery("SELECT b.BeneNo AS BeneSID, t.BeneName FROM Card_Bene b JOIN Card_BeneType t ON t.BeneNo = b.BeneNo WHERE b.CardNo = @CardNo AND b.ValidTime >= CURDATE()", new smap("CardNo", CardInfo.CardNo))),
+                ScorePay = new BaseMetaList<ScorePayMeta>(m_DB.GetSqlQuery("SELECT Score, PayAmt, FLOOR(@Score / Score) AS CumulNum FROM Card_ScorePay WHERE TypeNo = @TypeNo AND Score <= @Score ORDER BY Score", new smap("Score", CardInfo.Score.ToStr(), "TypeNo", CardInfo.CardType))) });
             return true;
         }
 

@@ -22,6 +22,7 @@ namespace ModuHandleMoney
         public BuyPayOther Other;
 
         public CardInfoMeta IncomeCard { get; set; }
+        public vstring HidePayList { get; set; }     //收银窗不列的付款方式
         public ExchType ExchType { get; private set; }
 
         public BuyPayMoney(ConnectManag Connect, string ShopNo)

@@ -20,7 +20,7 @@ namespace ModuHandlePrint
             PrintData Data = new PrintData();
             smap Shift = m_DB.GetSqlTable("Rare_ShiftLog", new DBWhere("ShiftSID", SID)).GetTop() ?? new smap();
             smap Sale = m_DB.GetSqlQuery("SELECT COUNT(*) AS Num, IFNULL(SUM(Consume), 0) AS Amt FROM Buy_SaleMaster WHERE ShiftSID = @SID", new smap("SID", SID)).GetTop();
-            vmap Pay = m_DB.GetSqlQuery("SELECT t.PayName, SUM(p.PayAmt) AS Amt FROM Buy_SalePay p JOIN Buy_SaleMaster m ON m.SID = p.SID JOIN Dict_PayType t ON t.PayNo = p.PayNo WHERE m.ShiftSID = @SID GROUP BY t.PayNo, t.PayName", new smap("SID", SID));
+            vmap Pay = m_DB.GetSqlQuery("SELECT t.PayName, SUM(p.PayAmt) AS Amt FROM Rare_ShiftPay p JOIN Dict_PayType t ON t.PayNo = p.PayNo WHERE p.ShiftSID = @SID GROUP BY t.PayNo, t.PayName", new smap("SID", SID));
             double Num = Sale["Num"].ToDouble(), Amt = Sale["Amt"].ToDouble();
             Data.Param.Add("当前时间", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             Data.Param.Add("开班时间", Shift.Get("StartTime", ""));

@@ -3,7 +3,7 @@ using ModuData;
 
 namespace ModuHandleRare
 {
-    // 班次收款：本班销售单的付款按支付方式合计（现金总在），上缴缺省为收款
+    // 班次收款：本班收的各笔付款（Rare_ShiftPay）按支付方式合计（现金总在），上缴缺省为收款
     public class RareShiftQuery
     {
         private BaseDB m_DB;
@@ -15,7 +15,7 @@ namespace ModuHandleRare
 
         public RareShiftCashList QueryShiftCash(string ShopNo, string ShiftSID)
         {
-            vmap Pay = m_DB.GetSqlQuery("SELECT p.PayNo, SUM(p.PayAmt) AS Balance FROM Buy_SalePay p JOIN Buy_SaleMaster m ON m.SID = p.SID WHERE m.ShopNo = @ShopNo AND m.ShiftSID = @ShiftSID GROUP BY p.PayNo", new smap("ShopNo", ShopNo, "ShiftSID", ShiftSID));
+            vmap Pay = m_DB.GetSqlQuery("SELECT PayNo, SUM(PayAmt) AS Balance FROM Rare_ShiftPay WHERE ShiftSID = @ShiftSID GROUP BY PayNo", new smap("ShiftSID", ShiftSID));
             smap Balance = Pay.Tosmap("PayNo", "Balance");
             RareShiftCashList List = new RareShiftCashList();
             foreach (smap Type in m_DB.GetSqlTable("Dict_PayType", null, "PayNo").each())

@@ -85,6 +85,7 @@ namespace DaltaTorPay
             BuyPayMoney tPayData = new BuyPayMoney(m_Connect, Config.ShopNo);
             tPayData.Init(this.m_OrderSum, m_ExchType);
             tPayData.IncomeCard = this.m_IncomeCard;
+            tPayData.HidePayList = this.m_HidePayList;
             return tPayData;
         }
         //-------------------------------

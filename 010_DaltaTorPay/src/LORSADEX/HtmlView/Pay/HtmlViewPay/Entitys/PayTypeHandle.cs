@@ -21,6 +21,7 @@ namespace DaltaTorPay {
         //////////////////////////////////////////////////////////////////////////////////////
         public PayTypeHandle(BuyPayMoney Money) {
             m_PayData = Money;
+            if (Money.HidePayList != null) SetHidePay(Money.HidePayList);
         }
 
         public void SetHidePay(vstring PayList) {
