@@ -303,7 +303,7 @@ public class PreOrderTests : IDisposable
         foreach (string Code in new[] { "PreFin/" + SID, "DaySeqPlay/12", "DrawGive/DRAW0001", "123456789012", "EX000000001" })
         {
             EventHandler Idle = null;
-            Idle = (o, e) => { Application.Idle -= Idle; Form Top = Application.OpenForms.Cast<Form>().Last(); Title.Add(Top.Text); Top.Close(); };
+            Idle = (o, e) => { Form Top = Application.OpenForms.Cast<Form>().LastOrDefault(s => s.Modal); if (Top == null) return; Application.Idle -= Idle; Title.Add(Top.Text); Top.Close(); };   //搜索框的下拉提示窗可能后开，关的是模态对话框
             if (!Code.StartsWith("DaySeq")) Application.Idle += Idle;
             Enter(Sale, "Search", Code);
         }
@@ -414,8 +414,9 @@ public class PreOrderTests : IDisposable
         EventHandler Idle = null;
         Idle = (o, e) =>
         {
+            Form Box = Application.OpenForms.Cast<Form>().LastOrDefault(s => s.Modal);
+            if (Box == null) return;
             Application.Idle -= Idle;
-            Form Box = Application.OpenForms.Cast<Form>().Last();
             Control Keyword = Box.Controls.Find("Keyword", true).First();
             Keyword.Text = "世纪公园";
             Call(Keyword, "OnKeyDown", new KeyEventArgs(Keys.Return));
