@@ -121,6 +121,16 @@ public class PreOrderTests : IDisposable
     }
 
     private static smap Pre() => Rows("Buy_PreMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
+
+    // 收银页的购物车放入两样商品（长棍 ×2、牛角包 ×1，共 32.50）
+    private static ProdBuyList TwoInCart(SaleBuyView Sale)
+    {
+        ProdBuyList Cart = Get<ProdBuyList>(Sale, "m_ProdList");
+        ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
+        Cart.Add("100101", Search.FindProdInfo("100001"), 2);
+        Cart.Add("100101", Search.FindProdInfo("100002"), 1);
+        return Cart;
+    }
     #endregion
 
     // 购物车两样商品预订：填顾客后付定金 10 元（未经平台的扫码付款不存），存下预订单；预订提货列出该单，提货时以会员卡付余款（支付宝未经平台不存），再提货被拒
@@ -128,10 +138,7 @@ public class PreOrderTests : IDisposable
     public void PreOrderWithDepositIsListedAndPickedUpOnce()
     {
         SaleBuyView Sale = Open<SaleBuyView>();
-        ProdBuyList Cart = Get<ProdBuyList>(Sale, "m_ProdList");
-        ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
-        Cart.Add("100101", Search.FindProdInfo("100001"), 2);
-        Cart.Add("100101", Search.FindProdInfo("100002"), 1);
+        ProdBuyList Cart = TwoInCart(Sale);
         object Handle = Get<object>(Get<object>(Sale, "m_PayWidget"), "m_OrderHandle");
         PreInfoView Info = new PreInfoView(Cart, Callback<PreInfoView.DelegatePayCall>(Handle, "OnPrePay", typeof(PreUserMeta)));
         Info.ShowDialog(Sale);
@@ -180,10 +187,7 @@ public class PreOrderTests : IDisposable
     public void CardPaysDiscountedPreOrderInFull()
     {
         SaleBuyView Sale = Open<SaleBuyView>();
-        ProdBuyList Cart = Get<ProdBuyList>(Sale, "m_ProdList");
-        ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
-        Cart.Add("100101", Search.FindProdInfo("100001"), 2);
-        Cart.Add("100101", Search.FindProdInfo("100002"), 1);
+        ProdBuyList Cart = TwoInCart(Sale);
         object Handle = Get<object>(Get<object>(Sale, "m_PayWidget"), "m_OrderHandle");
         PreUserMeta User = new PreUserMeta() { UserName = "李四", UserDeliver = BuyDeliverType.ShopFin, UserFinTime = "2099-12-31 10:00" };
         PayPreView Pay = new PayPreView(Callback<PayPreView.DelegateConfirmCall>(Handle, "OnPreConfirm", typeof(PreInfoMeta), typeof(string).MakeByRefType()), User, Cart);
