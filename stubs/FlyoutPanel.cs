@@ -30,9 +30,14 @@ namespace DevExpress.Utils
         // 鼠标在拥有者窗体上按下（抽屉外；其上另有模态对话框时不算）
         bool IMessageFilter.PreFilterMessage(ref Message Msg)
         {
-            Form Owner = OwnerControl?.FindForm();
-            if (Msg.Msg == 0x201 && Options.CloseOnOuterClick && FromHandle(Msg.HWnd)?.FindForm() == Owner && !Application.OpenForms.Cast<Form>().Any(s => s.Modal && s != Owner)) HidePopup();
+            if (Options.CloseOnOuterClick && IsOwnerClick(Msg, OwnerControl?.FindForm())) HidePopup();
             return false;
+        }
+
+        // 鼠标在 Owner 窗体上按下，且其上没有别的模态对话框（HtmlContentPopup 同用）
+        internal static bool IsOwnerClick(Message Msg, Form Owner)
+        {
+            return Msg.Msg == 0x201 && FromHandle(Msg.HWnd)?.FindForm() == Owner && !Application.OpenForms.Cast<Form>().Any(s => s.Modal && s != Owner);
         }
 
         // 按停靠方式在 OwnerControl 的屏幕范围内定位，缩进向内

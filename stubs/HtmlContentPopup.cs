@@ -1,7 +1,6 @@
 // DevExpress 替身：HTML 弹出内容——在给定屏幕位置的无边框窗体中显示 HtmlContentControl 的绘制；非模态时点到拥有者窗体即关闭
 using System.ComponentModel;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Html;
@@ -54,7 +53,7 @@ namespace DevExpress.XtraEditors
         // 鼠标在拥有者窗体上按下（弹出窗外；其上另有模态对话框时不算）
         bool IMessageFilter.PreFilterMessage(ref Message Msg)
         {
-            if (Msg.Msg == 0x201 && Control.FromHandle(Msg.HWnd)?.FindForm() == m_Owner && !Application.OpenForms.Cast<Form>().Any(s => s.Modal && s != m_Owner)) Close(DialogResult.Cancel);
+            if (FlyoutPanel.IsOwnerClick(Msg, m_Owner)) Close(DialogResult.Cancel);
             return false;
         }
 
