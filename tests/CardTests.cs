@@ -169,7 +169,7 @@ public class CardTests : IDisposable
         Assert.Equal("1", Rows("Card_LaunchOrder", new DBWhere("CardNo", "80000020")).Single()["LaunchType"]);
     }
 
-    // 充值：选方案付款后卡加充值与赠送金额、积分，得到赠送的权益，记下充值单与付款
+    // 充值：选方案付款后卡加充值与赠送金额、积分，得到赠送的权益，记下充值单与付款；未付成的扫码付款不充
     [Fact]
     public void TopUpWithSchemeRaisesBalanceAndRecordsOrderAndPay()
     {
@@ -180,6 +180,7 @@ public class CardTests : IDisposable
         CardInfoWidget Widget = Get<CardInfoWidget>(View, "m_CardWidge");
         IncomeWidget Income = Get<IncomeWidget>(Widget, "m_IncomeWidget");
         CardIncomeInfoMeta Info = Income.NewIncomeInfo("80000002", Get<CardInfoHandle>(Widget, "m_Handle").GetIncome());
+        Assert.False((bool)Call(Income, "OnOrderConfirm", new PayList() { new PayMeta() { PayNo = "9901", PayName = "支付宝", PayAmt = 500 } }, Info, null));   //未经支付平台的扫码付款不存
         PayList Pays = new PayList() { new PayMeta() { PayNo = "0", PayName = "现金", PayAmt = 500 } };
         Assert.True((bool)Call(Income, "OnOrderConfirm", Pays, Info, null));
 

@@ -93,6 +93,8 @@ public class FrameTests
         NumInputBox Box = new NumInputBox("折扣");
         Box.SetRange(0, 100);
         Open(Box);
+        HtmlContentControl Frame = Dialog(Box).Controls.OfType<HtmlContentControl>().First();
+        Assert.Equal("False|True", (Frame.FindElementById("Confirm") != null) + "|" + (Frame.FindElementById("Cancel") != null));   //框上无确定（会跳过范围检查），有取消
         Enter(View(Box), "Input", "150");
         Assert.False(IsOK(Box));
         Enter(View(Box), "Input", "85.5");

@@ -200,14 +200,16 @@ public class PreOrderTests : IDisposable
         Assert.Equal("29.25|29.25|170.75", Master["Consume"] + "|" + Master["PrePayAmt"] + "|" + Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single()["Balance"]);
     }
 
-    // 现金销售单：现购单据列出，打印、开发票到小票机；先退一件、再退余下一件，各写一张负数的退货单（按比例退款）、原单记退数；退完再退被拒
+    // 全场九折的现金销售单（12 + 8.50 按 18.45 收）：现购单据列出，打印、开发票到小票机；先退长棍、再退牛角包，各写一张负数的退货单（按优惠后的金额退，共 18.45）、原单记退数；退完再退被拒，退货窗可取消
     [Fact]
     public void CashSaleRefundedOnce()
     {
         ProdSearchOpera Search = new ProdSearchOpera(Connect, "1001", "Price");
         SaleInfoMeta Info = new SaleInfoMeta() { ProdList = new ProdBuyList(), PayList = new PayList() };
-        Info.ProdList.Add("100101", Search.FindProdInfo("100001"), 2);
-        Info.PayList.AddOtherPay("0", "现金", 24, "", null);
+        Info.ProdList.Add("100101", Search.FindProdInfo("100001"), 1);
+        Info.ProdList.Add("100101", Search.FindProdInfo("100002"), 1);
+        Info.PayList.AddOtherPay("0", "现金", 18.45, "", null);
+        Info.PayList.UpPaySurp(18.45);
         Assert.True(new BuySaleOrder(Connect).SaveOrderSynch("1001", Info));
         string SID = Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single()["SID"];
         File.Delete(ReceiptPrint.ReceiptPrinter.LogFile);
@@ -219,24 +221,27 @@ public class PreOrderTests : IDisposable
         Click(Order, "Button", "Print");
         Click(Order, "Button", "Invoice");
         string Printed = File.ReadAllText(ReceiptPrint.ReceiptPrinter.LogFile);
-        Assert.True(Printed.Contains("单号 " + SID) && Printed.Contains("发票  单号 " + SID) && Printed.Contains("法式长棍 ×2  24"), Printed);
+        Assert.True(Printed.Contains("单号 " + SID) && Printed.Contains("发票  单号 " + SID) && Printed.Contains("法式长棍 ×1  12"), Printed);
         Click(Order, "Button", "Refund");
         SaleRefundView Refund = new SaleRefundView(SID);
         Refund.ShowDialog(Order);
-        Click(Refund, "ProdMinus", "1");
+        Click(Refund, "ProdItem", "2");
         Click(Refund, "Confirm");
-        Assert.Equal("现金:12", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayName + ":" + s.PayAmt)));
+        Assert.Equal("现金:10.8", string.Join(",", Get<CalreZa.Refund.SaleRefundHandle>(Refund, "m_Handle").GetEntity().PayList.Select(s => s.PayName + ":" + s.PayAmt)));
         Call(Refund, "OnConfirm", "Confirm", null);   //确定即关窗（未弹出的窗体随即释放），故直接调确定的处理
         SaleRefundView Rest = new SaleRefundView(SID);
         Rest.ShowDialog(Order);
         Click(Rest, "Confirm");
         Call(Rest, "OnConfirm", "Confirm", null);
-        Assert.Equal("1|-1.000|-12.00,1|-1.000|-12.00", string.Join(",", Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Select(s => s["ExchType"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", s["SID"])).Single()["ItemCnt"] + "|" + s["Consume"])));
-        Assert.Equal("2.000|2", Rows("Buy_SaleDetail", new DBWhere("SID", SID)).Single()["RefundCnt"] + "|" + Rows("Buy_SaleMaster", new DBWhere("SID", SID)).Single()["RefundState"]);
+        Assert.Equal("1|100001|-10.80,1|100002|-7.65", string.Join(",", Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID), "Consume").Select(s => s["ExchType"] + "|" + Rows("Buy_SaleDetail", new DBWhere("SID", s["SID"])).Single()["ProdNo"] + "|" + s["Consume"])));
+        Assert.Equal("1.000,1.000|2", string.Join(",", Rows("Buy_SaleDetail", new DBWhere("SID", SID), "PID").Select(s => s["RefundCnt"])) + "|" + Rows("Buy_SaleMaster", new DBWhere("SID", SID)).Single()["RefundState"]);
         Assert.False(new BuySaleRefund(Connect).VerifRefund(SID, out string Err));
         SaleRefundView Again = new SaleRefundView(SID);
         Again.ShowDialog(Order);
         Assert.Equal("请先选择要退的商品！", Said(() => Click(Again, "Confirm")));
+        FormClick(Again, "Cancel");
+        Assert.Equal(DialogResult.Cancel, Get<Form>(Get<object>(Again, "m_HtmlControl"), "m_Form").DialogResult);
+        Assert.Equal(2, Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Count());
     }
 
     // 预订单：未提货的不能退货，可作废（同城配送中的要平台肯取消）；提货后可退货，不能再作废；作废、退货的单列在"已退款"
@@ -279,13 +284,15 @@ public class PreOrderTests : IDisposable
     }
 
     // 存一张明日 10 点本店自取、无预付的预订单（蛋糕由本店制作），返回单号
-    private static string NewPre(string ProdNo = "100002")
+    private static string NewPre(string ProdNo = "100002", double PrePay = 0)
     {
         ProdBuyList Cart = new ProdBuyList();
         Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo(ProdNo), 1);
         string[] Before = Rows("Buy_PreMaster", null).Select(s => s["SID"]).ToArray();
         PreUserMeta User = new PreUserMeta() { UserName = "王五", UserFinTime = sys.GetDay(1) + " 10:00:00", FinShopNo = "1001", MakeShopNo = ProdNo == "100005" ? "1001" : "" };
-        Assert.True(new BuyPreOrder(Connect).SaveOrderSynch("1001", new PreInfoMeta() { ProdList = Cart, PayList = new PayList(), UserInfo = User }));
+        PayList Pay = new PayList();
+        if (PrePay > 0) Pay.AddOtherPay("0", "现金", PrePay, "", null);
+        Assert.True(new BuyPreOrder(Connect).SaveOrderSynch("1001", new PreInfoMeta() { ProdList = Cart, PayList = Pay, UserInfo = User }));
         return Rows("Buy_PreMaster", null).Select(s => s["SID"]).Except(Before).Single();
     }
 
@@ -456,23 +463,28 @@ public class PreOrderTests : IDisposable
         Assert.False(Paid);
     }
 
-    // 修改预订信息：改动的列记入修改记录；已提货的单不能再改
+    // 修改预订信息：改动的列记入修改记录（记录查询列出列名）；付清的单提货时待付 0，不经收银窗即提货；已提货的单不能再改
     [Fact]
     public void PreEditLogsChangesUntilPickedUp()
     {
-        string SID = NewPre();
+        string SID = NewPre(PrePay: 8.5);
         PreInfoView Edit = new PreInfoView(new BuyPreQuery(Connect).GetOrderInfo(SID));
         PreOrderView Order = Open<PreOrderView>();
         Edit.ShowDialog(Order);
         Edit.GetPreInfo().UserMobile = "13900000003";
+        Root(Edit).Controls.Find("UserMemoStr", true).First().Text = "少糖";
         Call(Edit, "OnConfirm", "Confirm", null);
-        Assert.Equal("UserMobile::13900000003", string.Join(",", Rows("Buy_PreUserLog", new DBWhere("SID", SID)).Select(s => s["FieldKay"] + ":" + s["OldValue"] + ":" + s["NewValue"])));
+        Assert.Equal("UserMobile::13900000003,UserMemoStr::少糖", string.Join(",", Rows("Buy_PreUserLog", new DBWhere("SID", SID)).Select(s => s["FieldKay"] + ":" + s["OldValue"] + ":" + s["NewValue"])));
         Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);
         Click(Order, "Button", "PreUserLog");   // 记录查询：弹出的列表列出改动
         DataGridView Log = All<DataGridView>(Application.OpenForms.Cast<Form>().Last()).Single();
-        Assert.Equal("电话::13900000003", string.Join(",", Log.Rows.Cast<DataGridViewRow>().Select(s => s.Cells["FieldKay"].Value + ":" + s.Cells["OldValue"].Value + ":" + s.Cells["NewValue"].Value)));
+        Assert.Equal("电话::13900000003,备注::少糖", string.Join(",", Log.Rows.Cast<DataGridViewRow>().Select(s => s.Cells["FieldKay"].Value + ":" + s.Cells["OldValue"].Value + ":" + s.Cells["NewValue"].Value)));
         Log.FindForm().Hide();
-        Assert.True(new BuyFinOrder(Connect).SaveOrder(new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(SID), PayList = new PayList() }));
+        PreFinView Fin = new PreFinView(SID);
+        Fin.ShowDialog(Order);
+        FormClick(Fin, "Confirm");
+        smap Master = Pre();
+        Assert.Equal("5|0.00|1", Master["State"] + "|" + Master["FinPayAmt"] + "|" + Rows("Buy_PrePay", new DBWhere("SID", SID)).Count());
         Click(Order, "RaidoItem", "Order,OrderSucce");
         Select(Get<TouchSimpHandle>(Order, "m_ViewFrom"), "OrderList", 0);
         Assert.Equal("该单已提货无法修改!", Said(() => Click(Order, "Button", "PreUserEdit")));

@@ -227,7 +227,7 @@ public class SaleTests : IDisposable
         Assert.Equal("29.25|0:29.25", Sale()["Consume"] + "|" + string.Join(",", Rows("Buy_SalePay", new DBWhere("SID", Sale()["SID"])).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
     }
 
-    // 会员卡与其电子券结账：存单时卡扣余额、加积分，券记为已使用；余额已不够的卡付不存
+    // 会员卡与其电子券结账：存单时卡扣余额、加积分，券记为已使用；余额已不够的卡付不存；整单退货后余额与券复原
     [Fact]
     public void CardPayChargesCardUsesTicketAndAddsScore()
     {
@@ -243,6 +243,11 @@ public class SaleTests : IDisposable
         Money.Card.SetCardAmt("80000001", 150);
         Assert.False(new BuySaleOrder(Connect).SaveOrderSynch("1001", new SaleInfoMeta() { ProdList = Get<ProdBuyList>(Pay, "m_ProdList"), PayList = Money.Card.GetPayList() }));
         Assert.Equal("149.15", Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single()["Balance"]);
+        CalreZa.Order.SaleRefundView Refund = new CalreZa.Order.SaleRefundView(Sale()["SID"]);   // 整单退货：卡付回到卡上，券可再用
+        Refund.ShowDialog(View);
+        Click(BoxHtml(Refund, "Confirm"), "Confirm");
+        Call(Refund, "OnConfirm", "Confirm", null);
+        Assert.Equal("200.00|1", Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single()["Balance"] + "|" + Rows("Ticket_Info", new DBWhere("TicketNo", "V0001")).Single()["State"]);
     }
 
     // 微信支付结账：存单前的扫码窗（测试中不弹出）没有付成，单据不存

@@ -54,7 +54,7 @@ namespace ModuHandleBuy
 
         public static smap GetPreUserLogMap()
         {
-            return new smap("UserName", "顾客", "UserMobile", "电话", "UserFinTime", "提货时间", "UserAddress", "地址", "MakeType", "制作方式", "FinShopNo", "提货门店", "MakeShopNo", "制作门店");
+            return new smap("UserName", "顾客", "UserMobile", "电话", "UserFinTime", "提货时间", "UserAddress", "地址", "MakeType", "制作方式", "FinShopNo", "提货门店", "MakeShopNo", "制作门店", "UserMemoStr", "备注", "UserFetchName", "提货人", "UserFetchMobile", "提货人电话", "UserDeliver", "配送方式", "UserLocation", "位置");
         }
     }
 }

@@ -45,7 +45,7 @@ namespace ModuHandleBuy
         public PayList GetPayList(string SID)
         {
             PayList List = new PayList();
-            List.AddRange(m_DB.GetSqlQuery("SELECT p.*, t.PayName FROM " + m_Head + "Pay p LEFT JOIN Dict_PayType t ON t.PayNo = p.PayNo WHERE p.SID = @SID ORDER BY p.PID", new smap("SID", SID)));   //带付款方式名称
+            List.AddRange(m_DB.GetSqlQuery("SELECT p.*, t.PayName, t.PayMode AS PayType FROM " + m_Head + "Pay p LEFT JOIN Dict_PayType t ON t.PayNo = p.PayNo WHERE p.SID = @SID ORDER BY p.PID", new smap("SID", SID)));   //带付款方式名称与类别
             return List;
         }
 

@@ -56,7 +56,7 @@ namespace ModuHandleBuy
             vmap Pay = new vmap();
             foreach (PayMeta Item in SaleInfo.PayList.each())
             {
-                Pay.Add(new smap("SID", SID, "PID", (Pay.size() + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr()));
+                Pay.Add(new smap("SID", SID, "PID", (Pay.size() + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr(), "PayInfo", Item.PayInfo));
             }
             DBSql Sql = new DBSql();
             Sql.AddInsert("Buy_SaleMaster", Master);

@@ -7,7 +7,7 @@ using ModuHandlePay;
 
 namespace ModuHandleBuy
 {
-    // 销售退货：按原单付款方式退回，写入退货单（ExchType 1，金额为负），原单记退数与退款状态
+    // 销售退货：按原单付款方式退回（卡付回到卡上），写入退货单（ExchType 1，金额为负），原单记退数与退款状态
     public class BuySaleRefund : BaseShopRefundInter
     {
         private BaseDB m_DB;
@@ -40,14 +40,34 @@ namespace ModuHandleBuy
             return Err == "";
         }
 
-        // 部分退货：按退货金额占原单的比例退回各付款
+        // 部分退货：按退货行金额占原单商品金额的比例退回各付款（即优惠后的金额），至多为各付款未退的；退完末行时退回各付款未退的
         public PayList GetPartPayList(string SID, BuyPartList PartList)
         {
-            SaleMasterMeta Master = m_Query.GetOrderInfo(SID);
-            double Rate = Master.Consume == 0 ? 0 : PartList.GetSum(s => s.RealityCnt * s.Price) / Master.Consume;
-            PayList List = m_Query.GetPayList(SID);
-            foreach (PayMeta Item in List.each()) Item.PayAmt = Math.Round(Item.PayAmt * Rate, 2);
+            BaseMetaList<BuyDetailMeta> Detail = m_Query.GetOrderDetail(SID);
+            double Sum = Detail.GetSum(s => s.ItemSum);
+            double Rate = Sum == 0 ? 0 : Detail.GetSum(s => (PartList.FindItem(p => p.PID == s.PID)?.RealityCnt ?? 0) / s.ItemCnt * s.ItemSum) / Sum;
+            PayList Sale = m_Query.GetPayList(SID), List = GetRestPayList(SID);
+            if (IsAllRefund(Detail, PartList)) return List;
+            for (int i = 0; i < List.Count; i++) List[i].PayAmt = Math.Min(List[i].PayAmt, Math.Round(Sale[i].PayAmt * Rate, 2));
             return List;
+        }
+
+        // 原单各付款减去此前各次退货已退的（退货单的付款行与原单同序）
+        private PayList GetRestPayList(string SID)
+        {
+            PayList List = m_Query.GetPayList(SID);
+            foreach (smap Row in m_DB.GetSqlQuery("SELECT p.PID, SUM(p.PayAmt) AS PayAmt FROM Buy_SalePay p JOIN Buy_SaleMaster m ON m.SID = p.SID WHERE m.RelateSID = @SID GROUP BY p.PID", new smap("SID", SID)).each())
+            {
+                PayMeta Item = List[Row["PID"].ToInt() - 1];
+                Item.PayAmt = Math.Round(Item.PayAmt + Row["PayAmt"].ToDouble(), 2);
+            }
+            return List;
+        }
+
+        // 本次退后各行都退完
+        private static bool IsAllRefund(BaseMetaList<BuyDetailMeta> Detail, BuyPartList PartList)
+        {
+            return Detail.FindItem(s => s.ItemCnt - s.RefundCnt - (PartList.FindItem(p => p.PID == s.PID)?.RealityCnt ?? 0) > 0.0001) == null;
         }
 
         public bool PartRefund(string SID, BuyPartList PartList, PayList PayList)
@@ -59,7 +79,7 @@ namespace ModuHandleBuy
         {
             BuyPartList PartList = new BuyPartList(m_Query.GetOrderDetail(SID).ToVmap());
             foreach (BuyPartMeta Item in PartList.each()) Item.RealityCnt = Item.ItemCnt - Item.RefundCnt;
-            return SaveRefund(SID, PartList, m_Query.GetPayList(SID), RefundState.All);
+            return SaveRefund(SID, PartList, GetRestPayList(SID), RefundState.All);
         }
 
         private bool SaveRefund(string SID, BuyPartList PartList, PayList PayList, RefundState State)
@@ -75,8 +95,16 @@ namespace ModuHandleBuy
                 Line.Add("PID", Item.PID);
                 Sql.AddUp("Buy_SaleDetail", new smap("RefundCnt", (Item.RefundCnt + Item.RealityCnt).ToStr()), Line);
             }
-            foreach (PayMeta Item in PayList.each()) Sql.AddInsert("Buy_SalePay", new smap("SID", RefundSID, "PID", (PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", (-Item.PayAmt).ToStr()));
-            if (m_Query.GetOrderDetail(SID).FindItem(s => s.ItemCnt - s.RefundCnt - (PartList.FindItem(p => p.PID == s.PID)?.RealityCnt ?? 0) > 0.0001) == null) State = RefundState.All;   //各行都退完
+            foreach (PayMeta Item in PayList.each())
+            {
+                Sql.AddInsert("Buy_SalePay", new smap("SID", RefundSID, "PID", (PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", (-Item.PayAmt).ToStr(), "PayInfo", Item.PayInfo));
+                if (Item.PayType == PayModeType.Card) Sql.Add("UPDATE Card_Info SET Balance = Balance + @PayAmt WHERE CardNo = @CardNo", new smap("PayAmt", Item.PayAmt.ToStr(), "CardNo", Item.PayInfo));   //卡付退回卡上
+            }
+            if (IsAllRefund(m_Query.GetOrderDetail(SID), PartList)) State = RefundState.All;
+            foreach (PayMeta Item in PayList.each())
+            {
+                if (State == RefundState.All && Item.PayType == PayModeType.Ticket) Sql.AddUp("Ticket_Info", new smap("State", "1"), new DBWhere("TicketNo", Item.PayInfo));   //整单退完，用过的券可再用
+            }
             Sql.AddUp("Buy_SaleMaster", new smap("RefundState", sys._i(State)), new DBWhere("SID", SID));
             return m_DB.ExecyteSQL(Sql, true);
         }

@@ -12,7 +12,7 @@ namespace ModuHandleBuy
         public BuyDetailList Detail;
         public string DeliverUserNo = "";
         public ProdBuyList BuyProd;
-        public PayList PayList;
+        public PayList PayList = new PayList();     //待付为 0 的提货没有付款
         public DiscSelectList DiscList;
         public GiveInfoList GiveList;
         public bool IsFinDisc { get; set; }

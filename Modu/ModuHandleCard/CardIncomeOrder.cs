@@ -63,6 +63,7 @@ namespace ModuHandleCard
             CardIncomeMeta Income = Info.IncomeInfo;
             string CardNo = Info.CardInfo.CardNo;
             string SID = sys.GetSID("CZ");
+            if (!Info.PayList.RunCodePay(SID)) return false;     //扫码、第三方支付没付成不存
             DBSql Sql = new DBSql();
             Sql.AddInsert("Card_IncomeOrder", new smap("IncomeSID", SID, "CardNo", CardNo, "ShopNo", ShopNo, "IncomeNo", Income.IncomeNo == "*" ? "" : Income.IncomeNo, "IncomeName", Income.IncomeName,
                 "IncomeAmt", Income.IncomeAmt.ToStr(), "DonateAmt", Income.DonateAmt.ToStr(), "DonateScore", Income.DonateScore.ToStr(), "UserNo", Config.UserNo, "ShiftSID", Config.ShiftSID, "OptTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
