@@ -95,15 +95,12 @@ namespace ModuHandleBuy
                 Line.Add("PID", Item.PID);
                 Sql.AddUp("Buy_SaleDetail", new smap("RefundCnt", (Item.RefundCnt + Item.RealityCnt).ToStr()), Line);
             }
+            if (IsAllRefund(m_Query.GetOrderDetail(SID), PartList)) State = RefundState.All;
             foreach (PayMeta Item in PayList.each())
             {
                 Sql.AddInsert("Buy_SalePay", new smap("SID", RefundSID, "PID", (PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", (-Item.PayAmt).ToStr(), "PayInfo", Item.PayInfo));
                 if (Item.PayType == PayModeType.Card) Sql.Add("UPDATE Card_Info SET Balance = Balance + @PayAmt WHERE CardNo = @CardNo", new smap("PayAmt", Item.PayAmt.ToStr(), "CardNo", Item.PayInfo));   //卡付退回卡上
-            }
-            if (IsAllRefund(m_Query.GetOrderDetail(SID), PartList)) State = RefundState.All;
-            foreach (PayMeta Item in PayList.each())
-            {
-                if (State == RefundState.All && Item.PayType == PayModeType.Ticket) Sql.AddUp("Ticket_Info", new smap("State", "1"), new DBWhere("TicketNo", Item.PayInfo));   //整单退完，用过的券可再用
+                if (Item.PayType == PayModeType.Ticket && State == RefundState.All) Sql.AddUp("Ticket_Info", new smap("State", "1"), new DBWhere("TicketNo", Item.PayInfo));   //整单退完，用过的券可再用
             }
             Sql.AddUp("Buy_SaleMaster", new smap("RefundState", sys._i(State)), new DBWhere("SID", SID));
             return m_DB.ExecyteSQL(Sql, true);
