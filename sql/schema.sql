@@ -1415,12 +1415,13 @@ CREATE TABLE IF NOT EXISTS Buy_PreDetail (
     PRIMARY KEY (SID, PID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
--- 预付与提货的付款：ShiftSID 收款的班次
+-- 预付与提货的付款（作废、退货时记负数）：ShiftSID 收款的班次，PayInfo 卡付的卡号、券付的券号
 CREATE TABLE IF NOT EXISTS Buy_PrePay (
     SID         VARCHAR(32)  NOT NULL,
     PID         INT          NOT NULL,
     PayNo       VARCHAR(20)  NOT NULL DEFAULT '',
     PayAmt      DECIMAL(14,2) NOT NULL DEFAULT 0,
+    PayInfo     VARCHAR(200) NOT NULL DEFAULT '',
     ShiftSID    VARCHAR(32)  NOT NULL DEFAULT '',
     PRIMARY KEY (SID, PID)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;

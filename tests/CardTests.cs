@@ -56,6 +56,7 @@ public class CardTests : IDisposable
         Sql.Add("DELETE FROM Card_IncomeOrder", null);
         Exec(Sql);
         File.Delete(Reader);
+        foreach (Form Item in Application.OpenForms.Cast<Form>().ToArray()) Item.Dispose();
     }
 
     // 菜单页建好后其 Html 控件
@@ -181,11 +182,26 @@ public class CardTests : IDisposable
         IncomeWidget Income = Get<IncomeWidget>(Widget, "m_IncomeWidget");
         CardIncomeInfoMeta Info = Income.NewIncomeInfo("80000002", Get<CardInfoHandle>(Widget, "m_Handle").GetIncome());
         Assert.False((bool)Call(Income, "OnOrderConfirm", new PayList() { new PayMeta() { PayNo = "9901", PayName = "支付宝", PayAmt = 500 } }, Info, null));   //未经支付平台的扫码付款不存
-        PayList Pays = new PayList() { new PayMeta() { PayNo = "0", PayName = "现金", PayAmt = 500 } };
-        Assert.True((bool)Call(Income, "OnOrderConfirm", Pays, Info, null));
+        new Form().Show();      // 有可见窗体时付款窗才模态弹出：现金付清
+        EventHandler Idle = null;
+        Idle = (o, e) =>
+        {
+            Form Box = Application.OpenForms.Cast<Form>().LastOrDefault(s => s.Modal);
+            if (Box == null) return;
+            Application.Idle -= Idle;
+            Control Edit = Box.Controls.Find("PayEnter", true).First();
+            foreach (string Text in new[] { "500", "" })
+            {
+                Edit.Text = Text;
+                Call(Edit, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            }
+        };
+        Application.Idle += Idle;
+        Click(Html, "IncomePay");
 
         smap Card = Rows("Card_Info", new DBWhere("CardNo", "80000002")).Single();
         Assert.Equal(610, Card["Balance"].ToDouble());
+        Assert.Equal(610, Data<CardEntityMeta>(Html.DataContext).Balance);   // 卡面即显示充值后的余额
         Assert.Equal(100, Card["Score"].ToDouble());
         smap Order = Rows("Card_IncomeOrder", new DBWhere("CardNo", "80000002")).Single();
         Assert.Equal("I500", Order["IncomeNo"]);

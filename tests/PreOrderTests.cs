@@ -120,6 +120,9 @@ public class PreOrderTests : IDisposable
         return Text.ToString().Trim();
     }
 
+    // 会员卡 80000001 付 PayAmt
+    private static PayList CardPay(double PayAmt) => new PayList() { new PayMeta() { PayNo = "1", PayName = "卡支付", PayType = PayModeType.Card, PayInfo = "80000001", PayAmt = PayAmt, CardPay = new CardPayMeta() { CardNo = "80000001" } } };
+
     private static smap Pre() => Rows("Buy_PreMaster", new DBWhere("ShiftSID", Config.ShiftSID)).Single();
 
     // 收银页的购物车放入两样商品（长棍 ×2、牛角包 ×1，共 32.50）
@@ -244,12 +247,15 @@ public class PreOrderTests : IDisposable
         Assert.Equal(2, Rows("Buy_SaleMaster", new DBWhere("RelateSID", SID)).Count());
     }
 
-    // 预订单：未提货的不能退货，可作废（同城配送中的要平台肯取消）；提货后可退货，不能再作废；作废、退货的单列在"已退款"
+    // 预订单：未提货的不能退货，可作废（同城配送中的要平台肯取消）；提货后可退货，不能再作废；作废、退货的单列在"已退款"，
+    // 预付与提货的卡付都退回（卡余额、当班收款复原）
     [Fact]
     public void PreCancelBeforeAndRefundAfterPickUp()
     {
-        string Open = NewPre(), Fin = NewPre();
-        PreFinInfoMeta Done = new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(Fin), PayList = new PayList() };
+        Func<double> Takings = () => Rows("Rare_ShiftPay", new DBWhere("ShiftSID", Config.ShiftSID)).Sum(s => s["PayAmt"].ToDouble());
+        double Before = Takings();
+        string Open = NewPre(PrePay: 10), Fin = NewPre();
+        PreFinInfoMeta Done = new PreFinInfoMeta() { OrderInfo = new BuyPreQuery(Connect).GetOrderInfo(Fin), PayList = CardPay(8.5) };
         Assert.True(new BuyFinOrder(Connect).SaveOrder(Done));
         PreOrderView Order = Open<PreOrderView>();
         PreRefundView Refund = new PreRefundView(Open, PreRefundView.RefundType.Refund);
@@ -279,19 +285,19 @@ public class PreOrderTests : IDisposable
             Call(View, "OnConfirm", "Confirm", null);
         }
         Assert.Equal("6|2,7|2", string.Join(",", new[] { Open, Fin }.Select(s => Rows("Buy_PreMaster", new DBWhere("SID", s)).Single()).Select(s => s["State"] + "|" + s["RefundState"])));
+        Assert.Equal("200.00|" + Before, Rows("Card_Info", new DBWhere("CardNo", "80000001")).Single()["Balance"] + "|" + Takings());
         Click(Order, "RaidoItem", "Order,OrderRefund");
         Assert.Equal(2, Get<TouchSimpHandle>(Order, "m_ViewFrom").GetHtmlList("OrderList").GetData().size());
     }
 
-    // 存一张明日 10 点本店自取、无预付的预订单（蛋糕由本店制作），返回单号
+    // 存一张明日 10 点本店自取、卡 80000001 预付 PrePay 的预订单（蛋糕由本店制作），返回单号
     private static string NewPre(string ProdNo = "100002", double PrePay = 0)
     {
         ProdBuyList Cart = new ProdBuyList();
         Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo(ProdNo), 1);
         string[] Before = Rows("Buy_PreMaster", null).Select(s => s["SID"]).ToArray();
         PreUserMeta User = new PreUserMeta() { UserName = "王五", UserFinTime = sys.GetDay(1) + " 10:00:00", FinShopNo = "1001", MakeShopNo = ProdNo == "100005" ? "1001" : "" };
-        PayList Pay = new PayList();
-        if (PrePay > 0) Pay.AddOtherPay("0", "现金", PrePay, "", null);
+        PayList Pay = PrePay > 0 ? CardPay(PrePay) : new PayList();
         Assert.True(new BuyPreOrder(Connect).SaveOrderSynch("1001", new PreInfoMeta() { ProdList = Cart, PayList = Pay, UserInfo = User }));
         return Rows("Buy_PreMaster", null).Select(s => s["SID"]).Except(Before).Single();
     }

@@ -70,7 +70,7 @@ namespace ModuHandleBuy
             DBSql Sql = new DBSql();
             Sql.AddUp("Buy_PreMaster", new smap("State", sys._i(PreStateType.Fin), "FinTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "FinPayAmt", FinInfo.PayList.GetSum(s => s.PayAmt).ToStr(), "DeliverUserNo", FinInfo.DeliverUserNo), new DBWhere("SID", SID));
             int PID = m_Query.GetPayList(SID).size();
-            foreach (PayMeta Item in FinInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (++PID).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr(), "ShiftSID", Config.ShiftSID));
+            foreach (PayMeta Item in FinInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (++PID).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr(), "PayInfo", Item.PayInfo, "ShiftSID", Config.ShiftSID));
             Sql.Add(BuySaleOrder.GetCardSql(FinInfo.PayList));
             return m_DB.ExecyteSQL(Sql, true);
         }

@@ -67,7 +67,7 @@ namespace ModuHandleBuy
                 Sql.AddInsert("Buy_PreDetail", new smap("SID", SID, "PID", (PreInfo.ProdList.IndexOf(Item) + 1).ToStr(), "ProdNo", Item.ProdNo, "ProdName", Item.ProdName, "BuyType", sys._i(Item.BuyType), "ItemCnt", Item.ItemCnt.ToStr(), "Price", Item.Price.ToStr(), "ItemPrice", Item.ItemPrice.ToStr(), "ItemSum", Item.ItemSum.ToStr(), "DepNo", Item.DepNo, "Tast", Item.Tast));
             }
             Sql.AddInsert("Buy_PreGive", BuySaleOrder.GetGiveData(SID, PreInfo.GiveList));
-            foreach (PayMeta Item in PreInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (PreInfo.PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr(), "ShiftSID", Config.ShiftSID));
+            foreach (PayMeta Item in PreInfo.PayList.each()) Sql.AddInsert("Buy_PrePay", new smap("SID", SID, "PID", (PreInfo.PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", Item.PayAmt.ToStr(), "PayInfo", Item.PayInfo, "ShiftSID", Config.ShiftSID));
             Sql.Add(BuySaleOrder.GetCardSql(PreInfo.PayList));
             return Sql;
         }

@@ -1,6 +1,8 @@
 using ModuBase;
+using ModuConfig;
 using ModuData;
 using ModuHandleBase;
+using ModuHandlePay;
 
 namespace ModuHandleBuy
 {
@@ -27,6 +29,8 @@ namespace ModuHandleBuy
         {
             DBSql Sql = new DBSql();
             Sql.AddUp("Buy_PreMaster", new smap("State", sys._i(PreStateType.Refund), "RefundState", sys._i(RefundState.All)), new DBWhere("SID", SID));
+            PayList PayList = m_Query.GetPayList(SID);
+            Sql.Add(BuySaleRefund.GetRefundPaySql("Buy_PrePay", new smap("SID", SID, "ShiftSID", Config.ShiftSID), PayList.size(), PayList, true));   //各付款退回，记在当班
             return m_DB.ExecyteSQL(Sql, true);
         }
     }

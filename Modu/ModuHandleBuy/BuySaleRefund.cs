@@ -96,14 +96,24 @@ namespace ModuHandleBuy
                 Sql.AddUp("Buy_SaleDetail", new smap("RefundCnt", (Item.RefundCnt + Item.RealityCnt).ToStr()), Line);
             }
             if (IsAllRefund(m_Query.GetOrderDetail(SID), PartList)) State = RefundState.All;
-            foreach (PayMeta Item in PayList.each())
-            {
-                Sql.AddInsert("Buy_SalePay", new smap("SID", RefundSID, "PID", (PayList.IndexOf(Item) + 1).ToStr(), "PayNo", Item.PayNo, "PayAmt", (-Item.PayAmt).ToStr(), "PayInfo", Item.PayInfo));
-                if (Item.PayType == PayModeType.Card) Sql.Add("UPDATE Card_Info SET Balance = Balance + @PayAmt WHERE CardNo = @CardNo", new smap("PayAmt", Item.PayAmt.ToStr(), "CardNo", Item.PayInfo));   //卡付退回卡上
-                if (Item.PayType == PayModeType.Ticket && State == RefundState.All) Sql.AddUp("Ticket_Info", new smap("State", "1"), new DBWhere("TicketNo", Item.PayInfo));   //整单退完，用过的券可再用
-            }
+            Sql.Add(GetRefundPaySql("Buy_SalePay", new smap("SID", RefundSID), 0, PayList, State == RefundState.All));
             Sql.AddUp("Buy_SaleMaster", new smap("RefundState", sys._i(State)), new DBWhere("SID", SID));
             return m_DB.ExecyteSQL(Sql, true);
+        }
+
+        // 退回各付款（销售退货、预订作废与退货）：付款行记负数（Head 为单号等列，PID 接着 Start 编），卡付回到卡上，整单退完时用过的券可再用
+        public static DBSql GetRefundPaySql(string Table, smap Head, int Start, PayList PayList, bool All)
+        {
+            DBSql Sql = new DBSql();
+            foreach (PayMeta Item in PayList.each())
+            {
+                smap Row = Head.Copy();
+                Row.Add(new smap("PID", (++Start).ToStr(), "PayNo", Item.PayNo, "PayAmt", (-Item.PayAmt).ToStr(), "PayInfo", Item.PayInfo));
+                Sql.AddInsert(Table, Row);
+                if (Item.PayType == PayModeType.Card) Sql.Add("UPDATE Card_Info SET Balance = Balance + @PayAmt WHERE CardNo = @CardNo", new smap("PayAmt", Item.PayAmt.ToStr(), "CardNo", Item.PayInfo));
+                if (Item.PayType == PayModeType.Ticket && All) Sql.AddUp("Ticket_Info", new smap("State", "1"), new DBWhere("TicketNo", Item.PayInfo));
+            }
+            return Sql;
         }
     }
 }

@@ -113,7 +113,9 @@ namespace DaltaTorCard
 
 			CardIncomeInfoMeta IncomeInfo = m_IncomeWidget.NewIncomeInfo(m_CardNo, Income);
 			if (IncomeInfo == null) { return; }
-			m_IncomeWidget.SaveIncome(IncomeInfo);
+			if (!m_IncomeWidget.SaveIncome(IncomeInfo))
+			{ return; }
+			m_HtmlView.BindData(m_Handle.GetEntity(m_CardNo));
 		}
 	}
 }
