@@ -183,20 +183,15 @@ public class CardTests : IDisposable
         CardIncomeInfoMeta Info = Income.NewIncomeInfo("80000002", Get<CardInfoHandle>(Widget, "m_Handle").GetIncome());
         Assert.False((bool)Call(Income, "OnOrderConfirm", new PayList() { new PayMeta() { PayNo = "9901", PayName = "支付宝", PayAmt = 500 } }, Info, null));   //未经支付平台的扫码付款不存
         new Form().Show();      // 有可见窗体时付款窗才模态弹出：现金付清
-        EventHandler Idle = null;
-        Idle = (o, e) =>
+        OnModal(Box =>
         {
-            Form Box = Application.OpenForms.Cast<Form>().LastOrDefault(s => s.Modal);
-            if (Box == null) return;
-            Application.Idle -= Idle;
             Control Edit = Box.Controls.Find("PayEnter", true).First();
             foreach (string Text in new[] { "500", "" })
             {
                 Edit.Text = Text;
                 Call(Edit, "OnKeyDown", new KeyEventArgs(Keys.Return));
             }
-        };
-        Application.Idle += Idle;
+        });
         Click(Html, "IncomePay");
 
         smap Card = Rows("Card_Info", new DBWhere("CardNo", "80000002")).Single();

@@ -319,9 +319,7 @@ public class PreOrderTests : IDisposable
         List<string> Title = new List<string>();
         foreach (string Code in new[] { "PreFin/" + SID, "DaySeqPlay/12", "DrawGive/DRAW0001", "123456789012", "EX000000001" })
         {
-            EventHandler Idle = null;
-            Idle = (o, e) => { Form Top = Application.OpenForms.Cast<Form>().LastOrDefault(s => s.Modal); if (Top == null) return; Application.Idle -= Idle; Title.Add(Top.Text); Top.Close(); };   //搜索框的下拉提示窗可能后开，关的是模态对话框
-            if (!Code.StartsWith("DaySeq")) Application.Idle += Idle;
+            if (!Code.StartsWith("DaySeq")) OnModal(Top => { Title.Add(Top.Text); Top.Close(); });   //搜索框的下拉提示窗可能后开，关的是模态对话框
             Enter(Sale, "Search", Code);
         }
         Assert.EndsWith(" 请 12 号取餐", File.ReadAllText(SpeechService.LogFile).Trim());
@@ -428,19 +426,14 @@ public class PreOrderTests : IDisposable
         Call(Get<object>(Info, "m_UserWidget"), "OnUserQuickChanged", null, Before);   // 常用顾客
         Click(Info, "UserDeliver", "1");
         new Form().Show();      // 有可见窗体时送货地址选择才模态弹出：搜地址后确定
-        EventHandler Idle = null;
-        Idle = (o, e) =>
+        OnModal(Box =>
         {
-            Form Box = Application.OpenForms.Cast<Form>().LastOrDefault(s => s.Modal);
-            if (Box == null) return;
-            Application.Idle -= Idle;
             Control Keyword = Box.Controls.Find("Keyword", true).First();
             Keyword.Text = "世纪公园";
             Call(Keyword, "OnKeyDown", new KeyEventArgs(Keys.Return));
             HtmlContentControl Frame = Box.Controls.OfType<HtmlContentControl>().First();
             Frame.ClickElement(Frame.FindElementById("Confirm"));
-        };
-        Application.Idle += Idle;
+        });
         Click(Info, "DeliverAddress");
         Assert.Equal("王五|上海市浦东新区锦绣路1001号,世纪公园,", string.Join("|", new[] { "UserName", "UserAddress" }.Select(s => Root(Info).Controls.Find(s, true).First().Text)));
         Call(Info, "OnConfirm", "Confirm", null);   //确定即关窗，故直接调确定的处理

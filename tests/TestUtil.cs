@@ -75,6 +75,20 @@ static class TestUtil
         All<Button>(Root).Single(s => s.Text == "查询").PerformClick();
     }
 
+    // 模态对话框弹出后在其中操作（对话框要有可见窗体才模态弹出）
+    public static void OnModal(Action<Form> Call)
+    {
+        EventHandler Idle = null;
+        Idle = (o, e) =>
+        {
+            Form Box = Application.OpenForms.Cast<Form>().LastOrDefault(s => s.Modal);
+            if (Box == null) return;
+            Application.Idle -= Idle;
+            Call(Box);
+        };
+        Application.Idle += Idle;
+    }
+
     // 建好视图（如菜单项打开时）
     public static T Open<T>() where T : BaseView, new()
     {
