@@ -327,6 +327,10 @@ public class FrameTests
         Assert.True((bool)Call(Box, "OnConfirm"));
         Assert.Equal("阳光大厦", Box.GetAddress().Name);
         Assert.Equal("3号楼502", Box.GetAddress().House);
+        AddresInputBox Edit = Open(new AddresInputBox("121.52,31.23", Box.GetAddress()));
+        View(Edit).Controls.Find("House", true).First().Text = "5号楼101";
+        Assert.True((bool)Call(Edit, "OnConfirm"));
+        Assert.Equal("5号楼101", Edit.GetAddress().House);
     }
 
     [Fact]

@@ -145,7 +145,11 @@ namespace DalsaRio
         {
             if (m_AddresList == null)
             {
-                if (m_Address != null) return true;
+                if (m_Address != null)
+                {
+                    m_Address.House = m_ViewFrom.GetHtmlValue("SearchView", "House");
+                    return true;
+                }
                 return ToastView.Show(this, "请先输入地址");
             }
 
