@@ -27,6 +27,7 @@ namespace NorleZo
                 {
                     var dayItem = new CalendarEntityMeta.DayMeta();
                     dayItem.Date = string.Format("{0:yyyy-MM-dd}", beginDate);
+                    dayItem.MonthDate = Date;
                     item.DayList.Add(dayItem);
                     beginDate = beginDate.AddDays(1);
                 }

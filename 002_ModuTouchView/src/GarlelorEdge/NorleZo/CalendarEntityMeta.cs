@@ -17,6 +17,8 @@ namespace NorleZo
 
             public bool IsChecked { get; set; }
 
+            public DateTime MonthDate { get; set; }
+
             public int Day {
                 get { return sys._DateTime(Date).Day; }
             }
@@ -28,7 +30,7 @@ namespace NorleZo
             public bool IsMonth {
                 get { 
                     var name = sys._DateTime(Date);
-                    return (name.Month != System.DateTime.Now.Month || name.Year != System.DateTime.Now.Year) ? true : false;
+                    return (name.Month != MonthDate.Month || name.Year != MonthDate.Year) ? true : false;
                 }
             }
         }
@@ -78,6 +80,7 @@ namespace NorleZo
                 {
                     var dayItem = new DayMeta();
                     dayItem.Date = string.Format("{0:yyyy-MM-dd}", beginDate);
+                    dayItem.MonthDate = Date;
 
                     if ((beginDate - Date).Days == 0)
                     {
