@@ -94,7 +94,7 @@ namespace CalreZa.Order
         {
             Err = "";
             var q = new PayTypeOpera(m_Connect);
-            if (!q.VerifPayType("9815", Config.ShopNo, ExchType.Sale))
+            if (!q.VerifPayType("9805", Config.ShopNo, ExchType.Sale))
             {
                 Err = "未设置支付方式";
                 return null;
