@@ -145,6 +145,8 @@ namespace CalreZa
         //暂存订单
         private void OnStaySave(string ID, HtmlEventArgs Event)
         {
+            m_ViewFrom.PostEditor();
+
             if (!m_Handle.StaySave())
             {
                 ToastView.Show(this, "挂单失败！");
