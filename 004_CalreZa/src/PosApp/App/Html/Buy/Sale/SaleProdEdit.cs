@@ -303,6 +303,12 @@ namespace CalreZa
             HideView(true);
         }
 
+        //释放控件
+        protected override void OnDispose()
+        {
+            if (m_WeighTime != null) m_WeighTime.Dispose();
+        }
+
         //商品编辑实体
         private class EntityMeta : BaseMeta
         {
