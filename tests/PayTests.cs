@@ -531,6 +531,7 @@ public class PayTests
         ProdEntityMeta Prod = Get<ProdHandle>(Get<object>(View, "m_ProdWidget"), "m_Handle").GetViewData().Single();
         Call(Get<object>(View, "m_ProdWidget"), "OnProdItem", "ProdItem", new HtmlEventArgs() { Slot = "100002", Meta = Prod });
         MealEntityMeta Meal = Get<MealHandle>(Get<object>(View, "m_MealWidget"), "m_Handle").GetViewData().Single();
+        Call(Get<object>(View, "m_MealWidget"), "OnMealItem", "MealItem", new HtmlEventArgs() { Slot = Meal.ItemList[0].SID, Meta = Meal });
         Call(Get<object>(View, "m_MealWidget"), "OnMealItem", "MealItem", new HtmlEventArgs() { Slot = Meal.ItemList[1].SID, Meta = Meal });
         Assert.Contains("录入券编号", Said(() => Assert.False((bool)Call(View, "OnConfirm"))));
         TicketHandle Ticket = Get<TicketHandle>(Get<object>(View, "m_TicketWidget"), "m_Handle");

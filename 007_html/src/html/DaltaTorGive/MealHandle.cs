@@ -94,6 +94,10 @@ namespace DaltaTorGive
         {
             var prod = Meta.FindItem(SID);
             if (prod == null) return; 
+            for (var active = Meta.GetActiveItem(); active != null && active != prod; active = Meta.GetActiveItem())
+            {
+                active.IsActive = false;
+            }
             prod.IsActive = !prod.IsActive;
         }
     }
