@@ -490,6 +490,25 @@ public class PayTests
     }
 
     [Fact]
+    public void MeituanRemedyCouponIsNotConsumedAgain()
+    {
+        string Code = sys.GetSID("M");
+        PayPlatform.Register("Meituan", Code, new Dictionary<string, string>() { { "Money", "18" } });
+        new PayCodeStateOpera(Connect).AddWait("1001", "9805", "S0601", sys.GetSID("E"), Code, 18);
+        PayPlatform.Pay("Meituan", Code, 18, out string Err);
+        PayOtherMeta Other = new PayOtherMeta() { PayNo = "9805", WaitAmt = 18 };
+        PayExtendView View = new PayExtendView(Other);
+        View.ShowDialog(new Host(), "美团券");
+        string SID = ((smap)Call(View, "OnRemedyList")).GetKay().Single(s => Rows("Pay_CodeState", new DBWhere("SID", s)).GetTop()["PayCode"] == Code);
+        Call(View, "OnRemedyPay", new HtmlEventArgs(), SID);
+        Assert.True((bool)Call(View, "OnConfirm"));
+        PayExtendTask Task = new PayExtendTask(new Host(), Cart());
+        ((IPayCodeView)Task).ShowView(new ExchMeta() { ExchNo = "S0602" }, new PayMeta() { PayNo = "9805", PayAmt = Other.PayAmt, PayInfo = Other.PayInfo, Extend = Other.Extend });
+        Wait(() => IsOK(Task));
+        Assert.True(IsOK(Task));
+    }
+
+    [Fact]
     public void ExtendTaskConsumesCouponAtSave()
     {
         PayPlatform.Register("Meituan", "M0500", new Dictionary<string, string>() { { "Money", "25" } });

@@ -40,7 +40,7 @@ namespace ModuInterPay
             return Data;
         }
 
-        // 要核销的券码、卡号
+        // 要核销的券码、卡号（补单的券不再核销）
         private static vstring GetPayCode(PayMeta PayInfo)
         {
             smap Extend = PayInfo.Extend ?? new smap();
@@ -48,7 +48,8 @@ namespace ModuInterPay
             if (PayInfo.PayNo == "9819") return new vstring(Extend["Code"]);
             if (PayInfo.PayNo == "9824") return new vstring(Extend["CardNo"]);
             vstring Code = new vstring();
-            foreach (string Item in sys.separ(PayInfo.PayInfo, ',').each()) Code.Add(sys.separ(Item, '*').GetTop());
+            vstring Remedy = sys.separ(Extend["Remedy"], ',');   // 补单的券已在平台核销
+            foreach (string Item in sys.separ(PayInfo.PayInfo, ',').each()) if (!Remedy.Contains(sys.separ(Item, '*').GetTop())) Code.Add(sys.separ(Item, '*').GetTop());
             return Code;
         }
 

@@ -186,6 +186,7 @@ namespace DaltaTorPay.Extend
                     Item.Price = BaseExtend.ToDouble(Info["PayAmt"]);
                 if (Item.Money == 0)
                     Item.Money = BaseExtend.ToDouble(Info["PayAmt"]);
+                m_RemedyCoupon.Add(Item.CodeNo);
                 m_Entity.Add(NewEntityItem(Item));
             }
         }
