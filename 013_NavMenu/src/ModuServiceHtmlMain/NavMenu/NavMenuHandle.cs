@@ -251,7 +251,11 @@ namespace ModuServiceHtmlMain
                 foreach (var Item in Cropu.each())
                 {
                     if (IsHide(Item.Kay, Item.Name)) continue;
-                    List.AddMenu(Item.Name, Item.MenuList);
+                    foreach (var Sub in Item.GetMenuList().each())
+                    {
+                        if (IsHide(Sub.Kay, Sub.Name)) continue;
+                        List.AddMenu(Item.Name, Sub);
+                    }
                 }
             }
             return List;

@@ -18,10 +18,5 @@ namespace ModuServiceHtmlMain
         {
             Add(new NavMenuMeta() { Croup = Croup, Menu = Menu });
         }
-
-        public void AddMenu(string Croup, vector<BaseMenu.MenuMeta> List)
-        {
-            foreach (var Item in List.each()) AddMenu(Croup, Item);
-        }
     }
 }
