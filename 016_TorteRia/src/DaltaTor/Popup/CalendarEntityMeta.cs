@@ -9,6 +9,7 @@ namespace TorteRia
         {
             public String Date { get; set; }
             public Boolean IsChecked { get; set; }
+            internal DateTime MonthDate;
             public int Day { get { return sys._DateTime(Date).Day; } }
             public Boolean IsToday { get { return sys.GetDayDiff(Date, sys.GetDay()) == 0; } }
             public Boolean IsMonth
@@ -17,7 +18,7 @@ namespace TorteRia
                 {
                     DateTime Date = sys._DateTime(this.Date);
 
-                    return Date.Month != DateTime.Now.Month || Date.Year != DateTime.Now.Year;
+                    return Date.Month != MonthDate.Month || Date.Year != MonthDate.Year;
                 }
             }
         }
@@ -69,6 +70,7 @@ namespace TorteRia
                 {
                     DayMeta Day = new DayMeta();
                     Day.Date = String.Format("{0:yyyy-MM-dd}", Begin);
+                    Day.MonthDate = Date;
 
                     if ((Begin - Date).Days == 0)
                     {
