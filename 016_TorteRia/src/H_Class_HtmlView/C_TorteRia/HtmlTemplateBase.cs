@@ -168,7 +168,7 @@ namespace TorteRia
                 }
                 else
                 {
-                    MergeSvg(img, GetAssemblySvg(Assem, item.Value + ".svg"));
+                    MergeSvg(img, GetAssemblySvg(Assem, GetResourceDir(Assem, "Component") + item.Value + ".svg"));
                 }
             }
             return img;
