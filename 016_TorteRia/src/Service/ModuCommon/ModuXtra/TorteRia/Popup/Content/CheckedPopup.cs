@@ -55,7 +55,8 @@ namespace TorteRia
         /// </summary>
         private void OnConfirm(string ID, HtmlEventArgs Event)
         {
-            m_ClickCall(Event.Slot);
+            EntityMeta Entity = Event.Meta as EntityMeta;
+            m_ClickCall(string.Join(",", Entity.ItemList.Where(s => s.IsCheck).Select(s => s.Key)));
             m_ViewFrom.HideView(true);
         }
         /// <summary>
