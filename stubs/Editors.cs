@@ -69,6 +69,7 @@ namespace DevExpress.XtraEditors
 
         public RepositoryItem Properties => m_Properties;
         public bool ReadOnly { get => m_Properties.ReadOnly; set => m_Properties.ReadOnly = value; }
+        public object EditValue => Text;
         public event EventHandler EditValueChanged;
         public virtual void DeselectAll() { }
 

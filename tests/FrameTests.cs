@@ -341,7 +341,7 @@ public class FrameTests
         Assert.Equal("1001", Shops.FindElementById("ShopItem").Slot);
         Call(Box, "OnAreaClick", new smap("AreaNo", "02"));
         Assert.Equal("1002", Shops.FindElementById("ShopItem").Slot);
-        Call(Box, "OnFilterChanged", "Filter", "一店");
+        View(Box).Controls.Find("Filter", true).First().Text = "一店";
         Call(Box, "OnShopClick", "ShopItem", new HtmlEventArgs() { Slot = Shops.FindElementById("ShopItem").Slot });
         Assert.True(IsOK(Box));
         Assert.Equal("1001", Box.GetSelect());

@@ -77,10 +77,7 @@ namespace TorteRia.Extend
             {
                 Edit.EditValueChanged += (object sender, System.EventArgs e) =>
                 {
-                    if (e is ChangingEventArgs)
-                    {
-                        Style.OnChanged.Invoke(Edit.Name, (e as ChangingEventArgs).NewValue.ToString());
-                    }
+                    Style.OnChanged.Invoke(Edit.Name, System.Convert.ToString(Edit.EditValue));
                 };
             }
 
