@@ -55,7 +55,7 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    // 编辑器基类：值改变时以 ChangingEventArgs 触发 EditValueChanged，并转给 Properties 的同名事件
+    // 编辑器基类：值改变时触发 EditValueChanged，并转给 Properties 的同名事件
     public abstract class BaseEdit : Control
     {
         private readonly RepositoryItem m_Properties;
@@ -75,12 +75,11 @@ namespace DevExpress.XtraEditors
 
         internal virtual void ApplyProperties() { }
 
-        internal void RaiseEditValueChanged(object NewValue)
+        internal void RaiseEditValueChanged()
         {
             if (m_Loading) return;
-            ChangingEventArgs Args = new ChangingEventArgs(NewValue);
-            EditValueChanged?.Invoke(this, Args);
-            m_Properties.RaiseEditValueChanged(this, Args);
+            EditValueChanged?.Invoke(this, EventArgs.Empty);
+            m_Properties.RaiseEditValueChanged(this, EventArgs.Empty);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -111,7 +110,7 @@ namespace DevExpress.XtraEditors
 
         internal TextEdit(RepositoryItem Item) : base(Item)
         {
-            m_Box.TextChanged += (s, e) => RaiseEditValueChanged(m_Box.Text);
+            m_Box.TextChanged += (s, e) => RaiseEditValueChanged();
             m_Box.KeyDown += (s, e) => OnKeyDown(e);
             m_Box.KeyPress += (s, e) => OnKeyPress(e);
             Controls.Add(m_Box);
@@ -162,12 +161,6 @@ namespace DevExpress.XtraEditors.Controls
 {
     public enum BorderStyles { Default, NoBorder }
     public enum TextEditStyles { Standard, DisableTextEditor }
-
-    public class ChangingEventArgs : EventArgs
-    {
-        internal ChangingEventArgs(object NewValue) { this.NewValue = NewValue; }
-        public object NewValue { get; }
-    }
 
     // 只为编译：单选项不显示
     public class RadioGroupItem

@@ -128,8 +128,8 @@ namespace TorteRia {
             }
             if(Style.OnChanged != null) {
                 Edit.EditValueChanged += (sender, e) => {
-                    if(e is ChangingEventArgs) {
-                        Style.OnChanged(Edit.Name, (e as ChangingEventArgs).NewValue + "");
+                    if(sender is DevExpress.XtraEditors.BaseEdit) {
+                        Style.OnChanged(Edit.Name, (sender as DevExpress.XtraEditors.BaseEdit).EditValue + "");
                     }
                 };
             }
