@@ -5,7 +5,7 @@ namespace ModuBase
     // 报表自定义 SQL 校验：只允许单条查询
     public static class DBCalcuSql
     {
-        private static readonly Regex m_Forbid = new Regex(@"\b(INSERT|UPDATE|DELETE|REPLACE|DROP|ALTER|CREATE|TRUNCATE|RENAME|GRANT|REVOKE|CALL|HANDLER|LOAD|LOCK|UNLOCK|SET|INTO|OUTFILE|DUMPFILE|SLEEP|BENCHMARK)\b", RegexOptions.IgnoreCase);
+        private static readonly Regex m_Forbid = new Regex(@"\b(INSERT|UPDATE|DELETE|REPLACE|DROP|ALTER|CREATE|TRUNCATE|RENAME|GRANT|REVOKE|CALL|HANDLER|LOAD|LOCK|UNLOCK|SET|INTO|OUTFILE|DUMPFILE|SLEEP|BENCHMARK)(\b|_\w*\s*\()", RegexOptions.IgnoreCase);
 
         public static bool VerifSQL(string Sql, out string Message)
         {
