@@ -33,7 +33,9 @@ namespace ModuData
         {
             if (IsExist(Kay)) return false;
             DBSql Sql = new DBSql();
-            Sql.AddDel("Syem_MutexLock", GetWhere(Kay));
+            DBWhere ExpiredWhere = GetWhere(Kay);
+            ExpiredWhere.Add("ExpireTime", "1900-01-01", DateTime.Now.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+            Sql.AddDel("Syem_MutexLock", ExpiredWhere);
             Sql.AddInsert("Syem_MutexLock", new smap("LockName", m_Name, "LockKay", Kay, "ExpireTime", DateTime.Now.AddSeconds(Second).ToString("yyyy-MM-dd HH:mm:ss")));
             return m_DB.ExecyteSQL(Sql, true);
         }
