@@ -327,6 +327,10 @@ public class FrameTests
         Assert.True((bool)Call(Box, "OnConfirm"));
         Assert.Equal("阳光大厦", Box.GetAddress().Name);
         Assert.Equal("3号楼502", Box.GetAddress().House);
+        AddresInputBox Edit = Open(new AddresInputBox("121.52,31.23", Box.GetAddress()));
+        View(Edit).Controls.Find("House", true).First().Text = "5号楼101";
+        Assert.True((bool)Call(Edit, "OnConfirm"));
+        Assert.Equal("5号楼101", Edit.GetAddress().House);
     }
 
     [Fact]
@@ -337,7 +341,7 @@ public class FrameTests
         Assert.Equal("1001", Shops.FindElementById("ShopItem").Slot);
         Call(Box, "OnAreaClick", new smap("AreaNo", "02"));
         Assert.Equal("1002", Shops.FindElementById("ShopItem").Slot);
-        Call(Box, "OnFilterChanged", "Filter", "一店");
+        View(Box).Controls.Find("Filter", true).First().Text = "一店";
         Call(Box, "OnShopClick", "ShopItem", new HtmlEventArgs() { Slot = Shops.FindElementById("ShopItem").Slot });
         Assert.True(IsOK(Box));
         Assert.Equal("1001", Box.GetSelect());
