@@ -1,7 +1,7 @@
 -- TorteRia 起步数据；每个部分一节，后续部分在文末追加。
 
 -- ============================================================
--- 系统（issue 3）
+-- 系统
 -- ============================================================
 
 -- 一家总部业务（BusinType 3 = Corp），一家门店，一个仓库
@@ -61,7 +61,7 @@ INSERT INTO Syem_ConfigInfo (ConfigKay, ConfigValue) VALUES
     ('TrackLevelType', '0');           -- 追溯级别
 
 -- ============================================================
--- 字典：付款方式、商品（issue 3）
+-- 字典：付款方式、商品
 -- ============================================================
 
 INSERT INTO Dict_PayType (PayNo, PayName, State) VALUES
@@ -80,7 +80,7 @@ INSERT INTO Dict_ProdInfo (ProdNo, ProdName, Unit, Price, State) VALUES
     ('100005', '芝士蛋糕 6寸', '个', 128.00, 1);
 
 -- ============================================================
--- 经营管理（issue 6）：第二家门店（分店填报、分店考核），考核取数的几张销售单
+-- 经营管理：第二家门店（分店填报、分店考核），考核取数的几张销售单
 -- ============================================================
 
 INSERT INTO Dict_ShopInfo (ShopNo, ShopName, BusinNo) VALUES ('1002', '示例二店', '0001');
@@ -101,14 +101,14 @@ INSERT INTO Buy_SalePay (SID, PID, PayNo, PayAmt) VALUES
     ('S250107001', 1, '0', 34.00);
 
 -- ============================================================
--- 数据分析：一个分析报表类别（issue 7）
+-- 数据分析：一个分析报表类别
 -- ============================================================
 
 INSERT INTO Analy_DesignCate (CateNo, CateName, PareNo) VALUES
     ('01', '销售分析', '');
 
 -- ============================================================
--- 采购（issue 5）：商品类别与包装单位、供应商与厂家、付款账户、库位，
+-- 采购：商品类别与包装单位、供应商与厂家、付款账户、库位，
 -- 及导入计划用的一张已审核要货单（今天）
 -- ============================================================
 
@@ -150,7 +150,7 @@ INSERT INTO Need_ShopDetail (SID, ProdNo, Price, NeedQty, AuditQty) VALUES
 UPDATE Syem_DeviceConfig SET CashBox = 'COM1' WHERE ShopNo = '1001' AND Mac = '';
 
 -- ============================================================
--- 前台公用对话框（001，issue 10）
+-- 前台公用对话框（001）
 -- ============================================================
 
 INSERT INTO Dict_ShopArea (AreaNo, AreaName) VALUES ('01', '浦东'), ('02', '浦西');
@@ -197,7 +197,7 @@ INSERT INTO Chie_PreMaster (SID, ExchNo, ChieNo, ShopNo, FinShopNo, PreSum, Deli
 INSERT INTO Rare_BankInfo (ShopNo, BankNo, BankName) VALUES ('1001', '01', '工商银行浦东支行');
 
 -- ============================================================
--- 出入库单据（009，issue 12）
+-- 出入库单据（009）
 -- ============================================================
 
 -- 一店另有原料仓；管理员可做盘点单 PD01
@@ -250,7 +250,7 @@ INSERT INTO Card_IncomeInfo (IncomeNo, IncomeName, IncomeAmt, DonateProd, Donate
 INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES ('1001', 'CardIncomeMin', '50'), ('1001', 'CardIncomeCustom', '1');
 
 -- ============================================================
--- 支付与赠送（010、007，issue 11）
+-- 支付与赠送（010、007）
 -- ============================================================
 
 -- 付款方式：现金、卡、券、扫码与抖音券在收银台直接列出；美团券、有赞券与卡在"更多支付"
@@ -294,7 +294,7 @@ INSERT INTO Give_PlanMeal (PrefNo, MealNo, ProdNo, Num) VALUES ('P02', 'M1', '10
 INSERT INTO Give_PlanTicket (PrefNo, TypeNo, Num) VALUES ('P02', 'T01', 1);
 
 -- ============================================================
--- 前台收银（004，issue 13）：销售仓、台位、饮品（带口味）、套餐、标记、备注
+-- 前台收银（004）：销售仓、台位、饮品（带口味）、套餐、标记、备注
 -- ============================================================
 
 INSERT INTO Syem_ShopConfig (ShopNo, ConfigKay, ConfigValue) VALUES
@@ -326,7 +326,7 @@ INSERT INTO Market_TagPlan (PlanNo, PlanName, ItemType, TagItem) VALUES ('TG1', 
 INSERT INTO Dict_RemarInfo (RemarType, Remark) VALUES (1, '少糖'), (1, '不要刀叉');
 
 -- ============================================================
--- 前台预订、扫码提货、外卖（004，issue 14）
+-- 前台预订、扫码提货、外卖（004）
 -- ============================================================
 
 -- 抽奖兑奖码：中奖的是赠送方案 P02；美团券接口的参数
@@ -339,7 +339,7 @@ INSERT INTO Cake_CapaPlan (ShopNo, MakeNum) VALUES ('1001', 2);
 INSERT INTO Delivery_PlanInfo (PlanNo, PlanName, PlatType, DeliverFee) VALUES ('D1', '同城配送', 1, 5.00);
 
 -- ============================================================
--- 配送预订（issue 20）
+-- 配送预订
 -- ============================================================
 
 -- 一店的经纬度（"经度,纬度"），在地址替身所列上海各地址附近，送货地址选择才能打开
