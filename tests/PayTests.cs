@@ -111,7 +111,7 @@ public class PayTests
         }
     }
 
-    #region 结账（J1、J5b、J5c、J5l）
+    #region 结账
 
     [Fact]
     public void SaleByCashGivesChangeAndSaleInfo()
@@ -249,7 +249,7 @@ public class PayTests
 
     #endregion
 
-    #region 优惠（J5g、J5h、J7）
+    #region 优惠
 
     [Fact]
     public void ManualDiscountNeedsRoleRight()
@@ -320,7 +320,7 @@ public class PayTests
 
     #endregion
 
-    #region 付款方式的规则（J5a、J5e）
+    #region 付款方式的规则
 
     [Fact]
     public void PayTypeRulesRefuseWrongPays()
@@ -358,7 +358,7 @@ public class PayTests
 
     #endregion
 
-    #region 券（J5d、J8）
+    #region 券
 
     [Fact]
     public void TicketsAreCheckedAndPayUpToOrder()
@@ -394,7 +394,7 @@ public class PayTests
 
     #endregion
 
-    #region 第三方券与卡、扫码（J6、J9、J10）
+    #region 第三方券与卡、扫码
 
     [Fact]
     public void MeituanCodeUnknownIsRefusedKnownIsPaid()
@@ -526,7 +526,7 @@ public class PayTests
 
     #endregion
 
-    #region 赠送（J5m、007）
+    #region 赠送
 
     [Fact]
     public void GivePlanFollowsSelectedDiscount()
