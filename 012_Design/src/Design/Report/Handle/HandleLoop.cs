@@ -42,7 +42,7 @@ namespace ModuServiceHtmlChart.Handle
 
         private smap GetTimeField()
         {
-            var filterList = this.m_DesignInfo.WhereList.Where(Not => sys.IsIn(Not.Type, ModuHandleBI.DesignWhereType.BillDate, ModuHandleBI.DesignWhereType.DateTime, ModuHandleBI.DesignWhereType.DateYear, ModuHandleBI.DesignWhereType.DateMonth, ModuHandleBI.DesignWhereType.SeasonFour, ModuHandleBI.DesignWhereType.Interval, ModuHandleBI.DesignWhereType.Date));
+            var filterList = this.m_DesignInfo.WhereList.Where(s => sys.IsIn(s.Type, ModuHandleBI.DesignWhereType.BillDate, ModuHandleBI.DesignWhereType.DateTime, ModuHandleBI.DesignWhereType.DateYear, ModuHandleBI.DesignWhereType.DateMonth, ModuHandleBI.DesignWhereType.SeasonFour, ModuHandleBI.DesignWhereType.Interval, ModuHandleBI.DesignWhereType.Date));
             return filterList.Tosmap((Kay) => { return Kay.Field; }, (Val) => { return Val.Name; });
         }
 

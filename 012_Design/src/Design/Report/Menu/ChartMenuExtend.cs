@@ -22,7 +22,7 @@ namespace ModuServiceHtmlChart
             foreach (var item in cateMap.each())
             {
                 var group = AddCroup(item.Value);
-                var viewList = order.DesignInfo.GetList(item.Key).Where(Not => Not.DesignType == ModuHandleBI.DesignType.Single || Not.DesignType == ModuHandleBI.DesignType.SheetTable);
+                var viewList = order.DesignInfo.GetList(item.Key).Where(s => s.DesignType == ModuHandleBI.DesignType.Single || s.DesignType == ModuHandleBI.DesignType.SheetTable);
                 foreach (var info in viewList.each())
                 {
                     group.Add(info.DesignName, this.OnCustomView, info.SID);
