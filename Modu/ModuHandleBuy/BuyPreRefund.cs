@@ -6,7 +6,7 @@ using ModuHandlePay;
 
 namespace ModuHandleBuy
 {
-    // 预订退货：已备好（OK）的本店单据，退款后记为已退货
+    // 预订退货：已提货（OK）的本店单据，退款后记为已退货
     public class BuyPreRefund
     {
         private BaseDB m_DB;
