@@ -48,8 +48,8 @@ namespace ModuInterPay
             if (PayInfo.PayNo == "9819") return new vstring(Extend["Code"]);
             if (PayInfo.PayNo == "9824") return new vstring(Extend["CardNo"]);
             vstring Code = new vstring();
-            vstring Remedy = sys.separ(Extend["Remedy"], ',');   // 补单的券已在平台核销
-            foreach (string Item in sys.separ(PayInfo.PayInfo, ',').each()) if (!Remedy.Contains(sys.separ(Item, '*').GetTop())) Code.Add(sys.separ(Item, '*').GetTop());
+            foreach (string Item in sys.separ(PayInfo.PayInfo, ',').each()) Code.Add(sys.separ(Item, '*').GetTop());
+            Code.RemoveAll(sys.separ(Extend["Remedy"], ',').Contains);
             return Code;
         }
 
