@@ -25,7 +25,7 @@ namespace ModuBase
         // Mode：0 去掉空项
         public static vstring separ(string Text, char Separ, int Mode)
         {
-            return new vstring((Text ?? "").Split(new char[] { Separ }, Mode == 0 ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None));
+            return Mode == 0 ? separ(Text, Separ) : new vstring((Text ?? "").Split(Separ));
         }
 
         // 逗号分隔，保留空项，不足 Size 项时补 ""
