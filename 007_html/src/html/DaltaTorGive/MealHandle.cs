@@ -94,9 +94,9 @@ namespace DaltaTorGive
         {
             var prod = Meta.FindItem(SID);
             if (prod == null) return; 
-            for (var active = Meta.GetActiveItem(); active != null && active != prod; active = Meta.GetActiveItem())
+            foreach (var item in Meta.ItemList.each())
             {
-                active.IsActive = false;
+                if (item != prod) item.IsActive = false;
             }
             prod.IsActive = !prod.IsActive;
         }
