@@ -10,6 +10,7 @@ using CalreZa.Order;
 using DaltaTorPay;
 using DevExpress.Utils.Html;
 using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
 using ModuBase;
 using ModuClientView;
 using ModuConfig;
@@ -327,7 +328,7 @@ public class PreOrderTests : IDisposable
         for (int i = 0; i < 6; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }   //搜索框的延时处理（下拉提示窗）在此走完，不留给后面的测试
     }
 
-    // 美团券提货：券列出所映射的商品；存单前经平台核销（核销窗在测试中不弹出，没确认付成即不存单）；删光券后不能提货
+    // 美团券提货：券列出所映射的商品；存单前经平台核销（核销窗在测试中不弹出，没确认付成即不存单）；删光券后不能提货；映射套餐的口味记在行上
     [Fact]
     public void MeituanVoucherSaleRunsPlatformBeforeSaving()
     {
@@ -344,6 +345,28 @@ public class PreOrderTests : IDisposable
         Assert.Equal("保存订单失败", Said(() => Call(View, "OnSaleConfirm", "Sale", null)));
         Assert.Equal("9805:10.00", string.Join(",", Rows("Pay_CodeState", new DBWhere("PayCode", "223456789012")).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
         Assert.Empty(Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)));
+        DBSql Sql = new DBSql();     //券映射的套餐中有带口味的商品：弹出口味选择，所选口味记在该行
+        Sql.Add("INSERT INTO Dict_ProdPack (PackNo, PackName, Price, RangeType) VALUES ('P009', '咖啡套餐', 20, 0)", null);
+        Sql.Add("INSERT INTO Dict_ProdPackItem (PackNo, PID, ProdNo, Qty, Price) VALUES ('P009', '1', '100006', 1, 20)", null);
+        Exec(Sql);
+        try
+        {
+            new Form().Show();      // 有可见窗体时对话框才模态弹出
+            OnModal(Top =>
+            {
+                ClickRow(All<GridControl>(Top).Single(), 0, "TastItem", "2");
+                HtmlContentControl Total = All<HtmlContentControl>(Top).First(s => s.FindElementById("Confirm") != null);
+                Total.ClickElement(Total.FindElementById("Confirm"));
+            });
+            Assert.Equal("冰", ((ProdBuyMeta)Call(View, "GetBuyItem", "P009", 10D)).Tast);
+        }
+        finally
+        {
+            Sql = new DBSql();
+            Sql.Add("DELETE FROM Dict_ProdPackItem WHERE PackNo = 'P009'", null);
+            Sql.Add("DELETE FROM Dict_ProdPack WHERE PackNo = 'P009'", null);
+            Exec(Sql);
+        }
     }
 
     // 外卖：快速视图按平台数今日待接单、待取货、退款的单（平台写入的单由测试插入），点单看明细；外卖订单页（菜单 › 其他）按状态与页头所选日期查、点单看明细
@@ -441,14 +464,14 @@ public class PreOrderTests : IDisposable
     }
 
     #region 规则
-    // 预订信息：缺顾客姓名与电话、配送缺地址、蛋糕的制作门店该时段做不下的都不交给付款
+    // 预订信息：缺顾客姓名与电话、配送缺地址、蛋糕的制作门店该时段做不下的都不交给付款；作废的单不占产能
     [Fact]
     public void PreInfoRefusesMissingContactAddressAndFullSlot()
     {
         string FinTime = sys.GetDay(1) + " 10:00:00";
         ProdBuyList Cart = new ProdBuyList();
         Cart.Add("100101", new ProdSearchOpera(Connect, "1001", "Price").FindProdInfo("100005"), 2);
-        NewPre("100005");
+        string SID = NewPre("100005");
         bool Paid = false;
         PreInfoView Info = new PreInfoView(Cart, s => Paid = true);
         Info.ShowDialog(Open<SaleBuyView>());
@@ -460,6 +483,9 @@ public class PreOrderTests : IDisposable
         Info.GetPreInfo().UserFinTime = FinTime;
         Assert.Equal("1001|" + "该时段制作已满，请另选提货时间！", Info.GetPreInfo().MakeShopNo + "|" + Said(() => Click(Info, "Confirm")));
         Assert.False(Paid);
+        Assert.True(new BuyPreCancel(Connect).CancelOrder(SID));   // 作废的单不再占该时段产能
+        Call(Info, "OnConfirm", "Confirm", null);   //确定即关窗，故直接调确定的处理
+        Assert.True(Paid);
     }
 
     // 修改预订信息：改动的列记入修改记录（记录查询列出列名）；付清的单提货时待付 0，不经收银窗即提货；已提货的单不能再改

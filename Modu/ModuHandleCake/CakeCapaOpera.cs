@@ -1,9 +1,10 @@
 using ModuBase;
 using ModuData;
+using ModuHandleBuy;
 
 namespace ModuHandleCake
 {
-    // 制作产能：Cake_CapaPlan（门店每半小时可做 MakeNum 个）；已订数取 Buy_PreMaster
+    // 制作产能：Cake_CapaPlan（门店每半小时可做 MakeNum 个）；已订数取 Buy_PreMaster 中未作废、未退货的单
     public class CakeCapaOpera
     {
         private BaseDB m_DB;
@@ -33,6 +34,7 @@ namespace ModuHandleCake
             if (Plan == null) return Result;
             DBWhere Where = new DBWhere("MakeShopNo", ShopNo);
             Where.Add("UserFinTime", sys.SubString(FinTime, 0, 10) + " 00:00:00", sys.SubString(FinTime, 0, 10) + " 23:59:59");
+            Where.AddIn("State", PreStateType.Normal, PreStateType.Wait, PreStateType.Make, PreStateType.Prepare, PreStateType.Fin);   //作废、退货的单不占产能
             vmap Order = m_DB.GetSqlTable("Buy_PreMaster", "UserFinTime", Where, null);
             for (int Minute = 360; Minute <= 1410; Minute += 30)
             {
