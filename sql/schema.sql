@@ -712,7 +712,7 @@ CREATE TABLE IF NOT EXISTS Syem_DeviceInfo (
     PRIMARY KEY (ShopNo, Mac, HardType)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
--- 卡种：PassType 1 必须设密码；FindType 0 手机号查卡须输密码 1 不须 2 未设密码的不须；
+-- 卡种：PassType 1 必须设密码（未设的卡用时先设） 2 发卡时必须设密码；FindType 0 手机号查卡须输密码 1 不须 2 未设密码的不须；
 -- PayShop 可支付的门店（逗号分隔，空为不限）
 CREATE TABLE IF NOT EXISTS Card_TypeInfo (
     TypeNo      VARCHAR(20)  NOT NULL,

@@ -230,7 +230,7 @@ public class CardTests : IDisposable
 
     #region 规则
 
-    // 发卡：已有卡号、同一手机号的同类卡、须设的密码、已发行的制好卡都拒绝
+    // 发卡：已有卡号、同一手机号的同类卡、发卡时须设的密码、已发行的制好卡都拒绝
     [Fact]
     public void LaunchRefusesExistingNumberSameTypeMobileMissingPasswordAndIssuedCard()
     {
@@ -243,12 +243,25 @@ public class CardTests : IDisposable
         Assert.Null(Handle.NewCardInfo(out Err));
         Assert.Equal("卡号80000001已经存在！", Err);
         Entity.CardNo = "80000031";
-        Assert.Null(Handle.NewCardInfo(out Err));
-        Assert.Equal("必须输入卡密码！", Err);
-        Entity.CardPass = "1234";
         Entity.Mobile = "13800001111";
-        Assert.Null(Handle.NewCardInfo(out Err));
+        Assert.Null(Handle.NewCardInfo(out Err));   //储值卡须有密码，发卡时可不设（用时先设）
         Assert.Equal("手机号13800001111已有同类卡80000002！", Err);
+        DBSql Sql = new DBSql();
+        Sql.Add("REPLACE INTO Card_TypeInfo (TypeNo, TypeName, PassType) VALUES ('09', '礼品卡', 2)", null);   //发卡时必须设密码的卡种
+        Exec(Sql);
+        try
+        {
+            Assert.True(Handle.SetCardType("09", out Err));
+            Entity.CardNo = "80000031";
+            Assert.Null(Handle.NewCardInfo(out Err));
+            Assert.Equal("必须输入卡密码！", Err);
+        }
+        finally
+        {
+            Sql = new DBSql();
+            Sql.Add("DELETE FROM Card_TypeInfo WHERE TypeNo = '09'", null);
+            Exec(Sql);
+        }
 
         Assert.False(Handle.SetCardInfo("80000003", out Err));
         Assert.Equal("卡号80000003已经发行！", Err);
