@@ -102,28 +102,6 @@ public class SaleTests : IDisposable
 
     private static HtmlContentControl LastHtml(string Id) => Application.OpenForms.Cast<Form>().Reverse().Where(s => s.Visible).SelectMany(s => All<HtmlContentControl>(s)).First(s => s.FindElementById(Id) != null);
 
-    // 点表格第 Row 行：Id 非空时点行中该 id、slot 的元素，否则点行（交给绑定该表的列表）
-    private static void ClickRow(GridControl Grid, int Row, string Id = null, string Slot = null)
-    {
-        object View = Grid.MainView;
-        if (Id == null)
-        {
-            HtmlListData List = (HtmlListData)Get<EventHandler>(View, "Click").Target;
-            List.SetSelected(Row);
-            Call(List, "OnGridItemCellClick", null, null);
-            return;
-        }
-        Call(View, "HitRow", Point.Empty);
-        Rectangle Bounds = Find(Get<DxHtmlElement[]>(View, "m_Docs")[Row], s => s.Id == Id && (Slot == null || s.Slot == Slot) && !s.AbsoluteBounds.IsEmpty).AbsoluteBounds;
-        Call(View, "ClickAt", new Point(Bounds.X + 2, Bounds.Y + 2));
-    }
-
-    private static DxHtmlElement Find(DxHtmlElement Element, Func<DxHtmlElement, bool> Match)
-    {
-        if (Match(Element)) return Element;
-        return Get<List<DxHtmlElement>>(Element, "m_Children").Select(s => Find(s, Match)).FirstOrDefault(s => s != null);
-    }
-
     // 在编辑框输入并回车
     private static void Enter(Control Root, string Name, string Text)
     {

@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.Utils.Html;
+using DevExpress.XtraGrid;
 using ModuBase;
 using ModuConfig;
 using ModuData;
 using ModuHandleBase;
 using ModuServiceView;
 using ModuViewForm;
+using TorteRia;
 using Xunit;
 
 // 测试公用：.ci/run 新建的 torteria_test 库，界面的查找与点击，对话框、视图的私有成员（对话框在测试中不弹出）
@@ -51,6 +55,28 @@ static class TestUtil
             if (Item is T) yield return (T)Item;
             foreach (T Sub in All<T>(Item)) yield return Sub;
         }
+    }
+
+    // 点表格第 Row 行：Id 非空时点行中该 id、slot 的元素，否则点行（交给绑定该表的列表）
+    public static void ClickRow(GridControl Grid, int Row, string Id = null, string Slot = null)
+    {
+        object View = Grid.MainView;
+        if (Id == null)
+        {
+            HtmlListData List = (HtmlListData)Get<EventHandler>(View, "Click").Target;
+            List.SetSelected(Row);
+            Call(List, "OnGridItemCellClick", null, null);
+            return;
+        }
+        Call(View, "HitRow", Point.Empty);
+        Rectangle Bounds = Find(Get<DxHtmlElement[]>(View, "m_Docs")[Row], s => s.Id == Id && (Slot == null || s.Slot == Slot) && !s.AbsoluteBounds.IsEmpty).AbsoluteBounds;
+        Call(View, "ClickAt", new Point(Bounds.X + 2, Bounds.Y + 2));
+    }
+
+    public static DxHtmlElement Find(DxHtmlElement Element, Func<DxHtmlElement, bool> Match)
+    {
+        if (Match(Element)) return Element;
+        return Get<List<DxHtmlElement>>(Element, "m_Children").Select(s => Find(s, Match)).FirstOrDefault(s => s != null);
     }
 
     // 点工具栏的菜单项（含下拉项）

@@ -99,6 +99,7 @@ namespace CalreZa.Order
             }
 
             // 口味处理
+            ProdTastItemList ProdTast = new ProdTastItemList();
             if (m_PackOpera.IsExistTast(PackProd))
             {
                 TastSelectView TastSelect = new TastSelectView(PackInfo, PackProd);
@@ -106,7 +107,7 @@ namespace CalreZa.Order
                 {
                     return null;
                 }
-                ProdTastItemList ProdTast = TastSelect.GetProdTast();
+                ProdTast = TastSelect.GetProdTast();
             }
 
             if (!m_TrackWidget.ExtendTrackInfo(PackProd, 1))
@@ -118,6 +119,7 @@ namespace CalreZa.Order
             ProdBuyMeta Item = new ProdBuyMeta(PackInfo, PackProd);
             Item.ItemPrice = Price;
             Item.SetItemCnt(1);
+            Item.Tast = ProdTast.GetTastName();     // 券价即成交价，口味只记名称
             return Item;
         }
 
