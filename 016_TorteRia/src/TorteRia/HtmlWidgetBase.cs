@@ -366,6 +366,16 @@ namespace TorteRia
                 });
                 Popup.ShowPopup(Widget.GetData(), Event);
             }
+            else if (Widget.Type == WidgetType.TreeChecked)
+            {
+                TreeSelectParam Param = Widget.GetTreeParam();
+                if (Param == null) return;
+                CheckedPopup Popup = new CheckedPopup(GetOwner(), (x) =>
+                {
+                    ChangedValue(Widget, Event, x);
+                });
+                Popup.ShowPopup(Param.Data.Tosmap(Param.Kay, Param.Name), Event);
+            }
         }
         protected void OnHtmlClick(string ID, HtmlEventArgs Event)
         {
