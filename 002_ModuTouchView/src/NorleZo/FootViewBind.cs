@@ -33,13 +33,14 @@ namespace NorleZo
         {
             m_FieldList.Add(new FootFieldMeta(FootBindType.ComboBox, Kay, "", Align)
             {
+                Data = Data, 
                 OnClick = OnClick
             });
         }
 
         public void AddTip(string Name, string Value, FootAlignType Align = FootAlignType.Left)
         {
-            m_FieldList.Add(new FootFieldMeta(FootBindType.ButtonPrimary, "", Name, Align)
+            m_FieldList.Add(new FootFieldMeta(FootBindType.Tip, "", Name, Align)
             {
                 Value = Value 
             });
