@@ -246,9 +246,7 @@ public class CardTests : IDisposable
         Entity.Mobile = "13800001111";
         Assert.Null(Handle.NewCardInfo(out Err));   //储值卡须有密码，发卡时可不设（用时先设）
         Assert.Equal("手机号13800001111已有同类卡80000002！", Err);
-        DBSql Sql = new DBSql();
-        Sql.Add("REPLACE INTO Card_TypeInfo (TypeNo, TypeName, PassType) VALUES ('09', '礼品卡', 2)", null);   //发卡时必须设密码的卡种
-        Exec(Sql);
+        Exec(Sql("REPLACE INTO Card_TypeInfo (TypeNo, TypeName, PassType) VALUES ('09', '礼品卡', 2)"));   //发卡时必须设密码的卡种
         try
         {
             Assert.True(Handle.SetCardType("09", out Err));
@@ -258,9 +256,7 @@ public class CardTests : IDisposable
         }
         finally
         {
-            Sql = new DBSql();
-            Sql.Add("DELETE FROM Card_TypeInfo WHERE TypeNo = '09'", null);
-            Exec(Sql);
+            Exec(Sql("DELETE FROM Card_TypeInfo WHERE TypeNo = '09'"));
         }
 
         Assert.False(Handle.SetCardInfo("80000003", out Err));

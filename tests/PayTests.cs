@@ -58,13 +58,6 @@ public class PayTests
         return Money;
     }
 
-    private static DBSql Sql(string Text)
-    {
-        DBSql Sql = new DBSql();
-        foreach (string Item in Text.Split(';')) Sql.Add(Item, null);
-        return Sql;
-    }
-
     // 执行 Call 期间写到标准错误的提示
     private static string Said(Action Call)
     {

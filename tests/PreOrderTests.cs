@@ -345,10 +345,8 @@ public class PreOrderTests : IDisposable
         Assert.Equal("保存订单失败", Said(() => Call(View, "OnSaleConfirm", "Sale", null)));
         Assert.Equal("9805:10.00", string.Join(",", Rows("Pay_CodeState", new DBWhere("PayCode", "223456789012")).Select(s => s["PayNo"] + ":" + s["PayAmt"])));
         Assert.Empty(Rows("Buy_SaleMaster", new DBWhere("ShiftSID", Config.ShiftSID)));
-        DBSql Sql = new DBSql();     //券映射的套餐中有带口味的商品：弹出口味选择，所选口味记在该行
-        Sql.Add("INSERT INTO Dict_ProdPack (PackNo, PackName, Price, RangeType) VALUES ('P009', '咖啡套餐', 20, 0)", null);
-        Sql.Add("INSERT INTO Dict_ProdPackItem (PackNo, PID, ProdNo, Qty, Price) VALUES ('P009', '1', '100006', 1, 20)", null);
-        Exec(Sql);
+        //券映射的套餐中有带口味的商品：弹出口味选择，所选口味记在该行
+        Exec(Sql("INSERT INTO Dict_ProdPack (PackNo, PackName, Price, RangeType) VALUES ('P009', '咖啡套餐', 20, 0); INSERT INTO Dict_ProdPackItem (PackNo, PID, ProdNo, Qty, Price) VALUES ('P009', '1', '100006', 1, 20)"));
         try
         {
             new Form().Show();      // 有可见窗体时对话框才模态弹出
@@ -362,10 +360,7 @@ public class PreOrderTests : IDisposable
         }
         finally
         {
-            Sql = new DBSql();
-            Sql.Add("DELETE FROM Dict_ProdPackItem WHERE PackNo = 'P009'", null);
-            Sql.Add("DELETE FROM Dict_ProdPack WHERE PackNo = 'P009'", null);
-            Exec(Sql);
+            Exec(Sql("DELETE FROM Dict_ProdPackItem WHERE PackNo = 'P009'; DELETE FROM Dict_ProdPack WHERE PackNo = 'P009'"));
         }
     }
 

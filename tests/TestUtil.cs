@@ -132,6 +132,14 @@ static class TestUtil
         return Form.Confirm();
     }
 
+    // 以分号分开的多条语句
+    public static DBSql Sql(string Text)
+    {
+        DBSql Sql = new DBSql();
+        foreach (string Item in Text.Split(';')) Sql.Add(Item, null);
+        return Sql;
+    }
+
     public static void Exec(DBSql Sql)
     {
         Assert.True(Connect.GetServerDB().ExecyteSQL(Sql, true));
